@@ -1,0 +1,85 @@
+using System.Runtime.InteropServices;
+
+using System;
+
+using System.Runtime.ExceptionServices;
+
+
+
+namespace Autodesk.AdvanceSteel.BuildingStructure
+{
+    /// <summary>
+    /// List object for the manager; it derives directly from the construction element.
+    /// </summary>
+    public class BuildingStructureManagerListObject : global::Autodesk.AdvanceSteel.ConstructionTypes.ConstructionElement
+    {
+        public override global::Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType Type()
+        {
+            return global::Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType.kBuildingStructureManagerListObject;
+        }
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        public override bool IsKindOf(global::Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType objType)
+        {
+            // A match on this class's own type ends the check; any other type falls through to the
+            // base class chain.
+            bool result = objType == global::Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType.kBuildingStructureManagerListObject;
+            bool result2;
+            if (result)
+            {
+                result2 = true;
+            }
+            else
+            {
+                result2 = base.IsKindOf(objType);
+            }
+
+            return result2;
+        }
+
+        /// <summary>
+        /// Wraps an existing native object; the base class keeps the pointer.
+        /// </summary>
+        internal unsafe BuildingStructureManagerListObject(global::ASObjectsAPI.FilerObject* pTrueObj)
+          : base(pTrueObj)
+        {
+        }
+
+        internal BuildingStructureManagerListObject()
+        {
+        }
+
+        private void ReleaseManaged()
+        {
+        }
+
+        public override void Accept(global::Autodesk.AdvanceSteel.Modelling.IVisitor visitor)
+        {
+            visitor.visit_BuildingStructureManagerListObject(this);
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        {
+            bool disposing = A_0;
+            if (disposing)
+            {
+                try
+                {
+                    // The finally block ensures that the base disposal runs even if the managed
+                    // release throws.
+                    this.ReleaseManaged();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                // On finalization only the base class is released.
+                base.Dispose(false);
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Autodesk.AdvanceSteel.CADAccess;
+using ASObjectsAPI;
+
+
+namespace Autodesk.AdvanceSteel.ConstructionTypes
+{
+/// <summary>
+/// Declares no members here.
+/// </summary>
+public class DwgExternMaps
+{
+}
+}

@@ -1,0 +1,10 @@
+namespace Autodesk.AdvanceSteel.Profiles
+{
+    public class ProfileTypeI : ProfileType
+    {
+        public unsafe ProfileTypeI(AstProfTypeI* native) : base((AstProfType*)native)
+        {
+
+        }
+    }
+}

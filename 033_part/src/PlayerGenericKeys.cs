@@ -1,0 +1,7 @@
+public class PlayerGenericKeys
+{
+    // process id key
+    public const string ProcessId = "pid";
+
+    public const string DocName = "docname";    
+}
