@@ -10,6 +10,7 @@ namespace WSMDotNetWrapper
         public double x;   // The x coordinate.  
         public double y;   // The y coordinate.  
         public double z;   // The z coordinate.  
+        public double this[int i] { get { return i == 0 ? x : i == 1 ? y : z; } }   // [0], [1], [2] read x, y, z.
         /// <summary>
         /// The k* instances are shared and their fields are public. Mutating one changes it for
         /// every user.

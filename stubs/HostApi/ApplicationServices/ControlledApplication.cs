@@ -1,0 +1,35 @@
+// Stand-in for the host API: the host application as a DB-level add-in sees it.
+using System;
+using Autodesk.Revit.DB.Events;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    public class ControlledApplication
+    {
+        /// <summary>The host's version numbers come from the settings HOST_VERSION_NUMBER and HOST_SUBVERSION_NUMBER.</summary>
+        public ControlledApplication()
+        {
+            VersionNumber = Environment.GetEnvironmentVariable("HOST_VERSION_NUMBER") ?? "2022";
+            SubVersionNumber = Environment.GetEnvironmentVariable("HOST_SUBVERSION_NUMBER") ?? "2022.1";
+        }
+
+        public string VersionNumber { get; }
+
+        public string SubVersionNumber { get; }
+
+        public event EventHandler<ApplicationInitializedEventArgs> ApplicationInitialized;
+
+        /// <summary>Raised by the host program once every add-in has started.</summary>
+        public void RaiseApplicationInitialized()
+        {
+            ApplicationInitialized?.Invoke(this, new ApplicationInitializedEventArgs());
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Events
+{
+    public class ApplicationInitializedEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the host API: the attributes that add-in classes carry.
+using System;
+
+namespace Autodesk.Revit.Attributes
+{
+    public enum TransactionMode { Manual, ReadOnly }
+    public enum RegenerationOption { Manual }
+    public enum JournalingMode { UsingCommandData, NoCommandData }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class TransactionAttribute : Attribute
+    {
+        public TransactionAttribute(TransactionMode mode) { Mode = mode; }
+        public TransactionMode Mode { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class RegenerationAttribute : Attribute
+    {
+        public RegenerationAttribute(RegenerationOption option) { Option = option; }
+        public RegenerationOption Option { get; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class JournalingAttribute : Attribute
+    {
+        public JournalingAttribute(JournalingMode mode) { Mode = mode; }
+        public JournalingMode Mode { get; }
+    }
+}

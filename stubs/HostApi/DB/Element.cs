@@ -1,0 +1,20 @@
+// Stand-in for the host API: an element of the stand-in's JSON model, a class name and its properties.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class Element
+    {
+        public Document Document { get; internal set; }
+
+        public ElementId Id { get; internal set; }
+
+        public virtual string Name { get; set; }
+
+        /// <summary>The class name the model file gives (a host class of this name is created where one exists).</summary>
+        public string ClassName { get; internal set; }
+
+        /// <summary>The element's properties as the model file holds them.</summary>
+        public Dictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+    }
+}

@@ -1,0 +1,61 @@
+// Stand-in for the host API: the application interfaces, the UI-level application objects and results.
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI.Events;
+
+namespace Autodesk.Revit.UI
+{
+    public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
+
+    public interface IExternalApplication
+    {
+        Result OnStartup(UIControlledApplication application);
+        Result OnShutdown(UIControlledApplication application);
+    }
+
+    public class UIControlledApplication
+    {
+        public UIControlledApplication(ControlledApplication application) { ControlledApplication = application; }
+
+        public ControlledApplication ControlledApplication { get; }
+
+        /// <summary>The command bindings that add-ins created, by command name.</summary>
+        public Dictionary<string, AddInCommandBinding> CommandBindings { get; } = new Dictionary<string, AddInCommandBinding>();
+
+        public event EventHandler<IdlingEventArgs> Idling;
+
+        public AddInCommandBinding CreateAddInCommandBinding(RevitCommandId commandId)
+        {
+            if (commandId == null) throw new ArgumentNullException(nameof(commandId));
+            if (CommandBindings.ContainsKey(commandId.Name))
+                throw new InvalidOperationException("The command " + commandId.Name + " is already bound.");
+            var binding = new AddInCommandBinding(commandId);
+            CommandBindings[commandId.Name] = binding;
+            return binding;
+        }
+
+        /// <summary>Raised by the host program when it is idle.</summary>
+        public void RaiseIdling(UIApplication sender)
+        {
+            Idling?.Invoke(sender, new IdlingEventArgs());
+        }
+    }
+
+    public class UIApplication
+    {
+        public UIApplication(UIControlledApplication application) { ControlledApplication = application; }
+
+        public UIControlledApplication ControlledApplication { get; }
+
+        public UIDocument ActiveUIDocument { get; set; }
+    }
+
+    public class UIDocument
+    {
+        public UIDocument(Document document) { Document = document; }
+
+        public Document Document { get; }
+    }
+}

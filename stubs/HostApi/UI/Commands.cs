@@ -1,0 +1,71 @@
+// Stand-in for the host API: the host's own command ids and the bindings add-ins put on them.
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI.Events;
+
+namespace Autodesk.Revit.UI
+{
+    public class RevitCommandId
+    {
+        private RevitCommandId(string name) { Name = name; }
+
+        public string Name { get; }
+
+        /// <summary>The host's command ids are named "ID_..."; any other name is not a host command.</summary>
+        public static RevitCommandId LookupCommandId(string name)
+        {
+            return name != null && name.StartsWith("ID_") && name.Length > 3 ? new RevitCommandId(name) : null;
+        }
+    }
+
+    public class AddInCommandBinding
+    {
+        internal AddInCommandBinding(RevitCommandId commandId) { RevitCommandId = commandId; }
+
+        public RevitCommandId RevitCommandId { get; }
+
+        public event EventHandler<CanExecuteEventArgs> CanExecute;
+
+        public event EventHandler<ExecutedEventArgs> Executed;
+
+        /// <summary>Runs the command as the host does: asks CanExecute, then raises Executed when allowed.</summary>
+        public bool Run(UIApplication sender, Document activeDocument)
+        {
+            var ask = new CanExecuteEventArgs(activeDocument, RevitCommandId);
+            if (CanExecute != null)
+            {
+                CanExecute(sender, ask);
+                if (!ask.CanExecute) return false;
+            }
+            Executed?.Invoke(sender, new ExecutedEventArgs(activeDocument, RevitCommandId));
+            return true;
+        }
+    }
+}
+
+namespace Autodesk.Revit.UI.Events
+{
+    public class CanExecuteEventArgs : EventArgs
+    {
+        public CanExecuteEventArgs(Document activeDocument, RevitCommandId commandId) { ActiveDocument = activeDocument; CommandId = commandId; }
+
+        public Document ActiveDocument { get; }
+
+        public RevitCommandId CommandId { get; }
+
+        public bool CanExecute { get; set; }
+    }
+
+    public class ExecutedEventArgs : EventArgs
+    {
+        public ExecutedEventArgs(Document activeDocument, RevitCommandId commandId) { ActiveDocument = activeDocument; CommandId = commandId; }
+
+        public Document ActiveDocument { get; }
+
+        public RevitCommandId CommandId { get; }
+    }
+
+    public class IdlingEventArgs : EventArgs
+    {
+    }
+}
