@@ -1,0 +1,102 @@
+// Stand-in for the visual-programming host's geometry library: points, vectors, lines and bounding boxes,
+// with the members that the node libraries call, computing plainly in double precision.
+using System;
+
+namespace Autodesk.DesignScript.Geometry
+{
+    /// <summary>Base of every geometry object; the host frees them with Dispose.</summary>
+    public abstract class Geometry : IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
+
+    public class Point : Geometry
+    {
+        private Point(double x, double y, double z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+
+        public static Point ByCoordinates(double x, double y)
+        {
+            return new Point(x, y, 0);
+        }
+
+        public static Point ByCoordinates(double x, double y, double z)
+        {
+            return new Point(x, y, z);
+        }
+
+        public override string ToString()
+        {
+            return string.Format("Point(X = {0:0.000}, Y = {1:0.000}, Z = {2:0.000})", X, Y, Z);
+        }
+    }
+
+    public class Vector
+    {
+        private Vector(double x, double y, double z)
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+
+        public static Vector ByCoordinates(double x, double y, double z)
+        {
+            return new Vector(x, y, z);
+        }
+    }
+
+    public class Line : Geometry
+    {
+        private Line(Point start, Point end)
+        {
+            StartPoint = start;
+            EndPoint = end;
+        }
+
+        public Point StartPoint { get; }
+        public Point EndPoint { get; }
+
+        public static Line ByStartPointEndPoint(Point startPoint, Point endPoint)
+        {
+            if (startPoint == null) throw new ArgumentNullException("startPoint");
+            if (endPoint == null) throw new ArgumentNullException("endPoint");
+            return new Line(startPoint, endPoint);
+        }
+    }
+
+    /// <summary>An axis-aligned box, given by its two corners.</summary>
+    public class BoundingBox : Geometry
+    {
+        private BoundingBox(Point min, Point max)
+        {
+            MinPoint = min;
+            MaxPoint = max;
+        }
+
+        public Point MinPoint { get; }
+        public Point MaxPoint { get; }
+
+        /// <summary>The box spanned by two opposite corners, in any order.</summary>
+        public static BoundingBox ByCorners(Point min, Point max)
+        {
+            return new BoundingBox(
+                Point.ByCoordinates(Math.Min(min.X, max.X), Math.Min(min.Y, max.Y), Math.Min(min.Z, max.Z)),
+                Point.ByCoordinates(Math.Max(min.X, max.X), Math.Max(min.Y, max.Y), Math.Max(min.Z, max.Z)));
+        }
+    }
+}
