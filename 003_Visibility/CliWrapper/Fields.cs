@@ -86,7 +86,6 @@ namespace CliWrapper
         public ViewFieldMM(PathLatticeMM pathLattice, ViewConeMM viewCone, int radialWidth)
         {
             pointMM lower = pathLattice.lower_point();
-            pointMM upper = pathLattice.upper_point();
             lattice_ = new LatticeMM(lower.x(), lower.y(), pathLattice.x_coordinates.Count, pathLattice.y_coordinates.Count);
             point1 eye = viewCone.viewPoint;
             List<int> xs = pathLattice.x_coordinates;
