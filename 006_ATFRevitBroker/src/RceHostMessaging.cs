@@ -25,17 +25,17 @@ namespace ATFRevitBroker
         }
 
         /// <summary>
-        /// NoProgressMessages drops every message, while the Base64 style encodes the UTF-8 bytes,
+        /// The none style drops every message, while the base64 style encodes the UTF-8 bytes,
         /// for example "ok" becomes "b2s=", so every character reaches the reader intact.
         /// </summary>
         private static void Report( string message, ProgressStyle progressStyle, TextWriter writer )
         {
             switch ( progressStyle )
             {
-                case ProgressStyle.NoProgressMessages:
+                case ProgressStyle.none:
                     return;
 
-                case ProgressStyle.ShowProgressMessagesBase64:
+                case ProgressStyle.base64:
                     byte[] bytes = Encoding.UTF8.GetBytes( message );
                     message = Convert.ToBase64String( bytes );
                     break;

@@ -121,14 +121,14 @@ namespace ATFRevitBroker.Commands
       #endregion
 
       /// <summary>
-      /// Every argument from startingAt onward must be a switch, or ExtractSwitch throws. Keys
+      /// Every argument from startIndex onward must be a switch, or ExtractSwitch throws. Keys
       /// compare case-insensitively, so "/progress" and "/PROGRESS" both match, and a repeated key
       /// keeps its last value: "/PID=1 /PID=2" gives PID=2.
       /// </summary>
-      protected static IDictionary<string, string> ProcessOptionalArguments( IList<string> args, int startingAt )
+      protected static IDictionary<string, string> ProcessOptionalArguments( IList<string> args, int startIndex )
       {
          var optional = new Dictionary<string, string>( StringComparer.OrdinalIgnoreCase );
-         for ( int i = startingAt; i < args.Count; ++i )
+         for ( int i = startIndex; i < args.Count; ++i )
          {
             string arg = args[ i ];
             string left;
