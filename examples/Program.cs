@@ -10,6 +10,7 @@ namespace Examples
         {
             { "vectors", VectorsExample.Run },
             { "geometry-json", GeometryJsonExample.Run },
+            { "geometry-kernel", GeometryKernelExample.Run },
         };
 
         public static int Main(string[] args)

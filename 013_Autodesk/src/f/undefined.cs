@@ -194,7 +194,7 @@ public struct AstGeomBoundBlock3d
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 80)]
 [System.Runtime.CompilerServices.NativeCppClass]
 [System.CLSCompliant(false)]
-public struct AstGeomCircArc2d
+public partial struct AstGeomCircArc2d
 {
     private long _value;
 }
@@ -202,7 +202,7 @@ public struct AstGeomCircArc2d
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 144)]
 [System.Runtime.CompilerServices.NativeCppClass]
 [System.CLSCompliant(false)]
-public struct AstGeomCircArc3d
+public partial struct AstGeomCircArc3d
 {
     private long _value;
 }
@@ -347,7 +347,7 @@ public struct AstGeomPoint3d
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 144)]
 [System.Runtime.CompilerServices.NativeCppClass]
 [System.CLSCompliant(false)]
-public struct AstGeomPolyline3d
+public partial struct AstGeomPolyline3d
 {
     private long _value;
 

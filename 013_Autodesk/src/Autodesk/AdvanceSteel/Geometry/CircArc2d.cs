@@ -7,7 +7,7 @@ namespace Autodesk.AdvanceSteel.Geometry
     /// Circular arc in the plane; every call casts m_pNative to the native arc type, so it must
     /// hold an arc.
     /// </summary>
-    public class CircArc2d : Curve2d
+    public partial class CircArc2d : Curve2d
     {
         #region Enums
         /// <summary>

@@ -7,7 +7,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 	/// <summary>
 	/// Circular arc in space; m_pNative must hold a native arc for the casts below.
 	/// </summary>
-	public class CircArc3d : Curve3d
+	public partial class CircArc3d : Curve3d
 	{
 		/// <summary>
 		/// Numbers match the native arc type, so Type casts directly.

@@ -9,7 +9,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 	/// </summary>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.GePoint3d"/>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.GeMatrix3d"/>
-	public class Extents : IDisposable
+	public partial class Extents : IDisposable
 	{
     	/// <exclude/>
 		private unsafe AstGeomExtents* m_pNative = null;

@@ -4,7 +4,7 @@ namespace Autodesk.AdvanceSteel.Geometry
     /// Copies native arrays into managed arrays. In each native block, the element count is read
     /// from its first int.
     /// </summary>
-    public sealed class GeInteropServices
+    public sealed partial class GeInteropServices
     {
         public GeInteropServices()
         {

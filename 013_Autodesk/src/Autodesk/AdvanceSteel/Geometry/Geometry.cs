@@ -9,7 +9,7 @@ namespace Autodesk.AdvanceSteel.Geometry
   /// <summary>
   /// 2D curve for rays.
   /// </summary>
-  public class Ray2d : Curve2d
+  public partial class Ray2d : Curve2d
   {
     /// <summary>
     /// Corrupted-state exceptions raised while the native ray is released can still be caught on
@@ -79,7 +79,7 @@ namespace Autodesk.AdvanceSteel.Geometry
   /// <summary>
   /// 3D curve for rays.
   /// </summary>
-  public class Ray3d : Curve3d
+  public partial class Ray3d : Curve3d
   {
     /// <summary>
     /// Corrupted-state exceptions raised while the native ray is released can still be caught on

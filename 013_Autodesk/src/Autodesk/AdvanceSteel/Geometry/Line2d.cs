@@ -5,7 +5,7 @@ namespace Autodesk.AdvanceSteel.Geometry
     /// <summary>
     /// Unbounded line in the plane; every call casts m_pNative to the native line type.
     /// </summary>
-    public class Line2d : Curve2d
+    public partial class Line2d : Curve2d
     {
         #region Fields
 

@@ -7,7 +7,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 	/// <summary>
 	/// Unbounded line in space; m_pNative must hold a native line.
 	/// </summary>
-	public class Line3d : Curve3d
+	public partial class Line3d : Curve3d
 	{
 		public unsafe Point3d PointOnLine
 		{

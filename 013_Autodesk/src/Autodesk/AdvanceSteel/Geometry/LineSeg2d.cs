@@ -10,7 +10,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.Curve2d"/>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.LineSeg3d"/>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.Polyline3dBounded_3"/>
-	public class LineSeg2d : Curve2d
+	public partial class LineSeg2d : Curve2d
 	{	   
 		/// <summary>
 		/// No resources of its own; cleanup is done by base.Dispose.

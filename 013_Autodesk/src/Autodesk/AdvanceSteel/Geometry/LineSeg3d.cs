@@ -9,7 +9,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 	/// </summary>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.Curve3d"/>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.LineSeg2d"/>
-	public class LineSeg3d : Curve3d
+	public partial class LineSeg3d : Curve3d
 	{	
 		/// <summary>
 		/// Holds no native resources of its own; the base class owns and releases the native curve.

@@ -396,7 +396,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 		public unsafe Polyline3d.eValidity Validity { get {
 			// The native enum is cast to the managed one, so both must keep the same numeric
 			// values.
-			Autodesk.AdvanceSteel.Geometry.AstGeomPolyline3d.eValidity ret1;
+			global::AstGeomPolyline3d.eValidity ret1;
 			
 			AstGeomPolyline3d * p0 = this.m_pNative;
 			ret1 = Interoperability.Module1.vb(p0);
@@ -408,7 +408,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 				AstGeomPolyline3d * p0 = this.m_pNative;
 				// Setting the validity directly overrides the cached state that the native object
 				// uses to avoid recalculating.
-				Interoperability.Module1.va(p0, (Autodesk.AdvanceSteel.Geometry.AstGeomPolyline3d.eValidity)value);
+				Interoperability.Module1.va(p0, (global::AstGeomPolyline3d.eValidity)value);
 
 				GC.KeepAlive(this);
 			 }

@@ -1,0 +1,8 @@
+// Stand-in for the native geometry kernel: the functions that the wrappers call under
+// Autodesk.AdvanceSteel.Interoperability.Module1.
+namespace Autodesk.AdvanceSteel.Interoperability
+{
+	internal static partial class Module1
+	{
+	}
+}
