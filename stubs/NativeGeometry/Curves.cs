@@ -557,7 +557,7 @@ internal static unsafe partial class ADUI
 	internal static void CircArc3dSetCAD(AstGeomCircArc3d* a, AstGeomCircArc3d* value) { Crv.Copy(a, value); }
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	internal static void adf(AstGeomRay2d* r, AstGeomPoint2d* p, AstGeomPoint2d* q) { Crv.SetLinear((double*)r, (double*)p, (double*)q, true, 2); }
 	internal static void adf(AstGeomRay2d* r, AstGeomPoint2d* p, AstGeomVector2d* dir) { Crv.SetLinear((double*)r, (double*)p, (double*)dir, false, 2); }
@@ -625,7 +625,7 @@ internal static unsafe class Composite
 
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static unsafe partial class Module1
+	internal unsafe partial class Module1
 	{
 		// 2d and 3d line segments
 		internal static void ye(AstGeomLineSeg2d* s, AstGeomPoint2d* p, AstGeomPoint2d* q) { Crv.SetLinear((double*)s, (double*)p, (double*)q, true, 2); }

@@ -57,7 +57,7 @@ internal static unsafe class Ellip
 
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static unsafe partial class Module1
+	internal unsafe partial class Module1
 	{
 		internal static bool td(AstGeomEllipArc2d* e, AstGeomPoint2d* pt, AstGeomTol* tol)
 		{
@@ -108,7 +108,7 @@ namespace Autodesk.AdvanceSteel.Interoperability
 	}
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	internal static bool tu(AstGeomEllipArc3d* e, AstGeomPoint3d* pt, AstGeomTol* tol)
 	{

@@ -242,7 +242,7 @@ internal static unsafe class Box
 	}
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	// 2d bound blocks
 	internal static void rw(AstGeomBoundBlock2d* b, AstGeomPoint2d* pBase, AstGeomVector2d* d1, AstGeomVector2d* d2)
@@ -301,7 +301,7 @@ internal static unsafe partial class Module1
 
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static unsafe partial class Module1
+	internal unsafe partial class Module1
 	{
 		/// <summary>Adds the span from p1 to p2; for an arc, also the arc's extreme points along each axis.</summary>
 		internal static void ul(AstGeomExtents* e, AstGeomVertexInfo* info, AstGeomPoint3d* p1, AstGeomPoint3d* p2)
@@ -464,7 +464,7 @@ namespace Autodesk.AdvanceSteel.Interoperability
 	}
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	// Elements of the array blocks (Kernel.cs) that GeInteropServices copies into managed arrays.
 	internal static int* akm(NativeBlock32I* b, int i) { return (int*)Ge.ArrayElement(b, i); }

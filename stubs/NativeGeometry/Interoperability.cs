@@ -2,7 +2,7 @@
 // Autodesk.AdvanceSteel.Interoperability.Module1.
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static partial class Module1
+	internal partial class Module1
 	{
 	}
 }

@@ -4,7 +4,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	internal static void* @new(ulong size)
 	{
@@ -53,7 +53,7 @@ internal static unsafe partial class Module1
 
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static unsafe partial class Module1
+	internal unsafe partial class Module1
 	{
 		internal static void* @new(ulong size)
 		{

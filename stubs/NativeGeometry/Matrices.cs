@@ -284,7 +284,7 @@ internal static unsafe class Mat
 	}
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	internal static AstGeomMatrix2d* zt(AstGeomMatrix2d* m) { Mat.Identity((double*)m, 3); return m; }
 	internal static AstGeomMatrix2d* zt(AstGeomMatrix2d* m, AstGeomMatrix2d* src) { Ge.Copy(m, src, 9); return m; }
@@ -360,7 +360,7 @@ internal static unsafe partial class Module1
 
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static unsafe partial class Module1
+	internal unsafe partial class Module1
 	{
 		internal static AstGeomMatrix3d* abd(AstGeomMatrix3d* m) { Mat.Identity((double*)m, 4); return m; }
 		internal static AstGeomMatrix3d* abd(AstGeomMatrix3d* m, AstGeomMatrix3d* src) { Ge.Copy(m, src, 16); return m; }

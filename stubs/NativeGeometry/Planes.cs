@@ -68,7 +68,7 @@ internal static unsafe class Planes
 	}
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	internal static void uo(AstGeomPlane* plane, AstGeomPlane* value) { Ge.Copy(plane, value, 13); }
 	internal static double abv(AstGeomPlane* plane, AstGeomPoint3d* pt) { return Planes.Signed((double*)plane, (double*)pt); }

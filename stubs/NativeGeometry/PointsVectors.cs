@@ -124,7 +124,7 @@ internal static unsafe partial class ADUI
 	internal static void Vector2dSet(AstGeomVector2d* v, double x, double y) { Ge.Set((double*)v, x, y); }
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	// Point3d: constructed in place, returns the block.
 	internal static AstGeomPoint3d* ps(AstGeomPoint3d* p) { Ge.Set((double*)p, 0, 0, 0); return p; }

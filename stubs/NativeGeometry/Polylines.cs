@@ -261,7 +261,7 @@ internal static unsafe class Poly
 		{
 			return;
 		}
-		double* old = stackalloc double[n * Rec];
+		double* old = (double*)Module1.@new((ulong)n * Rec * 8);
 		Ge.Copy(old, *Verts(p), n * Rec);
 		for (int j = 0; j < n; j++)
 		{
@@ -275,13 +275,14 @@ internal static unsafe class Poly
 				v[VI + k] = -v[VI + k];
 			}
 		}
+		Module1.delete(old);
 		double* nm = Normal(p);
 		Ge.Set(nm, -nm[0], -nm[1], -nm[2]);
 		*Validity(p) = 0;
 	}
 }
 
-internal static unsafe partial class Module1
+internal unsafe partial class Module1
 {
 	// Vertex information
 	internal static void adw(AstGeomVertexInfo* vi, AstGeomPoint3d* center, AstGeomVector3d* normal, double radius, double absError, void* reserved)
@@ -365,7 +366,7 @@ public partial struct AstGeomPolyline3d
 
 namespace Autodesk.AdvanceSteel.Interoperability
 {
-	internal static unsafe partial class Module1
+	internal unsafe partial class Module1
 	{
 		/// <summary>A copy of the polyline, with its own vertex records.</summary>
 		internal static void um(AstGeomPolyline3d* p, AstGeomPolyline3d* value)
@@ -498,6 +499,8 @@ namespace Autodesk.AdvanceSteel.Interoperability
 				c[k] -= s * pn[k];
 			}
 			int cnt = *Poly.Count(p);
+			double* trial = stackalloc double[Poly.Rec];
+			double* mid = stackalloc double[3];
 			for (int i = 0; i < Poly.Edges(p); i++)
 			{
 				double* a = Poly.V(p, i), b = Poly.V(p, (i + 1) % cnt);
@@ -509,14 +512,12 @@ namespace Autodesk.AdvanceSteel.Interoperability
 				double best = double.MaxValue;
 				for (int sense = -1; sense <= 1; sense += 2)
 				{
-					double* trial = stackalloc double[Poly.Rec];
 					Ge.Copy(trial, a, Poly.Rec);
 					Ge.Copy(trial + Poly.VI + 1, c, 3);
 					Ge.Copy(trial + Poly.VI + 4, normal, 3);
 					Ge.Normalize(trial + Poly.VI + 4, 3, 0);
 					Ge.Set(trial + Poly.VI + 4, sense * trial[Poly.VI + 4], sense * trial[Poly.VI + 5], sense * trial[Poly.VI + 6]);
 					trial[Poly.VI + 7] = Ge.Dist3(a, c);
-					double* mid = stackalloc double[3];
 					for (int k = 0; k < 3; k++)
 					{
 						mid[k] = a[k] - c[k];
@@ -613,8 +614,8 @@ namespace Autodesk.AdvanceSteel.Interoperability
 				return Poly.Degenerated;
 			}
 			Ge.Normalize(nw, 3, 0);
-			double* outward = stackalloc double[3 * n];
-			double* dirs = stackalloc double[3 * n];
+			double* outward = (double*)global::Module1.@new((ulong)(9 * n * 8));
+			double* dirs = outward + 3 * n;
 			for (int i = 0; i < n; i++)
 			{
 				double* a = Poly.V(p, i), b = Poly.V(p, (i + 1) % n);
@@ -625,12 +626,12 @@ namespace Autodesk.AdvanceSteel.Interoperability
 				Ge.Normalize(dirs + 3 * i, 3, 0);
 				Ge.Cross3(dirs + 3 * i, nw, outward + 3 * i);
 			}
-			double* moved = stackalloc double[3 * n];
+			double* moved = outward + 6 * n;
+			double* sum = stackalloc double[3];
 			for (int i = 0; i < n; i++)
 			{
 				int prev = (i + n - 1) % n;
 				double* v = Poly.V(p, i), o1 = outward + 3 * prev, o2 = outward + 3 * i;
-				double* sum = stackalloc double[3];
 				for (int k = 0; k < 3; k++)
 				{
 					sum[k] = o1[k] + o2[k];
@@ -650,6 +651,7 @@ namespace Autodesk.AdvanceSteel.Interoperability
 					v[Poly.VI + 7] = Ge.Dist3(v, v + Poly.VI + 1);
 				}
 			}
+			global::Module1.delete(outward);
 			Poly.Forget(p);
 			return Poly.Ok;
 		}

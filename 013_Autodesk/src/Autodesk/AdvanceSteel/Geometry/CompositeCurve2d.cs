@@ -6,7 +6,7 @@ namespace Autodesk.AdvanceSteel.Geometry
     /// Managed wrapper over a native 2D composite curve. It holds no state of its own beyond what
     /// the base class holds.
     /// </summary>
-    public class CompositeCurve2d : Curve2d
+    public partial class CompositeCurve2d : Curve2d
     {
         /// <summary>
         /// There is nothing extra to free here, but the try/finally shape still hands off to the

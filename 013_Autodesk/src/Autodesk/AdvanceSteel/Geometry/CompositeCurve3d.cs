@@ -6,7 +6,7 @@ namespace Autodesk.AdvanceSteel.Geometry
     /// Managed wrapper over a native 3D composite curve. It holds no state beyond what the base
     /// class holds.
     /// </summary>
-    public class CompositeCurve3d : Curve3d
+    public partial class CompositeCurve3d : Curve3d
     {
         protected override void Dispose(bool disposing)
         {

@@ -15,7 +15,7 @@ namespace Autodesk.AdvanceSteel.Geometry
 	/// </summary>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.Curve2d"/>
 	/// <see cref="Autodesk.AdvanceSteel.Geometry.Point2d"/>
-	public class EllipArc2d : Curve2d
+	public partial class EllipArc2d : Curve2d
 	{	   
 		/// <summary>This enumerated data type categorizes across the different lengths of arcs as follows: FullEllipse - The ellipse has no boundary and represents a full ellipse; SimpleArc - A simple arc has a start and end point (the same convention is traditionally followed as in the traditional CAD approach to arcs); BadArc - The computational and mathematical properties of the elliptical arc are bad.</summary>
 		public enum ArcType

@@ -6,7 +6,7 @@ namespace Autodesk.AdvanceSteel.Geometry
     /// Managed wrapper over a native elliptical arc. The native pointer lives in the base class and
     /// is cast to the arc type at each call.
     /// </summary>
-    public class EllipArc3d : Curve3d
+    public partial class EllipArc3d : Curve3d
     {
     
         /// <summary>

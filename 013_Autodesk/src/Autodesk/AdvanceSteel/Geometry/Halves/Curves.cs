@@ -99,6 +99,22 @@ namespace Autodesk.AdvanceSteel.Geometry
         }
     }
 
+    public partial class EllipArc2d
+    {
+        public EllipArc2d()
+            : base(EntityType.EllipArc)
+        {
+        }
+    }
+
+    public partial class CompositeCurve2d
+    {
+        public CompositeCurve2d()
+            : base(EntityType.CompCurve)
+        {
+        }
+    }
+
     /// <summary>
     /// The other half of Curve3d: the release of the native curve.
     /// </summary>
@@ -157,6 +173,22 @@ namespace Autodesk.AdvanceSteel.Geometry
         }
     }
 
+    public partial class EllipArc3d
+    {
+        public EllipArc3d()
+            : base(EntityType.EllipArc)
+        {
+        }
+    }
+
+    public partial class CompositeCurve3d
+    {
+        public CompositeCurve3d()
+            : base(EntityType.CompCurve)
+        {
+        }
+    }
+
     /// <summary>
     /// The other half of GeInteropServices: a managed curve for a native one.
     /// </summary>
@@ -183,8 +215,14 @@ namespace Autodesk.AdvanceSteel.Geometry
                 case Curve3d.EntityType.CircArc:
                     result = new CircArc3d();
                     break;
+                case Curve3d.EntityType.EllipArc:
+                    result = new EllipArc3d();
+                    break;
                 case Curve3d.EntityType.Ray:
                     result = new Ray3d();
+                    break;
+                case Curve3d.EntityType.CompCurve:
+                    result = new CompositeCurve3d();
                     break;
                 default:
                     return null;
