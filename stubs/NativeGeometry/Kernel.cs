@@ -37,10 +37,10 @@ internal unsafe partial class Module1
 		*pBuffer = null;
 	}
 
-	/// <summary>Releases the buffer a 32-byte array block points to (its data pointer at offset 8).</summary>
+	/// <summary>Releases the buffer that the block's first field (m_data) points to; the block itself stays.</summary>
 	internal static void ka(NativeBuffer32* pThis)
 	{
-		Ge.FreeArrayBlock(pThis);
+		re((byte**)pThis);
 	}
 
 	// Tolerance: equalPoint at 0, equalVector at 8.
@@ -69,9 +69,10 @@ namespace Autodesk.AdvanceSteel.Interoperability
 
 internal static unsafe partial class ADUI
 {
+	/// <summary>Releases the implementation object that the block's first field (m_pImpObj) points to.</summary>
 	internal static void NativeBlockDtor(NativeBlock* pBlock)
 	{
-		Ge.FreeArrayBlock(pBlock);
+		Module1.re((byte**)pBlock);
 	}
 }
 
@@ -220,25 +221,9 @@ internal static unsafe class Ge
 	}
 
 	// Array blocks (32 bytes): int count at 0, int stride at 4, data pointer at 8.
-	internal static void* NewArrayBlock(int count, int stride)
-	{
-		byte* b = (byte*)Module1.@new(32);
-		*(int*)b = count;
-		*(int*)(b + 4) = stride;
-		*(void**)(b + 8) = Module1.@new((ulong)Math.Max(1, count * stride));
-		return b;
-	}
-
 	internal static void* ArrayElement(void* block, int i)
 	{
 		byte* b = (byte*)block;
 		return *(byte**)(b + 8) + (long)i * *(int*)(b + 4);
-	}
-
-	internal static void FreeArrayBlock(void* block)
-	{
-		byte* b = (byte*)block;
-		Module1.re((byte**)(b + 8));
-		*(int*)b = 0;
 	}
 }
