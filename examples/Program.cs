@@ -11,6 +11,7 @@ namespace Examples
             { "vectors", VectorsExample.Run },
             { "geometry-json", GeometryJsonExample.Run },
             { "space-analysis", SpaceAnalysisExample.Run },
+            { "geometry-kernel", GeometryKernelExample.Run },
         };
 
         public static int Main(string[] args)
