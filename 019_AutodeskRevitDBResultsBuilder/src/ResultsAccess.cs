@@ -33,7 +33,13 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 	    {
             NoVersion,
             LatestVersion,
-	        Version15
+	        Version15,
+	        // Layouts that the latest version holds: the line and reaction lengths of surfaces and the results status.
+	        FirstVersion = LatestVersion,
+	        SeventhVersion = LatestVersion,
+	        Version2015 = LatestVersion,
+	        Version2016 = LatestVersion,
+	        Version2015_1 = 5
 	    }
 
 	    const string ESApplicationGUID = "7EA55299-97FD-4AC4-9631-BEE440AAB8AC";
@@ -388,7 +394,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                                             descriptor.ResultsPackageTypes,
                                             "");
             result.AttachProvider(descriptor);
-            if (descriptor.Type == PackageType.Local && descriptor.State != ResultsPackageState.Loaded)
+            if ((PackageType)descriptor.Type == PackageType.Local && descriptor.State != ResultsPackageState.Loaded)
             {
                 Exception exc = null;
                 ResultsProvidersEventsManager.RaiseResultsProviderEvent(

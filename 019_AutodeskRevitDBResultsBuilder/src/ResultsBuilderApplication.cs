@@ -67,6 +67,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
          ResultsBuilder.RemoteResults.ResultsBuilderResolver.Initialize();
          new Autodesk.Revit.DB.ResultsBuilder.RemoteResults.ProviderDispatcher();
          RemoteResults.ResultsProviderService.RegisterService();
+         RemoteResults.RemoteResultsAccess.InitializeExternalEvent();
+         InitializeUpdaterExternalEvent();
          // Each provider that registers later gets one ResultsPackageChanged handler, and it is
          // removed again when the provider unregisters.
          RemoteResults.ResultsProvidersManager.ProviderRegistered += new RemoteResults.ProviderRegistered(ResultsProvidersManager_ProviderRegistered);

@@ -58,6 +58,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {"Feet","Feet and fractional inches","Fractional inches","Decimal inches"}
         };
 
+#if false // the fuller State stands in ResultsPackages.cs
         /// <summary>
         /// The State enum is meant for bookkeeping state of the ResultPackage instance. 
         /// It is supposed to be used within ResultsPackage instance only.
@@ -74,6 +75,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             /// </summary>
             Provided = 2
         };
+#endif
 
         internal void AttachProvider(Autodesk.Revit.DB.ResultsBuilder.RemoteResults.ResultsPackageDescriptor descriptor)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
-// new | open FILE | save FILE | buttons | run NAME | idle | quit.
+// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | idle | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,6 +94,7 @@ namespace Host
                         break;
                     case "open":
                         Activate(Document.Open(argument));
+                        application.RaiseDocumentOpened(ActiveDocument);
                         break;
                     case "save":
                         if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
@@ -106,6 +107,9 @@ namespace Host
                         break;
                     case "run":
                         Run(argument);
+                        break;
+                    case "set":
+                        SetProperty(argument);
                         break;
                     case "idle":
                         uiControlledApplication.RaiseIdling(uiApplication);
@@ -129,6 +133,19 @@ namespace Host
         {
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
+        }
+
+        /// <summary>"ID NAME VALUE": sets a property of an element of the active document in a transaction.</summary>
+        private void SetProperty(string argument)
+        {
+            string[] parts = argument.Split(new[] { ' ' }, 3);
+            Element element = parts.Length == 3 && int.TryParse(parts[0], out int id) ? ActiveDocument?.GetElement(new ElementId(id)) : null;
+            if (element == null) throw new ArgumentException("usage: set ID NAME VALUE, with the id of an element of the active document");
+            var transaction = new Transaction(ActiveDocument, "set " + parts[1]);
+            transaction.Start();
+            element.Properties[parts[1]] = double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? (object)number : parts[2];
+            transaction.Commit();
+            Console.WriteLine("set " + parts[1] + " of element " + parts[0]);
         }
 
         private void Run(string name)

@@ -237,7 +237,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
             this.Provider = ResultsProvidersManager.Providers.Find(p => p.GUID.ToString() == providerGuid);
         }
 
-        internal int FindMeasurementIndex(string name, Storage.MeasurementResultType measurementResultType)
+        internal int FindMeasurementIndex(string name, MeasurementResultType measurementResultType)
         {
             for (int i = 0; i < this.Measurements.Count; i++)
             { 

@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public partial class Document
     {
         private readonly Dictionary<int, Element> elements = new Dictionary<int, Element>();
         private int nextId = 1;
@@ -56,6 +56,7 @@ namespace Autodesk.Revit.DB
         {
             var json = JObject.Parse(File.ReadAllText(path));
             var doc = new Document { Title = (string)json["Title"] ?? Path.GetFileNameWithoutExtension(path), PathName = Path.GetFullPath(path) };
+            ExtensibleStorage.ExtensibleStorageFile.ReadSchemas(json["Schemas"]);
             foreach (JObject item in (JArray)json["Elements"] ?? new JArray())
             {
                 string className = (string)item["Class"] ?? "Element";
@@ -67,6 +68,7 @@ namespace Autodesk.Revit.DB
                 if (item["Properties"] is JObject props)
                     foreach (var p in props.Properties())
                         element.Properties[p.Name] = p.Value is JValue v ? v.Value : p.Value;
+                ExtensibleStorage.ExtensibleStorageFile.ReadEntities(element, item["Entities"]);
                 doc.AddElement(element);
             }
             doc.IsModified = false;
@@ -79,8 +81,9 @@ namespace Autodesk.Revit.DB
                 new JProperty("Id", e.Id.IntegerValue),
                 new JProperty("Class", e.ClassName),
                 new JProperty("Name", e.Name),
-                new JProperty("Properties", JObject.FromObject(e.Properties)))));
-            File.WriteAllText(path, new JObject(new JProperty("Title", Title), new JProperty("Elements", items)).ToString());
+                new JProperty("Properties", JObject.FromObject(e.Properties)),
+                ExtensibleStorage.ExtensibleStorageFile.WriteEntities(e))));
+            File.WriteAllText(path, new JObject(new JProperty("Title", Title), new JProperty("Elements", items), ExtensibleStorage.ExtensibleStorageFile.WriteSchemas(Elements)).ToString());
             PathName = Path.GetFullPath(path);
             Title = Path.GetFileNameWithoutExtension(path);
             IsModified = false;

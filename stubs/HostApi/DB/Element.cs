@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public class Element
+    public partial class Element
     {
         public Document Document { get; internal set; }
 

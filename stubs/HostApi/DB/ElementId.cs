@@ -7,6 +7,8 @@ namespace Autodesk.Revit.DB
 
         public ElementId(int id) { IntegerValue = id; }
 
+        public ElementId(BuiltInParameter parameter) : this((int)parameter) { }
+
         public int IntegerValue { get; }
 
         public override bool Equals(object obj) { return obj is ElementId other && other.IntegerValue == IntegerValue; }

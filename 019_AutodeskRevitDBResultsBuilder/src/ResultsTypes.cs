@@ -1,0 +1,157 @@
+using System;
+
+namespace Autodesk.Revit.DB.ResultsBuilder
+{
+    /// <summary>
+    /// Results of bars. A bar measurement is named by one of these members and its name is parsed back
+    /// with Enum.TryParse, so the spelling is the stored name.
+    /// </summary>
+    public enum LinearResultType
+    {
+        Unknown,
+            AsBottom, AsLeft, AsRight, AsTop, AxialForce, BarForceDisplacementX, BarForceDisplacementY,
+            BarForceDisplacementZ, BarGeneralDisplacement, BendingMomentY, BendingMomentZ, CrossSectionStressRatio, DR,
+            DX, DY, DZ, DisplacementRx, DisplacementRy, DisplacementRz, DisplacementUx, DisplacementUy, DisplacementUz,
+            FX, FY, FZ, Force, ForceFx, ForceFy, ForceFz, ForceMx, ForceMy, ForceMz, ForceX, ForceY, ForceZ, Fx, Fy, Fz,
+            I_NoLinearResult, IrreducibleReactionKy, IrreducibleReactionKz, LTDLOADBAR, LTDLOADPOINTBAR,
+            LTDREACTIONSLINEAR, LTDREDUCTIONFACTORS, LinearBarReactionsFZ, LinearLoadBarBucklingFZ,
+            LinearLoadPointBarBucklingFZ, LinearLoadReductionPercentageFZ, MX, MY, MZ, MomentX, MomentY, MomentZ, Mx, My,
+            Mz, NodalForceX, NodalForceY, NodalForceZ, NodalMomentXX, NodalMomentYY, NodalMomentZZ, RXB, RXT, RYL, RYR,
+            RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx, ReactionMomentMy,
+            ReactionMomentMz, ReductionFactorMy, SFX, SMAX, SMAXMY, SMAXMZ, SMIN, SMINMY, SMINMZ, SX, SY, SZ, Sfx,
+            ShearForceY, ShearForceZ, Smax, SmaxMy, SmaxMz, Smin, SminMy, SminMz, Strains, Stress, StressFX, StressMax,
+            StressMaxMy, StressMaxMz, StressMin, StressMinMy, StressMinMz, StressShearY, StressShearZ, TAUY, TAUZ,
+            TheoreticalRebar, TorsionMoment, TransvReinfDensity, Ty, Tz, Ux, Uy, Uz, ZXT, ZY, ZYT, ZZ, ZZT,
+            eDeformationX, eDeformationY, eDeformationZ
+    }
+
+    /// <summary>
+    /// Results of surfaces, stored under the member's name like LinearResultType.
+    /// </summary>
+    public enum SurfaceResultType
+    {
+        Unknown,
+            AXB, AXT, AYB, AYT, Angle, AreaDeformationDisplacementMaxType, AreaDeformationDisplacementMinType,
+            AreaDeformationDisplacementsValueType, AreaGeneralDisplacement, AsBottomX, AsBottomY, AsTopX, AsTopY,
+            AxBottom, AxTop, AyBottom, AyTop, CrossSectionStressRatio, DecompositionStrain, DecompositionStress,
+            DeformedShapeX, DeformedShapeY, DeformedShapeZ, DisplacementUx, DisplacementUy, DisplacementUz, Dx, Dy, Dz,
+            ForceMxx, ForceMxy, ForceMyy, ForceNxx, ForceNxy, ForceNyy, ForceQxx, ForceQyy, ForceX, ForceXY, ForceXYZ,
+            ForceY, Fxx, Fxy, Fyy, I_NoSurfaceResult, LTD_LOADPOINTSURF, LTD_LOADSURF, LTD_REACTIONLINEAR, LineReactionX,
+            LineReactionY, LineReactionZ, LinearReactions, MXX, MXY, MYY, MembraneStrainXX, MembraneStrainXY,
+            MembraneStrainYY, MomentX, MomentXY, MomentY, Mxx, Mxy, Myy, NXX, NXY, NYY, NodalForceV1, NodalForceV12,
+            NodalForceV2, NodalMomentV1, NodalMomentV12, NodalMomentV2, PointSurfaceLoadFZ, Principal3, QXX, QYY, Qxx,
+            Qyy, RX, RY, RZ, RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx,
+            ReactionMomentMy, ReactionMomentMz, RebarArea, SXX, SXY, SYY, SoilReactionKz, StrainAbsoluteMax, StrainMax,
+            StrainMin, StressSxx, StressSxy, StressSyy, StressTxx, StressTyy, SurfaceLoadFZ, SurfaceLoadFz,
+            SurfaceReactionsFZ, Sxx, Sxy, Syy, TXX, TYY, Txx, Tyy, USurf, UX, UY, UZ, Ux, Uy, Uz, XX, XY, YY, ZXT, ZYT,
+            ZZ, ZZT
+    }
+
+    /// <summary>
+    /// Results of nodes (vectors), stored under the member's name.
+    /// </summary>
+    public enum NodeResultType
+    {
+        Unknown, Displacement, Rotation, ReactionForce, ReactionMoment, SupportForce, SupportMoment, I_NoNodeResult
+    }
+
+    /// <summary>
+    /// The kind of values a measurement holds: a domain (coordinates), values along bars or on surfaces, vectors.
+    /// </summary>
+    public enum MeasurementResultType
+    {
+            AreaNormalForceState, Bar, BarIndRes, BarNonSymmetric, BarResultsForAll, CombinedReactionForce,
+            CombinedReactionMoment, Diagram, Domain, EdgeLinear, ElementArea, ElementAreaGeometric, ElementGeometric,
+            ElementLinear, Faceted, GlobalMaxMin, LinearResult, LinearResults, NodalData, NodeReaction,
+            ReactionForcesInWorldAxes, ResultLinearBarForce, ResultPointBarForce, ResultPointReactionForce,
+            ResultPointSurfaceForce, ResultSurfaceForce, Surface, SurfaceComponent, SurfaceIndRes, SurfaceIndResForAll,
+            SurfaceLine, SurfaceNonsymmetric, SurfaceResults, SurfaceResultsForAll, UBar, USurf, Vector, VectorBar,
+            VectorSurface, Vectored
+    }
+
+    /// <summary>
+    /// Whether a measurement has values for each load case, one set for the element, or for the package.
+    /// </summary>
+    public enum MeasurementDependencyType
+    {
+        LoadCaseDependent, LoadCaseIndependent, Envelope, ePackage
+    }
+
+    /// <summary>
+    /// The units system values are read back in; Unknown keeps the stored display units.
+    /// </summary>
+    public enum UnitsSystem
+    {
+        Unknown, Metric, Imperial, International, eCustom
+    }
+
+    /// <summary>
+    /// Whether a package still matches the model. The status is stored as its number: Updated reads a
+    /// package written as Evaluated, and Outdated one marked OutOfDate.
+    /// </summary>
+    public enum ResultsStatus
+    {
+        Unknown = 0,
+        Evaluated = 1,
+        OutOfDate = 2,
+        Unaltered = 3,
+        Updated = Evaluated,
+        Outdated = OutOfDate
+    }
+
+    /// <summary>
+    /// The kinds of results a package holds.
+    /// </summary>
+    [Flags]
+    public enum ResultsPackageTypes
+    {
+        None = 0,
+        Static = 1,
+        StaticAnalysis = Static,
+        AnalysisResults = 2,
+        FEA = 4,
+        Gravity = 8,
+        BeamTime = 16,
+        PointReactions = 32,
+        LongTermDeflectionAnalysis = 64,
+        LtdAnalysis = LongTermDeflectionAnalysis,
+        RequiredReinforcement = 128,
+        Reinforcement = RequiredReinforcement,
+        ReinforcementDesign = 256,
+        ReinforcementVerification = 512,
+        TheoreticalReinforcementPrint = 1024,
+        Remote = 2048,
+        All = 4095
+    }
+
+    /// <summary>
+    /// Names of the domain measurements (coordinates of the values): global X, Y, Z, node coordinates,
+    /// and coordinates along lines and reaction lines.
+    /// </summary>
+    public enum DomainResultType
+    {
+        X, Y, Z, XN, YN, ZN, XL_XN, YL_YN, ZL_ZN, XL_XN_Reaction, YL_YN_Reaction, ZL_ZN_Reaction
+    }
+
+    /// <summary>
+    /// How a builder writes a package: as a new one, or into an existing one.
+    /// </summary>
+    public enum CreationMode
+    {
+        modeUnknown, modeCreate, modeUpdate
+    }
+
+    public enum SurfaceGraphDirectionType
+    {
+        Default, CustomLocalPlane
+    }
+
+    public enum PackageSizeType
+    {
+        Unknown, KB, MB
+    }
+}
+
+namespace Autodesk.Revit.DB.ResultsBuilder.Local
+{
+}

@@ -1,0 +1,21 @@
+// Stand-in for the host API: built-in parameter ids (add-ins name them by number) and the host's exceptions.
+namespace Autodesk.Revit.DB
+{
+    public enum BuiltInParameter { INVALID = -1 }
+}
+
+namespace Autodesk.Revit.DB.Analysis
+{
+    /// <summary>The analysis namespace (results display); nothing of it is called yet.</summary>
+    internal static class AnalysisNamespace
+    {
+    }
+}
+
+namespace Autodesk.Revit.Exceptions
+{
+    public class ApplicationException : System.Exception
+    {
+        public ApplicationException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,115 @@
+// Stand-in for the host API: external services. An add-in registers a service and adds servers to it;
+// executing the service (by the key that registration returned) hands the data to a server.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB.ExternalService
+{
+    public enum ExecutionPolicy { SingleThread, Parallel }
+
+    public enum ServerChangeCause { UserAction, DocumentOpened, DocumentClosed }
+
+    public enum DisparityResponse { DoNothing, RunServerUpdater, RevertToSavedServers }
+
+    public enum ExternalServiceResult { Succeeded, Failed, Aborted }
+
+    public class ExternalServiceId
+    {
+        public ExternalServiceId(Guid guid) { Guid = guid; }
+
+        public Guid Guid { get; }
+
+        public override bool Equals(object obj) { return obj is ExternalServiceId other && other.Guid == Guid; }
+
+        public override int GetHashCode() { return Guid.GetHashCode(); }
+    }
+
+    public interface IExternalData
+    {
+    }
+
+    public interface IExternalServer
+    {
+        string GetDescription();
+        string GetName();
+        Guid GetServerId();
+        ExternalServiceId GetServiceId();
+        string GetVendorId();
+    }
+
+    public interface IExternalService
+    {
+        string GetDescription();
+        string GetName();
+        ExternalServiceId GetServiceId();
+        string GetVendorId();
+        bool IsValidServer(IExternalServer server);
+        void OnServersChanged(Document document, ServerChangeCause cause, IList<Guid> oldServers);
+        DisparityResponse OnServersDisparity(Document document, IList<Guid> oldServers);
+    }
+
+    public interface IMultiServerService : IExternalService
+    {
+        bool CanExecute(IExternalServer server, Document document, IExternalData data);
+        bool Execute(IExternalServer server, Document document, IExternalData data);
+    }
+
+    public class ExternalServiceOptions
+    {
+        public bool IsRecordable { get; set; } = true;
+    }
+
+    /// <summary>A registered service and its servers.</summary>
+    public abstract class ExternalService
+    {
+        internal ExternalService(IExternalService service) { Service = service; }
+
+        internal IExternalService Service { get; }
+
+        internal readonly List<IExternalServer> servers = new List<IExternalServer>();
+
+        public ExternalServiceId ServiceId => Service.GetServiceId();
+
+        public void AddServer(IExternalServer server)
+        {
+            if (!Service.IsValidServer(server)) throw new ArgumentException("The server is not valid for service " + Service.GetName() + ".");
+            if (servers.Any(s => s.GetServerId() == server.GetServerId())) throw new ArgumentException("The server is already added.");
+            servers.Add(server);
+        }
+
+        public IList<Guid> GetRegisteredServerIds() { return servers.Select(s => s.GetServerId()).ToList(); }
+    }
+
+    public class MultiServerService : ExternalService
+    {
+        internal MultiServerService(IMultiServerService service) : base(service) { }
+    }
+
+    public static class ExternalServiceRegistry
+    {
+        private static readonly Dictionary<Guid, ExternalService> services = new Dictionary<Guid, ExternalService>();
+
+        /// <summary>Registers a multi-server service; returns the key that executes it.</summary>
+        public static Guid RegisterService(IMultiServerService service, ExternalServiceOptions options, ExecutionPolicy policy)
+        {
+            if (services.Values.Any(s => s.ServiceId.Equals(service.GetServiceId()))) throw new ArgumentException("The service " + service.GetName() + " is already registered.");
+            Guid key = Guid.NewGuid();
+            services[key] = new MultiServerService(service);
+            Console.WriteLine("service registered: " + service.GetName());
+            return key;
+        }
+
+        public static ExternalService GetService(ExternalServiceId id) { return services.Values.FirstOrDefault(s => s.ServiceId.Equals(id)); }
+
+        /// <summary>Executes the service registered under this key on its server of this id.</summary>
+        public static ExternalServiceResult ExecuteService(Guid executionKey, Guid serverId, IExternalData data)
+        {
+            if (!services.TryGetValue(executionKey, out var service)) throw new ArgumentException("No service is registered under this execution key.");
+            var multi = (IMultiServerService)service.Service;
+            var server = service.servers.FirstOrDefault(s => s.GetServerId() == serverId);
+            if (server == null || !multi.CanExecute(server, null, data)) return ExternalServiceResult.Failed;
+            return multi.Execute(server, null, data) ? ExternalServiceResult.Succeeded : ExternalServiceResult.Failed;
+        }
+    }
+}

@@ -1,0 +1,117 @@
+// Part 019: the results store, packages of analysis results in a document's extensible storage,
+// started by the host stand-in through its manifest and read back through ResultsAccess.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExternalService;
+using Autodesk.Revit.DB.ResultsBuilder;
+using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
+using Xunit;
+
+namespace Tests
+{
+    public class ResultsBuilderTests
+    {
+        // A beam (1), two load cases, a combination ULS = 1.35 DL + 1.5 LL, an envelope of DL x1.0, DL x1.35
+        // and LL x1.5, a point load (6) and a slab (7).
+        private const string Model = @"{""Title"": ""Frame"", ""Elements"": [
+            {""Id"": 1, ""Class"": ""FamilyInstance"", ""Name"": ""Beam""},
+            {""Id"": 2, ""Class"": ""LoadCase"", ""Name"": ""DL""},
+            {""Id"": 3, ""Class"": ""LoadCase"", ""Name"": ""LL""},
+            {""Id"": 4, ""Class"": ""LoadCombination"", ""Name"": ""ULS"", ""Properties"": {""Type"": ""Combination"", ""Components"": [{""Id"": 2, ""Factor"": 1.35}, {""Id"": 3, ""Factor"": 1.5}]}},
+            {""Id"": 5, ""Class"": ""LoadCombination"", ""Name"": ""ENV"", ""Properties"": {""Type"": ""Envelope"", ""Components"": [{""Id"": 2, ""Factor"": 1.0}, {""Id"": 2, ""Factor"": 1.35}, {""Id"": 3, ""Factor"": 1.5}]}},
+            {""Id"": 6, ""Class"": ""PointLoad"", ""Name"": ""P1"", ""Properties"": {""Fz"": -10.0}},
+            {""Id"": 7, ""Class"": ""Floor"", ""Name"": ""Slab""}]}";
+
+        private static readonly ElementId Beam = new ElementId(1), DL = new ElementId(2), LL = new ElementId(3), ULS = new ElementId(4), ENV = new ElementId(5), Slab = new ElementId(7);
+
+        private static readonly object serviceLock = new object();
+
+        private static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "rb-" + Guid.NewGuid().ToString("N") + "-" + name); }
+
+        /// <summary>A model document; ResultsAccess runs the results service, which the application registers at start.</summary>
+        private static Document OpenModel()
+        {
+            lock (serviceLock)
+                if (ExternalServiceRegistry.GetService(ResultsProviderService.Id) == null) ResultsProviderService.RegisterService();
+            string path = TempFile("model.json");
+            File.WriteAllText(path, Model);
+            return Document.Open(path);
+        }
+
+        private static void AddBeamAndSlabResults(ResultsPackageBuilder builder)
+        {
+            builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("Y", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("Z", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("FX", MeasurementResultType.Bar, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("MXX", MeasurementResultType.Surface, SpecTypeId.LinearMoment, UnitTypeId.NewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
+            foreach (var load in new[] { DL, LL })
+            {
+                builder.SetValues(Beam, load, "X", MeasurementResultType.Domain, new[] { 0.0, 2, 4 });
+                builder.SetValues(Slab, load, "X", MeasurementResultType.Domain, new[] { 0.0, 1, 0 });
+                builder.SetValues(Slab, load, "Y", MeasurementResultType.Domain, new[] { 0.0, 0, 1 });
+                builder.SetValues(Slab, load, "Z", MeasurementResultType.Domain, new[] { 0.0, 0, 0 });
+            }
+            builder.SetValues(Beam, DL, "FX", MeasurementResultType.Bar, new[] { 10.0, 20, 30 });
+            builder.SetValues(Beam, LL, "FX", MeasurementResultType.Bar, new[] { -4.0, 0, 8 });
+            builder.SetValues(Slab, DL, "MXX", MeasurementResultType.Surface, new[] { 1.0, 2, 3 });
+            builder.SetValues(Slab, LL, "MXX", MeasurementResultType.Surface, new[] { -1.0, 0, 5 });
+        }
+
+        /// <summary>Writes a package with beam and slab results for DL and LL into the document's storage.</summary>
+        private static Guid WritePackage(Document doc)
+        {
+            Guid guid = Guid.NewGuid();
+            var transaction = new Transaction(doc, "results");
+            transaction.Start();
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Static", UnitsSystem.Metric, ResultsPackageTypes.Static);
+            AddBeamAndSlabResults(builder);
+            builder.Finish();
+            transaction.Commit();
+            return guid;
+        }
+
+        private static double[] Values(LineGraph graph) { return graph.Points.Select(p => Math.Round(p.V, 6)).ToArray(); }
+
+        [Fact]
+        public void HostStartsTheApplicationAndRegistersItsService()
+        {
+            string output = HostRunner.Run("");
+            Assert.Contains("service registered: ResultsBuilderService", output);
+            Assert.Contains("started Results Builder: Succeeded", output);
+        }
+
+        [Fact]
+        public void StoredPackageReadsBackGraphsCombinationExtremesAndEnvelope()
+        {
+            Document doc = OpenModel();
+            Guid guid = WritePackage(doc);
+
+            // A fresh access reads the package from storage.
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+            Assert.Equal("Static", package.Name);
+            Assert.Equal(new[] { Beam, Slab }, package.ElementIds.OrderBy(e => e.IntegerValue));
+            Assert.Equal(ResultsStatus.Updated, package.GetResultsStatus());
+
+            IList<LineGraph> graphs = package.GetLineGraphs(new[] { Beam }, new[] { DL, LL, ULS }, new[] { LinearResultType.FX });
+            Assert.Equal(new[] { 10.0, 20, 30 }, Values(graphs.Single(g => g.LoadId == DL)));
+            Assert.Equal(new[] { 0.0, 2, 4 }, graphs.Single(g => g.LoadId == DL).Points.Select(p => Math.Round(p.U, 6)));
+            Assert.Equal(new[] { 7.5, 27, 52.5 }, Values(graphs.Single(g => g.LoadId == ULS)));
+
+            Assert.True(package.GetLineGraphsExtremes(new[] { DL, LL }, new[] { LinearResultType.FX }, out double min, out double max));
+            Assert.Equal(-4, min, 6);
+            Assert.Equal(30, max, 6);
+
+            LineGraphEnvelope envelope = package.GetLineGraphsEnvelopes(new[] { Beam }, new[] { ENV }, new[] { LinearResultType.FX }).Single();
+            Assert.Equal(new[] { 13.5, 27, 40.5 }, envelope.TopPoints.Select(p => Math.Round(p.V, 6)));
+            Assert.Equal(new[] { -6.0, 0, 12 }, envelope.BottomPoints.Select(p => Math.Round(p.V, 6)));
+
+            IList<SurfaceGraph> surfaces = package.GetSurfaceGraphs(new[] { Slab }, new[] { DL, LL }, new[] { SurfaceResultType.MXX });
+            Assert.Equal(new[] { -1.0, 0, 5 }, surfaces.Single(g => g.LoadId == LL).Values.Select(v => Math.Round(v, 6)));
+            Assert.Equal(new[] { 1.0, 2, 3 }, surfaces.Single(g => g.LoadId == DL).Values.Select(v => Math.Round(v, 6)));
+        }
+    }
+}
