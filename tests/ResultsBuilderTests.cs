@@ -84,6 +84,25 @@ namespace Tests
             Assert.Contains("started Results Builder: Succeeded", output);
         }
 
+        private static ResultsStatus StatusIn(string path, Guid guid)
+        {
+            return ResultsAccess.CreateResultsAccess(Document.Open(path)).GetResultsPackage(guid).GetResultsStatus();
+        }
+
+        [Fact]
+        public void ChangingALoadInTheHostMarksThePackageOutOfDateAndOtherChangesDoNot()
+        {
+            Document doc = OpenModel();
+            Guid guid = WritePackage(doc);
+            string model = TempFile("frame.json"), slabChanged = TempFile("slab.json"), loadChanged = TempFile("load.json");
+            doc.SaveAs(model);
+
+            string output = HostRunner.Run("open " + model + "\nset 7 Thickness 0.3\nsave " + slabChanged + "\nset 6 Fz -12\nsave " + loadChanged);
+            Assert.Contains("set Fz of element 6", output);
+            Assert.Equal(ResultsStatus.Updated, StatusIn(slabChanged, guid));
+            Assert.Equal(ResultsStatus.Outdated, StatusIn(loadChanged, guid));
+        }
+
         [Fact]
         public void StoredPackageReadsBackGraphsCombinationExtremesAndEnvelope()
         {

@@ -22,8 +22,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         private static Type TypeOf(JToken name) { return name == null || name.Type == JTokenType.Null ? null : types[(string)name]; }
 
-        /// <summary>The schemas of the elements' entities, with the sub-schemas their fields name.</summary>
-        public static JProperty WriteSchemas(IEnumerable<Element> elements)
+        /// <summary>The schemas of the elements' entities, with the sub-schemas their fields name (none when no element has an entity).</summary>
+        public static JProperty[] WriteSchemas(IEnumerable<Element> elements)
         {
             var found = new Dictionary<Guid, Schema>();
             var pending = new Stack<Schema>(elements.SelectMany(e => e.Entities).Select(e => e.Schema));
@@ -34,14 +34,14 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
                 found.Add(schema.GUID, schema);
                 foreach (Field f in schema.fields.Where(f => f.SubSchemaGUID != Guid.Empty)) pending.Push(Schema.Lookup(f.SubSchemaGUID));
             }
-            if (found.Count == 0) return null;
-            return new JProperty("Schemas", new JArray(found.Values.Select(s => new JObject(
+            if (found.Count == 0) return new JProperty[0];
+            return new[] { new JProperty("Schemas", new JArray(found.Values.Select(s => new JObject(
                 new JProperty("Guid", s.GUID.ToString()), new JProperty("Name", s.SchemaName), new JProperty("VendorId", s.VendorId),
                 new JProperty("Documentation", s.Documentation), new JProperty("ApplicationGuid", s.ApplicationGUID.ToString()),
                 new JProperty("Fields", new JArray(s.fields.Select(f => new JObject(
                     new JProperty("Name", f.FieldName), new JProperty("Container", f.ContainerType.ToString()),
                     new JProperty("KeyType", NameOf(f.KeyType)), new JProperty("ValueType", NameOf(f.ValueType)),
-                    new JProperty("SubSchema", f.SubSchemaGUID.ToString()), new JProperty("Spec", f.Spec.TypeId)))))))));
+                    new JProperty("SubSchema", f.SubSchemaGUID.ToString()), new JProperty("Spec", f.Spec.TypeId))))))))) };
         }
 
         public static void ReadSchemas(JToken schemas)
@@ -68,10 +68,10 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             }
         }
 
-        public static JProperty WriteEntities(Element element)
+        public static JProperty[] WriteEntities(Element element)
         {
             var entities = element.Entities.ToList();
-            return entities.Count == 0 ? null : new JProperty("Entities", new JArray(entities.Select(WriteEntity)));
+            return entities.Count == 0 ? new JProperty[0] : new[] { new JProperty("Entities", new JArray(entities.Select(WriteEntity))) };
         }
 
         public static void ReadEntities(Element element, JToken entities)
@@ -100,7 +100,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             switch (field.ContainerType)
             {
                 case ContainerType.Array: return new JArray(((IEnumerable)value).Cast<object>().Select(WriteSimple));
-                case ContainerType.Map: return new JArray(((IDictionary)value).Cast<DictionaryEntry>().Select(p => new JArray(WriteSimple(p.Key), WriteSimple(p.Value))));
+                case ContainerType.Map: return new JArray(((Dictionary<object, object>)value).Select(p => new JArray(WriteSimple(p.Key), WriteSimple(p.Value))));
                 default: return WriteSimple(value);
             }
         }
