@@ -132,5 +132,139 @@ namespace Tests
             Assert.Equal(new[] { -1.0, 0, 5 }, surfaces.Single(g => g.LoadId == LL).Values.Select(v => Math.Round(v, 6)));
             Assert.Equal(new[] { 1.0, 2, 3 }, surfaces.Single(g => g.LoadId == DL).Values.Select(v => Math.Round(v, 6)));
         }
+        [Fact]
+        public void UpdateNeedsThePasswordAndKeepsTheStoredLoadCases()
+        {
+            Document doc = OpenModel();
+            ResultsAccess access = ResultsAccess.CreateResultsAccess(doc);
+            Guid guid = Guid.NewGuid();
+            var transaction = new Transaction(doc, "results");
+            transaction.Start();
+            ResultsPackageBuilder builder = access.CreateResultsPackage(guid, "Locked", UnitsSystem.Metric, ResultsPackageTypes.Static, "pw");
+            builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("FX", MeasurementResultType.Bar, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
+            builder.SetValues(Beam, DL, "X", MeasurementResultType.Domain, new[] { 0.0, 4 });
+            builder.SetValues(Beam, DL, "FX", MeasurementResultType.Bar, new[] { 1.0, 2 });
+            builder.Finish();
+
+            Assert.Throws<ArgumentException>(() => access.CreateResultsPackage(guid, "Again", UnitsSystem.Metric, ResultsPackageTypes.Static));
+            Assert.Throws<ArgumentException>(() => access.UpdateResultsPackage(guid, "wrong"));
+            builder = access.UpdateResultsPackage(guid, "pw");
+            builder.SetValues(Beam, LL, "X", MeasurementResultType.Domain, new[] { 0.0, 4 });
+            builder.SetValues(Beam, LL, "FX", MeasurementResultType.Bar, new[] { 3.0, 4 });
+            builder.Finish();
+            transaction.Commit();
+
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+            Assert.Equal(new[] { DL, LL }, package.LoadCaseIds.OrderBy(l => l.IntegerValue));
+            IList<LineGraph> graphs = package.GetLineGraphs(new[] { Beam }, new[] { DL, LL }, new[] { LinearResultType.FX });
+            Assert.Equal(new[] { 1.0, 2 }, Values(graphs.Single(g => g.LoadId == DL)));
+            Assert.Equal(new[] { 3.0, 4 }, Values(graphs.Single(g => g.LoadId == LL)));
+        }
+
+        [Fact]
+        public void DeletingAPackageClearsItsStorageAndUnknownPackagesThrow()
+        {
+            Document doc = OpenModel();
+            Guid guid = WritePackage(doc);
+            ResultsAccess access = ResultsAccess.CreateResultsAccess(doc);
+            var deleted = new List<Guid>();
+            EventHandler<PackagesDeletedEventArgs> handler = (sender, e) => deleted.AddRange(e.DeletedPackages);
+            ResultsAccess.PackagesDeleted += handler;
+            try
+            {
+                access.DeleteResultsPackage(guid);
+            }
+            finally
+            {
+                ResultsAccess.PackagesDeleted -= handler;
+            }
+            Assert.Equal(new[] { guid }, deleted);
+            Assert.Empty(doc.Elements.OfType<Autodesk.Revit.DB.ExtensibleStorage.DataStorage>());
+            Assert.Null(ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid));
+            Assert.Throws<ArgumentException>(() => access.DeleteResultsPackage(guid));
+        }
+
+        [Fact]
+        public void ResultsOfAnElementMissingFromTheDocumentAreRefused()
+        {
+            Document doc = OpenModel();
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(Guid.NewGuid(), "Stale", UnitsSystem.Metric, ResultsPackageTypes.Static);
+            builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.SetValues(new ElementId(99), DL, "X", MeasurementResultType.Domain, new[] { 0.0, 1 });
+            Assert.Throws<ArgumentException>(() => builder.Finish());
+            Assert.Empty(doc.Elements.OfType<Autodesk.Revit.DB.ExtensibleStorage.DataStorage>());
+        }
+
+        /// <summary>A provider of one static package that another add-in would register; it answers synchronously only.</summary>
+        private class TestProvider : ResultsProviderBase
+        {
+            private readonly Guid guid = Guid.NewGuid();
+
+            public ResultsPackageDescriptor Descriptor;
+
+            public override Guid GUID => guid;
+            public override string Name => "Test provider " + guid;
+            public override string VendorId => "TEST";
+            public override string VendorDescription => "Test results";
+
+            public override List<ResultsPackageDescriptor> Get(Autodesk.Revit.DB.ResultsBuilder.RemoteResults.GetType type, Document document, ControlType controlType = ControlType.Sync)
+            {
+                return controlType == ControlType.Sync ? base.Get(type, document, controlType) : null;
+            }
+
+            public override List<ResultsPackageDescriptor> OnGet(Autodesk.Revit.DB.ResultsBuilder.RemoteResults.GetType type, Document document, ControlType controlType = ControlType.Sync)
+            {
+                return new List<ResultsPackageDescriptor> { Descriptor };
+            }
+
+            public override void OnLoad(ICollection<ResultsPackage> packages, Document document, ControlType controlType = ControlType.Sync)
+            {
+                foreach (ResultsPackage package in packages)
+                {
+                    ResultsPackageBuilder builder = RemoteResultsAccess.CreateRemoteResultsAccess(document).CreateResultsPackageBuilder(package);
+                    builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+                    builder.AddMeasurement("FX", MeasurementResultType.Bar, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
+                    builder.SetValues(Beam, DL, "X", MeasurementResultType.Domain, new[] { 0.0, 2, 4 });
+                    builder.SetValues(Beam, DL, "FX", MeasurementResultType.Bar, new[] { 10.0, 20, 30 });
+                    builder.SetValues(Beam, LL, "X", MeasurementResultType.Domain, new[] { 0.0, 2, 4 });
+                    builder.SetValues(Beam, LL, "FX", MeasurementResultType.Bar, new[] { -4.0, 0, 8 });
+                    builder.Finish();
+                }
+            }
+
+            public override void OnQuery(ResultsPackage package, ICollection<ElementId> elements, ICollection<ElementId> loads, ICollection<LinearResultType> resultsTypes, Document document, ControlType controlType = ControlType.Sync) { }
+            public override void OnQuery(ResultsPackage package, ICollection<ElementId> elements, ICollection<ElementId> loads, ICollection<string> resultsNames, Document document, ControlType controlType = ControlType.Sync) { }
+            public override void OnQuery(ResultsPackage package, ICollection<ElementId> elements, ICollection<ElementId> loads, ICollection<SurfaceResultType> resultsTypes, Document document, ControlType controlType = ControlType.Sync) { }
+            public override void OnQuery(ResultsPackage package, ICollection<ElementId> elements, ICollection<ElementId> loads, ICollection<NodeResultType> resultsTypes, Document document, ControlType controlType = ControlType.Sync) { }
+            public override object OnAction(ProviderAction action, object actionObject = null) { return null; }
+        }
+
+        [Fact]
+        public void ARegisteredProviderHandsInAPackageThatLoadsAndReadsLikeAStoredOne()
+        {
+            Document doc = OpenModel();
+            var provider = new TestProvider();
+            provider.Descriptor = new ResultsPackageDescriptor(provider, "Remote", Guid.NewGuid(), "remote-1", UnitsSystem.Metric);
+            ResultsProvidersManager.Register(provider);
+            try
+            {
+                Assert.Throws<ArgumentException>(() => ResultsProvidersManager.Register(provider));
+                RemoteResultsAccess access = RemoteResultsAccess.CreateRemoteResultsAccess(doc);
+                ResultsPackageDescriptor descriptor = access.ResultsDescriptors.Single(d => d.Provider == provider);
+
+                ResultsPackage package = access.CreateResultsPackage(descriptor);
+                Assert.True(package.IsProviderPackage);
+                Assert.Equal(ResultsPackageState.Loaded, descriptor.State);
+                Assert.Equal("TEST", package.VendorId);
+                IList<LineGraph> graphs = package.GetLineGraphs(new[] { Beam }, new[] { LL, ULS }, new[] { LinearResultType.FX });
+                Assert.Equal(new[] { -4.0, 0, 8 }, Values(graphs.Single(g => g.LoadId == LL)));
+                Assert.Equal(new[] { 7.5, 27, 52.5 }, Values(graphs.Single(g => g.LoadId == ULS)));
+            }
+            finally
+            {
+                ResultsProvidersManager.UnRegister(provider);
+            }
+        }
     }
 }
