@@ -1,7 +1,7 @@
 // Stand-in for the host API: built-in parameter ids (add-ins name them by number) and the host's exceptions.
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInParameter { INVALID = -1 }
+    public enum BuiltInParameter { }
 }
 
 namespace Autodesk.Revit.DB.Analysis

@@ -89,7 +89,7 @@ namespace Autodesk.Revit.ApplicationServices
 
 namespace Autodesk.Revit.DB.Events
 {
-    public enum UndoOperation { TransactionCommitted, TransactionUndone, TransactionRedone, TransactionRolledBack }
+    public enum UndoOperation { TransactionUndone, TransactionRedone }
 
     public class DocumentCreatedEventArgs : EventArgs
     {

@@ -24,20 +24,13 @@ namespace Autodesk.Revit.DB
 
         public XYZ CrossProduct(XYZ o) { return new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X); }
 
-        public double DotProduct(XYZ o) { return X * o.X + Y * o.Y + Z * o.Z; }
-
         public XYZ Multiply(double f) { return new XYZ(X * f, Y * f, Z * f); }
-
-        public XYZ Normalize() { double l = GetLength(); return l == 0 ? this : Multiply(1 / l); }
 
         public bool IsAlmostEqualTo(XYZ o) { return (this - o).GetLength() < 1e-9; }
 
         public static XYZ operator -(XYZ a, XYZ b) { return new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
-        public static XYZ operator +(XYZ a, XYZ b) { return new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static XYZ operator -(XYZ a) { return new XYZ(-a.X, -a.Y, -a.Z); }
         public static XYZ operator *(XYZ a, double f) { return a.Multiply(f); }
-
-        public override string ToString() { return "(" + X + ", " + Y + ", " + Z + ")"; }
     }
 
     public class UV

@@ -6,26 +6,20 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ChangePriority { Annotations, DetailComponents, FloorsRoofsStructuralWalls, FreeStandingComponents, GridsLevelsReferencePlanes, MEPAccessoriesFittingsSegmentsWires, MEPCalculations, MEPFixtures, MEPSystems, RoomsSpacesZones, Rebar, Structure, Views }
+    public enum ChangePriority { Structure }
 
     public class AddInId
     {
         public AddInId(Guid guid) { Guid = guid; }
 
         public Guid Guid { get; }
-
-        public Guid GetGUID() { return Guid; }
     }
 
     public class UpdaterId
     {
-        public UpdaterId(AddInId addInId, Guid guid) { AddInId = addInId; Guid = guid; }
-
-        public AddInId AddInId { get; }
+        public UpdaterId(AddInId addInId, Guid guid) { Guid = guid; }
 
         public Guid Guid { get; }
-
-        public Guid GetGUID() { return Guid; }
 
         public override bool Equals(object obj) { return obj is UpdaterId other && other.Guid == Guid; }
 
@@ -41,7 +35,8 @@ namespace Autodesk.Revit.DB
         string GetUpdaterName();
     }
 
-    /// <summary>A kind of change: an element added, deleted, changed at all, its geometry, or one parameter (a property named by the parameter id).</summary>
+    /// <summary>A kind of change: an element added, deleted, changed at all, its geometry, or one parameter (a property named by the parameter id).
+    /// The stand-in's elements have no geometry, so a geometry change never happens.</summary>
     public class ChangeType
     {
         internal enum Kind { Addition, Deletion, Any, Geometry, Parameter }
@@ -144,10 +139,10 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum TransactionStatus { Uninitialized, Started, Committed, RolledBack }
+    public enum TransactionStatus { Started, Committed }
 
     /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters.</summary>
-    public class Transaction : IDisposable
+    public class Transaction
     {
         private readonly Document document;
         private Dictionary<Element, Dictionary<string, string>> before;
@@ -158,10 +153,6 @@ namespace Autodesk.Revit.DB
         public Transaction(Document document, string name) : this(document) { this.name = name; }
 
         public void SetName(string name) { this.name = name; }
-
-        public string GetName() { return name; }
-
-        public TransactionStatus GetStatus() { return before == null ? TransactionStatus.Uninitialized : TransactionStatus.Started; }
 
         public TransactionStatus Start()
         {
@@ -188,8 +179,6 @@ namespace Autodesk.Revit.DB
             UpdaterRegistry.Run(document, added, deleted, modified);
             return TransactionStatus.Committed;
         }
-
-        public void Dispose() { before = null; }
 
         private static Dictionary<string, string> Snapshot(Element e)
         {

@@ -6,13 +6,13 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExternalService
 {
-    public enum ExecutionPolicy { SingleThread, Parallel }
+    public enum ExecutionPolicy { Parallel }
 
-    public enum ServerChangeCause { UserAction, DocumentOpened, DocumentClosed }
+    public enum ServerChangeCause { UserAction }
 
-    public enum DisparityResponse { DoNothing, RunServerUpdater, RevertToSavedServers }
+    public enum DisparityResponse { RunServerUpdater }
 
-    public enum ExternalServiceResult { Succeeded, Failed, Aborted }
+    public enum ExternalServiceResult { Succeeded, Failed }
 
     public class ExternalServiceId
     {
@@ -77,8 +77,6 @@ namespace Autodesk.Revit.DB.ExternalService
             if (servers.Any(s => s.GetServerId() == server.GetServerId())) throw new ArgumentException("The server is already added.");
             servers.Add(server);
         }
-
-        public IList<Guid> GetRegisteredServerIds() { return servers.Select(s => s.GetServerId()).ToList(); }
     }
 
     public class MultiServerService : ExternalService
