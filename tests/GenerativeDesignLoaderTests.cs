@@ -21,13 +21,14 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("2022.1")]  // accepted: loads the main library instead of binding
-        [InlineData("2022.")]   // the gate throws on the missing digit; startup still succeeds
-        public void OtherVersionsNeverShowTheUpgradeNotice(string subVersion)
+        [InlineData("2022.1", true)]   // accepted: loads the main library (029), which binds the commands itself
+        [InlineData("2022.", false)]   // the gate throws on the missing digit; startup still succeeds, nothing bound
+        public void OtherVersionsNeverShowTheUpgradeNotice(string subVersion, bool mainLibraryLoaded)
         {
-            string output = HostRunner.Run("new\nrun ID_GENERATIVE_DESIGN_CREATE_STUDY", Version(subVersion));
+            string output = HostRunner.Run("buttons\nnew\nrun ID_GENERATIVE_DESIGN_CREATE_STUDY", Version(subVersion));
             Assert.Contains("started Generative Design loader: Succeeded", output);
             Assert.DoesNotContain("Upgrade required", output);
+            Assert.Equal(mainLibraryLoaded, output.Contains("bound ID_GENERATIVE_DESIGN_CREATE_STUDY"));
         }
     }
 }

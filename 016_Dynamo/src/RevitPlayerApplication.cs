@@ -9,6 +9,7 @@ using System.IO;
 using ProtoCore;
 using Autodesk.Revit.ApplicationServices;
 using Dynamo.Applications;
+using Dynamo.Applications.Player;
 using Dynamo.Models;
 using Dynamo.ViewModels;
 using DynamoPlayer;

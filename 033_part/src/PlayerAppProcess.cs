@@ -9,7 +9,8 @@ public class PlayerAppProcess
         {
             None,
             Starting,
-            Started
+            Started,
+            Shutdown = None, closed = None, Active = Started
         }
 
         private Process playerProcess;

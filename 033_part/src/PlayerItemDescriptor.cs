@@ -15,7 +15,16 @@ public class PlayerItemDescriptor
             WaitForClean,
             Cleaning,
             WaitForSave,
-            Saving
+            Saving,
+            // the same states under the names that the player add-ins use
+            Run = WaitForRun, RunCompleted = Running, OpenEditor = WaitForEdit, EditorOpened = Editing,
+            CommandToExtractNodeInfo = WaitForNodesInfo, CommandExtractNodeInfo = NodesInfoRetrieving,
+            CommandToExecuteNode = WaitForNodeExecution, CommandExecutedNode = NodeExecuting,
+            CommandToClear = WaitForClean, CommandCleared = Cleaning, CommandToSave = WaitForSave, CommandSaved = Saving,
+            InProgress = Running, InProgressDynamoStarting = Editing, InProgressDynamoLoadingGraph = NodesInfoRetrieving,
+            InProgressDynamoEvaluating = NodeExecuting, InProgressDynamoRefreshingLoadNode = Cleaning, InProgressRefreshingLoadNode = Saving,
+            Scheduled = WaitForRun, ScheduledDynamoStarting = WaitForEdit, ScheduledDynamoWaitingLoad = WaitForNodesInfo,
+            ScheduledDynamoWaitingForGraphsDynamoToFinish = WaitForNodeExecution
         };
 
         public enum RunningEngine

@@ -18,7 +18,8 @@ public class PlayerServer
     {
         None,
         GDRevit,
-        GDExtension
+        GDExtension,
+        Revit = GDRevit, Core = GDExtension
     }
 
     public PlayerAppProcess AppProcess { get; set; }
@@ -53,7 +54,7 @@ public class PlayerServer
     { 
         get
         {
-            return !IsRunning ? -1 : ((IPEndPoint)_server.LocalEndpoint).Port;
+            return !IsRunning ? -1 : ((IPEndPoint)System.Linq.Enumerable.First(_server.LocalEndpoints)).Port;
         }
     }
 
@@ -65,15 +66,15 @@ public class PlayerServer
         }
 
         var endpoint = new IPEndPoint(IPAddress.Loopback, 0);
-        _server = new WebSocketListener(endpoint, new WebSocketListenerOptions { SubProtocols = new[] { "text" } });
+        var options = new WebSocketListenerOptions { SubProtocols = new[] { "text" } };
 
-        var rfc6455 = new vtortola.WebSockets.Rfc6455.WebSocketFactoryRfc6455(_server);
-        _server.Standards.RegisterStandard(rfc6455);
-
-        _server.Start();
+        var rfc6455 = new vtortola.WebSockets.Rfc6455.WebSocketFactoryRfc6455();
+        options.Standards.Add(rfc6455);
+        _server = new WebSocketListener(endpoint, options);
+        _server.StartAsync().Wait();
         StartedBy = startedBy;
 
-        AppProcess.Port = ((IPEndPoint)_server.LocalEndpoint).Port;
+        AppProcess.Port = ((IPEndPoint)System.Linq.Enumerable.First(_server.LocalEndpoints)).Port;
 
         Logger.reportStatus("Mono Echo Server started at " + endpoint.ToString());
 
@@ -133,7 +134,7 @@ public class PlayerServer
             Logger.reportError("Error Handling connection: " + ex.GetBaseException().Message);
             try
             {
-                ws.Close();
+                ws.CloseAsync();
             }
             catch { }
         }

@@ -99,6 +99,7 @@ namespace Host
                         if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
                         ActiveDocument.SaveAs(argument);
                         Console.WriteLine("saved " + ActiveDocument.PathName);
+                        application.RaiseDocumentSavedAs(ActiveDocument);
                         break;
                     case "buttons":
                         foreach (string name in commands.Keys) Console.WriteLine("command " + name);
@@ -127,8 +128,10 @@ namespace Host
 
         private void Activate(Document document)
         {
+            View previous = ActiveDocument == null ? null : new View(ActiveDocument);
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, new View(document));
         }
 
         private void Run(string name)
@@ -152,6 +155,7 @@ namespace Host
 
         private void Shutdown()
         {
+            uiControlledApplication.RaiseApplicationClosing(uiApplication);
             foreach (object instance in applications)
             {
                 try

@@ -2,6 +2,7 @@ using Autodesk.Revit.UI;
 
 using Autodesk.Revit.UI.Events;
 using Dynamo.Applications;
+using Dynamo.Applications.Player;
 
 namespace DynamoPlayer
 {

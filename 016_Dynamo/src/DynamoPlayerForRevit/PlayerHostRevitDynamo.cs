@@ -1,5 +1,6 @@
 using Autodesk.Revit.UI;
 using Dynamo.Applications;
+using Dynamo.Applications.Player;
 using System;
 using System.Security.Cryptography;
 

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public class ControlledApplication
+    public partial class ControlledApplication
     {
         /// <summary>The host's version numbers come from the settings HOST_VERSION_NUMBER and HOST_SUBVERSION_NUMBER.</summary>
         public ControlledApplication()

@@ -15,7 +15,7 @@ namespace Autodesk.Revit.UI
         Result OnShutdown(UIControlledApplication application);
     }
 
-    public class UIControlledApplication
+    public partial class UIControlledApplication
     {
         public UIControlledApplication(ControlledApplication application) { ControlledApplication = application; }
 
@@ -43,7 +43,7 @@ namespace Autodesk.Revit.UI
         }
     }
 
-    public class UIApplication
+    public partial class UIApplication
     {
         public UIApplication(UIControlledApplication application) { ControlledApplication = application; }
 
@@ -52,7 +52,7 @@ namespace Autodesk.Revit.UI
         public UIDocument ActiveUIDocument { get; set; }
     }
 
-    public class UIDocument
+    public partial class UIDocument
     {
         public UIDocument(Document document) { Document = document; }
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System;
+using DynamoPlayerForRevit;
 
 namespace Dynamo.Applications.Player
 {

@@ -1,0 +1,67 @@
+// Stand-in for the host API: the application's language, build, document events and session object.
+// The language comes from the setting HOST_LANGUAGE (a LanguageType name, default English_USA), the build
+// from HOST_VERSION_BUILD.
+using System;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    public enum LanguageType
+    {
+        Unknown, English_USA, German, Spanish, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese,
+        Korean, Russian, Czech, Polish, Hungarian, Brazilian_Portuguese, English_GB
+    }
+
+    public partial class ControlledApplication
+    {
+        public LanguageType Language =>
+            Enum.TryParse(Environment.GetEnvironmentVariable("HOST_LANGUAGE"), out LanguageType language) ? language : LanguageType.English_USA;
+
+        public string VersionBuild => Environment.GetEnvironmentVariable("HOST_VERSION_BUILD") ?? SubVersionNumber;
+
+        public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
+
+        public event EventHandler<DocumentSavedAsEventArgs> DocumentSavedAs;
+
+        /// <summary>Raised by the host program before a document closes.</summary>
+        public void RaiseDocumentClosing(Document document)
+        {
+            DocumentClosing?.Invoke(this, new DocumentClosingEventArgs(document));
+        }
+
+        /// <summary>Raised by the host program after a document was saved under a name.</summary>
+        public void RaiseDocumentSavedAs(Document document)
+        {
+            DocumentSavedAs?.Invoke(this, new DocumentSavedAsEventArgs(document));
+        }
+    }
+
+    /// <summary>The running session of the host application.</summary>
+    public class Application
+    {
+        public Application(ControlledApplication application) { ControlledApplication = application; }
+
+        public ControlledApplication ControlledApplication { get; }
+
+        /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
+        public string GetAdpSessionId() { return ""; }
+    }
+}
+
+namespace Autodesk.Revit.DB.Events
+{
+    public class DocumentClosingEventArgs : EventArgs
+    {
+        public DocumentClosingEventArgs(Document document) { Document = document; }
+
+        public Document Document { get; }
+    }
+
+    public class DocumentSavedAsEventArgs : EventArgs
+    {
+        public DocumentSavedAsEventArgs(Document document) { Document = document; }
+
+        public Document Document { get; }
+    }
+}
