@@ -19,7 +19,8 @@ public class PlayerServer
         None,
         GDRevit,
         GDExtension,
-        Revit = GDRevit, Core = GDExtension
+        Revit,
+        Core
     }
 
     public PlayerAppProcess AppProcess { get; set; }

@@ -155,6 +155,7 @@ namespace Host
 
         private void Shutdown()
         {
+            if (ActiveDocument != null) application.RaiseDocumentClosing(ActiveDocument);
             uiControlledApplication.RaiseApplicationClosing(uiApplication);
             foreach (object instance in applications)
             {

@@ -54,7 +54,7 @@ namespace Dynamo.Graph.Nodes
 
         public virtual XmlElement Serialize(XmlDocument xmlDocument, SaveContext context)
         {
-            XmlElement element = xmlDocument.CreateElement(GetType().Name);
+            XmlElement element = xmlDocument.CreateElement(XmlConvert.EncodeLocalName(GetType().Name));
             element.SetAttribute("guid", GUID.ToString());
             element.SetAttribute("nickname", Name ?? "");
             element.SetAttribute("isSetAsInput", IsSetAsInput.ToString());
