@@ -14,11 +14,13 @@ namespace Tests
     public class DynamoPlayerTests
     {
         private const string Width = "0b6f1f4e-1111-4a52-9f3c-000000000001";
+        private const string Source = "0b6f1f4e-1111-4a52-9f3c-000000000004";
 
         private const string Graph = @"{""Name"": ""Area"", ""Nodes"": [
   {""ConcreteType"": ""CoreNodeModels.Input.DoubleInput, VisualProgramming"", ""Id"": """ + Width + @""", ""Name"": ""Width"", ""IsSetAsInput"": true, ""Value"": ""2.5""},
   {""ConcreteType"": ""CoreNodeModels.Input.StringInput, VisualProgramming"", ""Id"": ""0b6f1f4e-1111-4a52-9f3c-000000000002"", ""Name"": ""Label"", ""IsSetAsInput"": true, ""Value"": ""room""},
-  {""ConcreteType"": ""CoreNodeModels.Watch, VisualProgramming"", ""Id"": ""0b6f1f4e-1111-4a52-9f3c-000000000003"", ""Name"": ""Shown""}],
+  {""ConcreteType"": ""CoreNodeModels.Watch, VisualProgramming"", ""Id"": ""0b6f1f4e-1111-4a52-9f3c-000000000003"", ""Name"": ""Shown""},
+  {""ConcreteType"": ""CoreNodeModels.Input.Filename, VisualProgramming"", ""Id"": """ + Source + @""", ""Name"": ""Source"", ""IsSetAsInput"": true, ""Value"": ""plan.txt""}],
  ""Connectors"": [{""Start"": """ + Width + @""", ""End"": ""0b6f1f4e-1111-4a52-9f3c-000000000003""},
   {""Start"": ""0b6f1f4e-1111-4a52-9f3c-000000000002"", ""End"": ""0b6f1f4e-1111-4a52-9f3c-000000000003""}],
  ""Inputs"": [], ""Bindings"": [], ""View"": {""Zoom"": 1.0}}";
@@ -37,16 +39,22 @@ namespace Tests
                 new JObject(new JProperty("id", "2"), new JProperty("path", graph), new JProperty("action", "play"), new JProperty("nodedetails", nodeDetails)),
                 new JObject(new JProperty("id", "3"), new JProperty("path", graph), new JProperty("action", "save")),
                 new JObject(new JProperty("action", "clean")),
+                new JObject(new JProperty("id", "5"), new JProperty("path", graph), new JProperty("action", "play"), new JProperty("nodedetails", nodeDetails.Replace(Width, Source).Replace("\"4\"", "\"\""))),
             }.Select(r => r.ToString(Newtonsoft.Json.Formatting.None)));
 
-            string output = Session(Path.Combine(folder, "requests.txt"), 4, "save " + Path.Combine(folder, "model.json"), "\"docname\"");
+            string output = Session(Path.Combine(folder, "requests.txt"), 5, "save " + Path.Combine(folder, "model.json"), "\"docname\"");
             var replies = output.Split('\n').Where(l => l.StartsWith("[player] {") && l.Contains("\"result\"")).Select(l => JObject.Parse(l.Substring(9))).ToList();
-            Assert.Equal(new[] { "nodeinfocompleted", "success", "saveok", "cleanok" }, replies.Select(r => (string)r["result"]));
+            Assert.Equal(new[] { "nodeinfocompleted", "success", "saveok", "cleanok", "errors" }, replies.Select(r => (string)r["result"]));
 
             var inputs = JArray.Parse((string)replies[0]["resultdetails"]);
             Assert.Equal("2.5", (string)inputs.Single(n => (string)n["NickName"] == "Width")["Value"]);
             var watch = JObject.Parse((string)JArray.Parse((string)replies[1]["resultdetails"]).Single(n => (string)n["NickName"] == "Shown")["Value"]);
             Assert.Equal(new[] { "4", "room" }, watch["Children"].Select(c => (string)c["Text"]));
+
+            // A graph whose file input lacks its file is not run: the reply asks for the input.
+            var missing = JArray.Parse((string)replies[4]["resultdetails"]);
+            Assert.True((bool)missing.Single(n => (string)n["NickName"] == "Source")["ActionNeeded"]);
+            Assert.Null((string)missing.Single(n => (string)n["NickName"] == "Shown")["Value"]);
 
             var saved = JObject.Parse(File.ReadAllText(graph));
             Assert.Equal("4", (string)saved["Nodes"].Single(n => (string)n["Id"] == Width)["Value"]);

@@ -9,8 +9,8 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public enum LanguageType
     {
-        Unknown, English_USA, German, Spanish, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese,
-        Korean, Russian, Czech, Polish, Hungarian, Brazilian_Portuguese, English_GB
+        English_USA, German, Spanish, French, Italian, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian,
+        Czech, Polish, Brazilian_Portuguese, English_GB
     }
 
     public partial class ControlledApplication

@@ -58,8 +58,6 @@ namespace Autodesk.Revit.UI.Selection
     {
         private readonly List<ElementId> ids = new List<ElementId>();
 
-        public ICollection<ElementId> GetElementIds() { return new List<ElementId>(ids); }
-
         public void SetElementIds(ICollection<ElementId> elementIds)
         {
             ids.Clear();

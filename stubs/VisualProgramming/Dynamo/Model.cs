@@ -105,7 +105,6 @@ namespace Dynamo.Extensions
 {
     public interface IExtension
     {
-        string Name { get; }
     }
 
     public class ExtensionManager
@@ -130,8 +129,6 @@ namespace Dynamo.PackageManager
 {
     public class PackageManagerExtension : IExtension
     {
-        public string Name => "DynamoPackageManager";
-
         public PackageLoader PackageLoader { get; } = new PackageLoader();
     }
 

@@ -16,12 +16,12 @@ using RevitServices.Persistence;
 
 namespace Dynamo.Graph
 {
-    public enum SaveContext { None, File, Copy, Undo }
+    public enum SaveContext { File, Copy }
 }
 
 namespace Dynamo.Graph.Nodes
 {
-    public enum ElementState { Dead, Active, Warning, PersistentWarning, Error, AstBuildBroken }
+    public enum ElementState { Dead, Active, Warning }
 
     [JsonObject(MemberSerialization.OptIn)]
     public class NodeModel

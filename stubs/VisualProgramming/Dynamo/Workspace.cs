@@ -17,7 +17,7 @@ using Newtonsoft.Json.Serialization;
 
 namespace Dynamo.Graph.Workspaces
 {
-    public enum RunType { Manual, Automatic, Periodic }
+    public enum RunType { Manual, Automatic }
 
     public class RunSettings
     {
