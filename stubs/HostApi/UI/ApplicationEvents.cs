@@ -17,7 +17,7 @@ namespace Autodesk.Revit.UI
 
         public event EventHandler<ApplicationClosingEventArgs> ApplicationClosing;
 
-        /// <summary>The running session's UI application (the one the host program hands to commands).</summary>
+        /// <summary>A UI application over this session (its Application gives the session object).</summary>
         public UIApplication getUIApplication()
         {
             return uiApplication ?? (uiApplication = new UIApplication(this));
