@@ -25,7 +25,7 @@ namespace Host
         private Program()
         {
             uiControlledApplication = new UIControlledApplication(application);
-            uiApplication = new UIApplication(uiControlledApplication);
+            uiApplication = uiControlledApplication.getUIApplication();
         }
 
         public static int Main(string[] args)
@@ -100,6 +100,7 @@ namespace Host
                         if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
                         ActiveDocument.SaveAs(argument);
                         Console.WriteLine("saved " + ActiveDocument.PathName);
+                        application.RaiseDocumentSavedAs(ActiveDocument);
                         break;
                     case "buttons":
                         foreach (string name in commands.Keys) Console.WriteLine("command " + name);
@@ -131,8 +132,10 @@ namespace Host
 
         private void Activate(Document document)
         {
+            View previous = ActiveDocument == null ? null : new View(ActiveDocument);
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, new View(document));
         }
 
         /// <summary>"ID NAME VALUE": sets a property of an element of the active document in a transaction.</summary>
@@ -169,6 +172,8 @@ namespace Host
 
         private void Shutdown()
         {
+            if (ActiveDocument != null) application.RaiseDocumentClosing(ActiveDocument);
+            uiControlledApplication.RaiseApplicationClosing(uiApplication);
             foreach (object instance in applications)
             {
                 try

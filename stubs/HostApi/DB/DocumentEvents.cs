@@ -23,7 +23,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsFamilyDocument => false;
 
-        public Application Application { get; } = new Application();
+        public Application Application { get; } = new Application(null);
 
         public ProjectInfo ProjectInformation => Elements.OfType<ProjectInfo>().FirstOrDefault();
 
@@ -63,11 +63,6 @@ namespace Autodesk.Revit.DB
 namespace Autodesk.Revit.ApplicationServices
 {
     using Autodesk.Revit.DB;
-
-    /// <summary>The host application as a document sees it.</summary>
-    public class Application
-    {
-    }
 
     public partial class ControlledApplication
     {

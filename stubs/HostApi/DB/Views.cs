@@ -6,6 +6,11 @@ namespace Autodesk.Revit.DB
 {
     public class View : Element
     {
+        protected internal View() { }
+
+        /// <summary>The view that the host program shows a document in.</summary>
+        public View(Document document) { Document = document; Name = document.Title; }
+
         public bool GetCategoryHidden(ElementId categoryId)
         {
             return HiddenCategories().Contains(categoryId.IntegerValue);
