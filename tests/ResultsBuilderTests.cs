@@ -8,6 +8,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
+using Autodesk.Revit.UI;
 using Xunit;
 
 namespace Tests
@@ -31,14 +32,19 @@ namespace Tests
 
         private static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "rb-" + Guid.NewGuid().ToString("N") + "-" + name); }
 
-        /// <summary>A model document; ResultsAccess runs the results service, which the application registers at start.</summary>
-        private static Document OpenModel()
+        /// <summary>Opens a model file; ResultsAccess runs the results service, which the application registers at start.</summary>
+        private static Document Open(string path)
         {
             lock (serviceLock)
                 if (ExternalServiceRegistry.GetService(ResultsProviderService.Id) == null) ResultsProviderService.RegisterService();
+            return Document.Open(path);
+        }
+
+        private static Document OpenModel()
+        {
             string path = TempFile("model.json");
             File.WriteAllText(path, Model);
-            return Document.Open(path);
+            return Open(path);
         }
 
         private static void AddBeamAndSlabResults(ResultsPackageBuilder builder)
@@ -86,7 +92,7 @@ namespace Tests
 
         private static ResultsStatus StatusIn(string path, Guid guid)
         {
-            return ResultsAccess.CreateResultsAccess(Document.Open(path)).GetResultsPackage(guid).GetResultsStatus();
+            return ResultsAccess.CreateResultsAccess(Open(path)).GetResultsPackage(guid).GetResultsStatus();
         }
 
         [Fact]
@@ -197,7 +203,7 @@ namespace Tests
         }
 
         /// <summary>A provider of one static package that another add-in would register; it answers synchronously only.</summary>
-        private class TestProvider : ResultsProviderBase
+        internal class TestProvider : ResultsProviderBase
         {
             private readonly Guid guid = Guid.NewGuid();
 
@@ -238,6 +244,85 @@ namespace Tests
             public override void OnQuery(ResultsPackage package, ICollection<ElementId> elements, ICollection<ElementId> loads, ICollection<SurfaceResultType> resultsTypes, Document document, ControlType controlType = ControlType.Sync) { }
             public override void OnQuery(ResultsPackage package, ICollection<ElementId> elements, ICollection<ElementId> loads, ICollection<NodeResultType> resultsTypes, Document document, ControlType controlType = ControlType.Sync) { }
             public override object OnAction(ProviderAction action, object actionObject = null) { return null; }
+
+            public void Report(ResultsChangedEventArgs arguments) { RaiseResultsPackageChanged(arguments); }
+        }
+
+        private static readonly Guid RemoteGuid = new Guid("8d5b0a7e-3f1c-4b8e-9a55-2c1e7d4f6b90");
+
+        /// <summary>Another vendor's add-in, started by the host from a manifest in the HOST_ADDINS folder: it registers
+        /// the test provider and prints what the results builder tells its listeners.</summary>
+        public class ProviderAddIn : IExternalDBApplication
+        {
+            internal static readonly TestProvider Provider = new TestProvider();
+
+            public ExternalDBApplicationResult OnStartup(Autodesk.Revit.ApplicationServices.ControlledApplication application)
+            {
+                Provider.Descriptor = new ResultsPackageDescriptor(Provider, "Remote", RemoteGuid, "remote-1", UnitsSystem.Metric);
+                ResultsProvidersManager.Register(Provider);
+                RemoteResultsAccess.ResultsDescriptorsChanged += (sender, e) => Console.WriteLine("descriptors " + e.Action + ": " + string.Join(", ", e.Descriptors.Select(d => d.PackageName)));
+                return ExternalDBApplicationResult.Succeeded;
+            }
+
+            public ExternalDBApplicationResult OnShutdown(Autodesk.Revit.ApplicationServices.ControlledApplication application) { return ExternalDBApplicationResult.Succeeded; }
+        }
+
+        /// <summary>The provider has a new package for the active document and reports it.</summary>
+        public class ReportCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                var modal = new ResultsPackageDescriptor(ProviderAddIn.Provider, "Modal", Guid.NewGuid(), "remote-2", UnitsSystem.Metric);
+                ProviderAddIn.Provider.Report(new ResultsChangedEventArgs(ChangedAction.Added) { Provider = ProviderAddIn.Provider, Descriptors = new List<ResultsPackageDescriptor> { modal }, Document = commandData.Application.ActiveUIDocument.Document });
+                return Result.Succeeded;
+            }
+        }
+
+        /// <summary>Converts the provider's package into one stored in the active document.</summary>
+        public class ConvertCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                Document doc = commandData.Application.ActiveUIDocument.Document;
+                RemoteResultsAccess access = RemoteResultsAccess.CreateRemoteResultsAccess(doc);
+                access.ConvertToLocalPackage(access.ResultsDescriptors.Single(d => d.Provider == ProviderAddIn.Provider));
+                message = doc.Elements.OfType<Autodesk.Revit.DB.ExtensibleStorage.DataStorage>().Count() + " stored";
+                return Result.Succeeded;
+            }
+        }
+
+        /// <summary>Runs the host on the model with the provider's add-in and its two commands.</summary>
+        private static string RunWithProvider(string commands)
+        {
+            string folder = TempFile("addins"), model = TempFile("frame.json"), tests = Path.Combine(HostRunner.BinFolder, "Tests.dll");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(model, Model);
+            Func<string, Type, string, string> addIn = (kind, type, text) => "<AddIn Type=\"" + kind + "\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
+            File.WriteAllText(Path.Combine(folder, "Provider.addin"), "<AddIns>" + addIn("DBApplication", typeof(ProviderAddIn), "Test provider")
+                + addIn("Command", typeof(ReportCommand), "Report") + addIn("Command", typeof(ConvertCommand), "Convert") + "</AddIns>");
+            return HostRunner.Run("open " + model + "\n" + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
+        }
+
+        [Fact]
+        public void AProviderReportingNewResultsReachesListenersWhenTheHostIsIdle()
+        {
+            string output = RunWithProvider("run Report\nidle");
+            Assert.Contains("started Test provider: Succeeded", output);
+            int reported = output.IndexOf("Report: Succeeded"), added = output.IndexOf("descriptors Added: Modal");
+            Assert.True(reported >= 0 && added > reported, output);
+        }
+
+        [Fact]
+        public void ConvertingAProviderPackageStoresItWhenTheHostIsIdle()
+        {
+            string saved = TempFile("converted.json");
+            string output = RunWithProvider("run Convert\nidle\nsave " + saved);
+            int converted = output.IndexOf("Convert: Succeeded 0 stored"), changed = output.IndexOf("descriptors Changed: Remote");
+            Assert.True(converted >= 0 && changed > converted, output);
+
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(Open(saved)).GetResultsPackage(RemoteGuid);
+            Assert.False(package.IsProviderPackage);
+            Assert.Equal(new[] { -4.0, 0, 8 }, Values(package.GetLineGraphs(new[] { Beam }, new[] { LL }, new[] { LinearResultType.FX }).Single()));
         }
 
         [Fact]

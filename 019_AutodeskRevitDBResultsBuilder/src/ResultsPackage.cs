@@ -357,7 +357,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {
                 if (ProviderDispatcher.Current.CheckAccess() == false)
                 {
-                    ProviderDispatcher.Current.Dispatcher.Invoke(
+                    ProviderDispatcher.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send,
                              new Action(ConvertToLocalPackage));
                     return;
                 }

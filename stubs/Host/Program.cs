@@ -46,7 +46,8 @@ namespace Host
 
         private void LoadAddIns(string folder)
         {
-            foreach (string manifest in Directory.GetFiles(folder, "*.addin").OrderBy(f => f))
+            string more = Environment.GetEnvironmentVariable("HOST_ADDINS");
+            foreach (string manifest in Directory.GetFiles(folder, "*.addin").OrderBy(f => f).Concat(more == null ? new string[0] : Directory.GetFiles(more, "*.addin").OrderBy(f => f)))
             {
                 foreach (XElement addIn in XDocument.Load(manifest).Root.Elements("AddIn"))
                 {
