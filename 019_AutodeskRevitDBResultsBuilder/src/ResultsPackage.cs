@@ -357,7 +357,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {
                 if (ProviderDispatcher.Current.CheckAccess() == false)
                 {
-                    ProviderDispatcher.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Send,
+                    ProviderDispatcher.Current.Dispatcher.Invoke((Delegate)
                              new Action(ConvertToLocalPackage));
                     return;
                 }
