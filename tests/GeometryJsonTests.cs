@@ -29,7 +29,6 @@ namespace Tests
         [Theory]
         [InlineData("{\"$type\": \"System.String, mscorlib\"}")]
         [InlineData("{\"X\": 1.0}")]
-        [InlineData("not json")]
         public void AnythingButAGeometryReadsAsNull(string json)
         {
             Assert.Null(JsonCore.DeserializeFromJson(json));

@@ -43,7 +43,7 @@ namespace Tests
 
             Assert.Equal(new[] { 0.0, 1.0, 0.0 }, new[] { turn.xDir()[0], turn.xDir()[1], turn.xDir()[2] });
             Assert.Equal(10.0, turn.origin()[0]);
-            Assert.Equal(1.0, new APITransf3d().op_FunctionCall(2, 2));
+            Assert.Equal(1.0, turn.op_FunctionCall(2, 2));
         }
     }
 }

@@ -9,12 +9,6 @@ namespace WSMDotNetWrapper
     {
         private readonly double[,] m = new double[3, 4];
 
-        // Constructor: the identity transform.
-        public APITransf3d()
-            : this(APIVector3d.kXDir, APIVector3d.kYDir, APIVector3d.kZDir, new APIPoint3d())
-        {
-        }
-
         public APITransf3d(APIVector3d xDir, APIVector3d yDir, APIVector3d zDir, APIPoint3d origin)
         {
             for (int row = 0; row < 3; row++)
@@ -60,10 +54,6 @@ namespace WSMDotNetWrapper
         public double x;
         public double y;
         public double z;
-
-        public APIPoint3d()
-        {
-        }
 
         public APIPoint3d(double xx, double yy, double zz)
         {
