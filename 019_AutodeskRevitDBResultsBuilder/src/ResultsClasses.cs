@@ -51,7 +51,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         public UnitsSystem UnitsSystem
         {
             get { return unitsSystem; }
-            set { unitsSystem = value; }
         }
     }
 
@@ -60,12 +59,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     /// </summary>
     public class LineGraphByDivisionParameters : LineGraphParameters
     {
-        public LineGraphByDivisionParameters(UnitsSystem unitsSystem, int numberOfDivisionPoints)
-            : base(unitsSystem)
-        {
-            NumberOfDivisionPoints = numberOfDivisionPoints;
-        }
-
         public int NumberOfDivisionPoints { get; set; }
     }
 
@@ -74,13 +67,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     /// </summary>
     public class LineGraphByCoordinatesParameters : LineGraphParameters
     {
-        public LineGraphByCoordinatesParameters(UnitsSystem unitsSystem, IList<double> relativeCoordinates)
-            : base(unitsSystem)
-        {
-            RelativeCoordinates = new List<double>(relativeCoordinates);
-        }
-
-        public IList<double> RelativeCoordinates { get; private set; }
+        public IList<double> RelativeCoordinates { get; set; }
     }
 
     /// <summary>
@@ -174,14 +161,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     {
         XYZ topValue;
         XYZ bottomValue;
-        NodeResultType type;
 
         internal NodeResultEnvelope(ElementId elementId, ElementId loadId, XYZ topValue, XYZ bottomValue, NodeResultType type)
             : base(elementId, loadId)
         {
             this.topValue = topValue;
             this.bottomValue = bottomValue;
-            this.type = type;
         }
 
         internal void AddComponenet(XYZ value)
@@ -198,11 +183,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         public XYZ BottomValue
         {
             get { return bottomValue; }
-        }
-
-        public NodeResultType ResultType
-        {
-            get { return type; }
         }
     }
 
@@ -247,7 +227,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         double x;
         double maxValue;
         double minValue;
-        LinearResultType type;
 
         internal BarNodeResultEnvelope(ElementId elementId, ElementId loadId, double x, double maxValue, double minValue, LinearResultType type)
             : base(elementId, loadId)
@@ -255,7 +234,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             this.x = x;
             this.maxValue = maxValue;
             this.minValue = minValue;
-            this.type = type;
         }
 
         internal void AddComponenet(double value)
@@ -279,11 +257,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         public double MinValue
         {
             get { return minValue; }
-        }
-
-        public LinearResultType ResultType
-        {
-            get { return type; }
         }
     }
 
@@ -340,11 +313,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             if (String.IsNullOrEmpty(schemaGuid))
                 schemaGuid = Guid.NewGuid().ToString();
             return schemaGuid;
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 
@@ -474,17 +442,14 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         public Document Document { get; private set; }
     }
 
+    /// <summary>
+    /// Raised with the packages an update wrote; no listener reads them yet.
+    /// </summary>
     public class PackagesModifiedEventArgs : EventArgs
     {
         public PackagesModifiedEventArgs(IList<Guid> modifiedPackages, Document document)
         {
-            ModifiedPackages = modifiedPackages;
-            Document = document;
         }
-
-        public IList<Guid> ModifiedPackages { get; private set; }
-
-        public Document Document { get; private set; }
     }
 
     public class PackagesStatusChangedEventArgs : EventArgs

@@ -148,7 +148,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
     public enum PackageSizeType
     {
-        Unknown, KB, MB
     }
 }
 

@@ -85,17 +85,14 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
 
     public enum ResultsProviderMessageType
     {
-        Information, Warning, Error
     }
 
     public enum ResultsProviderMessageOption
     {
-        None
     }
 
     public enum ResultsProviderMessageCode
     {
-        None
     }
 
     public delegate void ResultsChanged(object sender, ResultsChangedEventArgs e);
