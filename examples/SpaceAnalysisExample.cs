@@ -12,7 +12,7 @@ namespace Examples
         public static void Run()
         {
             // A 10 x 6 room; a wall at x = 5 from the floor's edge up to y = 4 leaves a gap at the top.
-            var room = BoundingBox.ByCorners(Point.ByCoordinates(0, 0), Point.ByCoordinates(10, 6));
+            var room = new BoundingBox(Point.ByCoordinates(0, 0), Point.ByCoordinates(10, 6));
             var wall = Line.ByStartPointEndPoint(Point.ByCoordinates(5, 0), Point.ByCoordinates(5, 4));
             var lattice = Core.SpaceLattice.ByBoundingBoxAndLines(room, new List<Line> { wall }, 0.5);
             Console.WriteLine("lattice: {0} x {1} points, {2} edges", lattice.XCoordinates().Count, lattice.YCoordinates().Count, lattice.Edges().Count);
@@ -25,11 +25,18 @@ namespace Examples
 
             var route = Pathfinding.Route.BySpaceLattice(lattice, Point.ByCoordinates(2, 1), Point.ByCoordinates(8, 1));
             Console.WriteLine("route (2, 1) to (8, 1): {0} points, length {1:F2}, tidied {2:F2}", route.Count(),
-                route.Curve().Length, route.Curve(5).Length);
+                Length(route.Points()), Length(route.Points(5)));
 
             var sound = Acoustics.AudibilityGrid.BySoundField(Acoustics.SoundField.BySpaceLatticeAndSoundPoint(lattice, Point.ByCoordinates(2, 1)));
             Console.WriteLine("sound from (2, 1): {0:F3} at (4, 1), {1:F3} at (6, 1) behind the wall, {2:F3} at (9, 5)",
                 sound.ValueAtPoint(Point.ByCoordinates(4, 1)), sound.ValueAtPoint(Point.ByCoordinates(6, 1)), sound.ValueAtPoint(Point.ByCoordinates(9, 5)));
+        }
+
+        // The length of the route through its points.
+        private static double Length(IEnumerable<Point> route)
+        {
+            Point[] p = route.ToArray();
+            return Enumerable.Range(1, p.Length - 1).Sum(i => Math.Sqrt(Math.Pow(p[i].X - p[i - 1].X, 2) + Math.Pow(p[i].Y - p[i - 1].Y, 2)));
         }
     }
 }

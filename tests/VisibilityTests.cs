@@ -23,7 +23,13 @@ namespace Tests
 
         private static SpaceLattice Room(params Line[] walls)
         {
-            return SpaceLattice.ByBoundingBoxAndLines(BoundingBox.ByCorners(P(0, 0), P(10, 6)), walls.ToList(), 0.5);
+            return SpaceLattice.ByBoundingBoxAndLines(new BoundingBox(P(0, 0), P(10, 6)), walls.ToList(), 0.5);
+        }
+
+        private static double Length(IEnumerable<Point> route)
+        {
+            Point[] p = route.ToArray();
+            return Enumerable.Range(1, p.Length - 1).Sum(i => Math.Sqrt(Math.Pow(p[i].X - p[i - 1].X, 2) + Math.Pow(p[i].Y - p[i - 1].Y, 2)));
         }
 
         private static bool Crosses(Point a, Point b, Line wall)
@@ -73,9 +79,9 @@ namespace Tests
         [Fact]
         public void LatticeRejectsTooManyPointsAndBadInput()
         {
-            var huge = BoundingBox.ByCorners(P(0, 0), P(100000, 100000));
+            var huge = new BoundingBox(P(0, 0), P(100000, 100000));
             Assert.Throws<ArgumentException>(() => SpaceLattice.ByBoundingBoxAndLines(huge, new List<Line>(), 1));
-            var room = BoundingBox.ByCorners(P(0, 0), P(10, 6));
+            var room = new BoundingBox(P(0, 0), P(10, 6));
             Assert.Throws<ArgumentException>(() => SpaceLattice.ByBoundingBoxAndLines(room, new List<Line>(), 0));
             Assert.Throws<ArgumentException>(() => SpaceLattice.ByBoundingBoxAndLines(room, new List<Line> { Wall, null }, 0.5));
         }
@@ -141,7 +147,8 @@ namespace Tests
             // From (2, 1) to the gap at (5, 4.5) is 6 steps across and 7 up: 6 diagonal and 1 straight step.
             double shortest = 2 * (6 * Math.Sqrt(2) + 1) * 0.5;
             var route = Route.BySpaceLattice(lattice, P(2, 1), P(8, 1));
-            Assert.Equal(shortest, route.Curve().Length, 9);
+            Assert.Equal(shortest, Length(route.Points()), 9);
+            Assert.NotNull(route.Curve());
             Point[] points = route.Points().ToArray();
             Assert.Equal(route.Count(), points.Length);
             Assert.Equal(2.0, points[0].X);
@@ -150,7 +157,7 @@ namespace Tests
 
             // Tidying shortens the route without taking it through the wall.
             Point[] tidy = route.Points(5).ToArray();
-            double tidied = route.Curve(5).Length;
+            double tidied = Length(tidy);
             Assert.True(tidied < shortest && tidied > 2 * Math.Sqrt(3 * 3 + 3 * 3), tidied.ToString());
             for (int i = 1; i < tidy.Length; i++)
             {
@@ -169,13 +176,13 @@ namespace Tests
                 Point[] points = route.Points().ToArray();
                 Assert.Equal(2.0, points[0].X);
                 Assert.Equal(8.0, points.Last().X);
-                Assert.Equal(2 * (6 * Math.Sqrt(2) + 1) * 0.5, route.Curve().Length, 9);
+                Assert.Equal(2 * (6 * Math.Sqrt(2) + 1) * 0.5, Length(points), 9);
             }
 
             // Within one lattice cell the route is the straight line between the two points.
             Route shortHop = Route.BySpaceLattice(lattice, P(1, 1), P(1.1, 1.1));
             Assert.Equal(2, shortHop.Count());
-            Assert.Equal(Math.Sqrt(0.02), shortHop.Curve().Length, 9);
+            Assert.Equal(Math.Sqrt(0.02), Length(shortHop.Points()), 9);
         }
 
         [Fact]

@@ -46,25 +46,11 @@ namespace CliWrapper
     /// <summary>
     /// A position in lattice units handed into the core.
     /// </summary>
-    public class point1 : IDisposable
+    public class point1 : pointMM, IDisposable
     {
-        private readonly int x_;
-        private readonly int y_;
-
         public point1(int x, int y)
+            : base(x, y)
         {
-            x_ = x;
-            y_ = y;
-        }
-
-        public int x()
-        {
-            return x_;
-        }
-
-        public int y()
-        {
-            return y_;
         }
 
         public void Dispose()

@@ -1,8 +1,8 @@
 // Stand-in for the external player program (and the external client): it connects to the add-in's websocket
 // server on the port it is given (--port=N), announces its process id, sends the requests it reads, one JSON
 // object a line, each after the reply to the one before, and prints every message it gets ("[player] ...").
-// The requests come from the file named by --requests=FILE or the setting PLAYER_REQUESTS; "-" reads them
-// from standard input; without either it sends none and only prints what it gets.
+// The requests come from the file named by the setting PLAYER_REQUESTS; "-" reads them from standard input;
+// without it it sends none and only prints what it gets.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -28,7 +28,7 @@ namespace Player
                 Console.WriteLine("[player] no --port given");
                 return 2;
             }
-            string requests = Argument("requests") ?? Environment.GetEnvironmentVariable("PLAYER_REQUESTS");
+            string requests = Environment.GetEnvironmentVariable("PLAYER_REQUESTS");
             try
             {
                 Run(port, requests).Wait();

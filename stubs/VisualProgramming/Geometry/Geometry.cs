@@ -34,29 +34,22 @@ namespace Autodesk.DesignScript.Geometry
         {
             return new Point(x, y, z);
         }
-
-        public override string ToString()
-        {
-            return string.Format("Point(X = {0:0.000}, Y = {1:0.000}, Z = {2:0.000})", X, Y, Z);
-        }
     }
 
     public class Vector
     {
-        private Vector(double x, double y, double z)
+        private Vector(double x, double y)
         {
             X = x;
             Y = y;
-            Z = z;
         }
 
         public double X { get; }
         public double Y { get; }
-        public double Z { get; }
 
         public static Vector ByCoordinates(double x, double y, double z)
         {
-            return new Vector(x, y, z);
+            return new Vector(x, y);
         }
     }
 
@@ -79,10 +72,11 @@ namespace Autodesk.DesignScript.Geometry
         }
     }
 
-    /// <summary>An axis-aligned box, given by its two corners.</summary>
+    /// <summary>An axis-aligned box, given by its lower and upper corners.</summary>
     public class BoundingBox : Geometry
     {
-        private BoundingBox(Point min, Point max)
+        // The node libraries only read a box that the host hands them; the host builds it from its corners.
+        public BoundingBox(Point min, Point max)
         {
             MinPoint = min;
             MaxPoint = max;
@@ -90,13 +84,5 @@ namespace Autodesk.DesignScript.Geometry
 
         public Point MinPoint { get; }
         public Point MaxPoint { get; }
-
-        /// <summary>The box spanned by two opposite corners, in any order.</summary>
-        public static BoundingBox ByCorners(Point min, Point max)
-        {
-            return new BoundingBox(
-                Point.ByCoordinates(Math.Min(min.X, max.X), Math.Min(min.Y, max.Y), Math.Min(min.Z, max.Z)),
-                Point.ByCoordinates(Math.Max(min.X, max.X), Math.Max(min.Y, max.Y), Math.Max(min.Z, max.Z)));
-        }
     }
 }

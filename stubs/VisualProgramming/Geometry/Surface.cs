@@ -120,20 +120,5 @@ namespace Autodesk.DesignScript.Geometry
             }
             return new PolyCurve(list);
         }
-
-        /// <summary>The summed length of the segments.</summary>
-        public double Length
-        {
-            get
-            {
-                double length = 0;
-                for (int i = 1; i < points_.Count; i++)
-                {
-                    Point a = points_[i - 1], b = points_[i];
-                    length += Math.Sqrt((b.X - a.X) * (b.X - a.X) + (b.Y - a.Y) * (b.Y - a.Y) + (b.Z - a.Z) * (b.Z - a.Z));
-                }
-                return length;
-            }
-        }
     }
 }
