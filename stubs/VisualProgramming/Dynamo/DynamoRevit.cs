@@ -41,8 +41,9 @@ namespace Dynamo.Applications
     {
         public enum RevitDynamoModelState { NotStarted, StartedUIless, StartedUI }
 
-        // Journal keys: the graph file, run it or not, manual run mode, show the editor, shut the model down
-        // first, keep an already open graph of the same path, and the input values (player nodes as JSON).
+        // Journal keys: the graph file, run it or not, manual run mode (the stand-in runs a graph only when asked,
+        // so it is always manual), show the editor, shut the model down first, keep an already open graph of the
+        // same path, and the input values (player nodes as JSON).
         public const string dynPath = "dynPath";
         public const string dynPathExecute = "dynPathExecute";
         public const string dynForceManualRun = "dynForceManualRun";
@@ -88,7 +89,6 @@ namespace Dynamo.Applications
                         RevitDynamoModel.OpenFileFromPath(path);
                 }
                 var workspace = RevitDynamoModel.CurrentWorkspace as HomeWorkspaceModel;
-                if (IsSet(journal, dynForceManualRun)) workspace.RunSettings.RunType = RunType.Manual;
                 if (journal.TryGetValue(dynModelNodesInfo, out string nodesInfo) && !string.IsNullOrEmpty(nodesInfo))
                     foreach (JObject node in JArray.Parse(nodesInfo))
                         workspace.SetInputValue((string)node["Id"], (string)node["Value"]);

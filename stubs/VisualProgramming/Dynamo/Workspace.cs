@@ -17,13 +17,9 @@ using Newtonsoft.Json.Serialization;
 
 namespace Dynamo.Graph.Workspaces
 {
-    public enum RunType { Manual, Automatic }
-
     public class RunSettings
     {
         public bool RunEnabled { get; set; } = true;
-
-        public RunType RunType { get; set; } = RunType.Automatic;
     }
 
     public class ConnectorModel
@@ -132,9 +128,7 @@ namespace Dynamo.Graph.Workspaces
     /// <summary>Writes a workspace: its nodes (with their types), connectors, published inputs and bindings.</summary>
     public class WorkspaceWriteConverter : JsonConverter
     {
-        private readonly ILogger logger;
-
-        public WorkspaceWriteConverter(ILogger logger) { this.logger = logger; }
+        public WorkspaceWriteConverter(ILogger logger) { }
 
         public override bool CanConvert(Type objectType) => typeof(WorkspaceModel).IsAssignableFrom(objectType);
 
@@ -171,16 +165,13 @@ namespace Dynamo.Graph.Workspaces
             writer.WriteStartArray();
             writer.WriteEndArray();
             writer.WriteEndObject();
-            logger?.Log("wrote workspace " + workspace.Name);
         }
     }
 
     /// <summary>Writes a connector as the ids of the nodes it joins.</summary>
     public class ConnectorConverter : JsonConverter
     {
-        private readonly ILogger logger;
-
-        public ConnectorConverter(ILogger logger) { this.logger = logger; }
+        public ConnectorConverter(ILogger logger) { }
 
         public override bool CanConvert(Type objectType) => objectType == typeof(ConnectorModel);
 
@@ -236,9 +227,9 @@ namespace Dynamo.Graph.Workspaces
 
 namespace Dynamo.Logging
 {
+    /// <summary>The log that the workspace converters take; the player hands them none.</summary>
     public interface ILogger
     {
-        void Log(string message);
     }
 }
 
