@@ -61,16 +61,12 @@ namespace CliWrapper
     /// <summary>
     /// A barrier line in lattice units.
     /// </summary>
-    public class line1
+    public class line1 : lineMM
     {
         public line1(point1 start, point1 end)
+            : base(start, end)
         {
-            this.start = start;
-            this.end = end;
         }
-
-        public point1 start { get; }
-        public point1 end { get; }
     }
 
     /// <summary>
