@@ -46,25 +46,11 @@ namespace CliWrapper
     /// <summary>
     /// A position in lattice units handed into the core.
     /// </summary>
-    public class point1 : IDisposable
+    public class point1 : pointMM, IDisposable
     {
-        private readonly int x_;
-        private readonly int y_;
-
         public point1(int x, int y)
+            : base(x, y)
         {
-            x_ = x;
-            y_ = y;
-        }
-
-        public int x()
-        {
-            return x_;
-        }
-
-        public int y()
-        {
-            return y_;
         }
 
         public void Dispose()
@@ -75,16 +61,12 @@ namespace CliWrapper
     /// <summary>
     /// A barrier line in lattice units.
     /// </summary>
-    public class line1
+    public class line1 : lineMM
     {
         public line1(point1 start, point1 end)
+            : base(start, end)
         {
-            this.start = start;
-            this.end = end;
         }
-
-        public point1 start { get; }
-        public point1 end { get; }
     }
 
     /// <summary>
