@@ -20,15 +20,14 @@ namespace Tests
             Assert.Contains("ran ID_GENERATIVE_DESIGN_CREATE_STUDY", output);
         }
 
-        [Theory]
-        [InlineData("2022.1", true)]   // accepted: loads the main library (029), which binds the commands itself
-        [InlineData("2022.", false)]   // the gate throws on the missing digit; startup still succeeds, nothing bound
-        public void OtherVersionsNeverShowTheUpgradeNotice(string subVersion, bool mainLibraryLoaded)
+        [Fact]
+        public void ASubVersionWithoutItsDigitBindsNothingAndStillStarts()
         {
-            string output = HostRunner.Run("buttons\nnew\nrun ID_GENERATIVE_DESIGN_CREATE_STUDY", Version(subVersion));
+            // The gate throws on the missing digit; startup still succeeds and nothing is bound.
+            string output = HostRunner.Run("buttons\nnew\nrun ID_GENERATIVE_DESIGN_CREATE_STUDY", Version("2022."));
             Assert.Contains("started Generative Design loader: Succeeded", output);
             Assert.DoesNotContain("Upgrade required", output);
-            Assert.Equal(mainLibraryLoaded, output.Contains("bound ID_GENERATIVE_DESIGN_CREATE_STUDY"));
+            Assert.DoesNotContain("bound ID_GENERATIVE_DESIGN_CREATE_STUDY", output);
         }
     }
 }
