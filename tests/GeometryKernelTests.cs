@@ -9,6 +9,11 @@ namespace Tests
     {
         static readonly Vector3d X = new Vector3d(1, 0, 0), Y = new Vector3d(0, 1, 0), Z = new Vector3d(0, 0, 1);
 
+        static Point2d P(double x, double y)
+        {
+            return new Point2d().Set(x, y);
+        }
+
         static void AssertAt(Point3d p, double x, double y, double z)
         {
             Assert.True(p.IsEqualTo(new Point3d(x, y, z), new Tol(1e-9, 1e-9)),
@@ -41,7 +46,7 @@ namespace Tests
             Assert.Equal(Math.PI / 4, new Vector2d(1, 1).GetAngle(), 12);
             Assert.Equal(3 * Math.PI / 2, new Vector2d(0, 1).GetAngleTo(new Vector2d(1, 0)), 12);
             Assert.True(new Vector2d(1, 2).Mirror(new Vector2d(1, 0)).IsEqualTo(new Vector2d(1, -2)));
-            Assert.True(new Point2d(1, 0).RotateBy(Math.PI / 2).IsEqualTo(new Point2d(0, 1)));
+            Assert.True(P(1, 0).RotateBy(Math.PI / 2).IsEqualTo(P(0, 1)));
         }
 
         [Fact]
@@ -55,8 +60,8 @@ namespace Tests
             Assert.True(new Vector3d(-2, 0, 0).IsParallelTo(X));
             Assert.False(new Vector3d(-2, 0, 0).IsCodirectionalTo(X));
             Assert.True(new Vector3d(1e-4, 1, 0).IsPerpendicularTo(X, loose));
-            Assert.False(new Vector3d().IsParallelTo(X));
-            Assert.False(new Vector3d().IsPerpendicularTo(X));
+            Assert.False(new Vector3d(0, 0, 0).IsParallelTo(X));
+            Assert.False(new Vector3d(0, 0, 0).IsPerpendicularTo(X));
             Assert.True(new Vector2d(0.9995, 0).IsUnitLength(loose));
             Assert.False(new Vector2d(0.9995, 0).IsUnitLength());
             // A vector too short to normalise is left as it is.
@@ -72,7 +77,7 @@ namespace Tests
             {
                 Tol.globalTol.EqualPoint = 0.5;
                 Assert.True(new Point3d(0, 0, 0).IsEqualTo(new Point3d(0.4, 0, 0)));
-                Assert.True(new Point2d(0, 0).IsEqualTo(new Point2d(0, 0.4)));
+                Assert.True(P(0, 0).IsEqualTo(P(0, 0.4)));
             }
             finally
             {
@@ -91,7 +96,7 @@ namespace Tests
             Assert.True(new Point3d(1, 2, 3) == new Point3d(1, 2, 3));
             Assert.False((Vector3d)null == X);
             Assert.True((Matrix3d)null != new Matrix3d());
-            Assert.True(new Point2d(1, 1) != new Point2d(1, 2));
+            Assert.True(P(1, 1) != P(1, 2));
             Assert.Throws<NullReferenceException>(() => new Point3d((Point3d)null));
             // A null sort direction falls back to the X axis.
             var byX = new IPoint3dComparer(null);
@@ -111,7 +116,7 @@ namespace Tests
             Assert.Equal(1.0, m.GetDet(), 12);
             Assert.True(m.IsUniScaledOrtho());
             Assert.False(m.IsMirroring());
-            var mirror = new Matrix3d().SetToMirroring(new Plane(new Point3d(0, 0, 2), Z));
+            var mirror = new Matrix3d().SetToMirroring(new Plane().Set(new Point3d(0, 0, 2), Z));
             AssertAt(new Point3d(1, 1, 0).TransformBy(mirror), 1, 1, 4);
             Assert.True(mirror.IsMirroring());
             Assert.True(new Matrix3d().SetToScaling(0).IsSingular());
@@ -121,33 +126,33 @@ namespace Tests
             Assert.False(new Matrix3d().SetCoordSystem(Point3d.kOrigin, X, new Vector3d(1, 1, 0), Z).IsScaledOrtho());
             Assert.Equal(7.0, new Matrix3d().SetTranslation(new Vector3d(7, 0, 0)).Values[0][3]);
 
-            var m2 = new Matrix2d().SetToMirroring(new Line2d(new Point2d(0, 1), new Point2d(1, 2)));
-            Assert.True(new Point2d(1, 0).TransformBy(m2).IsEqualTo(new Point2d(-1, 2)));
-            var r2 = new Matrix2d().SetToRotation(Math.PI / 2, new Point2d(1, 1));
-            Assert.True(new Point2d(2, 1).TransformBy(r2).IsEqualTo(new Point2d(1, 2)));
+            var m2 = new Matrix2d().SetToMirroring(new Line2d().Set(P(0, 1), P(1, 2)));
+            Assert.True(P(1, 0).TransformBy(m2).IsEqualTo(P(-1, 2)));
+            var r2 = new Matrix2d().SetToRotation(Math.PI / 2, P(1, 1));
+            Assert.True(P(2, 1).TransformBy(r2).IsEqualTo(P(1, 2)));
             Assert.True(new Matrix2d(r2).Invert().PreMultBy(r2).IsEqualTo(new Matrix2d()));
         }
 
         [Fact]
         public void LinesCrossAndMeasure()
         {
-            var a = new Line2d(new Point2d(0, 0), new Point2d(2, 2));
-            var b = new Line2d(new Point2d(0, 2), new Point2d(2, 0));
+            var a = new Line2d().Set(P(0, 0), P(2, 2));
+            var b = new Line2d().Set(P(0, 2), P(2, 0));
             Point2d onB;
-            Assert.True(a.GetClosestPointTo(b, out onB).IsEqualTo(new Point2d(1, 1)));
-            Assert.True(onB.IsEqualTo(new Point2d(1, 1)));
+            Assert.True(a.GetClosestPointTo(b, out onB).IsEqualTo(P(1, 1)));
+            Assert.True(onB.IsEqualTo(P(1, 1)));
             Assert.Equal(0.0, a.DistanceTo(b), 12);
             // Parallel lines: the gap between them.
-            Assert.Equal(Math.Sqrt(2), a.DistanceTo(new Line2d(new Point2d(0, 2), new Point2d(1, 3))), 9);
-            Assert.True(a.IsColinearTo(new Line2d(new Point2d(5, 5), new Point2d(6, 6)), Tol.globalTol));
+            Assert.Equal(Math.Sqrt(2), a.DistanceTo(new Line2d().Set(P(0, 2), P(1, 3))), 9);
+            Assert.True(a.IsColinearTo(new Line2d().Set(P(5, 5), P(6, 6)), Tol.globalTol));
             // Segments stop at their ends: the nearest points are an end and its foot.
-            var s1 = new LineSeg2d(new Point2d(0, 0), new Point2d(1, 0));
-            var s2 = new LineSeg2d(new Point2d(3, -1), new Point2d(3, 1));
+            var s1 = new LineSeg2d().Set(P(0, 0), P(1, 0));
+            var s2 = new LineSeg2d().Set(P(3, -1), P(3, 1));
             Assert.Equal(2.0, s1.DistanceTo(s2), 9);
-            Assert.Equal(5.0, s1.DistanceTo(new Point2d(4, 4)), 12);
-            Assert.Equal(0.5, s1.GetParamOf(new Point2d(0.5, 3)), 12);
-            Assert.True(s1.EndPoint.IsEqualTo(new Point2d(1, 0)));
-            var seg = new LineSeg3d(new Point3d(1, 2, 3), new Point3d(4, 6, 3));
+            Assert.Equal(5.0, s1.DistanceTo(P(4, 4)), 12);
+            Assert.Equal(0.5, s1.GetParamOf(P(0.5, 3)), 12);
+            Assert.True(s1.EndPoint.IsEqualTo(P(1, 0)));
+            var seg = new LineSeg3d().Set(new Point3d(1, 2, 3), new Point3d(4, 6, 3));
             AssertAt(seg.EndPoint, 4, 6, 3);
             var line = new Line3d().Set(new Point3d(0, 0, 1), X);
             Assert.True(line.Direction.IsEqualTo(X));
@@ -156,21 +161,21 @@ namespace Tests
         [Fact]
         public void ArcsFromBulgeThreePointsAndCenter()
         {
-            var half = new CircArc2d().Set(new Point2d(0, 0), new Point2d(2, 0), 1.0);
+            var half = new CircArc2d().Set(P(0, 0), P(2, 0), 1.0);
             Assert.Equal(1.0, half.Radius, 12);
             Assert.Equal(Math.PI, half.IncludedAngle, 12);
-            Assert.True(half.Center.IsEqualTo(new Point2d(1, 0)));
+            Assert.True(half.Center.IsEqualTo(P(1, 0)));
             Assert.False(half.IsClockWise);
-            var cw = new CircArc2d().Set(new Point2d(0, 0), new Point2d(2, 0), -1.0);
+            var cw = new CircArc2d().Set(P(0, 0), P(2, 0), -1.0);
             Assert.True(cw.IsClockWise);
-            var three = new CircArc2d().Set(new Point2d(1, 0), new Point2d(0, 1), new Point2d(-1, 0));
-            Assert.True(three.Center.IsEqualTo(new Point2d(0, 0)));
+            var three = new CircArc2d().Set(P(1, 0), P(0, 1), P(-1, 0));
+            Assert.True(three.Center.IsEqualTo(P(0, 0)));
             Assert.Equal(Math.PI, three.IncludedAngle, 12);
             Assert.Equal(CircArc2d.ArcType.SimpleArc, three.Type);
             // The arc's nearest point to an outside point: along the radius, or an end when outside the sweep.
-            Assert.Equal(1.0, three.DistanceTo(new Point2d(0, 2)), 9);
-            Assert.Equal(1.0, three.DistanceTo(new Point2d(0, -1)) - (Math.Sqrt(2) - 1), 9);
-            Assert.Equal(CircArc2d.ArcType.FullCircle, new CircArc2d().Set(new Point2d(0, 0), 1, 0, 2 * Math.PI).Type);
+            Assert.Equal(1.0, three.DistanceTo(P(0, 2)), 9);
+            Assert.Equal(1.0, three.DistanceTo(P(0, -1)) - (Math.Sqrt(2) - 1), 9);
+            Assert.Equal(CircArc2d.ArcType.FullCircle, new CircArc2d().Set(P(0, 0), 1, 0, 2 * Math.PI).Type);
             var circle = new CircArc3d().Set(new Point3d(0, 0, 5), new Vector3d(0, 0, 3), 2);
             Assert.True(circle.Normal.IsEqualTo(Z));
             Assert.True(circle.StartVector.IsPerpendicularTo(Z));
@@ -180,7 +185,7 @@ namespace Tests
         [Fact]
         public void PlanesMeasureAndTransform()
         {
-            var plane = new Plane(new Point3d(0, 0, 2), new Vector3d(0, 0, 5));
+            var plane = new Plane().Set(new Point3d(0, 0, 2), new Vector3d(0, 0, 5));
             Assert.Equal(-3.0, plane.GetSignedDistanceTo(new Point3d(7, 7, -1)), 12);
             Assert.Equal(3.0, plane.DistanceTo(new Point3d(7, 7, -1)), 12);
             Assert.True(plane.IsOn(new Point3d(4, 4, 2), Tol.globalTol));
@@ -190,10 +195,10 @@ namespace Tests
             AssertAt(byEquation.Origin, 0, 0, 2);
             Assert.True(byEquation.IsCoplanarTo(plane, Tol.globalTol));
             Assert.True(byEquation.IsEqualTo(plane, Tol.globalTol));
-            Assert.False(new Plane(new Point3d(0, 0, 2), new Vector3d(0, 0, -1)).IsEqualTo(plane, Tol.globalTol));
+            Assert.False(new Plane().Set(new Point3d(0, 0, 2), new Vector3d(0, 0, -1)).IsEqualTo(plane, Tol.globalTol));
             plane.TransformBy(new Matrix3d().SetToRotation(Math.PI / 2, X));
             AssertAt(plane.Origin, 0, -2, 0);
-            Assert.True(plane.IsParallel(new Plane(Point3d.kOrigin, Y), Tol.globalTol));
+            Assert.True(plane.IsParallel(new Plane().Set(Point3d.kOrigin, Y), Tol.globalTol));
             Assert.Equal(Math.PI / 4, new Vector3d(-1, 1, 0).GetAngleOnPlane(new Plane().Set(Point3d.kOrigin, Y, new Vector3d(-1, 0, 0))), 12);
             Assert.Equal(Math.PI / 4, new Vector3d(1, 0, 1).GetAngleTo(new Plane()), 12);
         }
@@ -239,7 +244,7 @@ namespace Tests
             // A half disc of radius 1: the diameter, then a half turn back about (0, 0, 0).
             var disc = new Polyline3d();
             disc.CreateFrom(new Point3d(-1, 0, 0), new Point3d(1, 0, 0), VertexInfo.kNone);
-            disc.CreateFrom(new Point3d(1, 0, 0), new Point3d(-1, 0, 0), new VertexInfo(Point3d.kOrigin, Z, 1, 0));
+            disc.CreateFrom(new Point3d(1, 0, 0), new Point3d(-1, 0, 0), new VertexInfo().Set(Point3d.kOrigin, Z, 1, 0));
             disc.IsClosed = true;
             disc.Reinitialize();
             Assert.Equal(2, disc.VertexCount);
@@ -281,15 +286,15 @@ namespace Tests
             AssertAt(ext.MaxPoint, 1, 2, 3);
 
             // A diamond: its corners' box would hold (0.1, 0.1), the block does not.
-            var diamond = new BoundBlock2d().Set(new Point2d(1, 0), new Vector2d(1, 1), new Vector2d(-1, 1));
-            Assert.False(diamond.Contains(new Point2d(0.1, 0.1)));
-            Assert.True(diamond.Contains(new Point2d(1, 1)));
-            var box = new BoundBlock2d().Set(new Point2d(0, 0), new Point2d(0.3, 0.3));
+            var diamond = new BoundBlock2d().Set(P(1, 0), new Vector2d(1, 1), new Vector2d(-1, 1));
+            Assert.False(diamond.Contains(P(0.1, 0.1)));
+            Assert.True(diamond.Contains(P(1, 1)));
+            var box = new BoundBlock2d().Set(P(0, 0), P(0.3, 0.3));
             Assert.True(diamond.IsDisjoint(box));
-            box.Extend(new Point2d(1, 1));
+            box.Extend(P(1, 1));
             Assert.False(diamond.IsDisjoint(box));
             box.Swell(1);
-            Assert.True(box.Contains(new Point2d(-0.9, 1.9)));
+            Assert.True(box.Contains(P(-0.9, 1.9)));
 
             var block = new BoundBlock3d().Set(new Point3d(0, 0, 0), new Point3d(1, 1, 1));
             Assert.False(block.Contains(new Point3d(2, 0.5, 0.5)));

@@ -53,6 +53,33 @@ internal static unsafe class Ellip
 		u = Ge.Dot3(v, c + Crv.EMaj3);
 		w = Ge.Dot3(v, c + Crv.EMin3);
 	}
+
+	/// <summary>Whether the direction v from the center lies within the arc's sweep, within tol (angle); dim is 2 or 3.</summary>
+	internal static bool InSweep(double* c, double* v, int dim, double tol)
+	{
+		double u, w;
+		if (dim == 2)
+		{
+			Local2(c, v, out u, out w);
+		}
+		else
+		{
+			Local3(c, v, out u, out w);
+		}
+		int ra = dim == 2 ? Crv.ERa : Crv.ERa3, a0 = dim == 2 ? Crv.EA0 : Crv.EA03;
+		return InInterval(Param(u, w, c[ra], c[ra + 1]), c[a0], Crv.Included(c[a0], c[a0 + 1]), tol);
+	}
+
+	/// <summary>The same for the direction from the center to the point p.</summary>
+	internal static bool InSweepAt(double* c, double* p, int dim, double tol)
+	{
+		double* v = stackalloc double[3];
+		for (int i = 0; i < dim; i++)
+		{
+			v[i] = p[i] - c[Crv.C + i];
+		}
+		return InSweep(c, v, dim, tol);
+	}
 }
 
 namespace Autodesk.AdvanceSteel.Interoperability
@@ -70,21 +97,8 @@ namespace Autodesk.AdvanceSteel.Interoperability
 			return u * u / (a * a) + w * w / (b * b) <= 1;
 		}
 
-		internal static bool tc(AstGeomEllipArc2d* e, AstGeomVector2d* vec, AstGeomTol* tol)
-		{
-			double* c = (double*)e;
-			double u, w;
-			Ellip.Local2(c, (double*)vec, out u, out w);
-			return Ellip.InInterval(Ellip.Param(u, w, c[Crv.ERa], c[Crv.ERb]), c[Crv.EA0], sw(e), Ge.EqVec(tol));
-		}
-
-		internal static bool tc(AstGeomEllipArc2d* e, AstGeomPoint2d* pt, AstGeomTol* tol)
-		{
-			double* c = (double*)e, p = (double*)pt;
-			double* v = stackalloc double[2];
-			Ge.Set(v, p[0] - c[Crv.C], p[1] - c[Crv.C + 1]);
-			return tc(e, (AstGeomVector2d*)v, tol);
-		}
+		internal static bool tc(AstGeomEllipArc2d* e, AstGeomVector2d* vec, AstGeomTol* tol) { return Ellip.InSweep((double*)e, (double*)vec, 2, Ge.EqVec(tol)); }
+		internal static bool tc(AstGeomEllipArc2d* e, AstGeomPoint2d* pt, AstGeomTol* tol) { return Ellip.InSweepAt((double*)e, (double*)pt, 2, Ge.EqVec(tol)); }
 
 		internal static AstGeomPoint2d* sz(AstGeomEllipArc2d* e) { return (AstGeomPoint2d*)((double*)e + Crv.C); }
 		internal static double sy(AstGeomEllipArc2d* e) { return ((double*)e)[Crv.ERa]; }
@@ -127,21 +141,8 @@ internal unsafe partial class Module1
 		return u * u / (a * a) + w * w / (b * b) <= 1;
 	}
 
-	internal static bool tt(AstGeomEllipArc3d* e, AstGeomVector3d* vec, AstGeomTol* tol)
-	{
-		double* c = (double*)e;
-		double u, w;
-		Ellip.Local3(c, (double*)vec, out u, out w);
-		return Ellip.InInterval(Ellip.Param(u, w, c[Crv.ERa3], c[Crv.ERb3]), c[Crv.EA03], to(e), Ge.EqVec(tol));
-	}
-
-	internal static bool tt(AstGeomEllipArc3d* e, AstGeomPoint3d* pt, AstGeomTol* tol)
-	{
-		double* c = (double*)e, p = (double*)pt;
-		double* v = stackalloc double[3];
-		Ge.Set(v, p[0] - c[Crv.C], p[1] - c[Crv.C + 1], p[2] - c[Crv.C + 2]);
-		return tt(e, (AstGeomVector3d*)v, tol);
-	}
+	internal static bool tt(AstGeomEllipArc3d* e, AstGeomVector3d* vec, AstGeomTol* tol) { return Ellip.InSweep((double*)e, (double*)vec, 3, Ge.EqVec(tol)); }
+	internal static bool tt(AstGeomEllipArc3d* e, AstGeomPoint3d* pt, AstGeomTol* tol) { return Ellip.InSweepAt((double*)e, (double*)pt, 3, Ge.EqVec(tol)); }
 
 	internal static AstGeomPoint3d* tr(AstGeomEllipArc3d* e) { return (AstGeomPoint3d*)((double*)e + Crv.C); }
 	internal static double tq(AstGeomEllipArc3d* e) { return ((double*)e)[Crv.ERa3]; }

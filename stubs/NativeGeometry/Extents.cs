@@ -72,15 +72,15 @@ internal static unsafe class Box
 		}
 	}
 
-	/// <summary>The axis-aligned block from min to max.</summary>
-	internal static void Aligned(double* b, int dim, double* min, double* max)
+	/// <summary>The axis-aligned block with opposite corners p and q.</summary>
+	internal static void Aligned(double* b, int dim, double* p, double* q)
 	{
 		for (int k = 0; k < dim; k++)
 		{
-			b[k] = min[k];
+			b[k] = Math.Min(p[k], q[k]);
 			for (int j = 0; j < dim; j++)
 			{
-				b[dim * (1 + j) + k] = j == k ? max[k] - min[k] : 0;
+				b[dim * (1 + j) + k] = j == k ? Math.Abs(q[k] - p[k]) : 0;
 			}
 		}
 	}
@@ -253,15 +253,7 @@ internal unsafe partial class Module1
 		Ge.Copy(d + 4, d2, 2);
 	}
 
-	internal static void rw(AstGeomBoundBlock2d* b, AstGeomPoint2d* p1, AstGeomPoint2d* p2)
-	{
-		double* a = (double*)p1, c = (double*)p2;
-		double* min = stackalloc double[2];
-		double* max = stackalloc double[2];
-		Ge.Set(min, Math.Min(a[0], c[0]), Math.Min(a[1], c[1]));
-		Ge.Set(max, Math.Max(a[0], c[0]), Math.Max(a[1], c[1]));
-		Box.Aligned((double*)b, 2, min, max);
-	}
+	internal static void rw(AstGeomBoundBlock2d* b, AstGeomPoint2d* p1, AstGeomPoint2d* p2) { Box.Aligned((double*)b, 2, (double*)p1, (double*)p2); }
 
 	internal static void rv(AstGeomBoundBlock2d* b, AstGeomPoint2d* pt) { Box.BlockExtend((double*)b, 2, (double*)pt); }
 	internal static void ru(AstGeomBoundBlock2d* b, double d) { Box.Swell((double*)b, 2, d); }
@@ -279,18 +271,7 @@ internal unsafe partial class Module1
 		Ge.Copy(d + 9, d3, 3);
 	}
 
-	internal static void pm(AstGeomBoundBlock3d* b, AstGeomPoint3d* p1, AstGeomPoint3d* p2)
-	{
-		double* a = (double*)p1, c = (double*)p2;
-		double* min = stackalloc double[3];
-		double* max = stackalloc double[3];
-		for (int k = 0; k < 3; k++)
-		{
-			min[k] = Math.Min(a[k], c[k]);
-			max[k] = Math.Max(a[k], c[k]);
-		}
-		Box.Aligned((double*)b, 3, min, max);
-	}
+	internal static void pm(AstGeomBoundBlock3d* b, AstGeomPoint3d* p1, AstGeomPoint3d* p2) { Box.Aligned((double*)b, 3, (double*)p1, (double*)p2); }
 
 	internal static void pl(AstGeomBoundBlock3d* b, AstGeomPoint3d* pt) { Box.BlockExtend((double*)b, 3, (double*)pt); }
 	internal static void pk(AstGeomBoundBlock3d* b, double d) { Box.Swell((double*)b, 3, d); }

@@ -82,7 +82,6 @@ internal static unsafe class Ge
 	/// <summary>The tolerance that operators without a tolerance argument compare with.</summary>
 	internal const double DefaultTol = 1e-10;
 
-	internal static double* D(void* p) { return (double*)p; }
 	internal static double EqPt(void* tol) { return ((double*)tol)[0]; }
 	internal static double EqVec(void* tol) { return ((double*)tol)[1]; }
 

@@ -61,12 +61,6 @@ namespace Autodesk.AdvanceSteel.Geometry
             : base(EntityType.Line)
         {
         }
-
-        public Line2d(Point2d ptOnLine1, Point2d ptOnLine2)
-            : this()
-        {
-            Set(ptOnLine1, ptOnLine2);
-        }
     }
 
     public partial class LineSeg2d
@@ -74,12 +68,6 @@ namespace Autodesk.AdvanceSteel.Geometry
         public LineSeg2d()
             : base(EntityType.LineSeg)
         {
-        }
-
-        public LineSeg2d(Point2d ptStart, Point2d ptEnd)
-            : this()
-        {
-            Set(ptStart, ptEnd);
         }
     }
 
@@ -148,12 +136,6 @@ namespace Autodesk.AdvanceSteel.Geometry
         public LineSeg3d()
             : base(EntityType.LineSeg)
         {
-        }
-
-        public LineSeg3d(Point3d ptStart, Point3d ptEnd)
-            : this()
-        {
-            Set(ptStart, ptEnd);
         }
     }
 

@@ -16,12 +16,6 @@ namespace Autodesk.AdvanceSteel.Geometry
             Module1.abu(m_pNative, origin.Native, normal.Native);
         }
 
-        public unsafe Plane(Point3d ptOrigin, Vector3d vNormal)
-            : this()
-        {
-            Set(ptOrigin, vNormal);
-        }
-
         public unsafe Plane(AstGeomPlane* plane)
         {
             m_pNative = (AstGeomPlane*)Module1.@new(128ul);

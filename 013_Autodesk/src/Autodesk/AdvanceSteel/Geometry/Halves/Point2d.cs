@@ -12,12 +12,6 @@ namespace Autodesk.AdvanceSteel.Geometry
             this.m_pNative = (AstGeomPoint2d*)Module1.@new(24uL);
         }
 
-        unsafe public Point2d(double x, double y)
-            : this()
-        {
-            ADUI.Point2dSet(this.m_pNative, x, y);
-        }
-
         unsafe public Point2d(AstGeomPoint2d* point)
             : this()
         {

@@ -42,12 +42,6 @@ namespace Autodesk.AdvanceSteel.Geometry
 			m_pNative = (AstGeomVertexInfo*)Module1.@new(72ul);
 		}
 
-		public unsafe VertexInfo(Point3d centerPoint, Vector3d normal, double radius, double absError)
-			: this()
-		{
-			Set(centerPoint, normal, radius, absError);
-		}
-
 		public unsafe VertexInfo(AstGeomVertexInfo* info)
 			: this()
 		{

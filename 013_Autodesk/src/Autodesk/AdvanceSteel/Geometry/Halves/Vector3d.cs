@@ -7,11 +7,6 @@ namespace Autodesk.AdvanceSteel.Geometry;
 /// </summary>
 public partial class Vector3d
 {
-	public Vector3d()
-		: this(0.0, 0.0, 0.0)
-	{
-	}
-
 	public unsafe Vector3d(double x, double y, double z)
 	{
 		m_pNative = (AstGeomVector3d*)Module1.@new(32uL);
