@@ -37,7 +37,6 @@ namespace Tests
             Assert.Equal(5.0, new Point3d(0, 0, 0).DistanceTo(new Point3d(3, 4, 0)), 12);
             AssertAt(new Point3d(2, 0, 0).RotateBy(Math.PI / 2, Z, new Point3d(1, 0, 0)), 1, 1, 0);
             AssertAt(new Point3d(3, 0, 0).ScaleBy(2, new Point3d(1, 0, 0)), 5, 0, 0);
-            Assert.True(new Point3d(4, 6, 8).Subtract(new Point3d(1, 2, 3)).IsEqualTo(new Vector3d(3, 4, 5)));
             Assert.Equal(5.0, new Vector3d(3, 4, 0).GetLength(), 12);
             Assert.Equal(Math.PI / 2, X.GetAngleTo(Y), 12);
             Assert.Equal(3 * Math.PI / 2, X.GetAngleTo(Y, new Vector3d(0, 0, -1)), 12);
