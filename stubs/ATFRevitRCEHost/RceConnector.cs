@@ -31,10 +31,8 @@ namespace ATFRevitRCEHost
 
         public ManualResetEvent ShutdownRequested { get; } = new ManualResetEvent(false);
 
-        /// <summary>The broker whose command may be cancelled (0: none).</summary>
-        public int BrokerProcessId { get; private set; }
-
-        public void SetBrokerProcessId(int pid) { BrokerProcessId = pid; }
+        /// <summary>The broker whose command may be cancelled; the stand-in's commands are not cancelled.</summary>
+        public void SetBrokerProcessId(int pid) { }
 
         public TimeSpan GetHostTimeout() { return timeout; }
 

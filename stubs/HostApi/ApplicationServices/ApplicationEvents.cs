@@ -38,10 +38,6 @@ namespace Autodesk.Revit.ApplicationServices
     /// <summary>The running session of the host application.</summary>
     public class Application
     {
-        public Application(ControlledApplication application) { ControlledApplication = application; }
-
-        public ControlledApplication ControlledApplication { get; }
-
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
     }

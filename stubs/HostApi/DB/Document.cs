@@ -17,8 +17,6 @@ namespace Autodesk.Revit.DB
 
         public string PathName { get; private set; } = "";
 
-        public bool IsModified { get; internal set; }
-
         /// <summary>The elements of the model, in id order.</summary>
         public IEnumerable<Element> Elements => elements.Values.OrderBy(e => e.Id.IntegerValue);
 
@@ -36,13 +34,12 @@ namespace Autodesk.Revit.DB
             element.Document = this;
             if (element.ClassName == null) element.ClassName = element.GetType().Name;
             elements[element.Id.IntegerValue] = element;
-            IsModified = true;
             return element;
         }
 
         public void RemoveElement(ElementId id)
         {
-            if (elements.Remove(id.IntegerValue)) IsModified = true;
+            elements.Remove(id.IntegerValue);
         }
 
         /// <summary>A new, empty document.</summary>
@@ -71,7 +68,6 @@ namespace Autodesk.Revit.DB
                 ExtensibleStorage.ExtensibleStorageFile.ReadEntities(element, item["Entities"]);
                 doc.AddElement(element);
             }
-            doc.IsModified = false;
             return doc;
         }
 
@@ -86,7 +82,6 @@ namespace Autodesk.Revit.DB
             File.WriteAllText(path, new JObject(new JProperty("Title", Title), new JProperty("Elements", items), ExtensibleStorage.ExtensibleStorageFile.WriteSchemas(Elements)).ToString());
             PathName = Path.GetFullPath(path);
             Title = Path.GetFileNameWithoutExtension(path);
-            IsModified = false;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsFamilyDocument => false;
 
-        public Application Application { get; } = new Application(null);
+        public Application Application { get; } = new Application();
 
         public ProjectInfo ProjectInformation => Elements.OfType<ProjectInfo>().FirstOrDefault();
 

@@ -259,7 +259,6 @@ namespace Autodesk.Revit.DB
         {
             if (entity == null || !entity.IsValid()) throw new ArgumentException("The entity is not valid.");
             entities[entity.SchemaGUID] = entity.Copy();
-            if (Document != null) Document.IsModified = true;
         }
 
         public bool DeleteEntity(Schema schema) { return entities.Remove(schema.GUID); }

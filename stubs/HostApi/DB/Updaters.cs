@@ -139,8 +139,6 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum TransactionStatus { Started, Committed }
-
     /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters.</summary>
     public class Transaction
     {
@@ -154,14 +152,13 @@ namespace Autodesk.Revit.DB
 
         public void SetName(string name) { this.name = name; }
 
-        public TransactionStatus Start()
+        public void Start()
         {
             if (before != null) throw new InvalidOperationException("The transaction has already started.");
             before = document.Elements.ToDictionary(e => e, Snapshot);
-            return TransactionStatus.Started;
         }
 
-        public TransactionStatus Commit()
+        public void Commit()
         {
             if (before == null) throw new InvalidOperationException("The transaction has not started.");
             var now = document.Elements.ToList();
@@ -177,7 +174,6 @@ namespace Autodesk.Revit.DB
             }
             before = null;
             UpdaterRegistry.Run(document, added, deleted, modified);
-            return TransactionStatus.Committed;
         }
 
         private static Dictionary<string, string> Snapshot(Element e)

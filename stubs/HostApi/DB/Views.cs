@@ -21,7 +21,6 @@ namespace Autodesk.Revit.DB
             var hidden = HiddenCategories().Where(id => id != categoryId.IntegerValue).ToList();
             if (hide) hidden.Add(categoryId.IntegerValue);
             Properties["HiddenCategories"] = string.Join(",", hidden);
-            if (Document != null) Document.IsModified = true;
         }
 
         private IEnumerable<int> HiddenCategories()

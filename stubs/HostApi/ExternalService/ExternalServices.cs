@@ -12,8 +12,6 @@ namespace Autodesk.Revit.DB.ExternalService
 
     public enum DisparityResponse { RunServerUpdater }
 
-    public enum ExternalServiceResult { Succeeded, Failed }
-
     public class ExternalServiceId
     {
         public ExternalServiceId(Guid guid) { Guid = guid; }
@@ -101,13 +99,12 @@ namespace Autodesk.Revit.DB.ExternalService
         public static ExternalService GetService(ExternalServiceId id) { return services.Values.FirstOrDefault(s => s.ServiceId.Equals(id)); }
 
         /// <summary>Executes the service registered under this key on its server of this id.</summary>
-        public static ExternalServiceResult ExecuteService(Guid executionKey, Guid serverId, IExternalData data)
+        public static void ExecuteService(Guid executionKey, Guid serverId, IExternalData data)
         {
             if (!services.TryGetValue(executionKey, out var service)) throw new ArgumentException("No service is registered under this execution key.");
             var multi = (IMultiServerService)service.Service;
             var server = service.servers.FirstOrDefault(s => s.GetServerId() == serverId);
-            if (server == null || !multi.CanExecute(server, null, data)) return ExternalServiceResult.Failed;
-            return multi.Execute(server, null, data) ? ExternalServiceResult.Succeeded : ExternalServiceResult.Failed;
+            if (server != null && multi.CanExecute(server, null, data)) multi.Execute(server, null, data);
         }
     }
 }

@@ -45,10 +45,6 @@ namespace Autodesk.Revit.UI
 
     public partial class UIApplication
     {
-        public UIApplication(UIControlledApplication application) { ControlledApplication = application; }
-
-        public UIControlledApplication ControlledApplication { get; }
-
         public UIDocument ActiveUIDocument { get; set; }
     }
 

@@ -20,7 +20,7 @@ namespace Autodesk.Revit.UI
         /// <summary>A UI application over this session (its Application gives the session object).</summary>
         public UIApplication getUIApplication()
         {
-            return uiApplication ?? (uiApplication = new UIApplication(this));
+            return uiApplication ?? (uiApplication = new UIApplication());
         }
 
         /// <summary>Raised by the host program when a document's view becomes the active one.</summary>
@@ -40,7 +40,7 @@ namespace Autodesk.Revit.UI
     {
         private Application application;
 
-        public Application Application => application ?? (application = new Application(ControlledApplication.ControlledApplication));
+        public Application Application => application ?? (application = new Application());
     }
 
     public partial class UIDocument
@@ -78,14 +78,6 @@ namespace Autodesk.Revit.UI.Events
     }
 
     public class ApplicationClosingEventArgs : EventArgs
-    {
-    }
-}
-
-namespace Autodesk.Revit.Exceptions
-{
-    /// <summary>Part 016 imports this namespace and calls nothing in it; the marker lets the import resolve.</summary>
-    internal static class NamespaceMarker
     {
     }
 }

@@ -31,13 +31,13 @@ namespace Autodesk.Revit.UI
         /// <summary>Runs the command as the host does: asks CanExecute, then raises Executed when allowed.</summary>
         public bool Run(UIApplication sender, Document activeDocument)
         {
-            var ask = new CanExecuteEventArgs(activeDocument, RevitCommandId);
+            var ask = new CanExecuteEventArgs(activeDocument);
             if (CanExecute != null)
             {
                 CanExecute(sender, ask);
                 if (!ask.CanExecute) return false;
             }
-            Executed?.Invoke(sender, new ExecutedEventArgs(activeDocument, RevitCommandId));
+            Executed?.Invoke(sender, new ExecutedEventArgs(activeDocument));
             return true;
         }
     }
@@ -47,22 +47,18 @@ namespace Autodesk.Revit.UI.Events
 {
     public class CanExecuteEventArgs : EventArgs
     {
-        public CanExecuteEventArgs(Document activeDocument, RevitCommandId commandId) { ActiveDocument = activeDocument; CommandId = commandId; }
+        public CanExecuteEventArgs(Document activeDocument) { ActiveDocument = activeDocument; }
 
         public Document ActiveDocument { get; }
-
-        public RevitCommandId CommandId { get; }
 
         public bool CanExecute { get; set; }
     }
 
     public class ExecutedEventArgs : EventArgs
     {
-        public ExecutedEventArgs(Document activeDocument, RevitCommandId commandId) { ActiveDocument = activeDocument; CommandId = commandId; }
+        public ExecutedEventArgs(Document activeDocument) { ActiveDocument = activeDocument; }
 
         public Document ActiveDocument { get; }
-
-        public RevitCommandId CommandId { get; }
     }
 
     public class IdlingEventArgs : EventArgs

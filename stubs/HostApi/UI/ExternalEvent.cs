@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.UI
 {
-    public enum ExternalEventRequest { Accepted, Pending, Denied, TimedOut }
-
     public interface IExternalEventHandler
     {
         void Execute(UIApplication app);
@@ -18,29 +16,22 @@ namespace Autodesk.Revit.UI
 
         private ExternalEvent(IExternalEventHandler handler) { this.handler = handler; }
 
-        public bool IsPending { get { lock (raised) return raised.Contains(this); } }
-
         public static ExternalEvent Create(IExternalEventHandler handler) { return new ExternalEvent(handler); }
 
-        public ExternalEventRequest Raise()
+        /// <summary>Asks the host to run the handler when it is next idle; an event already raised stays raised once.</summary>
+        public void Raise()
         {
-            lock (raised)
-            {
-                if (raised.Contains(this)) return ExternalEventRequest.Pending;
-                raised.Add(this);
-                return ExternalEventRequest.Accepted;
-            }
+            lock (raised) if (!raised.Contains(this)) raised.Add(this);
         }
 
         public void Dispose() { lock (raised) raised.Remove(this); }
 
         /// <summary>Called by the host program when it is idle: runs each raised event once.</summary>
-        public static int RunRaised(UIApplication app)
+        public static void RunRaised(UIApplication app)
         {
             ExternalEvent[] due;
             lock (raised) { due = raised.ToArray(); raised.Clear(); }
             foreach (var e in due) e.handler.Execute(app);
-            return due.Length;
         }
     }
 }

@@ -16,32 +16,23 @@ namespace Autodesk.Revit.UI
 
         public string Title { get; set; }
         public string Id { get; set; }
-        public string MainInstruction { get; set; }
         public string MainContent { get; set; }
         public string FooterText { get; set; }
         public TaskDialogCommonButtons CommonButtons { get; set; }
-        public TaskDialogResult DefaultButton { get; set; }
         public TaskDialogIcon MainIcon { get; set; }
         public bool TitleAutoPrefix { get; set; } = true;
 
         public TaskDialogResult Show()
         {
             Console.WriteLine("[dialog] " + Title);
-            if (!string.IsNullOrEmpty(MainInstruction)) Console.WriteLine("[dialog] " + MainInstruction);
             if (!string.IsNullOrEmpty(MainContent)) Console.WriteLine("[dialog] " + MainContent);
             if (!string.IsNullOrEmpty(FooterText)) Console.WriteLine("[dialog] " + FooterText);
-            if (DefaultButton != TaskDialogResult.None) return DefaultButton;
             if (CommonButtons.HasFlag(TaskDialogCommonButtons.Ok)) return TaskDialogResult.Ok;
             if (CommonButtons.HasFlag(TaskDialogCommonButtons.Yes)) return TaskDialogResult.Yes;
             if (CommonButtons.HasFlag(TaskDialogCommonButtons.No)) return TaskDialogResult.No;
             if (CommonButtons.HasFlag(TaskDialogCommonButtons.Cancel)) return TaskDialogResult.Cancel;
             if (CommonButtons.HasFlag(TaskDialogCommonButtons.Retry)) return TaskDialogResult.Retry;
             return TaskDialogResult.Close;
-        }
-
-        public static TaskDialogResult Show(string title, string mainInstruction)
-        {
-            return new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = TaskDialogCommonButtons.Close }.Show();
         }
     }
 }
