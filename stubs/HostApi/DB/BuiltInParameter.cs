@@ -16,6 +16,5 @@ namespace Autodesk.Revit.Exceptions
 {
     public class ApplicationException : System.Exception
     {
-        public ApplicationException(string message) : base(message) { }
     }
 }

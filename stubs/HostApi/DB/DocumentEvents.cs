@@ -88,8 +88,6 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentCreatedEventArgs : EventArgs
     {
-        public DocumentCreatedEventArgs(Document document) { Document = document; }
-        public Document Document { get; }
     }
 
     public class DocumentOpenedEventArgs : EventArgs
@@ -119,9 +117,8 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentSavingAsEventArgs : EventArgs
     {
-        public DocumentSavingAsEventArgs(Document document, string pathName) { Document = document; PathName = pathName; }
+        public DocumentSavingAsEventArgs(Document document) { Document = document; }
         public Document Document { get; }
-        public string PathName { get; }
     }
 
     public class DocumentChangedEventArgs : EventArgs

@@ -3,7 +3,7 @@ using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ExternalDBApplicationResult { Failed = -1, Succeeded = 0, Cancelled = 1 }
+    public enum ExternalDBApplicationResult { Succeeded = 0 }
 
     public interface IExternalDBApplication
     {

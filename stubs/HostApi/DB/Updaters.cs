@@ -10,9 +10,6 @@ namespace Autodesk.Revit.DB
 
     public class AddInId
     {
-        public AddInId(Guid guid) { Guid = guid; }
-
-        public Guid Guid { get; }
     }
 
     public class UpdaterId

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.DB.ExternalService
 {
     public enum ExecutionPolicy { Parallel }
 
-    public enum ServerChangeCause { UserAction }
+    public enum ServerChangeCause { }
 
     public enum DisparityResponse { RunServerUpdater }
 

@@ -7,7 +7,7 @@ using Autodesk.Revit.UI.Events;
 
 namespace Autodesk.Revit.UI
 {
-    public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
+    public enum Result { Failed = -1, Succeeded = 0 }
 
     public interface IExternalApplication
     {
@@ -31,7 +31,7 @@ namespace Autodesk.Revit.UI
             if (commandId == null) throw new ArgumentNullException(nameof(commandId));
             if (CommandBindings.ContainsKey(commandId.Name))
                 throw new InvalidOperationException("The command " + commandId.Name + " is already bound.");
-            var binding = new AddInCommandBinding(commandId);
+            var binding = new AddInCommandBinding();
             CommandBindings[commandId.Name] = binding;
             return binding;
         }

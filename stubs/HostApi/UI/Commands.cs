@@ -20,10 +20,6 @@ namespace Autodesk.Revit.UI
 
     public class AddInCommandBinding
     {
-        internal AddInCommandBinding(RevitCommandId commandId) { RevitCommandId = commandId; }
-
-        public RevitCommandId RevitCommandId { get; }
-
         public event EventHandler<CanExecuteEventArgs> CanExecute;
 
         public event EventHandler<ExecutedEventArgs> Executed;

@@ -4,11 +4,11 @@ using System;
 namespace Autodesk.Revit.UI
 {
     [Flags]
-    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
+    public enum TaskDialogCommonButtons { None = 0, Ok = 1 }
 
-    public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8 }
+    public enum TaskDialogResult { Ok = 1, Close = 8 }
 
-    public enum TaskDialogIcon { TaskDialogIconNone, TaskDialogIconWarning, TaskDialogIconError, TaskDialogIconInformation, TaskDialogIconShield }
+    public enum TaskDialogIcon { TaskDialogIconInformation }
 
     public class TaskDialog
     {
@@ -27,12 +27,7 @@ namespace Autodesk.Revit.UI
             Console.WriteLine("[dialog] " + Title);
             if (!string.IsNullOrEmpty(MainContent)) Console.WriteLine("[dialog] " + MainContent);
             if (!string.IsNullOrEmpty(FooterText)) Console.WriteLine("[dialog] " + FooterText);
-            if (CommonButtons.HasFlag(TaskDialogCommonButtons.Ok)) return TaskDialogResult.Ok;
-            if (CommonButtons.HasFlag(TaskDialogCommonButtons.Yes)) return TaskDialogResult.Yes;
-            if (CommonButtons.HasFlag(TaskDialogCommonButtons.No)) return TaskDialogResult.No;
-            if (CommonButtons.HasFlag(TaskDialogCommonButtons.Cancel)) return TaskDialogResult.Cancel;
-            if (CommonButtons.HasFlag(TaskDialogCommonButtons.Retry)) return TaskDialogResult.Retry;
-            return TaskDialogResult.Close;
+            return CommonButtons.HasFlag(TaskDialogCommonButtons.Ok) ? TaskDialogResult.Ok : TaskDialogResult.Close;
         }
     }
 }
