@@ -26,10 +26,7 @@ namespace Autodesk.Revit.DB
     public interface IUpdater
     {
         void Execute(UpdaterData data);
-        string GetAdditionalInformation();
-        ChangePriority GetChangePriority();
         UpdaterId GetUpdaterId();
-        string GetUpdaterName();
     }
 
     /// <summary>A kind of change: an element added, deleted, changed at all, its geometry, or one parameter (a property named by the parameter id).

@@ -29,22 +29,14 @@ namespace Autodesk.Revit.DB.ExternalService
 
     public interface IExternalServer
     {
-        string GetDescription();
-        string GetName();
         Guid GetServerId();
-        ExternalServiceId GetServiceId();
-        string GetVendorId();
     }
 
     public interface IExternalService
     {
-        string GetDescription();
         string GetName();
         ExternalServiceId GetServiceId();
-        string GetVendorId();
         bool IsValidServer(IExternalServer server);
-        void OnServersChanged(Document document, ServerChangeCause cause, IList<Guid> oldServers);
-        DisparityResponse OnServersDisparity(Document document, IList<Guid> oldServers);
     }
 
     public interface IMultiServerService : IExternalService
