@@ -10,7 +10,7 @@ namespace Tests
     {
         public static string BinFolder => AppDomain.CurrentDomain.BaseDirectory;
 
-        public static string Run(string commands, IDictionary<string, string> settings = null, int timeoutMs = 60000)
+        public static string Run(string commands, IDictionary<string, string> settings = null)
         {
             var info = new ProcessStartInfo("mono", "Host.exe")
             {
@@ -27,7 +27,7 @@ namespace Tests
                 var errors = process.StandardError.ReadToEndAsync();
                 process.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
                 process.StandardInput.Close();
-                if (!process.WaitForExit(timeoutMs)) { process.Kill(); throw new TimeoutException(output.Result); }
+                if (!process.WaitForExit(60000)) { process.Kill(); throw new TimeoutException(output.Result); }
                 return output.Result + errors.Result;
             }
         }

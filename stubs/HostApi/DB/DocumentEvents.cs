@@ -66,7 +66,7 @@ namespace Autodesk.Revit.ApplicationServices
 
     public partial class ControlledApplication
     {
-        public AddInId ActiveAddInId { get; set; }
+        public AddInId ActiveAddInId { get; }
 
         public event EventHandler<DocumentCreatedEventArgs> DocumentCreated;
         public event EventHandler<DocumentOpenedEventArgs> DocumentOpened;
