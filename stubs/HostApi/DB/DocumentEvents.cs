@@ -23,7 +23,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsFamilyDocument => false;
 
-        public Application Application { get; } = new Application(null);
+        public Application Application { get; } = new Application();
 
         public ProjectInfo ProjectInformation => Elements.OfType<ProjectInfo>().FirstOrDefault();
 
@@ -66,7 +66,7 @@ namespace Autodesk.Revit.ApplicationServices
 
     public partial class ControlledApplication
     {
-        public AddInId ActiveAddInId { get; set; }
+        public AddInId ActiveAddInId { get; }
 
         public event EventHandler<DocumentCreatedEventArgs> DocumentCreated;
         public event EventHandler<DocumentOpenedEventArgs> DocumentOpened;
@@ -88,8 +88,6 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentCreatedEventArgs : EventArgs
     {
-        public DocumentCreatedEventArgs(Document document) { Document = document; }
-        public Document Document { get; }
     }
 
     public class DocumentOpenedEventArgs : EventArgs
@@ -119,9 +117,8 @@ namespace Autodesk.Revit.DB.Events
 
     public class DocumentSavingAsEventArgs : EventArgs
     {
-        public DocumentSavingAsEventArgs(Document document, string pathName) { Document = document; PathName = pathName; }
+        public DocumentSavingAsEventArgs(Document document) { Document = document; }
         public Document Document { get; }
-        public string PathName { get; }
     }
 
     public class DocumentChangedEventArgs : EventArgs

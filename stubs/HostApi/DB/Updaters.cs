@@ -10,9 +10,6 @@ namespace Autodesk.Revit.DB
 
     public class AddInId
     {
-        public AddInId(Guid guid) { Guid = guid; }
-
-        public Guid Guid { get; }
     }
 
     public class UpdaterId
@@ -29,10 +26,7 @@ namespace Autodesk.Revit.DB
     public interface IUpdater
     {
         void Execute(UpdaterData data);
-        string GetAdditionalInformation();
-        ChangePriority GetChangePriority();
         UpdaterId GetUpdaterId();
-        string GetUpdaterName();
     }
 
     /// <summary>A kind of change: an element added, deleted, changed at all, its geometry, or one parameter (a property named by the parameter id).
@@ -139,8 +133,6 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum TransactionStatus { Started, Committed }
-
     /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters.</summary>
     public class Transaction
     {
@@ -154,14 +146,13 @@ namespace Autodesk.Revit.DB
 
         public void SetName(string name) { this.name = name; }
 
-        public TransactionStatus Start()
+        public void Start()
         {
             if (before != null) throw new InvalidOperationException("The transaction has already started.");
             before = document.Elements.ToDictionary(e => e, Snapshot);
-            return TransactionStatus.Started;
         }
 
-        public TransactionStatus Commit()
+        public void Commit()
         {
             if (before == null) throw new InvalidOperationException("The transaction has not started.");
             var now = document.Elements.ToList();
@@ -177,7 +168,6 @@ namespace Autodesk.Revit.DB
             }
             before = null;
             UpdaterRegistry.Run(document, added, deleted, modified);
-            return TransactionStatus.Committed;
         }
 
         private static Dictionary<string, string> Snapshot(Element e)

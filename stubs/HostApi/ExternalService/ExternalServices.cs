@@ -8,11 +8,9 @@ namespace Autodesk.Revit.DB.ExternalService
 {
     public enum ExecutionPolicy { Parallel }
 
-    public enum ServerChangeCause { UserAction }
+    public enum ServerChangeCause { }
 
     public enum DisparityResponse { RunServerUpdater }
-
-    public enum ExternalServiceResult { Succeeded, Failed }
 
     public class ExternalServiceId
     {
@@ -31,22 +29,14 @@ namespace Autodesk.Revit.DB.ExternalService
 
     public interface IExternalServer
     {
-        string GetDescription();
-        string GetName();
         Guid GetServerId();
-        ExternalServiceId GetServiceId();
-        string GetVendorId();
     }
 
     public interface IExternalService
     {
-        string GetDescription();
         string GetName();
         ExternalServiceId GetServiceId();
-        string GetVendorId();
         bool IsValidServer(IExternalServer server);
-        void OnServersChanged(Document document, ServerChangeCause cause, IList<Guid> oldServers);
-        DisparityResponse OnServersDisparity(Document document, IList<Guid> oldServers);
     }
 
     public interface IMultiServerService : IExternalService
@@ -101,13 +91,12 @@ namespace Autodesk.Revit.DB.ExternalService
         public static ExternalService GetService(ExternalServiceId id) { return services.Values.FirstOrDefault(s => s.ServiceId.Equals(id)); }
 
         /// <summary>Executes the service registered under this key on its server of this id.</summary>
-        public static ExternalServiceResult ExecuteService(Guid executionKey, Guid serverId, IExternalData data)
+        public static void ExecuteService(Guid executionKey, Guid serverId, IExternalData data)
         {
             if (!services.TryGetValue(executionKey, out var service)) throw new ArgumentException("No service is registered under this execution key.");
             var multi = (IMultiServerService)service.Service;
             var server = service.servers.FirstOrDefault(s => s.GetServerId() == serverId);
-            if (server == null || !multi.CanExecute(server, null, data)) return ExternalServiceResult.Failed;
-            return multi.Execute(server, null, data) ? ExternalServiceResult.Succeeded : ExternalServiceResult.Failed;
+            if (server != null && multi.CanExecute(server, null, data)) multi.Execute(server, null, data);
         }
     }
 }
