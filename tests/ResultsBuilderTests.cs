@@ -71,7 +71,7 @@ namespace Tests
         private static Guid WritePackage(Document doc)
         {
             Guid guid = Guid.NewGuid();
-            var transaction = new Transaction(doc, "results");
+            var transaction = new Transaction(doc);
             transaction.Start();
             ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Static", UnitsSystem.Metric, ResultsPackageTypes.Static);
             AddBeamAndSlabResults(builder);
@@ -144,7 +144,7 @@ namespace Tests
             Document doc = OpenModel();
             ResultsAccess access = ResultsAccess.CreateResultsAccess(doc);
             Guid guid = Guid.NewGuid();
-            var transaction = new Transaction(doc, "results");
+            var transaction = new Transaction(doc);
             transaction.Start();
             ResultsPackageBuilder builder = access.CreateResultsPackage(guid, "Locked", UnitsSystem.Metric, ResultsPackageTypes.Static, "pw");
             builder.AddMeasurement("X", MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);

@@ -145,7 +145,7 @@ namespace Host
             string[] parts = argument.Split(new[] { ' ' }, 3);
             Element element = parts.Length == 3 && int.TryParse(parts[0], out int id) ? ActiveDocument?.GetElement(new ElementId(id)) : null;
             if (element == null) throw new ArgumentException("usage: set ID NAME VALUE, with the id of an element of the active document");
-            var transaction = new Transaction(ActiveDocument, "set " + parts[1]);
+            var transaction = new Transaction(ActiveDocument);
             transaction.Start();
             element.Properties[parts[1]] = double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? (object)number : parts[2];
             transaction.Commit();

@@ -142,8 +142,6 @@ namespace Autodesk.Revit.DB
 
         public Transaction(Document document) { this.document = document; }
 
-        public Transaction(Document document, string name) : this(document) { this.name = name; }
-
         public void SetName(string name) { this.name = name; }
 
         public void Start()
