@@ -138,6 +138,32 @@ namespace Tests
             Assert.Equal(new[] { -1.0, 0, 5 }, surfaces.Single(g => g.LoadId == LL).Values.Select(v => Math.Round(v, 6)));
             Assert.Equal(new[] { 1.0, 2, 3 }, surfaces.Single(g => g.LoadId == DL).Values.Select(v => Math.Round(v, 6)));
         }
+
+        [Fact]
+        public void SurfaceResultsReadInATurnedFrameAreTheTensorTurnedIntoIt()
+        {
+            Document doc = OpenModel();
+            Guid guid = Guid.NewGuid();
+            var transaction = new Transaction(doc);
+            transaction.Start();
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Slab", UnitsSystem.Metric, ResultsPackageTypes.Static);
+            AddBeamAndSlabResults(builder);
+            foreach (string name in new[] { "MYY", "MXY" })
+                builder.AddMeasurement(name, MeasurementResultType.Surface, SpecTypeId.LinearMoment, UnitTypeId.NewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
+            builder.SetValues(Slab, DL, "MYY", MeasurementResultType.Surface, new[] { 7.0, 8, 9 });
+            builder.SetValues(Slab, DL, "MXY", MeasurementResultType.Surface, new[] { 0.5, -1, 2 });
+            builder.Finish();
+            transaction.Commit();
+
+            // X turned onto global Y: XX and YY swap, XY changes sign.
+            Transform turned = Transform.Identity;
+            turned.BasisX = XYZ.BasisY;
+            turned.BasisZ = XYZ.BasisZ;
+            IList<SurfaceGraph> surfaces = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid).GetSurfaceGraphs(
+                new[] { Slab }, new[] { DL }, new[] { "MXX", "MXY" }, new SurfaceGraphParameters(UnitsSystem.Unknown, turned));
+            Assert.Equal(new[] { 7.0, 8, 9 }, surfaces.Single(g => g.ResultType == SurfaceResultType.MXX).Values.Select(v => Math.Round(v, 6)));
+            Assert.Equal(new[] { -0.5, 1, -2 }, surfaces.Single(g => g.ResultType == SurfaceResultType.MXY).Values.Select(v => Math.Round(v, 6)));
+        }
         [Fact]
         public void UpdateNeedsThePasswordAndKeepsTheStoredLoadCases()
         {

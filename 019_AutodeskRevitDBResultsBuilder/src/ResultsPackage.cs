@@ -52,7 +52,14 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
 
 #pragma warning disable 0618        
-        static string[,] threes;
+        static string[,] threes =
+        {
+            {"MXX","MYY","MXY"}, {"NXX","NYY","NXY"}, {"SXX","SYY","SXY"},
+            {"Mxx","Myy","Mxy"}, {"Fxx","Fyy","Fxy"}, {"Sxx","Syy","Sxy"},
+            {"ForceMxx","ForceMyy","ForceMxy"}, {"ForceNxx","ForceNyy","ForceNxy"}, {"StressSxx","StressSyy","StressSxy"},
+            {"MembraneStrainXX","MembraneStrainYY","MembraneStrainXY"}, {"MomentX","MomentY","MomentXY"},
+            {"ForceX","ForceY","ForceXY"}, {"XX","YY","XY"}
+        };
         static string[,] fours =
         {
             {"Feet","Feet and fractional inches","Fractional inches","Decimal inches"}
