@@ -40,6 +40,9 @@ namespace Autodesk.Revit.ApplicationServices
     {
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
+
+        /// <summary>The stand-in keeps no journal file: a comment is printed.</summary>
+        public void WriteJournalComment(string comment, bool timeStamp) { System.Console.WriteLine("[journal] " + comment); }
     }
 }
 

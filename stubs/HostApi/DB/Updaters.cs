@@ -133,6 +133,8 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    public enum TransactionStatus { Committed = 3 }
+
     /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters.</summary>
     public class Transaction
     {
@@ -142,6 +144,8 @@ namespace Autodesk.Revit.DB
 
         public Transaction(Document document) { this.document = document; }
 
+        public Transaction(Document document, string name) { this.document = document; this.name = name; }
+
         public void SetName(string name) { this.name = name; }
 
         public void Start()
@@ -150,7 +154,7 @@ namespace Autodesk.Revit.DB
             before = document.Elements.ToDictionary(e => e, Snapshot);
         }
 
-        public void Commit()
+        public TransactionStatus Commit()
         {
             if (before == null) throw new InvalidOperationException("The transaction has not started.");
             var now = document.Elements.ToList();
@@ -166,6 +170,7 @@ namespace Autodesk.Revit.DB
             }
             before = null;
             UpdaterRegistry.Run(document, added, deleted, modified);
+            return TransactionStatus.Committed;
         }
 
         private static Dictionary<string, string> Snapshot(Element e)
