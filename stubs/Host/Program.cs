@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
-// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | idle | quit.
+// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | translate FILE | idle | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.UI;
 
 namespace Host
@@ -113,6 +114,9 @@ namespace Host
                     case "set":
                         SetProperty(argument);
                         break;
+                    case "translate":
+                        Translate(argument);
+                        break;
                     case "idle":
                         uiControlledApplication.RaiseIdling(uiApplication);
                         ExternalEvent.RunRaised(uiApplication);
@@ -150,6 +154,15 @@ namespace Host
             element.Properties[parts[1]] = double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? (object)number : parts[2];
             transaction.Commit();
             Console.WriteLine("set " + parts[1] + " of element " + parts[0]);
+        }
+
+        /// <summary>"FILE": translates the active document's first 3D view through the host's translation service.</summary>
+        private void Translate(string path)
+        {
+            if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
+            var options = new ATFBaseExportOptions { ViewId = ActiveDocument.Elements.OfType<View3D>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId };
+            var data = new ATFTranslationServiceData(ActiveDocument, Path.GetFullPath(path), options);
+            Console.WriteLine("translated " + path + ": " + ExternalServiceRegistry.ExecuteService(ExternalServices.BuiltInExternalServices.ATFTranslationService, data));
         }
 
         private void Run(string name)

@@ -40,6 +40,14 @@ namespace Autodesk.Revit.ApplicationServices
     {
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
+
+        public event EventHandler<ViewsExportedByContextEventArgs> ViewsExportedByContext;
+
+        /// <summary>Raised by a document once it has exported views by context.</summary>
+        internal void RaiseViewsExportedByContext(ViewsExportedByContextEventArgs args)
+        {
+            ViewsExportedByContext?.Invoke(this, args);
+        }
     }
 }
 

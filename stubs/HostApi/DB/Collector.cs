@@ -37,6 +37,9 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector(Document document) { this.document = document; }
 
+        /// <summary>Collects the elements that the view shows.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document) { WherePasses(new VisibleInViewFilter((View)document.GetElement(viewId))); }
+
         public FilteredElementCollector WherePasses(ElementFilter filter) { filters.Add(filter); return this; }
 
         public FilteredElementCollector OfClass(Type type) { return WherePasses(new ElementClassFilter(type)); }

@@ -74,7 +74,7 @@ namespace Autodesk.Revit.DB.ExternalService
         internal MultiServerService(IMultiServerService service) : base(service) { }
     }
 
-    public static class ExternalServiceRegistry
+    public static partial class ExternalServiceRegistry
     {
         private static readonly Dictionary<Guid, ExternalService> services = new Dictionary<Guid, ExternalService>();
 
