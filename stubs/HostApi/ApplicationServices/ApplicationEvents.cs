@@ -43,6 +43,14 @@ namespace Autodesk.Revit.ApplicationServices
 
         /// <summary>The stand-in keeps no journal file: a comment is printed.</summary>
         public void WriteJournalComment(string comment, bool timeStamp) { System.Console.WriteLine("[journal] " + comment); }
+
+        public event EventHandler<ViewsExportedByContextEventArgs> ViewsExportedByContext;
+
+        /// <summary>Raised by a document once it has exported views by context.</summary>
+        internal void RaiseViewsExportedByContext(ViewsExportedByContextEventArgs args)
+        {
+            ViewsExportedByContext?.Invoke(this, args);
+        }
     }
 }
 
