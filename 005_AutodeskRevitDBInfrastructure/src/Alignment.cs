@@ -535,7 +535,7 @@ namespace Autodesk.Revit.DB.Infrastructure
                 double distance2 = alignment.GetDistanceAtStation(this.DisplayedEndStation);
                 // Curve ends are gathered between the distances of the displayed start and end
                 // stations, so endpoints outside the displayed range are left out; tuple position
-                // 2 (the point) is not carried into the result.
+                // 2 (the point) is not carried into the result, and the distance becomes a station.
                 IList<Tuple<double, Aec.AlignmentCLR.Vec3d, Aec.AlignmentCLR.HCurveType, Aec.AlignmentCLR.HCurveType>> eps =
                     RevitAlignmentData.GetDisplayedHorizontalCurveEndsData(alignment, distance1, distance2);
 
@@ -543,7 +543,7 @@ namespace Autodesk.Revit.DB.Infrastructure
                 foreach (Tuple<double, Aec.AlignmentCLR.Vec3d, Aec.AlignmentCLR.HCurveType, Aec.AlignmentCLR.HCurveType> ep in eps)
                 {
                     HorizontalCurveEndpoint endpoint = new HorizontalCurveEndpoint();
-                    endpoint.Station = ep.Item1;
+                    endpoint.Station = alignment.GetStationAtDistance(ep.Item1);
                     endpoint.PreviousCurveType = HorizontalCurveEndpoint.ToHorizontalCurveType(ep.Item3);
                     endpoint.NextCurveType = HorizontalCurveEndpoint.ToHorizontalCurveType(ep.Item4);
                     endpoints.Add(endpoint);

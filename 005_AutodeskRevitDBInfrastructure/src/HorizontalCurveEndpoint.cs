@@ -51,7 +51,7 @@ namespace Autodesk.Revit.DB.Infrastructure
         default:
           // Any engine kind without a matching case ends here and is rejected rather than silently
           // mapped to Unknown, so adding a new engine kind needs its own case above.
-          throwArgumentExceptionWithMessageProperty(CAResources.CannotGetCurveType);
+          throw new Autodesk.Revit.Exceptions.ArgumentException(CAResources.CannotGetCurveType);
           // Only there to satisfy the compiler that every path returns a value.
           return (HorizontalCurveType.Unknown);
       }

@@ -8,6 +8,7 @@ using System.IO.Compression;
 using System.Xml.Serialization;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.Exceptions;
+using ArgumentException = System.ArgumentException;
 using System.Windows;
 using System.Globalization;
 

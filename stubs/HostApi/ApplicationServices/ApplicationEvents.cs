@@ -40,6 +40,8 @@ namespace Autodesk.Revit.ApplicationServices
     {
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
+
+        public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
     }
 }
 

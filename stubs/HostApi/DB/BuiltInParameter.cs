@@ -1,7 +1,7 @@
 // Stand-in for the host API: built-in parameter ids (add-ins name them by number) and the host's exceptions.
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInParameter { }
+    public enum BuiltInParameter { SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530 }
 }
 
 namespace Autodesk.Revit.DB.Analysis
@@ -16,5 +16,8 @@ namespace Autodesk.Revit.Exceptions
 {
     public class ApplicationException : System.Exception
     {
+        public ApplicationException() { }
+
+        protected ApplicationException(string message) : base(message) { }
     }
 }

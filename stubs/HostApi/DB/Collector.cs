@@ -37,6 +37,25 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector(Document document) { this.document = document; }
 
+        /// <summary>The elements seen in a view: those of no view or of this one, in a category the view shows.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document)
+        {
+            var view = (View)document.GetElement(viewId);
+            filters.Add(new ViewFilter(view));
+        }
+
+        private class ViewFilter : ElementFilter
+        {
+            private readonly View view;
+
+            public ViewFilter(View view) { this.view = view; }
+
+            public override bool PassesFilter(Element e)
+            {
+                return (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == view.Id) && (e.Category == null || !view.GetCategoryHidden(e.Category.Id));
+            }
+        }
+
         public FilteredElementCollector WherePasses(ElementFilter filter) { filters.Add(filter); return this; }
 
         public FilteredElementCollector OfClass(Type type) { return WherePasses(new ElementClassFilter(type)); }

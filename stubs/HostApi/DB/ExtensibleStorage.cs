@@ -10,6 +10,26 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 {
     public enum ContainerType { Simple, Array, Map }
 
+    /// <summary>Who may read or write a schema's entities: anyone, or only the schema's vendor.</summary>
+    public enum AccessLevel { Public, Vendor }
+
+    /// <summary>For its lifetime, code acts as the given vendor's (the host's internal access override).</summary>
+    internal class SchemaAccessOverride : IDisposable
+    {
+        [ThreadStatic] internal static string VendorId;
+        private readonly string previous;
+
+        internal SchemaAccessOverride(Guid applicationId, string vendorId) { previous = VendorId; VendorId = vendorId; }
+
+        public void Dispose() { VendorId = previous; }
+
+        internal static void Check(Schema schema, AccessLevel level)
+        {
+            if (level == AccessLevel.Vendor && VendorId != schema.VendorId)
+                throw new Exceptions.InvalidOperationException("Only vendor " + schema.VendorId + " may use schema " + schema.SchemaName + ".");
+        }
+    }
+
     public class SchemaBuilder
     {
         private readonly Schema schema;
@@ -20,6 +40,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public void SetVendorId(string vendorId) { schema.VendorId = vendorId; }
         public void SetDocumentation(string documentation) { schema.Documentation = documentation; }
         public void SetApplicationGUID(Guid guid) { schema.ApplicationGUID = guid; }
+        public void SetReadAccessLevel(AccessLevel level) { schema.ReadAccessLevel = level; }
+        public void SetWriteAccessLevel(AccessLevel level) { schema.WriteAccessLevel = level; }
 
         public FieldBuilder AddSimpleField(string name, Type type) { return Add(name, ContainerType.Simple, null, type); }
         public FieldBuilder AddArrayField(string name, Type type) { return Add(name, ContainerType.Array, null, type); }
@@ -67,6 +89,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public string VendorId { get; internal set; } = "";
         public string Documentation { get; internal set; } = "";
         public Guid ApplicationGUID { get; internal set; }
+        public AccessLevel ReadAccessLevel { get; internal set; }
+        public AccessLevel WriteAccessLevel { get; internal set; }
 
         public static Schema Lookup(Guid guid) { lock (registry) return registry.TryGetValue(guid, out var s) ? s : null; }
 
@@ -119,6 +143,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public T Get<T>(Field field, ForgeTypeId unit)
         {
             Check(field, unit);
+            SchemaAccessOverride.Check(Schema, Schema.ReadAccessLevel);
             values.TryGetValue(field.FieldName, out object stored);
             object result;
             switch (field.ContainerType)
@@ -148,6 +173,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public void Set<T>(Field field, T value, ForgeTypeId unit)
         {
             Check(field, unit);
+            SchemaAccessOverride.Check(Schema, Schema.WriteAccessLevel);
             if (value == null) throw new ArgumentNullException(nameof(value));
             switch (field.ContainerType)
             {

@@ -26,8 +26,11 @@ namespace Autodesk.Revit.DB
 
         public XYZ Multiply(double f) { return new XYZ(X * f, Y * f, Z * f); }
 
+        public XYZ Normalize() { return Multiply(1 / GetLength()); }
+
         public bool IsAlmostEqualTo(XYZ o) { return (this - o).GetLength() < 1e-9; }
 
+        public static XYZ operator +(XYZ a, XYZ b) { return new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static XYZ operator -(XYZ a, XYZ b) { return new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static XYZ operator -(XYZ a) { return new XYZ(-a.X, -a.Y, -a.Z); }
         public static XYZ operator *(XYZ a, double f) { return a.Multiply(f); }
@@ -61,6 +64,37 @@ namespace Autodesk.Revit.DB
         public bool AlmostEqual(Transform o)
         {
             return Origin.IsAlmostEqualTo(o.Origin) && BasisX.IsAlmostEqualTo(o.BasisX) && BasisY.IsAlmostEqualTo(o.BasisY) && BasisZ.IsAlmostEqualTo(o.BasisZ);
+        }
+
+        public bool IsIdentity => AlmostEqual(Identity);
+
+        public XYZ OfVector(XYZ v) { return BasisX * v.X + BasisY * v.Y + BasisZ * v.Z; }
+
+        public XYZ OfPoint(XYZ p) { return Origin + OfVector(p); }
+
+        /// <summary>This transform after another: OfPoint of the result is this.OfPoint(other.OfPoint(p)).</summary>
+        public Transform Multiply(Transform other)
+        {
+            return new Transform { Origin = OfPoint(other.Origin), BasisX = OfVector(other.BasisX), BasisY = OfVector(other.BasisY), BasisZ = OfVector(other.BasisZ) };
+        }
+
+        /// <summary>The inverse: the transposed basis (by the cofactors, for any invertible basis) and the origin taken back.</summary>
+        public Transform Inverse
+        {
+            get
+            {
+                XYZ c0 = BasisY.CrossProduct(BasisZ), c1 = BasisZ.CrossProduct(BasisX), c2 = BasisX.CrossProduct(BasisY);
+                double det = BasisX.X * c0.X + BasisX.Y * c0.Y + BasisX.Z * c0.Z;
+                var inverse = new Transform
+                {
+                    Origin = XYZ.Zero,
+                    BasisX = new XYZ(c0.X, c1.X, c2.X) * (1 / det),
+                    BasisY = new XYZ(c0.Y, c1.Y, c2.Y) * (1 / det),
+                    BasisZ = new XYZ(c0.Z, c1.Z, c2.Z) * (1 / det),
+                };
+                inverse.Origin = -inverse.OfVector(Origin);
+                return inverse;
+            }
         }
     }
 }

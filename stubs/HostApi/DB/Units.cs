@@ -15,6 +15,9 @@ namespace Autodesk.Revit.DB
 
         public bool Empty() { return TypeId.Length == 0; }
 
+        /// <summary>Whether both name the same unit or spec, whatever their versions ("unit:meters-1.0.1").</summary>
+        internal bool NameEquals(ForgeTypeId other) { return TypeId.Split('-')[0] == other.TypeId.Split('-')[0]; }
+
         public override bool Equals(object obj) { return obj is ForgeTypeId other && other.TypeId == TypeId; }
 
         public override int GetHashCode() { return TypeId.GetHashCode(); }
@@ -39,12 +42,15 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId ReinforcementArea => new ForgeTypeId("spec:reinforcementArea");
         public static ForgeTypeId ReinforcementAreaPerUnitLength => new ForgeTypeId("spec:reinforcementAreaPerUnitLength");
         public static ForgeTypeId Custom => new ForgeTypeId("spec:custom");
+        public static ForgeTypeId Stationing => new ForgeTypeId("spec:stationing");
     }
 
     public static class UnitTypeId
     {
         public static ForgeTypeId Custom => new ForgeTypeId("unit:custom");
         public static ForgeTypeId Meters => new ForgeTypeId("unit:meters");
+        public static ForgeTypeId Feet => new ForgeTypeId("unit:feet");
+        public static ForgeTypeId StationingMeters => new ForgeTypeId("unit:stationingMeters");
         public static ForgeTypeId FeetFractionalInches => new ForgeTypeId("unit:feetFractionalInches");
         public static ForgeTypeId Radians => new ForgeTypeId("unit:radians");
         public static ForgeTypeId Newtons => new ForgeTypeId("unit:newtons");
@@ -74,6 +80,8 @@ namespace Autodesk.Revit.DB
         private static readonly Dictionary<string, double> factors = new Dictionary<string, double>
         {
             { UnitTypeId.Meters.TypeId, 1 / Foot },
+            { UnitTypeId.Feet.TypeId, 1 },
+            { UnitTypeId.StationingMeters.TypeId, 1 / Foot },
             { UnitTypeId.FeetFractionalInches.TypeId, 1 },
             { UnitTypeId.Radians.TypeId, 1 },
             { UnitTypeId.Newtons.TypeId, Newton },

@@ -1,0 +1,63 @@
+// Stand-in for the host API: element categories and parameters. An element's category is the integer id in
+// its "Category" property; a built-in parameter is the property named by the parameter's id, as the
+// updaters' parameter triggers read it. Type, owner view and pinning are properties too ("TypeId",
+// "OwnerViewId").
+using System;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum BuiltInCategory { }
+
+    public class Category
+    {
+        internal Category(ElementId id) { Id = id; }
+
+        public ElementId Id { get; }
+    }
+
+    /// <summary>A parameter of an element: a property of it, read and set in internal units.</summary>
+    public class Parameter
+    {
+        private readonly Element element;
+        private readonly string name;
+
+        internal Parameter(Element element, string name) { this.element = element; this.name = name; }
+
+        public double AsDouble() { return element.Properties.TryGetValue(name, out var v) && v != null ? Convert.ToDouble(v) : 0.0; }
+
+        public string AsString() { return element.Properties.TryGetValue(name, out var v) ? v as string : null; }
+
+        public bool Set(double value) { element.Properties[name] = value; return true; }
+
+        public bool Set(string value) { element.Properties[name] = value; return true; }
+    }
+
+    public partial class Element
+    {
+        public Category Category => Properties.TryGetValue("Category", out var id) && id != null ? new Category(new ElementId(Convert.ToInt32(id))) : null;
+
+        public Parameter get_Parameter(BuiltInParameter parameterId) { return new Parameter(this, ((int)parameterId).ToString()); }
+
+        public ElementId GetTypeId() { return IdProperty("TypeId"); }
+
+        public ElementId OwnerViewId => IdProperty("OwnerViewId");
+
+        public bool Pinned { get; set; }
+
+        internal ElementId IdProperty(string name)
+        {
+            return Properties.TryGetValue(name, out var id) && id != null ? new ElementId(Convert.ToInt32(id)) : ElementId.InvalidElementId;
+        }
+    }
+
+    /// <summary>Passes the elements of a category.</summary>
+    public class ElementCategoryFilter : ElementFilter
+    {
+        private readonly ElementId categoryId;
+
+        public ElementCategoryFilter(ElementId categoryId) { this.categoryId = categoryId; }
+
+        public override bool PassesFilter(Element element) { return element.Category != null && element.Category.Id == categoryId; }
+    }
+}

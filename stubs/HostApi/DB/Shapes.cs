@@ -1,0 +1,163 @@
+// Stand-in for the host API: geometry objects (points with a display size, bound lines) and direct shapes:
+// elements and types whose geometry is given as a list of objects, per target view type (model or
+// drawing sheet); a shape library maps a definition name to a type whose model shape instances reuse.
+// Geometry is kept for the session only (the model file keeps the elements' properties and storage).
+using System.Collections.Generic;
+using System.Linq;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Autodesk.Revit.DB.Infrastructure")]
+
+namespace Autodesk.Revit.DB
+{
+    public enum Visibility { Visible }
+
+    public enum DirectShapeTargetViewType { Model, DrawingSheet }
+
+    public enum PresentationTypeInternal { Linear }
+
+    public abstract class GeometryObject
+    {
+    }
+
+    public class Point : GeometryObject
+    {
+        private Point(XYZ coord, int size) { Coord = coord; Size = size; }
+
+        public XYZ Coord { get; }
+
+        internal int Size { get; }
+
+        /// <summary>A point shown at a size (in pixels) with a graphics style.</summary>
+        internal static Point Create(XYZ coord, ElementId graphicsStyleId, Visibility visibility, int size) { return new Point(coord, size); }
+    }
+
+    public abstract class Curve : GeometryObject
+    {
+        public abstract Curve CreateTransformed(Transform transform);
+    }
+
+    public class Line : Curve
+    {
+        private Line(XYZ start, XYZ end) { Start = start; End = end; }
+
+        private XYZ Start { get; }
+        private XYZ End { get; }
+
+        public static Line CreateBound(XYZ start, XYZ end) { return new Line(start, end); }
+
+        public override Curve CreateTransformed(Transform transform) { return new Line(transform.OfPoint(Start), transform.OfPoint(End)); }
+    }
+
+    public class DirectShapeTypeOptions
+    {
+        public bool AllowDuplicateNames { get; set; } = true;
+    }
+
+    /// <summary>What users may do with a direct shape (the host's internal shape options).</summary>
+    internal class DirectShapeOptions
+    {
+        internal bool AllowsChangeTypeId { get; set; } = true;
+        internal bool AllowsCopy { get; set; } = true;
+        internal bool AllowsLock { get; set; } = true;
+        internal bool AllowsMove { get; set; } = true;
+        internal PresentationTypeInternal PresentationType { get; set; }
+        internal bool AllowsTagAlongCurve { get; set; }
+    }
+
+    public class ViewShapeBuilder
+    {
+        internal readonly List<GeometryObject> objects = new List<GeometryObject>();
+
+        public ViewShapeBuilder(DirectShapeTargetViewType targetViewType) { TargetViewType = targetViewType; }
+
+        internal DirectShapeTargetViewType TargetViewType { get; }
+
+        public void AddCurve(Curve curve) { objects.Add(curve); }
+
+        public void AddPoint(Point point) { objects.Add(point); }
+    }
+
+    public class DirectShapeType : Element
+    {
+        private readonly Dictionary<DirectShapeTargetViewType, List<GeometryObject>> shapes = new Dictionary<DirectShapeTargetViewType, List<GeometryObject>>();
+
+        /// <summary>A type in a category; without duplicate names allowed, a name in use gets a number.</summary>
+        public static DirectShapeType Create(Document document, string name, ElementId categoryId, DirectShapeTypeOptions options)
+        {
+            string unique = name;
+            for (int i = 2; !options.AllowDuplicateNames && document.Elements.OfType<DirectShapeType>().Any(t => t.Name == unique); i++) unique = name + " " + i;
+            var type = new DirectShapeType { Name = unique };
+            type.Properties["Category"] = categoryId.IntegerValue;
+            return document.AddElement(type);
+        }
+
+        internal IList<GeometryObject> GetShape(DirectShapeTargetViewType viewType) { return shapes.TryGetValue(viewType, out var s) ? s : new List<GeometryObject>(); }
+
+        public void AppendShape(IList<GeometryObject> shape, DirectShapeTargetViewType viewType) { shapes[viewType] = GetShape(viewType).Concat(shape).ToList(); }
+
+        public void SetShape(IList<GeometryObject> shape) { shapes[DirectShapeTargetViewType.Model] = shape.ToList(); }
+
+        public void SetShape(ViewShapeBuilder builder) { shapes[builder.TargetViewType] = builder.objects.ToList(); }
+    }
+
+    public class DirectShape : Element
+    {
+        private DirectShapeOptions options = new DirectShapeOptions();
+
+        public string ApplicationId { get; set; }
+        public string ApplicationDataId { get; set; }
+
+        private IList<GeometryObject> geometry = new List<GeometryObject>();
+
+        public void SetShape(IList<GeometryObject> shape) { geometry = shape.ToList(); }
+
+        internal DirectShapeOptions GetOptions() { return options; }
+
+        internal void SetOptions(DirectShapeOptions options) { this.options = options; }
+
+        /// <summary>An instance of a type in a category, placed by a transform, its shape the type's model shape.</summary>
+        public static DirectShape CreateElementInstance(Document document, ElementId typeId, ElementId categoryId, string definitionId, Transform transform)
+        {
+            var shape = new DirectShape();
+            shape.Properties["TypeId"] = typeId.IntegerValue;
+            shape.Properties["Category"] = categoryId.IntegerValue;
+            document.AddElement(shape);
+            shape.SetShape(CreateGeometryInstance(document, definitionId, transform));
+            return shape;
+        }
+
+        /// <summary>The model shape of the type that the library holds under this definition, placed by a transform.</summary>
+        public static IList<GeometryObject> CreateGeometryInstance(Document document, string definitionId, Transform transform)
+        {
+            var type = document.GetElement(DirectShapeLibrary.GetDirectShapeLibrary(document).FindDefinitionType(definitionId)) as DirectShapeType;
+            if (type == null) throw new Exceptions.ArgumentException("No definition type " + definitionId + ".", "definitionId");
+            return type.GetShape(DirectShapeTargetViewType.Model)
+                .Select(g => g is Curve c ? c.CreateTransformed(transform) : g is Point p ? Point.Create(transform.OfPoint(p.Coord), ElementId.InvalidElementId, Visibility.Visible, p.Size) : g)
+                .ToList();
+        }
+    }
+
+    public class DirectShapeLibrary
+    {
+        private static readonly Dictionary<Document, DirectShapeLibrary> libraries = new Dictionary<Document, DirectShapeLibrary>();
+        private readonly Dictionary<string, ElementId> definitions = new Dictionary<string, ElementId>();
+
+        public static DirectShapeLibrary GetDirectShapeLibrary(Document document)
+        {
+            if (!libraries.TryGetValue(document, out var library)) libraries[document] = library = new DirectShapeLibrary();
+            return library;
+        }
+
+        public ElementId FindDefinitionType(string id) { return definitions.TryGetValue(id, out var typeId) ? typeId : ElementId.InvalidElementId; }
+
+        public void AddDefinitionType(string id, ElementId typeId) { definitions[id] = typeId; }
+    }
+}
+
+namespace Autodesk.Revit.DB.Visual
+{
+    /// <summary>The rendering-appearance namespace; nothing of it is called.</summary>
+    internal static class VisualNamespace
+    {
+    }
+}
