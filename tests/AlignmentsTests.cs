@@ -144,7 +144,7 @@ namespace Tests
             Assert.True(AlignmentStationLabel.IsValidType(document.GetElement(new ElementId(2))));
             Assert.False(AlignmentStationLabel.IsRecommendedTypeForSet(document.GetElement(new ElementId(2))));
 
-            var labels = AlignmentStationLabel.CreateSet(alignment, view, new AlignmentStationLabelSetOptions { TypeId = typeId, StartStation = 900 * M, Interval = 50 * M });
+            var labels = AlignmentStationLabel.CreateSet(alignment, view, new AlignmentStationLabelSetOptions { TypeId = typeId, StartStation = 900 * M, EndStation = 2000 * M, Interval = 50 * M });
 
             Assert.Equal(new[] { 1000.0, 1050, 1100, 1150 }, labels.Select(l => Math.Round(l.Station / M, 6)));
             Assert.Equal(4, AlignmentStationLabel.GetAlignmentStationLabels(alignment, view.Id).Count);
