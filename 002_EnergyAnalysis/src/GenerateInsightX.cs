@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.UI;
 using EnergyAnalysis.Helpers;
 using EnergyAnalysis.Dialogs;
+using ProjectLocation = EnergyAnalysis.Dialogs.ProjectLocation;
 using System;
 using System.Net.Http;
 using System.IO;

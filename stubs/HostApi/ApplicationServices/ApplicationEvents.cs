@@ -51,6 +51,8 @@ namespace Autodesk.Revit.ApplicationServices
         {
             ViewsExportedByContext?.Invoke(this, args);
         }
+
+        public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
     }
 }
 

@@ -1,7 +1,6 @@
-// Stand-in for the host API: the energy-analysis settings and detail model of a document, and the
-// gbXML export. An element's category is its "Category" property (an integer id); the settings are an
-// element of class EnergyDataSettings whose "AnalysisType" property names the mode (default
-// BuildingElements); the export writes each element of class Space as a gbXML space.
+// Stand-in for the host API: the energy-analysis settings and detail model of a document, and the gbXML
+// export. The settings are an element of class EnergyDataSettings whose "AnalysisType" property names the mode
+// (default BuildingElements); the export writes each element of class Space as a gbXML space.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,21 +8,6 @@ using System.Xml.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInCategory { OST_Mass = -2003400 }
-
-    /// <summary>Passes the elements whose "Category" property is the category's id.</summary>
-    public class ElementCategoryFilter : ElementFilter
-    {
-        private readonly int category;
-
-        public ElementCategoryFilter(BuiltInCategory category) { this.category = (int)category; }
-
-        public override bool PassesFilter(Element element)
-        {
-            return element.Properties.TryGetValue("Category", out var value) && value != null && Convert.ToInt32(value) == category;
-        }
-    }
-
     public enum ExportEnergyModelType { SpatialElement, BuildingElement }
 
     public class GBXMLExportOptions

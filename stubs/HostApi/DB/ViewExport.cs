@@ -34,9 +34,8 @@ namespace Autodesk.Revit.DB
 
         public override bool PassesFilter(Element element)
         {
-            if (element is View) return false;
-            return !element.Properties.TryGetValue("Category", out var category) || !(category is long || category is int)
-                || !view.GetCategoryHidden(new ElementId(Convert.ToInt32(category)));
+            if (element is View || (element.OwnerViewId != ElementId.InvalidElementId && element.OwnerViewId != view.Id)) return false;
+            return element.Category == null || !view.GetCategoryHidden(element.Category.Id);
         }
     }
 }
