@@ -12,6 +12,7 @@ namespace Examples
             { "geometry-json", GeometryJsonExample.Run },
             { "space-analysis", SpaceAnalysisExample.Run },
             { "geometry-kernel", GeometryKernelExample.Run },
+            { "content-mapper", ContentMapperExample.Run },
         };
 
         public static int Main(string[] args)

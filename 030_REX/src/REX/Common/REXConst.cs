@@ -326,6 +326,7 @@ namespace REX.Common
 	}
 
 
+#if false // REXFileProperties is built from part 025 (025_REXCommon/src/REXFileProperties.cs)
 	/// <summary>
 	/// Version parts kept as strings; Version must match Major, Minor, Patch and Compilation joined
 	/// with dots.
@@ -341,4 +342,5 @@ namespace REX.Common
 		public const string Copyright = "© 2020 Autodesk, Inc. All rights reserved.";
 		public const string Trademark = "Autodesk, Inc.";
 	}
+#endif
 }
