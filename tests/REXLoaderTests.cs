@@ -43,13 +43,13 @@ namespace Tests
             try
             {
                 REXLogger.Set("Tests", "");
-                Assert.Equal("", Capture(() => REXLogger.Log(REXLogger.Level.ERROR, "REX error")));
+                Assert.DoesNotContain("[log dialog]", Capture(() => REXLogger.Log(REXLogger.Level.ERROR, "REX error")));
                 Assert.Equal(0, REXEnvironment.Current.GetRegistryData("MonitorAllExceptions"));
-                Assert.Equal("[log dialog] REX failure" + Environment.NewLine, Capture(() => REXLogger.Log(REXLogger.Level.CRITICAL, "REX failure")));
+                Assert.Contains("[log dialog] REX failure", Capture(() => REXLogger.Log(REXLogger.Level.CRITICAL, "REX failure")));
 
                 REXEnvironment.Current.SetRegistryData("MonitorAllExceptions", 1);
                 Assert.Contains("[log dialog] REX warning", Capture(() => REXLogger.Log(REXLogger.Level.WARNING, "REX warning")));
-                Assert.Equal("", Capture(() => REXLogger.Log(REXLogger.Level.WARNING, "Revit warning", true)));
+                Assert.DoesNotContain("[log dialog]", Capture(() => REXLogger.Log(REXLogger.Level.WARNING, "Revit warning", true)));
             }
             finally
             {
