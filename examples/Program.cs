@@ -13,6 +13,7 @@ namespace Examples
             { "space-analysis", SpaceAnalysisExample.Run },
             { "geometry-kernel", GeometryKernelExample.Run },
             { "alignments", AlignmentsExample.Run },
+            { "content-mapper", ContentMapperExample.Run },
         };
 
         public static int Main(string[] args)
