@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
-// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | idle | quit.
+// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | print | idle | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -113,6 +113,9 @@ namespace Host
                     case "set":
                         SetProperty(argument);
                         break;
+                    case "print":
+                        Print();
+                        break;
                     case "idle":
                         uiControlledApplication.RaiseIdling(uiApplication);
                         ExternalEvent.RunRaised(uiApplication);
@@ -150,6 +153,26 @@ namespace Host
             element.Properties[parts[1]] = double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? (object)number : parts[2];
             transaction.Commit();
             Console.WriteLine("set " + parts[1] + " of element " + parts[0]);
+        }
+
+        /// <summary>The print flow: the view/sheet set dialog beside the host chooses the views and sheets, then they are printed.</summary>
+        private void Print()
+        {
+            if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
+            Type dialog = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Autodesk.Revit.Addin.ViewSheetSetUI.dll"))
+                .GetType("Autodesk.Revit.Addin.ViewSheetSetUI.UI.ViewSheetSetDialog", true);
+            var data = new ViewSheetSetUIData(ActiveDocument);
+            if (!(bool)dialog.GetMethod("Show").Invoke(null, new object[] { ActiveDocument, data }))
+            {
+                Console.WriteLine("print cancelled");
+                return;
+            }
+            var titles = new List<string>();
+            if (ActiveDocument.GetElement(data.GetDefaultViewSheetSetId()) is ViewSheetSet set)
+                for (var views = set.Views.ForwardIterator(); views.MoveNext();) titles.Add(((View)views.Current).Title);
+            else
+                titles.AddRange(data.GetInSessionViewIds().Select(ActiveDocument.GetElement).OfType<View>().Select(v => v.Title));
+            Console.WriteLine("printed " + string.Join(", ", titles));
         }
 
         private void Run(string name)

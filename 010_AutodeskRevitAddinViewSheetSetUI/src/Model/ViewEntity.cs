@@ -8,7 +8,6 @@ using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using AW = Autodesk.Windows;
 #endregion Namespaces
 
 namespace Autodesk.Revit.Addin.ViewSheetSetUI.Model

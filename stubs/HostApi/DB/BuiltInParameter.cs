@@ -17,4 +17,8 @@ namespace Autodesk.Revit.Exceptions
     public class ApplicationException : System.Exception
     {
     }
+
+    public class InvalidOperationException : ApplicationException
+    {
+    }
 }

@@ -45,6 +45,8 @@ namespace Autodesk.Revit.DB
 
         public ICollection<ElementId> ToElementIds() { return this.Select(e => e.Id).ToList(); }
 
+        public FilteredElementIterator GetElementIterator() { return new FilteredElementIterator(GetEnumerator()); }
+
         public IEnumerator<Element> GetEnumerator()
         {
             return document.Elements.Where(e => filters.All(f => f.PassesFilter(e))).ToList().GetEnumerator();

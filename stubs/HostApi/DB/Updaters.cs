@@ -133,24 +133,30 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters.</summary>
-    public class Transaction
+    /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters;
+    /// disposed without a commit, it puts back the elements, their names and properties as they were at its start.</summary>
+    public class Transaction : IDisposable
     {
         private readonly Document document;
         private Dictionary<Element, Dictionary<string, string>> before;
+        private Dictionary<Element, KeyValuePair<string, Dictionary<string, object>>> undo;
         private string name;
 
         public Transaction(Document document) { this.document = document; }
 
+        public Transaction(Document document, string name) : this(document) { this.name = name; }
+
         public void SetName(string name) { this.name = name; }
 
-        public void Start()
+        public TransactionStatus Start()
         {
             if (before != null) throw new InvalidOperationException("The transaction has already started.");
             before = document.Elements.ToDictionary(e => e, Snapshot);
+            undo = document.Elements.ToDictionary(e => e, e => new KeyValuePair<string, Dictionary<string, object>>(e.Name, new Dictionary<string, object>(e.Properties)));
+            return TransactionStatus.Started;
         }
 
-        public void Commit()
+        public TransactionStatus Commit()
         {
             if (before == null) throw new InvalidOperationException("The transaction has not started.");
             var now = document.Elements.ToList();
@@ -165,7 +171,24 @@ namespace Autodesk.Revit.DB
                 if (changed.Count > 0) modified[e] = changed;
             }
             before = null;
+            undo = null;
             UpdaterRegistry.Run(document, added, deleted, modified);
+            return TransactionStatus.Committed;
+        }
+
+        public void Dispose()
+        {
+            if (undo == null) return;
+            foreach (var e in document.Elements.Where(e => !undo.ContainsKey(e)).ToList()) document.RemoveElement(e.Id);
+            foreach (var kept in undo)
+            {
+                if (document.GetElement(kept.Key.Id) != kept.Key) document.AddElement(kept.Key);
+                kept.Key.Name = kept.Value.Key;
+                kept.Key.Properties.Clear();
+                foreach (var p in kept.Value.Value) kept.Key.Properties[p.Key] = p.Value;
+            }
+            before = null;
+            undo = null;
         }
 
         private static Dictionary<string, string> Snapshot(Element e)

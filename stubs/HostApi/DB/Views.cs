@@ -11,6 +11,14 @@ namespace Autodesk.Revit.DB
         /// <summary>The view that the host program shows a document in.</summary>
         public View(Document document) { Document = document; Name = document.Title; }
 
+        /// <summary>The model's "ViewType" property (one of the type names), a floor plan when it has none.</summary>
+        public virtual ViewType ViewType => Properties.TryGetValue("ViewType", out var type) && type != null ? (ViewType)System.Enum.Parse(typeof(ViewType), type.ToString()) : ViewType.FloorPlan;
+
+        public string Title => Name;
+
+        /// <summary>False when the model's "CanBePrinted" property says so.</summary>
+        public bool CanBePrinted => !(Properties.TryGetValue("CanBePrinted", out var printable) && printable is bool b && !b);
+
         public bool GetCategoryHidden(ElementId categoryId)
         {
             return HiddenCategories().Contains(categoryId.IntegerValue);
@@ -33,5 +41,6 @@ namespace Autodesk.Revit.DB
 
     public class View3D : View
     {
+        public override ViewType ViewType => ViewType.ThreeD;
     }
 }
