@@ -49,6 +49,7 @@ namespace Autodesk.Revit.DB
         public ICollection<ElementId> ToElementIds() { return this.Select(e => e.Id).ToList(); }
 
         public int GetElementCount() { return this.Count(); }
+        public FilteredElementIterator GetElementIterator() { return new FilteredElementIterator(GetEnumerator()); }
 
         public IEnumerator<Element> GetEnumerator()
         {

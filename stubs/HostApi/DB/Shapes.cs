@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum Visibility { Visible }
+    internal enum Visibility { Visible }
 
     public enum DirectShapeTargetViewType { Model, DrawingSheet }
 

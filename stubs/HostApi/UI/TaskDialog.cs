@@ -1,5 +1,5 @@
 // Stand-in for the host API: a task dialog prints its text and returns its default result: the default
-// button where one is set, else the first command link, else Ok where Ok is among its buttons, else Close.
+// button where one is set, else the first command link, else Ok or else Yes where it is among its buttons, else Close.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,9 +7,9 @@ using System.Linq;
 namespace Autodesk.Revit.UI
 {
     [Flags]
-    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Cancel = 8, Close = 32 }
+    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, Cancel = 8, Close = 32 }
 
-    public enum TaskDialogResult { Ok = 1, Cancel = 2, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002 }
+    public enum TaskDialogResult { Ok = 1, Cancel = 2, Yes = 6, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002 }
 
     public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2 = 1002 }
 
@@ -53,7 +53,8 @@ namespace Autodesk.Revit.UI
                 if (!string.IsNullOrEmpty(text)) Console.WriteLine("[dialog] " + text);
             if (DefaultButton != 0) return DefaultButton;
             if (commandLinks.Count > 0) return (TaskDialogResult)commandLinks[0].Key;
-            return CommonButtons.HasFlag(TaskDialogCommonButtons.Ok) ? TaskDialogResult.Ok : TaskDialogResult.Close;
+            return CommonButtons.HasFlag(TaskDialogCommonButtons.Ok) ? TaskDialogResult.Ok
+                : CommonButtons.HasFlag(TaskDialogCommonButtons.Yes) ? TaskDialogResult.Yes : TaskDialogResult.Close;
         }
     }
 }
