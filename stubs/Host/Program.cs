@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
-// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | idle | quit.
+// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | idle | options [DISCIPLINE...] | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,6 +106,7 @@ namespace Host
                     case "buttons":
                         foreach (string name in commands.Keys) Console.WriteLine("command " + name);
                         foreach (string name in uiControlledApplication.CommandBindings.Keys) Console.WriteLine("bound " + name);
+                        ListRibbon();
                         break;
                     case "run":
                         Run(argument);
@@ -116,6 +117,9 @@ namespace Host
                     case "idle":
                         uiControlledApplication.RaiseIdling(uiApplication);
                         ExternalEvent.RunRaised(uiApplication);
+                        break;
+                    case "options":
+                        OptionsDialog(argument);
                         break;
                     case "quit":
                         return false;
@@ -158,7 +162,7 @@ namespace Host
             {
                 Console.WriteLine(binding.Run(uiApplication, ActiveDocument) ? "ran " + name : "not available: " + name);
             }
-            else if (commands.TryGetValue(name, out var type))
+            else if (commands.TryGetValue(name, out var type) || (type = RibbonCommand(name)) != null)
             {
                 string message = "";
                 var command = (IExternalCommand)Activator.CreateInstance(type, true);
@@ -169,6 +173,58 @@ namespace Host
             {
                 Console.WriteLine("error: no button, command or command id named " + name);
             }
+        }
+
+        /// <summary>The command class of the ribbon's push button of that name; a disabled button can't be pressed.</summary>
+        private Type RibbonCommand(string name)
+        {
+            PushButton button = uiApplication.RibbonTabs.SelectMany(t => uiApplication.GetRibbonPanels(t)).SelectMany(p => p.GetItems())
+                .SelectMany(i => i is PulldownButton pulldown ? pulldown.GetItems().Cast<RibbonItem>() : new[] { i }).OfType<PushButton>().FirstOrDefault(b => b.Name == name);
+            if (button == null) return null;
+            if (!button.Enabled) throw new InvalidOperationException(name + " is disabled");
+            return Assembly.LoadFrom(button.AssemblyName).GetType(button.ClassName, true);
+        }
+
+        /// <summary>Lists the ribbon's panels of add-ins and their items: name, text, and how each shows.</summary>
+        private void ListRibbon()
+        {
+            foreach (string tab in uiApplication.RibbonTabs)
+            {
+                foreach (RibbonPanel panel in uiApplication.GetRibbonPanels(tab))
+                {
+                    Console.WriteLine("panel " + tab + "/" + panel.Name + ": " + panel.Title + (panel.Visible ? "" : " (hidden)"));
+                    foreach (RibbonItem item in panel.Layout)
+                    {
+                        ListRibbonItem("  ", item);
+                        if (item is PulldownButton pulldown) foreach (RibbonItem child in pulldown.Layout) ListRibbonItem("    ", child);
+                    }
+                }
+            }
+        }
+
+        private static void ListRibbonItem(string indent, RibbonItem item)
+        {
+            if (item == null)
+            {
+                Console.WriteLine(indent + "separator");
+                return;
+            }
+            Console.WriteLine(indent + (item is PulldownButton ? "pulldown " : "button ") + item.Name + ": " + item.ItemText?.Replace("\n", "\\n")
+                + (item.Stacked ? " (stacked)" : "") + (item.ShowsText ? "" : " (no text)") + (item.Enabled ? "" : " (disabled)") + (item.Visible ? "" : " (hidden)")
+                + (item.ContextualHelp == null ? "" : " (help " + item.ContextualHelp.HelpType + " " + item.ContextualHelp.HelpPath + ")"));
+        }
+
+        /// <summary>"options [DISCIPLINE...]": shows the options dialog, where the disciplines named stay enabled and the others are not.</summary>
+        private void OptionsDialog(string disciplines)
+        {
+            uiApplication.RaiseDisplayingOptionsDialog();
+            string[] enabled = disciplines.Split(' ');
+            Autodesk.Revit.ApplicationServices.Application session = uiApplication.Application;
+            session.IsArchitectureEnabled = enabled.Contains("Architecture");
+            session.IsStructureEnabled = enabled.Contains("Structure");
+            session.IsStructuralAnalysisEnabled = enabled.Contains("StructuralAnalysis");
+            session.IsPipingEnabled = enabled.Contains("Piping");
+            Console.WriteLine("[options] disciplines: " + disciplines);
         }
 
         private void Shutdown()

@@ -5,7 +5,7 @@ namespace Autodesk.Revit.Attributes
 {
     public enum TransactionMode { Manual }
     public enum RegenerationOption { Manual }
-    public enum JournalingMode { UsingCommandData }
+    public enum JournalingMode { UsingCommandData, NoCommandData }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class TransactionAttribute : Attribute

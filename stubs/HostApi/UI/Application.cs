@@ -45,7 +45,12 @@ namespace Autodesk.Revit.UI
 
     public partial class UIApplication
     {
+        internal UIControlledApplication controlledApplication;
+
         public UIDocument ActiveUIDocument { get; set; }
+
+        /// <summary>The same event as the controlled application's Idling.</summary>
+        public event EventHandler<IdlingEventArgs> Idling { add { controlledApplication.Idling += value; } remove { controlledApplication.Idling -= value; } }
     }
 
     public partial class UIDocument

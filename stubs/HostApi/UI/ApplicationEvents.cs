@@ -20,7 +20,7 @@ namespace Autodesk.Revit.UI
         /// <summary>A UI application over this session (its Application gives the session object).</summary>
         public UIApplication getUIApplication()
         {
-            return uiApplication ?? (uiApplication = new UIApplication());
+            return uiApplication ?? (uiApplication = new UIApplication { controlledApplication = this });
         }
 
         /// <summary>Raised by the host program when a document's view becomes the active one.</summary>
