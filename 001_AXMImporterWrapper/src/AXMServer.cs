@@ -30,7 +30,7 @@ namespace AXMImporterWrapper
                 data.Document,
                 data.ImportLevels,
                 out xmlFilePath);
-            if (result == AXMImportResult.kSuccess)
+            if (result == AXMImportResult.Success)
             {
                 data.SetOutputPath(xmlFilePath);
             }

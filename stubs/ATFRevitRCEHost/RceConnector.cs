@@ -14,6 +14,7 @@ using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Newtonsoft.Json.Linq;
 using ATFRevitWCFInterface;
+using DirectShapeCreationMode = ATFRevitWCFInterface.DirectShapeCreationMode;
 
 namespace ATFRevitRCEHost
 {

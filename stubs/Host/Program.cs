@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
-// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | idle | quit.
+// new | open FILE | save FILE | import FILE | buttons | run NAME | set ID NAME VALUE | idle | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +31,7 @@ namespace Host
         public static int Main(string[] args)
         {
             var host = new Program();
+            Autodesk.Revit.DB.ExternalService.ExternalServiceRegistry.RegisterBuiltInServices();
             host.LoadAddIns(AppDomain.CurrentDomain.BaseDirectory);
             if (args.Length > 0) host.Execute("open " + args[0]);
             string line;
@@ -103,6 +104,9 @@ namespace Host
                         Console.WriteLine("saved " + ActiveDocument.PathName);
                         application.RaiseDocumentSavedAs(ActiveDocument);
                         break;
+                    case "import":
+                        Import(argument);
+                        break;
                     case "buttons":
                         foreach (string name in commands.Keys) Console.WriteLine("command " + name);
                         foreach (string name in uiControlledApplication.CommandBindings.Keys) Console.WriteLine("bound " + name);
@@ -150,6 +154,20 @@ namespace Host
             element.Properties[parts[1]] = double.TryParse(parts[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) ? (object)number : parts[2];
             transaction.Commit();
             Console.WriteLine("set " + parts[1] + " of element " + parts[0]);
+        }
+
+        /// <summary>Imports a model file of the modeller into the active document, in a transaction.</summary>
+        private void Import(string file)
+        {
+            if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
+            using (var transaction = new Transaction(ActiveDocument, "Import"))
+            {
+                transaction.Start();
+                ElementId id = ActiveDocument.Import(file, new AXMImportOptions(), ActiveDocument.ActiveView);
+                Console.WriteLine(id == ElementId.InvalidElementId ? "import failed: " + file : "imported " + file + " as element " + id);
+                transaction.Commit();
+            }
+            Console.WriteLine("document " + ActiveDocument.Title + " (" + ActiveDocument.Elements.Count() + " elements)");
         }
 
         private void Run(string name)

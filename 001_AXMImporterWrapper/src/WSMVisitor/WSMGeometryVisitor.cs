@@ -9,7 +9,6 @@ using ATFWrapper;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 
-using DSDIS.Properties;
 
 using WSMDotNetWrapper;
 

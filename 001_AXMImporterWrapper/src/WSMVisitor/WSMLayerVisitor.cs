@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using DSDIS.Properties;
 
 using WSMDotNetWrapper;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.Exceptions;
 
-using DSDIS.Properties;
 
 namespace AXMImporterWrapper.WSMVisitor
 {

@@ -36,7 +36,7 @@ namespace Autodesk.Revit.ApplicationServices
     }
 
     /// <summary>The running session of the host application.</summary>
-    public class Application
+    public partial class Application
     {
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }

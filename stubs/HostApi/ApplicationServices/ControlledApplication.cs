@@ -11,6 +11,7 @@ namespace Autodesk.Revit.ApplicationServices
         {
             VersionNumber = Environment.GetEnvironmentVariable("HOST_VERSION_NUMBER") ?? "2022";
             SubVersionNumber = Environment.GetEnvironmentVariable("HOST_SUBVERSION_NUMBER") ?? "2022.1";
+            Session = this;
         }
 
         public string VersionNumber { get; }

@@ -16,5 +16,13 @@ namespace Autodesk.Revit.Exceptions
 {
     public class ApplicationException : System.Exception
     {
+        public ApplicationException() { }
+
+        protected ApplicationException(string message) : base(message) { }
+    }
+
+    public class InvalidOperationException : ApplicationException
+    {
+        public InvalidOperationException(string message) : base(message) { }
     }
 }

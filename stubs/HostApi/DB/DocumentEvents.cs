@@ -21,9 +21,9 @@ namespace Autodesk.Revit.DB
 
         public bool IsValidObject => true;
 
-        public bool IsFamilyDocument => false;
+        public bool IsFamilyDocument { get; internal set; }
 
-        public Application Application { get; } = new Application();
+        public Application Application { get; } = Application.Session;
 
         public ProjectInfo ProjectInformation => Elements.OfType<ProjectInfo>().FirstOrDefault();
 
@@ -84,7 +84,7 @@ namespace Autodesk.Revit.ApplicationServices
 
 namespace Autodesk.Revit.DB.Events
 {
-    public enum UndoOperation { TransactionUndone, TransactionRedone }
+    public enum UndoOperation { TransactionUndone, TransactionRedone, TransactionCommitted }
 
     public class DocumentCreatedEventArgs : EventArgs
     {

@@ -9,6 +9,8 @@ namespace Autodesk.Revit.DB
 
         public ElementId(BuiltInParameter parameter) : this((int)parameter) { }
 
+        public ElementId(BuiltInCategory category) : this((int)category) { }
+
         public int IntegerValue { get; }
 
         public override bool Equals(object obj) { return obj is ElementId other && other.IntegerValue == IntegerValue; }

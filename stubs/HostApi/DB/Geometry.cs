@@ -28,6 +28,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsAlmostEqualTo(XYZ o) { return (this - o).GetLength() < 1e-9; }
 
+        public static XYZ operator +(XYZ a, XYZ b) { return new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static XYZ operator -(XYZ a, XYZ b) { return new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static XYZ operator -(XYZ a) { return new XYZ(-a.X, -a.Y, -a.Z); }
         public static XYZ operator *(XYZ a, double f) { return a.Multiply(f); }
@@ -51,12 +52,16 @@ namespace Autodesk.Revit.DB
 
         private Transform() { }
 
+        public static Transform CreateTranslation(XYZ vector) { Transform t = Identity; t.Origin = vector; return t; }
+
         public static Transform Identity => new Transform { Origin = XYZ.Zero, BasisX = XYZ.BasisX, BasisY = XYZ.BasisY, BasisZ = XYZ.BasisZ };
 
         public XYZ Origin { get; set; }
         public XYZ BasisX { get; set; }
         public XYZ BasisY { get; set; }
         public XYZ BasisZ { get; set; }
+
+        public XYZ OfPoint(XYZ p) { return Origin + BasisX * p.X + BasisY * p.Y + BasisZ * p.Z; }
 
         public bool AlmostEqual(Transform o)
         {

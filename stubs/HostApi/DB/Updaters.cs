@@ -133,14 +133,19 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters.</summary>
-    public class Transaction
+    /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters;
+    /// the outermost one open in a document ends with failures processing (Failures.cs). A rollback restores the elements.</summary>
+    public class Transaction : IDisposable
     {
         private readonly Document document;
         private Dictionary<Element, Dictionary<string, string>> before;
+        private Dictionary<Element, Dictionary<string, object>> values;
         private string name;
+        private readonly FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
 
         public Transaction(Document document) { this.document = document; }
+
+        public Transaction(Document document, string name) : this(document) { this.name = name; }
 
         public void SetName(string name) { this.name = name; }
 
@@ -148,6 +153,40 @@ namespace Autodesk.Revit.DB
         {
             if (before != null) throw new InvalidOperationException("The transaction has already started.");
             before = document.Elements.ToDictionary(e => e, Snapshot);
+            values = document.Elements.ToDictionary(e => e, e => new Dictionary<string, object>(e.Properties));
+            document.OpenTransactions++;
+        }
+
+        public void Start(string name)
+        {
+            this.name = name;
+            Start();
+        }
+
+        public FailureHandlingOptions GetFailureHandlingOptions() { return failureHandlingOptions; }
+
+        public void Commit(FailureHandlingOptions options) { Commit(); }
+
+        public void RollBack() { RollBack(failureHandlingOptions); }
+
+        public void RollBack(FailureHandlingOptions options)
+        {
+            if (before == null) throw new InvalidOperationException("The transaction has not started.");
+            foreach (var e in document.Elements.Where(e => !before.ContainsKey(e)).ToList()) document.RemoveElement(e.Id);
+            foreach (var pair in values)
+            {
+                if (document.GetElement(pair.Key.Id) != pair.Key) document.AddElement(pair.Key);
+                pair.Key.Properties.Clear();
+                foreach (var p in pair.Value) pair.Key.Properties[p.Key] = p.Value;
+            }
+            before = null;
+            if (--document.OpenTransactions == 0 || options.ClearAfterRollback) document.PostedFailures.Clear();
+        }
+
+        /// <summary>A transaction left open is rolled back.</summary>
+        public void Dispose()
+        {
+            if (before != null) RollBack();
         }
 
         public void Commit()
@@ -165,7 +204,9 @@ namespace Autodesk.Revit.DB
                 if (changed.Count > 0) modified[e] = changed;
             }
             before = null;
+            document.OpenTransactions--;
             UpdaterRegistry.Run(document, added, deleted, modified);
+            if (document.OpenTransactions == 0) document.EndTransaction();
         }
 
         private static Dictionary<string, string> Snapshot(Element e)

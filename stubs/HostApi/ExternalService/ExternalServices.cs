@@ -88,6 +88,12 @@ namespace Autodesk.Revit.DB.ExternalService
             return key;
         }
 
+        /// <summary>Called by the host program at start: registers the host's own services.</summary>
+        public static void RegisterBuiltInServices()
+        {
+            services[Guid.NewGuid()] = new SingleServerService("AXMImporterService", ExternalServices.BuiltInExternalServices.AXMImporterService, typeof(IAXMImporterServer));
+        }
+
         public static ExternalService GetService(ExternalServiceId id) { return services.Values.FirstOrDefault(s => s.ServiceId.Equals(id)); }
 
         /// <summary>Executes the service registered under this key on its server of this id.</summary>

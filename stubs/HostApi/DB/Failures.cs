@@ -1,0 +1,135 @@
+// Stand-in for the host API: failures (warnings) posted in a document while a transaction is open. When the
+// outermost transaction of a document commits, the session's FailuresProcessing handlers see the posted
+// failures and may delete warnings or post more; the host then shows each warning left ("[warning] text"),
+// and DocumentChanged is raised. A rollback that clears after itself drops the posted failures.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB.Events;
+
+namespace Autodesk.Revit.DB
+{
+    public enum FailureSeverity { Warning }
+
+    public class FailureDefinitionId
+    {
+        internal FailureDefinitionId(Guid guid, string description) { Guid = guid; Description = description; }
+
+        public Guid Guid { get; }
+
+        internal string Description { get; }
+
+        public override bool Equals(object obj) { return obj is FailureDefinitionId other && other.Guid == Guid; }
+
+        public override int GetHashCode() { return Guid.GetHashCode(); }
+    }
+
+    public static class BuiltInFailures
+    {
+        public static class ImportFailures
+        {
+            public static readonly FailureDefinitionId LostAcisObjectsOnImport =
+                new FailureDefinitionId(new Guid("5b6ee2c1-2a5e-4d5d-9a3c-0d1e4a1f7c01"), "Some objects could not be imported and were lost.");
+            public static readonly FailureDefinitionId ATFContainedUnsupportedGeometricData =
+                new FailureDefinitionId(new Guid("5b6ee2c1-2a5e-4d5d-9a3c-0d1e4a1f7c02"), "The imported data contained geometry that is not supported; it was left out.");
+        }
+    }
+
+    public class FailureMessage
+    {
+        public FailureMessage(FailureDefinitionId id) { Id = id; }
+
+        internal FailureDefinitionId Id { get; }
+    }
+
+    public class FailureMessageAccessor
+    {
+        internal FailureMessageAccessor(FailureMessage message) { Message = message; }
+
+        internal FailureMessage Message { get; }
+
+        public FailureDefinitionId GetFailureDefinitionId() { return Message.Id; }
+    }
+
+    public class FailuresAccessor
+    {
+        private readonly List<FailureMessage> failures;
+
+        internal FailuresAccessor(List<FailureMessage> failures) { this.failures = failures; }
+
+        public IList<FailureMessageAccessor> GetFailureMessages(FailureSeverity severity)
+        {
+            return failures.Select(f => new FailureMessageAccessor(f)).ToList();
+        }
+
+        public void DeleteWarning(FailureMessageAccessor warning) { failures.Remove(warning.Message); }
+
+        public void PostFailure(FailureMessage message) { failures.Add(message); }
+    }
+
+    public class FailureHandlingOptions
+    {
+        internal bool ClearAfterRollback { get; private set; }
+
+        public void SetForcedModalHandling(bool forced) { }
+
+        public void SetClearAfterRollback(bool clear) { ClearAfterRollback = clear; }
+    }
+
+    public partial class Document
+    {
+        internal readonly List<FailureMessage> PostedFailures = new List<FailureMessage>();
+
+        internal int OpenTransactions;
+
+        public void PostFailure(FailureMessage message) { PostedFailures.Add(message); }
+
+        /// <summary>Called when the outermost transaction commits: failures processing, the warnings left, DocumentChanged.</summary>
+        internal void EndTransaction()
+        {
+            Application.RaiseFailuresProcessing(new FailuresProcessingEventArgs(new FailuresAccessor(PostedFailures)));
+            foreach (FailureMessage warning in PostedFailures) Console.WriteLine("[warning] " + warning.Id.Description);
+            PostedFailures.Clear();
+            ControlledApplication.Session?.RaiseDocumentChanged(this);
+        }
+    }
+}
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    using Autodesk.Revit.DB;
+
+    public partial class Application
+    {
+        /// <summary>The one session that every document belongs to.</summary>
+        internal static readonly Application Session = new Application();
+
+        public event EventHandler<FailuresProcessingEventArgs> FailuresProcessing;
+
+        internal void RaiseFailuresProcessing(FailuresProcessingEventArgs e) { FailuresProcessing?.Invoke(this, e); }
+    }
+
+    public partial class ControlledApplication
+    {
+        /// <summary>The host's application object, for the events that documents raise.</summary>
+        internal static ControlledApplication Session { get; private set; }
+
+        internal void RaiseDocumentChanged(Document document)
+        {
+            DocumentChanged?.Invoke(this, new DocumentChangedEventArgs(document, UndoOperation.TransactionCommitted));
+        }
+    }
+}
+
+namespace Autodesk.Revit.DB.Events
+{
+    public class FailuresProcessingEventArgs : EventArgs
+    {
+        private readonly FailuresAccessor accessor;
+
+        internal FailuresProcessingEventArgs(FailuresAccessor accessor) { this.accessor = accessor; }
+
+        public FailuresAccessor GetFailuresAccessor() { return accessor; }
+    }
+}
