@@ -137,8 +137,8 @@ namespace Autodesk.Revit.ApplicationServices
 
     public partial class Application
     {
-        /// <summary>The folder of the family templates: the setting HOST_FAMILY_TEMPLATES, else the host's folder.</summary>
-        public string FamilyTemplatePath => Environment.GetEnvironmentVariable("HOST_FAMILY_TEMPLATES") ?? AppDomain.CurrentDomain.BaseDirectory;
+        /// <summary>The folder of the family templates: the host's folder.</summary>
+        public string FamilyTemplatePath => AppDomain.CurrentDomain.BaseDirectory;
 
         public Document NewFamilyDocument(string templateFileName) { return Document.NewFamily(templateFileName); }
     }
