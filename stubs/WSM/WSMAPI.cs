@@ -30,7 +30,6 @@ namespace WSMDotNetWrapper
         public readonly List<WSMObject> Parents = new List<WSMObject>();
         public readonly List<WSMObject> Levels = new List<WSMObject>();
         public WSMObject Layer;
-        public bool Displayed;
         public bool Smooth;
         public APIPoint3d Point;
         public WSMObject Start;
@@ -158,7 +157,6 @@ namespace WSMDotNetWrapper
             if (layer != null)
             {
                 o.Layer = h.Named(APIWSMConstants.APIObjectType.nLayerType, layer) ?? h.Create(APIWSMConstants.APIObjectType.nLayerType, layer);
-                o.Layer.Displayed = true;
             }
             foreach (string level in (item["Levels"] ?? new JArray()).Select(l => (string)l))
             {
@@ -274,9 +272,7 @@ namespace WSMDotNetWrapper
         {
             layerId = APIWSMConstants.APIINVALID_ID;
             if (!Histories.TryGetValue(historyId, out var h) || h.Named(APIWSMConstants.APIObjectType.nLayerType, name) != null) return false;
-            WSMObject layer = h.Create(APIWSMConstants.APIObjectType.nLayerType, name);
-            layer.Displayed = displayed;
-            layerId = layer.Id;
+            layerId = h.Create(APIWSMConstants.APIObjectType.nLayerType, name).Id;
             return true;
         }
 

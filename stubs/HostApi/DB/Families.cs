@@ -14,8 +14,6 @@ namespace Autodesk.Revit.DB
 {
     public class Level : Element
     {
-        public double Elevation => Convert.ToDouble(Properties["Elevation"]);
-
         public static Level Create(Document document, double elevation)
         {
             var level = document.AddElement(new Level());

@@ -1,5 +1,5 @@
 // Stand-in for the host API: geometry objects (bound lines) and direct shapes, elements that hold geometry
-// given to them ("Curves" counts the curves of their shape; an imported one counts its "Faces").
+// given to them (kept as "Curves", the number of curves of their shape; an imported one counts its "Faces").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,8 +33,6 @@ namespace Autodesk.Revit.DB
 
     public class DirectShape : Element
     {
-        public IList<GeometryObject> Shape { get; private set; } = new List<GeometryObject>();
-
         public static DirectShape CreateElement(Document document, ElementId categoryId)
         {
             var shape = document.AddElement(new DirectShape());
@@ -44,8 +42,7 @@ namespace Autodesk.Revit.DB
 
         public void SetShape(IList<GeometryObject> shape)
         {
-            Shape = shape.ToList();
-            Properties["Curves"] = Shape.OfType<Curve>().Count();
+            Properties["Curves"] = shape.OfType<Curve>().Count();
         }
     }
 }
