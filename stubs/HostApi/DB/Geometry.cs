@@ -54,6 +54,8 @@ namespace Autodesk.Revit.DB
 
         private Transform() { }
 
+        public static Transform CreateTranslation(XYZ vector) { Transform t = Identity; t.Origin = vector; return t; }
+
         public static Transform Identity => new Transform { Origin = XYZ.Zero, BasisX = XYZ.BasisX, BasisY = XYZ.BasisY, BasisZ = XYZ.BasisZ };
 
         public XYZ Origin { get; set; }

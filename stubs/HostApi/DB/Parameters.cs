@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInCategory { OST_Mass = -2003400 }
+    public enum BuiltInCategory { OST_Lines = -2000051, OST_Mass = -2003400 }
 
     public class Category
     {

@@ -1,7 +1,9 @@
 // Stand-in for the host API: geometry objects (points with a display size, bound lines) and direct shapes:
 // elements and types whose geometry is given as a list of objects, per target view type (model or
 // drawing sheet); a shape library maps a definition name to a type whose model shape instances reuse.
-// Geometry is kept for the session only (the model file keeps the elements' properties and storage).
+// Geometry is kept for the session only (the model file keeps the elements' properties and storage); a shape
+// also keeps "Curves", the number of curves of its shape (an imported one counts its "Faces").
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -34,6 +36,8 @@ namespace Autodesk.Revit.DB
     public abstract class Curve : GeometryObject
     {
         public abstract Curve CreateTransformed(Transform transform);
+
+        public abstract XYZ GetEndPoint(int index);
     }
 
     public class Line : Curve
@@ -43,9 +47,18 @@ namespace Autodesk.Revit.DB
         private XYZ Start { get; }
         private XYZ End { get; }
 
-        public static Line CreateBound(XYZ start, XYZ end) { return new Line(start, end); }
+        /// <summary>The shortest line the host makes.</summary>
+        private const double ShortCurveTolerance = 1.0 / 256;
+
+        public static Line CreateBound(XYZ start, XYZ end)
+        {
+            if ((end - start).GetLength() < ShortCurveTolerance) throw new ArgumentException("The curve is too short.");
+            return new Line(start, end);
+        }
 
         public override Curve CreateTransformed(Transform transform) { return new Line(transform.OfPoint(Start), transform.OfPoint(End)); }
+
+        public override XYZ GetEndPoint(int index) { return index == 0 ? Start : End; }
     }
 
     public class DirectShapeTypeOptions
@@ -109,7 +122,18 @@ namespace Autodesk.Revit.DB
 
         private IList<GeometryObject> geometry = new List<GeometryObject>();
 
-        public void SetShape(IList<GeometryObject> shape) { geometry = shape.ToList(); }
+        public void SetShape(IList<GeometryObject> shape)
+        {
+            geometry = shape.ToList();
+            Properties["Curves"] = geometry.OfType<Curve>().Count();
+        }
+
+        public static DirectShape CreateElement(Document document, ElementId categoryId)
+        {
+            var shape = document.AddElement(new DirectShape());
+            shape.Properties["Category"] = categoryId.IntegerValue;
+            return shape;
+        }
 
         internal DirectShapeOptions GetOptions() { return options; }
 

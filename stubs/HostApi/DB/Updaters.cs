@@ -134,13 +134,15 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>A transaction: on commit it finds what changed since its start and runs the triggered updaters;
-    /// disposed without a commit, it puts back the elements, their names and properties as they were at its start.</summary>
+    /// the outermost one open in a document ends with failures processing (Failures.cs). A rollback, or a dispose
+    /// without a commit, puts back the elements, their names and properties as they were at its start.</summary>
     public class Transaction : IDisposable
     {
         private readonly Document document;
         private Dictionary<Element, Dictionary<string, string>> before;
         private Dictionary<Element, KeyValuePair<string, Dictionary<string, object>>> undo;
         private string name;
+        private readonly FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
 
         public Transaction(Document document) { this.document = document; }
 
@@ -153,7 +155,42 @@ namespace Autodesk.Revit.DB
             if (before != null) throw new InvalidOperationException("The transaction has already started.");
             before = document.Elements.ToDictionary(e => e, Snapshot);
             undo = document.Elements.ToDictionary(e => e, e => new KeyValuePair<string, Dictionary<string, object>>(e.Name, new Dictionary<string, object>(e.Properties)));
+            document.OpenTransactions++;
             return TransactionStatus.Started;
+        }
+
+        public TransactionStatus Start(string name)
+        {
+            this.name = name;
+            return Start();
+        }
+
+        public FailureHandlingOptions GetFailureHandlingOptions() { return failureHandlingOptions; }
+
+        public TransactionStatus Commit(FailureHandlingOptions options) { return Commit(); }
+
+        public void RollBack() { RollBack(failureHandlingOptions); }
+
+        public void RollBack(FailureHandlingOptions options)
+        {
+            if (before == null) throw new InvalidOperationException("The transaction has not started.");
+            foreach (var e in document.Elements.Where(e => !undo.ContainsKey(e)).ToList()) document.RemoveElement(e.Id);
+            foreach (var kept in undo)
+            {
+                if (document.GetElement(kept.Key.Id) != kept.Key) document.AddElement(kept.Key);
+                kept.Key.Name = kept.Value.Key;
+                kept.Key.Properties.Clear();
+                foreach (var p in kept.Value.Value) kept.Key.Properties[p.Key] = p.Value;
+            }
+            before = null;
+            undo = null;
+            if (--document.OpenTransactions == 0 || options.ClearAfterRollback) document.PostedFailures.Clear();
+        }
+
+        /// <summary>A transaction left open is rolled back.</summary>
+        public void Dispose()
+        {
+            if (before != null) RollBack();
         }
 
         public TransactionStatus Commit()
@@ -172,23 +209,10 @@ namespace Autodesk.Revit.DB
             }
             before = null;
             undo = null;
+            document.OpenTransactions--;
             UpdaterRegistry.Run(document, added, deleted, modified);
+            if (document.OpenTransactions == 0) document.EndTransaction();
             return TransactionStatus.Committed;
-        }
-
-        public void Dispose()
-        {
-            if (undo == null) return;
-            foreach (var e in document.Elements.Where(e => !undo.ContainsKey(e)).ToList()) document.RemoveElement(e.Id);
-            foreach (var kept in undo)
-            {
-                if (document.GetElement(kept.Key.Id) != kept.Key) document.AddElement(kept.Key);
-                kept.Key.Name = kept.Value.Key;
-                kept.Key.Properties.Clear();
-                foreach (var p in kept.Value.Value) kept.Key.Properties[p.Key] = p.Value;
-            }
-            before = null;
-            undo = null;
         }
 
         private static Dictionary<string, string> Snapshot(Element e)

@@ -5,14 +5,6 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExternalService
 {
-    public static class ExternalServices
-    {
-        public static class BuiltInExternalServices
-        {
-            public static readonly ExternalServiceId ATFTranslationService = new ExternalServiceId(new Guid("bbdce684-ec1e-4fac-b96a-737a6ff956bf"));
-        }
-    }
-
     public interface IATFTranslationServer : IExternalServer
     {
         bool Translate(ATFTranslationServiceData data);

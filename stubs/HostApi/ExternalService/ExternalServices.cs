@@ -6,6 +6,16 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExternalService
 {
+    public static class ExternalServices
+    {
+        public static class BuiltInExternalServices
+        {
+            public static readonly ExternalServiceId AXMImporterService = new ExternalServiceId(new Guid("3c7e6a1e-8f0d-4f7b-9b53-2a7d5c1e0a11"));
+
+            public static readonly ExternalServiceId ATFTranslationService = new ExternalServiceId(new Guid("bbdce684-ec1e-4fac-b96a-737a6ff956bf"));
+        }
+    }
+
     public enum ExecutionPolicy { Parallel }
 
     public enum ServerChangeCause { }
@@ -86,6 +96,12 @@ namespace Autodesk.Revit.DB.ExternalService
             services[key] = new MultiServerService(service);
             Console.WriteLine("service registered: " + service.GetName());
             return key;
+        }
+
+        /// <summary>Called by the host program at start: registers the host's own services.</summary>
+        public static void RegisterBuiltInServices()
+        {
+            services[Guid.NewGuid()] = new SingleServerService(new AXMImporterService());
         }
 
         public static ExternalService GetService(ExternalServiceId id) { return services.Values.FirstOrDefault(s => s.ServiceId.Equals(id)); }
