@@ -19,6 +19,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Sign-in")]
     public class EnergyAnalysisTests
     {
         private static readonly int port;

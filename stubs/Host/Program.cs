@@ -1,6 +1,6 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
-// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | translate FILE | idle | quit.
+// new | open FILE | save FILE | buttons | run NAME | set ID NAME VALUE | translate FILE | link NAME | update | idle | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +21,7 @@ namespace Host
         private readonly UIApplication uiApplication;
         private readonly List<object> applications = new List<object>();
         private readonly Dictionary<string, Type> commands = new Dictionary<string, Type>();
+        private readonly List<ExternalDataInstance> links = new List<ExternalDataInstance>();
         private int untitled;
 
         private Program()
@@ -117,6 +118,12 @@ namespace Host
                     case "translate":
                         Translate(argument);
                         break;
+                    case "link":
+                        Link(argument);
+                        break;
+                    case "update":
+                        UpdateLinks();
+                        break;
                     case "idle":
                         uiControlledApplication.RaiseIdling(uiApplication);
                         ExternalEvent.RunRaised(uiApplication);
@@ -163,6 +170,63 @@ namespace Host
             var options = new ATFBaseExportOptions { ViewId = ActiveDocument.Elements.OfType<View3D>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId };
             var data = new ATFTranslationServiceData(ActiveDocument, Path.GetFullPath(path), options);
             Console.WriteLine("translated " + path + ": " + ExternalServiceRegistry.ExecuteService(ExternalServices.BuiltInExternalServices.ATFTranslationService, data));
+        }
+
+        private static IEnumerable<IExternalDataTypeServer> ExternalDataTypeServers()
+        {
+            var service = ExternalServiceRegistry.GetService(ExternalServices.BuiltInExternalServices.ExternalDataTypeService);
+            return service.GetRegisteredServerIds().Select(service.GetServer).OfType<IExternalDataTypeServer>();
+        }
+
+        /// <summary>"NAME": the external data type server of this name links data into the active document; the host
+        /// places it by its outline and draws it.</summary>
+        private void Link(string name)
+        {
+            if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
+            IExternalDataTypeServer server = ExternalDataTypeServers().FirstOrDefault(s => s.GetName() == name)
+                ?? throw new ArgumentException("no external data type server named " + name);
+            ExternalDataInstance data = server.AddData(ActiveDocument);
+            if (data == null)
+            {
+                Console.WriteLine("nothing linked");
+                return;
+            }
+            links.Add(data);
+            PrintLink("linked", server, data);
+            var view = new View(ActiveDocument);
+            Outline outline = server.GetOutline(ActiveDocument, view, data);
+            Console.WriteLine(outline == null ? "no outline" : "outline (" + Format(outline.MinimumPoint) + ") - (" + Format(outline.MaximumPoint) + ")");
+            server.Draw(ActiveDocument, view, DisplayStyle.Shading, data);
+        }
+
+        /// <summary>Asks the server of each link for a newer version and takes it in the link's place.</summary>
+        private void UpdateLinks()
+        {
+            for (int i = 0; i < links.Count; i++)
+            {
+                IExternalDataTypeServer server = ExternalDataTypeServers().First(s => s.GetServerId() == links[i].ServerId);
+                ExternalDataInstance newer = server.GetLatestVersion(links[i]);
+                if (newer == null)
+                {
+                    Console.WriteLine("up to date: " + links[i].DisplayName);
+                    continue;
+                }
+                links[i] = newer;
+                PrintLink("updated", server, newer);
+            }
+        }
+
+        /// <summary>A link's name, its data source and its columns as its server names them.</summary>
+        private static void PrintLink(string what, IExternalDataTypeServer server, ExternalDataInstance data)
+        {
+            var properties = data.GetPropertiesInformation();
+            Console.WriteLine(what + " " + data.DisplayName + ": " + data.DataSource);
+            Console.WriteLine("  " + string.Join(" | ", server.GetTypePropertiesNames().Select(c => c.DisplayName + ": " + (properties.TryGetValue(c.KeyName, out string value) ? value : ""))));
+        }
+
+        private static string Format(XYZ point)
+        {
+            return string.Join(", ", new[] { point.X, point.Y, point.Z }.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)));
         }
 
         private void Run(string name)

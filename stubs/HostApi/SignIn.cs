@@ -16,9 +16,18 @@ namespace Autodesk.Revit
 
         public string GetUserId() { return userId; }
 
+        /// <summary>The signed-in user's name: the stand-in knows its users by their ids.</summary>
+        public string GetLoginUserName() { return userId; }
+
+        /// <summary>A sign-in here lasts the session.</summary>
+        public bool IsLoginExpired() { return false; }
+
+        /// <summary>The stand-in signs in to the production servers.</summary>
+        public bool IsUsingStagingServer() { return false; }
+
         public bool IsTokenExpired() { return IsLoggedIn() && DateTime.UtcNow >= expires; }
 
-        public void RefreshToken(bool wait) { if (IsLoggedIn()) expires = DateTime.UtcNow.AddHours(1); }
+        public bool RefreshToken(bool wait) { if (IsLoggedIn()) expires = DateTime.UtcNow.AddHours(1); return IsLoggedIn(); }
 
         public string GetOAuth2AccessToken() { return token; }
 
@@ -38,6 +47,6 @@ namespace Autodesk.Revit
         public static AdWebServicesBaseUI GetInstance() { return instance; }
 
         /// <summary>The sign-in dialog: not available in the stand-in, the user stays signed out.</summary>
-        public void Login() { Console.WriteLine("[sign-in] not signed in"); }
+        public bool Login() { Console.WriteLine("[sign-in] not signed in"); return false; }
     }
 }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB.ExternalService
         public static class BuiltInExternalServices
         {
             public static readonly ExternalServiceId ATFTranslationService = new ExternalServiceId(new Guid("bbdce684-ec1e-4fac-b96a-737a6ff956bf"));
+            public static readonly ExternalServiceId ExternalDataTypeService = new ExternalServiceId(new Guid("8d1a2c4e-5b7f-4e0a-9c3d-2f6e8a1b7c90"));
         }
     }
 
@@ -67,6 +68,7 @@ namespace Autodesk.Revit.DB.ExternalService
         static ExternalServiceRegistry()
         {
             services[Guid.NewGuid()] = new SingleServerService(new ATFTranslationService());
+            services[Guid.NewGuid()] = new SingleServerService(new ExternalDataTypeService());
         }
 
         /// <summary>Executes the translation service on its active server; false without one.</summary>

@@ -67,6 +67,10 @@ namespace Autodesk.Revit.DB.ExternalService
             if (servers.Any(s => s.GetServerId() == server.GetServerId())) throw new ArgumentException("The server is already added.");
             servers.Add(server);
         }
+
+        public IList<Guid> GetRegisteredServerIds() { return servers.Select(s => s.GetServerId()).ToList(); }
+
+        public IExternalServer GetServer(Guid serverId) { return servers.FirstOrDefault(s => s.GetServerId() == serverId); }
     }
 
     public class MultiServerService : ExternalService
