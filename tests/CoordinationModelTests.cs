@@ -170,12 +170,20 @@ namespace Tests
         public void NotSignedInTheSignInIsOfferedOnceAndTheCloudIsNotCalled()
         {
             Process cloud = StartCloud(Cloud());
-            string output = HostRunner.Run("new\nlink EGnyte Drive\n"
-                + @"{""ProjectId"": ""b.p1"", ""ItemId"": """ + Item + @""", ""ModelName"": ""Tower.rvt"", ""ViewName"": ""{3D}"", ""ViewFullUrl"": ""/nowhere/tower.svf"", ""CurrentVersion"": ""1"", ""DisplayVersion"": ""11""}"
-                + "\nupdate\nupdate", new Dictionary<string, string> { { "CLOUD_API_URL", Environment.GetEnvironmentVariable("CLOUD_API_URL") } });
+            string output, requests;
+            try
+            {
+                output = HostRunner.Run("new\nlink EGnyte Drive\n"
+                    + @"{""ProjectId"": ""b.p1"", ""ItemId"": """ + Item + @""", ""ModelName"": ""Tower.rvt"", ""ViewName"": ""{3D}"", ""ViewFullUrl"": ""/nowhere/tower.svf"", ""CurrentVersion"": ""1"", ""DisplayVersion"": ""11""}"
+                    + "\nupdate\nupdate", new Dictionary<string, string> { { "CLOUD_API_URL", Environment.GetEnvironmentVariable("CLOUD_API_URL") } });
+            }
+            finally
+            {
+                requests = Stop(cloud);
+            }
             Assert.Equal(1, output.Split('\n').Count(line => line == "[sign-in] not signed in"));
             Assert.Equal(2, output.Split('\n').Count(line => line == "up to date: Tower.rvt - {3D}"));
-            Assert.Equal("", Stop(cloud));
+            Assert.Equal("", requests);
         }
 
         [Fact]

@@ -45,9 +45,6 @@ namespace Autodesk.CoordinationModelDB.Derivatives
     {
         public string Urn { get; set; }
 
-        public DerivativeResource()
-        { }
-
         public DerivativeResource(DynamicDictionary dict) : base(dict)
         {
             if (dict.Dictionary.TryGetValue("urn", out object objUrn))

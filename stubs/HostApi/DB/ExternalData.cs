@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public enum DisplayStyle { Wireframe, HLR, Shading }
+    public enum DisplayStyle { Shading }
 
     public enum ExternalDataInstanceStatus { Default }
 
