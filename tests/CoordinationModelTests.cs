@@ -150,7 +150,7 @@ namespace Tests
                 Assert.Equal(current.Id, newer.Id);
                 Assert.Equal("2", newer.GetPropertiesInformation()["Version"]);
                 Assert.Equal("12", newer.GetPropertiesInformation()["DisplayVersion"]);
-                Assert.Equal("https://developer.api.autodesk.com/modelderivative/v2/designdata/" + DerivativeId(2) + "/manifest/" + SvfUrn(2, "{3D}"), newer.DataSource);
+                Assert.Equal(ForgeAddresses.ModelDerivativeBasePath + DerivativeId(2) + "/manifest/" + SvfUrn(2, "{3D}"), newer.DataSource);
                 // Its model file is downloaded from the cloud for its outline.
                 Outline outline = server.GetOutline(null, null, newer);
                 Assert.Equal(new[] { -4.0, 2, 0.5, 1, 5, 3 }, new[] { outline.MinimumPoint.X, outline.MinimumPoint.Y, outline.MinimumPoint.Z, outline.MaximumPoint.X, outline.MaximumPoint.Y, outline.MaximumPoint.Z });
@@ -218,7 +218,7 @@ namespace Tests
                 string version = Utils.GetItemLastVersion(Project, Item).Result;
                 Assert.Equal(VersionUrn(2), version);
                 Assert.Equal(version, version.AsDerivativeServiceUrn().AsUrn());
-                Assert.Equal("https://developer.api.autodesk.com/modelderivative/v2/designdata/" + DerivativeId(2) + "/manifest/" + SvfUrn(2, "{3D}"),
+                Assert.Equal(ForgeAddresses.ModelDerivativeBasePath + DerivativeId(2) + "/manifest/" + SvfUrn(2, "{3D}"),
                     Utils.GetSvfUri(Project, version.AsDerivativeServiceUrn(), "3D View/{3D}/{3D}.svf").Result);
                 Assert.Null(Utils.GetSvfUri(Project, version.AsDerivativeServiceUrn(), "{3D}.svf").Result);
 
