@@ -7,6 +7,8 @@ using System.Linq;
 using Autodesk.Revit.UI;
 using Dynamo.Applications.Models;
 using Dynamo.Graph.Workspaces;
+using Dynamo.ViewModels;
+using Dynamo.Wpf.Extensions;
 using Newtonsoft.Json.Linq;
 using RevitServices.Persistence;
 
@@ -56,8 +58,16 @@ namespace Dynamo.Applications
 
         public static RevitDynamoModel RevitDynamoModel { get; private set; }
 
+        /// <summary>The editor's view model and its view extensions, there while the editor is shown.</summary>
+        public static DynamoViewModel RevitDynamoViewModel { get; private set; }
+
+        public static List<IViewExtension> ViewExtensions { get; private set; } = new List<IViewExtension>();
+
         internal static void ShutDownModel()
         {
+            foreach (var extension in ViewExtensions) { extension.Shutdown(); extension.Dispose(); }
+            ViewExtensions = new List<IViewExtension>();
+            RevitDynamoViewModel = null;
             RevitDynamoModel = null;
             ModelState = RevitDynamoModelState.NotStarted;
         }
@@ -78,6 +88,8 @@ namespace Dynamo.Applications
             {
                 ModelState = RevitDynamoModelState.StartedUI;
                 Console.WriteLine("[visual programming] editor shown");
+                RevitDynamoViewModel = new DynamoViewModel(RevitDynamoModel);
+                ViewExtensions = ViewExtensionLoader.LoadAll(RevitDynamoViewModel);
             }
 
             try

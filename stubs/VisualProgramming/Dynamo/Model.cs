@@ -24,7 +24,20 @@ namespace Dynamo.Models
             CustomNodeManager = new CustomNodeManager();
             ExtensionManager = new ExtensionManager();
             ExtensionManager.Add(new PackageManagerExtension());
+            this.GetPackageManagerExtension().PackageLoader.PackagesLoaded += LoadPackageDefinitions;
         }
+
+        public event Action<WorkspaceModel> WorkspaceAdded;
+
+        public event Action<WorkspaceModel> WorkspaceRemoved;
+
+        public event Action WorkspaceClearing;
+
+        public event Action<WorkspaceModel> WorkspaceSaved;
+
+        public PreferenceSettings PreferenceSettings { get; } = new PreferenceSettings();
+
+        public Dynamo.Logging.DynamoLogger Logger { get; } = new Dynamo.Logging.DynamoLogger();
 
         public WorkspaceModel CurrentWorkspace { get; private set; }
 
@@ -39,13 +52,39 @@ namespace Dynamo.Models
         /// <summary>Replaces the open workspace with an empty one.</summary>
         public void ClearCurrentWorkspace()
         {
-            CurrentWorkspace = new HomeWorkspaceModel();
+            ReplaceCurrentWorkspace(new HomeWorkspaceModel());
         }
 
         /// <summary>Opens a graph file (the stand-in's JSON graph) as the current workspace.</summary>
         public void OpenFileFromPath(string path)
         {
-            CurrentWorkspace = HomeWorkspaceModel.Load(path, CustomNodeManager);
+            ReplaceCurrentWorkspace(HomeWorkspaceModel.Load(path, CustomNodeManager));
+        }
+
+        /// <summary>The open workspace is cleared, the new one added and then the old one removed.</summary>
+        private void ReplaceCurrentWorkspace(WorkspaceModel workspace)
+        {
+            var old = CurrentWorkspace;
+            WorkspaceClearing?.Invoke();
+            CurrentWorkspace = workspace;
+            WorkspaceAdded?.Invoke(workspace);
+            WorkspaceRemoved?.Invoke(old);
+        }
+
+        internal void OnWorkspaceSaved(WorkspaceModel workspace)
+        {
+            WorkspaceSaved?.Invoke(workspace);
+        }
+
+        /// <summary>Restarts the engine; the stand-in keeps no compiled state, so the next run starts afresh.</summary>
+        public void ResetEngine()
+        {
+            foreach (var node in CurrentWorkspace.Nodes) node.CachedValue = null;
+        }
+
+        private void LoadPackageDefinitions(IEnumerable<Package> packages)
+        {
+            foreach (var package in packages) CustomNodeManager.AddUninitializedCustomNodesInPath(Path.Combine(package.Path, "dyf"), false);
         }
     }
 }
@@ -72,6 +111,16 @@ namespace Dynamo.Interfaces
     public interface IPathManager
     {
         string SamplesDirectory { get; }
+
+        string CommonDataDirectory { get; }
+
+        string DefaultPackagesDirectory { get; }
+
+        string DefaultUserDefinitions { get; }
+
+        IEnumerable<string> PackagesDirectories { get; }
+
+        IEnumerable<string> DefinitionDirectories { get; }
     }
 }
 
@@ -82,6 +131,21 @@ namespace Dynamo.Core
     {
         public string SamplesDirectory =>
             Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "samples");
+
+        /// <summary>The user's folder: packages and definitions lie below it.</summary>
+        public string UserDataDirectory { get; set; } =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dynamo");
+
+        public string CommonDataDirectory =>
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Dynamo");
+
+        public string DefaultPackagesDirectory => Path.Combine(UserDataDirectory, "packages");
+
+        public string DefaultUserDefinitions => Path.Combine(UserDataDirectory, "definitions");
+
+        public IEnumerable<string> PackagesDirectories => new[] { DefaultPackagesDirectory, Path.Combine(CommonDataDirectory, "packages") };
+
+        public IEnumerable<string> DefinitionDirectories => new[] { DefaultUserDefinitions, Path.Combine(CommonDataDirectory, "definitions") };
     }
 
     /// <summary>Custom node definitions (*.dyf files) known to the model, by name.</summary>
@@ -97,6 +161,21 @@ namespace Dynamo.Core
             var files = Directory.GetFiles(path, pattern, SearchOption.AllDirectories);
             foreach (string file in files) Definitions[Path.GetFileNameWithoutExtension(file)] = file;
             return files.Length > 0;
+        }
+
+        /// <summary>Registers one definition file without loading it yet.</summary>
+        public bool AddUninitializedCustomNode(string file, bool isTestMode, out CustomNodeInfo info)
+        {
+            info = null;
+            if (!File.Exists(file)) return false;
+            info = new CustomNodeInfo(Path.GetFileNameWithoutExtension(file));
+            Definitions[info.Name] = file;
+            return true;
+        }
+
+        public bool IsCustomNodeLoaded(string file)
+        {
+            return Definitions.Values.Any(f => string.Equals(Path.GetFullPath(f), Path.GetFullPath(file), StringComparison.OrdinalIgnoreCase));
         }
     }
 }
@@ -119,7 +198,7 @@ namespace Dynamo.Extensions
 
 namespace Dynamo.Configuration
 {
-    public class PreferenceSettings
+    public class PreferenceSettings : IPreferences
     {
         public List<string> CustomPackageFolders { get; set; } = new List<string>();
     }
@@ -142,7 +221,16 @@ namespace Dynamo.PackageManager
     /// <summary>Loads packages: each sub-folder of a package folder is a package whose "dyf" folder holds its custom nodes.</summary>
     public class PackageLoader
     {
-        public List<string> LocalPackages { get; } = new List<string>();
+        public List<Package> LocalPackages { get; } = new List<Package>();
+
+        public event Action<IEnumerable<Package>> PackagesLoaded;
+
+        public void LoadPackages(IEnumerable<Package> packages)
+        {
+            var loaded = packages.Where(p => !LocalPackages.Any(l => l.Path == p.Path)).ToList();
+            LocalPackages.AddRange(loaded);
+            PackagesLoaded?.Invoke(loaded);
+        }
 
         public void LoadCustomNodesAndPackages(LoadPackageParams loadPackageParams, CustomNodeManager customNodeManager)
         {
@@ -150,20 +238,12 @@ namespace Dynamo.PackageManager
             {
                 foreach (string package in Directory.GetDirectories(folder))
                 {
-                    if (LocalPackages.Contains(package)) continue;
-                    LocalPackages.Add(package);
+                    if (LocalPackages.Any(l => l.Path == package)) continue;
+                    LocalPackages.Add(Package.FromDirectory(package, null));
                     customNodeManager.AddUninitializedCustomNodesInPath(Path.Combine(package, "dyf"), false);
                 }
             }
         }
-    }
-}
-
-namespace Dynamo.ViewModels
-{
-    /// <summary>Part 016 imports this namespace and calls nothing in it; the marker lets the import resolve.</summary>
-    internal static class NamespaceMarker
-    {
     }
 }
 

@@ -35,6 +35,9 @@ namespace Dynamo.Graph.Nodes
         [JsonProperty]
         public bool IsSetAsInput { get; set; }
 
+        [JsonProperty]
+        public bool IsSetAsOutput { get; set; }
+
         /// <summary>True for the nodes that hand a value into the graph.</summary>
         public virtual bool IsInputNode => false;
 
@@ -98,6 +101,8 @@ namespace CoreNodeModels
         [JsonProperty]
         public int SelectedIndex { get; set; } = -1;
 
+        public string SelectedString { get; set; } = "";
+
         /// <summary>As the player sends it, "index:name".</summary>
         public override string InputValue
         {
@@ -125,6 +130,11 @@ namespace CoreNodeModels
         }
 
         public IEnumerable<TSelection> Selection => InstanceId.Select(Resolve).Where(s => s != null).ToList();
+
+        /// <summary>The ids of the picked objects.</summary>
+        public List<string> SelectionIdentifier => InstanceId;
+
+        public void ClearSelections() { InstanceId = new List<string>(); }
 
         public string Text => InstanceId.Count == 0 ? "Nothing selected" : "Selected: " + string.Join(",", InstanceId);
 

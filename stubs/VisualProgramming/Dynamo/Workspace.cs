@@ -31,7 +31,7 @@ namespace Dynamo.Graph.Workspaces
         public NodeModel End { get; set; }
     }
 
-    public class WorkspaceModel
+    public class WorkspaceModel : IWorkspaceModel
     {
         private readonly List<NodeModel> nodes = new List<NodeModel>();
         private readonly List<ConnectorModel> connectors = new List<ConnectorModel>();
@@ -112,7 +112,10 @@ namespace Dynamo.Graph.Workspaces
             UpdateStates();
             var done = new HashSet<NodeModel>();
             foreach (NodeModel node in Nodes) Evaluate(node, done, new HashSet<NodeModel>());
+            EvaluationCompleted?.Invoke(this, EventArgs.Empty);
         }
+
+        public event EventHandler EvaluationCompleted;
 
         private object Evaluate(NodeModel node, HashSet<NodeModel> done, HashSet<NodeModel> path)
         {
@@ -230,6 +233,7 @@ namespace Dynamo.Logging
     /// <summary>The log that the workspace converters take; the player hands them none.</summary>
     public interface ILogger
     {
+        void Log(string tag, string message);
     }
 }
 
