@@ -54,6 +54,8 @@ namespace Tests
             Assert.Equal(ExportStatus.Completed, panel.ExportStatus);
             Assert.True(panel.IsValidStudy);
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(folder.Graph), "Tower_Dependencies", Study.InfoFileName)));
+            panel.ResetExportCommand.Execute();
+            Assert.Null(panel.ExportStatus);
             Journal(DynamoRevit.dynModelShutDown, "true");
         }
 
