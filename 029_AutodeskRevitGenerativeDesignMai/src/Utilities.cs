@@ -19,6 +19,22 @@ namespace Autodesk.GenerativeDesign.Utilities
     }
 
     /// <summary>
+    /// The host release that this build belongs to, as the services beside the add-in find the host's program
+    /// folder, its installer code and the user's data folder. The build is loaded by a 2022 host (see the loader,
+    /// part 037); no installer code is known here.
+    /// </summary>
+    public static class Registry
+    {
+        public static string ReleaseYear => "2022";
+
+        public static bool IsPreview => false;
+
+        public static string RevitPackageCode => "";
+
+        public static string ProductNameShort => "GenerativeDesign";
+    }
+
+    /// <summary>
     /// The sample studies that the client offers.
     /// </summary>
     public static class Samples

@@ -15,7 +15,7 @@ using Dynamo.Scheduler;
 
 namespace Dynamo.Models
 {
-    public class DynamoModel
+    public partial class DynamoModel
     {
         public DynamoModel()
         {

@@ -24,7 +24,7 @@ namespace Dynamo.Graph.Nodes
     public enum ElementState { Dead, Active, Warning }
 
     [JsonObject(MemberSerialization.OptIn)]
-    public class NodeModel
+    public partial class NodeModel
     {
         [JsonProperty("Id")]
         public Guid GUID { get; set; } = Guid.NewGuid();

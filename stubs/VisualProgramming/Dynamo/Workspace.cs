@@ -31,7 +31,7 @@ namespace Dynamo.Graph.Workspaces
         public NodeModel End { get; set; }
     }
 
-    public class WorkspaceModel
+    public partial class WorkspaceModel
     {
         private readonly List<NodeModel> nodes = new List<NodeModel>();
         private readonly List<ConnectorModel> connectors = new List<ConnectorModel>();
@@ -58,7 +58,12 @@ namespace Dynamo.Graph.Workspaces
         /// <summary>Opens a graph file; a node of a type the stand-in lacks is kept as a dummy node.</summary>
         public static HomeWorkspaceModel Load(string path, CustomNodeManager customNodeManager)
         {
-            var json = JObject.Parse(File.ReadAllText(path));
+            return Load(JObject.Parse(File.ReadAllText(path)), path, customNodeManager);
+        }
+
+        /// <summary>Opens a graph given as JSON; path names it where the graph has no name.</summary>
+        internal static HomeWorkspaceModel Load(JObject json, string path, CustomNodeManager customNodeManager)
+        {
             var workspace = new HomeWorkspaceModel { FileName = path, Name = (string)json["Name"] ?? Path.GetFileNameWithoutExtension(path) };
             if (Guid.TryParse((string)json["Uuid"], out Guid uuid)) workspace.Guid = uuid;
             foreach (JObject item in (JArray)json["Nodes"] ?? new JArray())

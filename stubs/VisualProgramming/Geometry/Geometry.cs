@@ -1,13 +1,19 @@
 // Stand-in for the visual-programming host's geometry library: points, vectors, lines and bounding boxes,
 // with the members that the node libraries call, computing plainly in double precision.
 using System;
+using Autodesk.DesignScript.Interfaces;
 
 namespace Autodesk.DesignScript.Geometry
 {
     /// <summary>Base of every geometry object; the host frees them with Dispose.</summary>
-    public abstract class Geometry : IDisposable
+    public abstract class Geometry : IDisposable, IGraphicItem
     {
         public void Dispose()
+        {
+        }
+
+        /// <summary>Adds the geometry's vertices to the render package.</summary>
+        public virtual void Tessellate(IRenderPackage package, TessellationParameters parameters)
         {
         }
     }
@@ -33,6 +39,16 @@ namespace Autodesk.DesignScript.Geometry
         public static Point ByCoordinates(double x, double y, double z)
         {
             return new Point(x, y, z);
+        }
+
+        public override void Tessellate(IRenderPackage package, TessellationParameters parameters)
+        {
+            package.AddPointVertex(X, Y, Z);
+        }
+
+        public override string ToString()
+        {
+            return FormattableString.Invariant($"Point(X = {X}, Y = {Y}, Z = {Z})");
         }
     }
 
@@ -69,6 +85,13 @@ namespace Autodesk.DesignScript.Geometry
             if (startPoint == null) throw new ArgumentNullException("startPoint");
             if (endPoint == null) throw new ArgumentNullException("endPoint");
             return new Line(startPoint, endPoint);
+        }
+
+        public override void Tessellate(IRenderPackage package, TessellationParameters parameters)
+        {
+            package.AddLineStripVertex(StartPoint.X, StartPoint.Y, StartPoint.Z);
+            package.AddLineStripVertex(EndPoint.X, EndPoint.Y, EndPoint.Z);
+            package.AddLineStripVertexCount(2);
         }
     }
 

@@ -1,0 +1,109 @@
+// Part 023: the graph-running web service (bin/RestDynamoCore.exe) started as its users start it, and graphs
+// posted to its endpoint: the example graph (examples/runner/point.json: two sliders, a point made of them,
+// shown and set as output), a graph that waits while another request arrives, a graph that cannot be opened.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    public class RestDynamoCoreService : IDisposable
+    {
+        private readonly Process process;
+
+        public RestDynamoCoreService()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            Url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var info = new ProcessStartInfo("mono", "RestDynamoCore.exe") { WorkingDirectory = HostRunner.BinFolder, UseShellExecute = false, RedirectStandardOutput = true };
+            info.EnvironmentVariables["DYNAMO_RUNNER_URL"] = Url;
+            var listening = new ManualResetEventSlim();
+            process = Process.Start(info);
+            process.OutputDataReceived += (_, line) => { if (line.Data?.StartsWith("[dynamo runner] listening") == true) listening.Set(); };
+            process.BeginOutputReadLine();
+            Assert.True(listening.Wait(60000), "the service did not start");
+        }
+
+        public string Url { get; }
+
+        public (HttpStatusCode, string) Post(string graph)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(Url + "/graph/execute");
+            request.Method = "POST";
+            request.ContentType = "application/json";
+            using (var writer = new StreamWriter(request.GetRequestStream())) writer.Write(graph);
+            HttpWebResponse response;
+            try { response = (HttpWebResponse)request.GetResponse(); }
+            catch (WebException e) when (e.Response != null) { response = (HttpWebResponse)e.Response; }
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream()))
+                return (response.StatusCode, reader.ReadToEnd());
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.Dispose();
+        }
+    }
+
+    public class RestDynamoCoreTests : IClassFixture<RestDynamoCoreService>
+    {
+        private static readonly string PointGraph = File.ReadAllText(Path.Combine(HostRunner.BinFolder, "..", "examples", "runner", "point.json"));
+
+        private readonly RestDynamoCoreService service;
+
+        public RestDynamoCoreTests(RestDynamoCoreService service)
+        {
+            this.service = service;
+        }
+
+        [Fact]
+        public void TheReplyHoldsTheOutputComputedFromTheInputsAndThePointsGeometry()
+        {
+            var (status, body) = service.Post(PointGraph);
+            Assert.Equal(HttpStatusCode.OK, status);
+            JObject reply = JObject.Parse(body);
+            Assert.Equal("a1e6c1d2b3f44c5d8e9f0a1b2c3d4e53", (string)reply["Outputs"].Single()["Id"]);
+            Assert.Equal("Point(X = 3, Y = 4.5, Z = 0)", (string)reply["Outputs"].Single()["Value"]);
+            JToken entry = reply["Geometry"].Single()["GeometryEntries"].Single();
+            byte[] vertices = Convert.FromBase64String((string)entry["PointVertices"]);
+            Assert.Equal(new[] { 3f, 4.5f, 0f }, Enumerable.Range(0, 3).Select(i => BitConverter.ToSingle(vertices, 4 * i)));
+        }
+
+        [Fact]
+        public void ARequestWhileAGraphRunsAnswersBusy()
+        {
+            const string waiting = @"{""Uuid"": ""7c2e4d10-0000-4000-8000-000000000001"", ""Name"": ""Wait"",
+              ""Nodes"": [{""ConcreteType"": ""CoreNodeModels.Input.IntegerSlider, CoreNodeModels"", ""Id"": ""7c2e4d10-0000-4000-8000-000000000002"", ""Value"": 0},
+                {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""7c2e4d10-0000-4000-8000-000000000003"", ""FunctionSignature"": ""System.Threading.Thread.Sleep@int""}],
+              ""Connectors"": [{""Start"": ""7c2e4d10-0000-4000-8000-000000000002"", ""End"": ""7c2e4d10-0000-4000-8000-000000000003""}],
+              ""Inputs"": [{""Id"": ""7c2e4d10-0000-4000-8000-000000000002"", ""Value"": ""4000""}], ""Outputs"": [], ""View"": {""NodeViews"": []}}";
+            var first = Task.Run(() => service.Post(waiting));
+            Thread.Sleep(2000);
+            Assert.Equal((HttpStatusCode.ServiceUnavailable, "Service is busy."), service.Post(PointGraph));
+            Assert.Equal(HttpStatusCode.OK, first.Result.Item1);
+            Assert.Equal(HttpStatusCode.OK, service.Post(PointGraph).Item1);
+        }
+
+        [Fact]
+        public void AGraphThatCannotBeOpenedGivesTheOpeningError()
+        {
+            JObject graph = JObject.Parse(PointGraph);
+            graph["Name"] = "Broken";
+            graph["Connectors"][0]["Start"] = Guid.NewGuid().ToString();
+            var (status, body) = service.Post(graph.ToString());
+            Assert.Equal(HttpStatusCode.InternalServerError, status);
+            Assert.Equal("Error opening file Broken", body);
+        }
+    }
+}
