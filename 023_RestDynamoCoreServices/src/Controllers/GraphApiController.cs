@@ -7,7 +7,7 @@ namespace IO.Swagger.Controllers
 {
     /// <summary>
     /// POST /graph/execute[?dependencyPath=FOLDER] with a graph: answers its outputs and geometry, 503 while
-    /// another graph runs, and 500 with the error when the graph cannot be opened or run.
+    /// another graph runs, and 500 with the error when the service fails on the graph (e.g. it cannot be opened).
     /// </summary>
     public class GraphApiController : ControllerBase
     {

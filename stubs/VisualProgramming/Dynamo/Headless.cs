@@ -58,12 +58,12 @@ namespace Dynamo.Models
             {
                 ((HomeWorkspaceModel)CurrentWorkspace).Run();
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                EvaluationCompleted?.Invoke(this, new EvaluationCompletedEventArgs(false, e));
+                EvaluationCompleted?.Invoke(this, new EvaluationCompletedEventArgs(false));
                 return;
             }
-            EvaluationCompleted?.Invoke(this, new EvaluationCompletedEventArgs(true, null));
+            EvaluationCompleted?.Invoke(this, new EvaluationCompletedEventArgs(true));
         }
 
         /// <summary>Closes the open graph; the model is not used after this.</summary>
@@ -92,21 +92,18 @@ namespace Dynamo.Models
 
     public class EvaluationCompletedEventArgs : EventArgs
     {
-        public EvaluationCompletedEventArgs(bool evaluationSucceeded, Exception error)
+        public EvaluationCompletedEventArgs(bool evaluationSucceeded)
         {
             EvaluationSucceeded = evaluationSucceeded;
-            Error = error;
         }
 
         public bool EvaluationSucceeded { get; }
-
-        public Exception Error { get; }
     }
 }
 
 namespace Dynamo.Scheduler
 {
-    public enum TaskProcessMode { Synchronous, Asynchronous }
+    public enum TaskProcessMode { Synchronous }
 }
 
 namespace Dynamo.Interfaces

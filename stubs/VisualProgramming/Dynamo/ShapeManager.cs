@@ -15,8 +15,8 @@ namespace DynamoInstallDetective
     {
         public string InstallLocation { get; set; }
 
-        /// <summary>Major, minor, build and revision.</summary>
-        public Tuple<int, int, int, int> VersionInfo { get; set; }
+        /// <summary>Major, minor and build.</summary>
+        public Tuple<int, int, int> VersionInfo { get; set; }
     }
 
     public class InstalledProductLookUp
@@ -41,7 +41,7 @@ namespace DynamoInstallDetective
             string file = Directory.GetFiles(path, fileSearchPattern).FirstOrDefault();
             if (file == null) return null;
             int major = int.Parse("0" + Regex.Match(Path.GetFileNameWithoutExtension(file), @"\d+").Value);
-            return new InstalledProduct { InstallLocation = path, VersionInfo = Tuple.Create(major, 0, 0, 0) };
+            return new InstalledProduct { InstallLocation = path, VersionInfo = Tuple.Create(major, 0, 0) };
         }
     }
 }
