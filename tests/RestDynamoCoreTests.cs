@@ -1,6 +1,7 @@
 // Part 023: the graph-running web service (bin/RestDynamoCore.exe) started as its users start it, and graphs
 // posted to its endpoint: the example graph (examples/runner/point.json: two sliders, a point made of them,
-// shown and set as output), a graph that waits while another request arrives, a graph that cannot be opened.
+// shown and set as output), a graph that waits while another request arrives, a dependency folder's packages,
+// a graph that cannot be opened.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -35,9 +36,9 @@ namespace Tests
 
         public string Url { get; }
 
-        public (HttpStatusCode, string) Post(string graph)
+        public (HttpStatusCode, string) Post(string graph, string dependencyPath = null)
         {
-            var request = (HttpWebRequest)WebRequest.Create(Url + "/graph/execute");
+            var request = (HttpWebRequest)WebRequest.Create(Url + "/graph/execute" + (dependencyPath == null ? "" : "?dependencyPath=" + Uri.EscapeDataString(dependencyPath)));
             request.Method = "POST";
             request.ContentType = "application/json";
             using (var writer = new StreamWriter(request.GetRequestStream())) writer.Write(graph);
@@ -93,6 +94,20 @@ namespace Tests
             Assert.Equal((HttpStatusCode.ServiceUnavailable, "Service is busy."), service.Post(PointGraph));
             Assert.Equal(HttpStatusCode.OK, first.Result.Item1);
             Assert.Equal(HttpStatusCode.OK, service.Post(PointGraph).Item1);
+        }
+
+        [Fact]
+        public void ThePackagesOfTheFirstDependencyFolderLoadAndAnotherFolderIsRefused()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "rdc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "Packages", "Shapes", "dyf"));
+            using (var own = new RestDynamoCoreService())
+            {
+                Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
+                Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
+                Assert.Equal((HttpStatusCode.InternalServerError, "DynamoService initialized to different set of dependencies, service needs to restart"),
+                    own.Post(PointGraph, folder + "-other"));
+            }
         }
 
         [Fact]
