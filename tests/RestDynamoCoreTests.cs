@@ -89,6 +89,7 @@ namespace Tests
                 {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""7c2e4d10-0000-4000-8000-000000000003"", ""FunctionSignature"": ""System.Threading.Thread.Sleep@int""}],
               ""Connectors"": [{""Start"": ""7c2e4d10-0000-4000-8000-000000000002"", ""End"": ""7c2e4d10-0000-4000-8000-000000000003""}],
               ""Inputs"": [{""Id"": ""7c2e4d10-0000-4000-8000-000000000002"", ""Value"": ""4000""}], ""Outputs"": [], ""View"": {""NodeViews"": []}}";
+            service.Post(PointGraph); // the service's first request is slow to start
             var first = Task.Run(() => service.Post(waiting));
             Thread.Sleep(2000);
             Assert.Equal((HttpStatusCode.ServiceUnavailable, "Service is busy."), service.Post(PointGraph));
