@@ -15,7 +15,7 @@ using Dynamo.Scheduler;
 
 namespace Dynamo.Models
 {
-    public class DynamoModel
+    public partial class DynamoModel
     {
         public DynamoModel()
         {
@@ -35,7 +35,6 @@ namespace Dynamo.Models
 
         public event Action<WorkspaceModel> WorkspaceSaved;
 
-        public PreferenceSettings PreferenceSettings { get; } = new PreferenceSettings();
 
         public Dynamo.Logging.DynamoLogger Logger { get; } = new Dynamo.Logging.DynamoLogger();
 

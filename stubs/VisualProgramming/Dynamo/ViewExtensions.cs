@@ -55,7 +55,7 @@ namespace Dynamo.ViewModels
         }
     }
 
-    public class WorkspaceViewModel
+    public partial class WorkspaceViewModel
     {
         public WorkspaceViewModel(WorkspaceModel model)
         {
