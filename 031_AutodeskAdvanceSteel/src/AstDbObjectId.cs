@@ -3,7 +3,7 @@
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 40)]
 [System.Runtime.CompilerServices.NativeCppClass]
-internal struct AstDbObjectId {
+public partial struct AstDbObjectId {
   private long m_data;
 
   /// <summary>
