@@ -1,6 +1,6 @@
 namespace Autodesk.AdvanceSteel.ApplicabilityRanges
 {
-public class RuleApplicabilityCondition
+public partial class RuleApplicabilityCondition
 : RuleApplicabilityProperty
 {
 /// <summary>
@@ -45,6 +45,7 @@ kErr_DiffPropId,
 kErr_CondListEmpty,
 kErr_DiffDataType,
 kNotPassed,
+NONE = -1,
 };
 }
 }

@@ -1,6 +1,6 @@
 namespace Autodesk.AdvanceSteel.ApplicabilityRanges
 {
-public class RuleApplicabilityObjectDescriptor
+public partial class RuleApplicabilityObjectDescriptor
 : System.IDisposable
 {
 unsafe protected AstRuleApplicabilityObjectDescriptor* m_pNative;

@@ -4,7 +4,7 @@
 /// </summary>
 [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 24)]
 [System.Runtime.CompilerServices.NativeCppClass]
-unsafe public struct AstRuleApplicabilityPropertyId
+unsafe public partial struct AstRuleApplicabilityPropertyId
 {
 private long opaqueData;
 /// <summary>

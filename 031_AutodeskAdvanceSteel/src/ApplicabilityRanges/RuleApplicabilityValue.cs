@@ -1,6 +1,6 @@
 namespace Autodesk.AdvanceSteel.ApplicabilityRanges
 {
-public class RuleApplicabilityValue
+public partial class RuleApplicabilityValue
 : RuleApplicabilityProperty
 {
 /// <summary>
