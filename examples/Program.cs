@@ -12,6 +12,7 @@ namespace Examples
             { "geometry-json", GeometryJsonExample.Run },
             { "space-analysis", SpaceAnalysisExample.Run },
             { "geometry-kernel", GeometryKernelExample.Run },
+            { "steel-ranges", SteelRangesExample.Run },
         };
 
         public static int Main(string[] args)

@@ -2,6 +2,8 @@
 using System.Text;
 using Autodesk.AdvanceSteel.ApplicabilityRanges;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
+using Autodesk.AdvanceSteel.Geometry;
+using Autodesk.AdvanceSteel.StructuralAnalysis;
 using Xunit;
 using Location = Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation;
 
@@ -50,6 +52,35 @@ namespace Tests
             Assert.True(table.Validate(new RuleApplicabilityObjectDescriptor[0], new Location[0]));
             table.Dispose();
             Assert.Null(table.Rows);
+        }
+
+        [Fact]
+        public void ElementInfoKeepsCopiesOfItsEfforts()
+        {
+            var info = new NodeElemInfo();
+            var effort = new Effort { ForceX = 12.5, MomentZ = -3 };
+            effort.Moment = new Vector3d(1, 2, 3);
+            info.AddEffort(effort);
+            effort.ForceX = 99;
+            info.AddEffort(new Effort());
+
+            Assert.Equal(2, info.Count);
+            Effort first = info.GetEffort(0);
+            Assert.Equal(12.5, first.ForceX);
+            Assert.Equal(3.0, first.MomentZ);
+            Assert.Equal(1, info.SetEffort(1, effort));
+            Assert.Equal(99.0, info.GetEffort(1).ForceX);
+            Assert.Equal(0, info.RemoveEffort(5));
+            Assert.Equal(1, info.RemoveEffort(0));
+            Assert.Equal(1, info.Count);
+            // Past the end: a wrapper with no native effort, which reads zero.
+            Assert.Equal(0.0, info.GetEffort(1).ForceX);
+
+            first.Dispose();
+            Assert.Equal(0.0, first.ForceX);
+            info.Dispose();
+            Assert.Equal(0, info.Count);
+            Assert.Null(info.GetEffort(0));
         }
     }
 }
