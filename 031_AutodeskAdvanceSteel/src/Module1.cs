@@ -9,7 +9,7 @@ using System.Security;
 
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.ConstructionTypes.ActiveConstructionElement;
+using static Autodesk.AdvanceSteel.ConstructionTypes.ActiveConstructionElement;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using ATL;
 using ASModelerAPI;
@@ -120,7 +120,7 @@ internal partial class Module1
   {
     // Only a non-null array is released, so calling this on an empty or already released array
     // does nothing.
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -283,7 +283,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void DeallocateArray(DoubleArray* a, double** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -293,7 +293,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AstFilerObjectPtrArray* a, AstFilerObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -303,7 +303,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(FilerObjectPtrArray* a, ASObjectsAPI.FilerObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -321,7 +321,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record56PtrArray* a, OpaqueRecord56*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -331,13 +331,13 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record57Array* a, OpaqueRecord57** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
   internal static unsafe void DeallocateArray(Record57PtrArray* a, OpaqueRecord57*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -532,7 +532,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ByteArray* a, byte** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd(curArray);
   }
 
@@ -546,7 +546,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(PlateFoldRelationPtrArray* a, ASObjectsAPI.PlateFoldRelation*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -556,7 +556,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(PlateFoldPtrArray* a, ASObjectsAPI.PlateFold*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -566,7 +566,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(GridElementPtrArray* a, ASObjectsAPI.GridElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -618,7 +618,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(NodeElemInfoPtrArray* a, ASObjectsAPI.NodeElemInfo*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -628,7 +628,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AutoConstructionObjectPtrArray* a, ASObjectsAPI.AutoConstructionObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -638,7 +638,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(NodePtrArray* a, ASObjectsAPI.Node*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -652,7 +652,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(LocationArray* a, AstRuleApplicabilityPropertyId.eLocation** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -662,7 +662,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ObjectDescriptorPtrArray* a, AstRuleApplicabilityObjectDescriptor*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -676,7 +676,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AstConElementPtrArray* a, AstConElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -686,7 +686,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ConditionPtrArray* a, AstRuleApplicabilityCondition*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -700,7 +700,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(MainAliasPtrArray* a, ASObjectsAPI.MainAlias*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -752,7 +752,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AstModelerPtrArray* a, AstModeler*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -762,7 +762,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(IntArray* a, int** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -772,7 +772,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ConnectionHoleFeaturePtrArray* a, ASObjectsAPI.ConnectionHoleFeature*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -782,7 +782,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ConstructionElementPtrArray* a, ASObjectsAPI.ConstructionElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -792,7 +792,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(BuildingStructureObjectPtrArray* a, ASObjectsAPI.BuildingStructureObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -802,7 +802,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(BuildingStructureItemPtrArray* a, ASObjectsAPI.BuildingStructureItem*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -812,7 +812,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(TreeObjectDataPtrArray* a, ASObjectsAPI.BuildingStructureTreeObjectData*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -822,7 +822,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(OpenDatabasePtrArray* a, ASObjectsAPI.OpenDatabase*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -832,7 +832,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(DocumentPtrArray* a, ASObjectsAPI.Document*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -842,7 +842,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(LevelObjectPtrArray* a, ASObjectsAPI.LevelObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -852,7 +852,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(WorkingPlanePtrArray* a, ASObjectsAPI.WorkingPlane*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -866,7 +866,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record55Array* a, OpaqueRecord55** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -886,7 +886,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record55PtrArray* a, OpaqueRecord55*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -966,7 +966,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(EffortPtrArray* a, ASObjectsAPI.Effort*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -976,7 +976,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(LongArray* a, long** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -986,7 +986,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ActiveConstructionElementPtrArray* a, ASObjectsAPI.ActiveConstructionElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 

@@ -79,7 +79,7 @@ internal unsafe partial class Module1
 
 	internal static AstRuleApplicabilityObjectDescriptor* NewApplicabilityBeamDescriptor(int elementId, long steelId)
 	{
-		return (AstRuleApplicabilityObjectDescriptor*)NativeCore.Wrap(new ApplicabilityDescriptor { ElementId = elementId, SteelId = steelId });
+		return (AstRuleApplicabilityObjectDescriptor*)NativeCore.Wrap(new ApplicabilityDescriptor());
 	}
 
 	internal static void AddApplicabilityValue(AstRuleApplicabilityObjectDescriptor* descriptor, AstRuleApplicabilityValue* value)
@@ -194,10 +194,9 @@ internal class ApplicabilityProperty
 	internal object Value;
 }
 
+/// <summary>An object of a connection, described by its values (the stand-in's checks read nothing else).</summary>
 internal sealed class ApplicabilityDescriptor
 {
-	internal int ElementId;
-	internal long SteelId;
 	internal readonly List<ApplicabilityProperty> Values = new List<ApplicabilityProperty>();
 }
 

@@ -10,8 +10,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 internal static unsafe class NativeCore
 {
-	/// <summary>Every object by handle, over all databases; handles are unique in the process.</summary>
-	internal static readonly Dictionary<long, CoreObject> Objects = new Dictionary<long, CoreObject>();
+	/// <summary>Handles are unique in the process, over all databases.</summary>
 	private static long s_lastHandle;
 
 	internal static long NextHandle()
@@ -55,18 +54,6 @@ internal sealed class CoreObject
 	internal int Type;
 	internal bool Erased;
 	internal Dictionary<string, object> Values = new Dictionary<string, object>();
-	[NonSerialized] internal CoreDatabase Database;
-
-	internal T Get<T>(string name, T otherwise)
-	{
-		object value;
-		return Values.TryGetValue(name, out value) && value is T ? (T)value : otherwise;
-	}
-
-	internal void Set(string name, object value)
-	{
-		Values[name] = value;
-	}
 }
 
 /// <summary>A drawing: its objects in creation order and the file it was read from or saved to.</summary>
@@ -75,14 +62,6 @@ internal sealed class CoreDatabase
 	internal readonly List<CoreObject> Objects = new List<CoreObject>();
 	internal string FileName = "";
 	internal bool InputOpen;
-
-	internal CoreObject Add(int type)
-	{
-		CoreObject obj = new CoreObject { Handle = NativeCore.NextHandle(), Type = type, Database = this };
-		Objects.Add(obj);
-		NativeCore.Objects[obj.Handle] = obj;
-		return obj;
-	}
 
 	/// <summary>Writes the objects that are not erased; 0 on success.</summary>
 	internal int Save(string fileName)
@@ -114,9 +93,7 @@ internal sealed class CoreDatabase
 		foreach (CoreObject obj in read)
 		{
 			obj.Handle = NativeCore.NextHandle();
-			obj.Database = this;
 			Objects.Add(obj);
-			NativeCore.Objects[obj.Handle] = obj;
 		}
 		FileName = fileName;
 		InputOpen = true;
