@@ -1,5 +1,3 @@
-using msclr;
-using Standard;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,8 +9,6 @@ using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using static Autodesk.AdvanceSteel.ConstructionTypes.ActiveConstructionElement;
 using Autodesk.AdvanceSteel.DocumentManagement;
-using ATL;
-using ASModelerAPI;
 
 internal partial class Module1
 {

@@ -1,7 +1,6 @@
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.CADLink;
 using Autodesk.AdvanceSteel.CADLink.Database;
-using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;

@@ -3,10 +3,7 @@ using Autodesk.AdvanceSteel.Connection;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.Contours;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
-using Autodesk.AdvanceSteel.DotNetRoots.RTDataBaseIO;
 using Autodesk.AdvanceSteel.Geometry;
-using Autodesk.AdvanceSteel.Profiles;
-using ASArrangementEvaluation = Autodesk.AdvanceSteel.Arrangement.ArrangementEvaluation;
 
 namespace Autodesk.AdvanceSteel.Arrangement
 {

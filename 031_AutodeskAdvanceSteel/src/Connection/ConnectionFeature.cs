@@ -5,19 +5,10 @@ using Autodesk.AdvanceSteel.Arrangement;
 using Autodesk.AdvanceSteel.Connection;
 using Autodesk.AdvanceSteel.Contours;
 using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.CSharpAdapters;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
-using Autodesk.AdvanceSteel.DotNetRoots.Extension;
-using Autodesk.AdvanceSteel.DotNetRoots.RTDataBaseIO;
-using Autodesk.AdvanceSteel.DotNetRoots.RTDataBaseIO.ConstructionTypes;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modeler;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Profiles;
-using Autodesk.AdvanceSteel.Import;
-using ASConnectionDataMethods = Autodesk.AdvanceSteel.Connection.ConnectionDataMethods;
-using ASConnectionEvaluation = Autodesk.AdvanceSteel.Connection.ConnectionEvaluation;
-using ASArrangementEvaluation = Autodesk.AdvanceSteel.Arrangement.ArrangementEvaluation;
 
 
 namespace Autodesk.AdvanceSteel.Connection

@@ -1,5 +1,4 @@
 using System;
-using Autodesk.AdvanceSteel.Graphics;
 
 using System.Runtime.ExceptionServices;
 

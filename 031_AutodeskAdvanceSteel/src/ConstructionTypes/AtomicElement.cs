@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using Autodesk.AdvanceSteel.Geometry;
-using Autodesk.AdvanceSteel.Profiles;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Modeler;

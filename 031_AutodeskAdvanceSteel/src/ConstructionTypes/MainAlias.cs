@@ -4,13 +4,11 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using Autodesk.AdvanceSteel.Modeler;
 using Autodesk.AdvanceSteel.Geometry;
-using Autodesk.AdvanceSteel.Profiles;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Modelling;
-using DNRLength = Autodesk.AdvanceSteel.DotNetRoots.Units.Length;
 namespace Autodesk.AdvanceSteel.ConstructionTypes
 {
 public partial class MainAlias : AtomicElement {

@@ -1,10 +1,7 @@
 using System;
 
 using Autodesk.AdvanceSteel.CADAccess;
-using Autodesk.DotNetRoots.Primitives.Geometry;
-using Autodesk.AdvanceSteel.DotNetRoots.Primitives.Utils;
 
-using Autodesk.AdvanceSteel.DotNetRoots.RTDataBaseIO;
 
 namespace Autodesk.AdvanceSteel.ConstructionTypes
 {

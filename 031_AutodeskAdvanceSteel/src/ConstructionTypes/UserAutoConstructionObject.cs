@@ -9,7 +9,6 @@ using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.CADLink.Database;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Modelling;
-using ATL;
 namespace Autodesk.AdvanceSteel.ConstructionTypes
 {
     public partial class UserAutoConstructionObject : AutoConstructionObject, IJoint

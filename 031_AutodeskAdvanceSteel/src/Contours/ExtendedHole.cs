@@ -1,10 +1,8 @@
 using System;
 
 using Autodesk.AdvanceSteel.CADAccess;
-using ASResultWrapperMethods = Autodesk.AdvanceSteel.Runtime.ResultWrapper;
 using Autodesk.AdvanceSteel.Geometry;
 
-using Autodesk.AdvanceSteel.DotNetRoots.RTDataBaseIO;
 
 namespace Autodesk.AdvanceSteel.Contours
 {

@@ -69,7 +69,7 @@ public partial class Hole : IDisposable
     /// <param name = "dDeviation">Deviation used for the polygon.</param>
 
         [return: MarshalAs(UnmanagedType.U1)]
-        public bool GetPolygon(out OutArg_Polyline3d polygon, Arranger arranger, double dDeviation)
+        public bool GetPolygon(out OutArg_Polyline3d polygon, Arrangement.Arranger arranger, double dDeviation)
         {
             // Uses 0.0 for the extra trailing argument of the full overload.
             return GetPolygon(out polygon, arranger, dDeviation, 0.0);

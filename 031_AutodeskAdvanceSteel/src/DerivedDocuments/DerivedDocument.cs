@@ -1,5 +1,4 @@
 using System;
-using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.Modelling;
 
 

@@ -7,10 +7,6 @@ using Autodesk.AdvanceSteel.CADAccess;            // FilerObject
 using Autodesk.AdvanceSteel.Contours;
 using Autodesk.AdvanceSteel.Arrangement;
 using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.DotNetRoots.RTDataBaseIO;
-using ASResultWrapperMethods = Autodesk.AdvanceSteel.Runtime.ResultWrapper;
-using ASMarkupDataMethods =  Autodesk.AdvanceSteel.Tagger.MarkupData;
-using ASRectangleMethods =  Autodesk.AdvanceSteel.Arrangement.Rectangle;
 
 namespace Autodesk.AdvanceSteel.Modelling
 {

@@ -6,6 +6,7 @@ using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modeler;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 
+#if false // 013's public copies of these three native structs build (stubs/NativeGeometry); no line calls the helpers
 /// <summary>
 /// Size fixes this managed view at 24 bytes so it matches the native layout; the field only anchors
 /// the storage.
@@ -57,6 +58,7 @@ internal struct AstGeomVector3d
 	}
 }
 
+#endif
 namespace Autodesk.AdvanceSteel.Modelling
 {
 public partial class Beam : MainAlias {

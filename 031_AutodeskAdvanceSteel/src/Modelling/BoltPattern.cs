@@ -6,8 +6,6 @@ using Autodesk.AdvanceSteel.Geometry;                       //
 using Autodesk.AdvanceSteel.CADAccess;            // FilerObject
 using Autodesk.AdvanceSteel.Contours;
 using Autodesk.AdvanceSteel.Arrangement;
-using ASResultWrapperMethods = Autodesk.AdvanceSteel.Runtime.ResultWrapper;
-using ASConstructionMethods =  Autodesk.AdvanceSteel.ConstructionTypes.Construction;
 
 namespace Autodesk.AdvanceSteel.Modelling
 {

@@ -3,10 +3,6 @@ using System;
 using Autodesk.AdvanceSteel.Modeler;
 using Autodesk.AdvanceSteel.CADAccess;            // FilerObject
 
-using Autodesk.DotNetRoots.Primitives.Algorithms;
-using Autodesk.DotNetRoots.Primitives.Geometry;
-using Autodesk.DotNetRoots.RTDataManagement;
-using Autodesk.DotNetRoots.RTDataBaseIO;
 
 namespace Autodesk.AdvanceSteel.Modelling
 {

@@ -2,11 +2,9 @@ using System;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Connection;
-using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Exceptions;
 using Autodesk.AdvanceSteel.Geometry;
-using Exception = Autodesk.AdvanceSteel.Exceptions.Exception;
 using System.Runtime.ExceptionServices;
 using Autodesk.AdvanceSteel.CADLink.Database;
 

@@ -4,16 +4,10 @@ using System.Runtime.InteropServices;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.CADLink;
 using Autodesk.AdvanceSteel.CADLink.Database;
-using Autodesk.AdvanceSteel.CADLink.DynamicProperties;
-using Autodesk.AdvanceSteel.CADLink.GripPoints;
 using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.DocumentManagement;
-using Autodesk.AdvanceSteel.Generation;
-using Autodesk.AdvanceSteel.Generation.ModelViewManipulators;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Profiles;
 
 namespace Autodesk.AdvanceSteel.Modelling
 {

@@ -3,7 +3,6 @@ using System;
 using Autodesk.AdvanceSteel.CADAccess;            // FilerObject
 using Autodesk.AdvanceSteel.Modeler;
 using Autodesk.AdvanceSteel.Geometry;
-using ASPackingMethods  = Autodesk.AdvanceSteel.Packaging.Pack;
 
 namespace Autodesk.AdvanceSteel.Modelling
 {

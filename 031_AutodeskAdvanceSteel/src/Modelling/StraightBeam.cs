@@ -2,7 +2,6 @@ using System;
 
 using Autodesk.AdvanceSteel.Geometry;                       // tol
 using Autodesk.AdvanceSteel.CADAccess;            // FilerObject
-using Autodesk.AdvanceSteel.DotNetRoots.Extension;
 using Autodesk.AdvanceSteel.Modeler;
 
 namespace Autodesk.AdvanceSteel.Modelling

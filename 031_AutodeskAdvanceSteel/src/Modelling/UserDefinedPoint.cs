@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.CADLink;
 using Autodesk.AdvanceSteel.CADLink.Database;
-using Autodesk.AdvanceSteel.CADLink.DynamicProperties;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Geometry;

@@ -4,7 +4,6 @@ using System.Runtime.ExceptionServices;
 
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.CADLink.Database;
-using Autodesk.AdvanceSteel.CADLink.Geometry;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Geometry;

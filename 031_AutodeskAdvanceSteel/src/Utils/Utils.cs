@@ -1,13 +1,9 @@
 using ASObjectsAPI;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.CADLink.Database;
-using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.DocumentManagement;
-using Autodesk.AdvanceSteel.Generation;
-using Autodesk.AdvanceSteel.Generation.ModelViewManipulators;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Profiles;
 
 namespace Autodesk.AdvanceSteel.Utils
 {

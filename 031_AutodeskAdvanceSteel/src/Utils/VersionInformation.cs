@@ -1,7 +1,6 @@
 using ASObjectsAPI;
 using Autodesk.AdvanceSteel.CADLink.Database;
 using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.DatabaseServices;
 using Autodesk.AdvanceSteel.DocumentManagement;
 using Autodesk.AdvanceSteel.Modelling;
 
