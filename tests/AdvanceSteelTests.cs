@@ -4,6 +4,9 @@ using Autodesk.AdvanceSteel.ApplicabilityRanges;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.StructuralAnalysis;
+using Autodesk.AdvanceSteel.CADAccess;
+using Autodesk.AdvanceSteel.DocumentManagement;
+using Autodesk.AdvanceSteel.Modelling;
 using Xunit;
 using Location = Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation;
 
@@ -81,6 +84,45 @@ namespace Tests
             info.Dispose();
             Assert.Equal(0, info.Count);
             Assert.Null(info.GetEffort(0));
+        }
+
+        static Polyline3d Square(double size)
+        {
+            var poly = new Polyline3d();
+            var corners = new[] { new Point3d(0, 0, 0), new Point3d(size, 0, 0), new Point3d(size, size, 0), new Point3d(0, size, 0) };
+            for (int i = 0; i < 3; i++)
+                poly.CreateFrom(corners[i], corners[i + 1], VertexInfo.kNone);
+            poly.IsClosed = true;
+            return poly;
+        }
+
+        [Fact]
+        public void ModelObjectsMadeInATransactionAreReadBackThroughTheDatabase()
+        {
+            Document doc = DocumentManager.GetCurrentDocument();
+            using (Transaction trans = TransactionManager.StartTransaction(doc))
+            {
+                var beam = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(3000, 4000, 0));
+                Plate plate = Plate.Create(Square(100));
+                trans.Commit();
+
+                var opened = (Beam)DatabaseManager.Open(beam.GetObjectId());
+                Assert.Equal(5000.0, opened.GetLength(), 9);
+                Assert.True(opened == beam);
+                Assert.Equal(beam.GetHashCode(), opened.GetHashCode());
+                Assert.False(plate.Equals(beam));
+                Assert.Equal(10000.0, plate.GetArea(), 6);
+
+                var filter = new ClassTypeFilter();
+                filter.RejectAllFirst();
+                filter.AppendAcceptedBaseClass(FilerObject.eObjectType.kBeam);
+                DatabaseIterator it = DatabaseManager.GetDatabaseIterator(filter);
+                int beams = it.NumberOfObjects;
+                Assert.True(beams >= 1);
+                FilerObject next;
+                while ((next = it.Next) != null)
+                    Assert.IsAssignableFrom<Beam>(next);
+            }
         }
     }
 }

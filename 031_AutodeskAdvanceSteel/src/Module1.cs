@@ -127,7 +127,7 @@ internal partial class Module1
   internal static unsafe void ForwardDatabaseFiling(DbManObserver* a, AcDbDatabase* pDwg, AstFilerObject* pFiler)
   {
     // Forwards to the single reactor held in xm, which GetDatabaseReactor also returns.
-    Module1.cbd(Module1.xm, pDwg, pFiler);
+    Module1.cbd(Module1.xmr, pDwg, pFiler);
   }
 
   internal static unsafe void ForwardDatabaseCopy(
@@ -136,7 +136,7 @@ internal partial class Module1
     AcDbDatabase* pDwgDest,
     OpaqueRecord60* uidsMap)
   {
-    Module1.cbe(Module1.xm, pDwgSource, pDwgDest, uidsMap);
+    Module1.cbe(Module1.xmr, pDwgSource, pDwgDest, uidsMap);
   }
 
   internal static unsafe void Tidy(StdBlock16P* a) => Module1.ccn((StdBlock16N*) a, (Block48Allocator*) a);
@@ -173,7 +173,7 @@ internal partial class Module1
   /// <summary>
   /// Returns the shared reactor that the filing and copy notifications are sent to.
   /// </summary>
-  internal static unsafe DatabaseReactor* GetDatabaseReactor() => Module1.xm;
+  internal static unsafe DatabaseReactor* GetDatabaseReactor() => Module1.xmr;
 
   [SecuritySafeCritical]
   internal static unsafe List<OpenDatabase> GetOpenDatabaseList(MsclrBlock8I* a)

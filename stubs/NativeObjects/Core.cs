@@ -10,7 +10,8 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 internal static unsafe class NativeCore
 {
-	/// <summary>Handles are unique in the process, over all databases.</summary>
+	/// <summary>Every object by handle, over all databases; handles are unique in the process.</summary>
+	internal static readonly Dictionary<long, CoreObject> Objects = new Dictionary<long, CoreObject>();
 	private static long s_lastHandle;
 
 	internal static long NextHandle()
@@ -54,14 +55,46 @@ internal sealed class CoreObject
 	internal int Type;
 	internal bool Erased;
 	internal Dictionary<string, object> Values = new Dictionary<string, object>();
+	[NonSerialized] internal CoreDatabase Database;
+
+	internal object Get(string name, object otherwise)
+	{
+		object value;
+		return Values.TryGetValue(name, out value) ? value : otherwise;
+	}
 }
 
 /// <summary>A drawing: its objects in creation order and the file it was read from or saved to.</summary>
-internal sealed class CoreDatabase
+internal sealed unsafe class CoreDatabase
 {
 	internal readonly List<CoreObject> Objects = new List<CoreObject>();
 	internal string FileName = "";
 	internal bool InputOpen;
+	/// <summary>The open databases that hear of appended objects.</summary>
+	internal readonly List<object> Watchers = new List<object>();
+	private void* m_block;
+
+	/// <summary>The one block that stands for this database wherever a pointer to it is kept (its DWG database).</summary>
+	internal void* Block
+	{
+		get
+		{
+			if (m_block == null)
+			{
+				m_block = NativeCore.Wrap(this);
+			}
+			return m_block;
+		}
+	}
+
+	/// <summary>A new object of the given kind (the wrappers' eObjectType code) in this database.</summary>
+	internal CoreObject Add(int type)
+	{
+		CoreObject obj = new CoreObject { Handle = NativeCore.NextHandle(), Type = type, Database = this };
+		Objects.Add(obj);
+		NativeCore.Objects[obj.Handle] = obj;
+		return obj;
+	}
 
 	/// <summary>Writes the objects that are not erased; 0 on success.</summary>
 	internal int Save(string fileName)
@@ -93,7 +126,9 @@ internal sealed class CoreDatabase
 		foreach (CoreObject obj in read)
 		{
 			obj.Handle = NativeCore.NextHandle();
+			obj.Database = this;
 			Objects.Add(obj);
+			NativeCore.Objects[obj.Handle] = obj;
 		}
 		FileName = fileName;
 		InputOpen = true;

@@ -54,12 +54,12 @@ internal static unsafe partial class ModellingMarshal
 		NativeCore.Release(info);
 	}
 
-	private static List<double[]> Efforts(ASObjectsAPI.NodeElemInfo* info)
+	internal static List<double[]> Efforts(ASObjectsAPI.NodeElemInfo* info)
 	{
 		return NativeCore.Get<List<double[]>>(info);
 	}
 
-	private static double[] Copy(ASObjectsAPI.Effort* effort)
+	internal static double[] Copy(ASObjectsAPI.Effort* effort)
 	{
 		double[] values = new double[6];
 		Marshal.Copy((System.IntPtr)effort, values, 0, 6);

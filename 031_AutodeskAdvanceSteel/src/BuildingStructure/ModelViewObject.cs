@@ -11,7 +11,7 @@ namespace Autodesk.AdvanceSteel.BuildingStructure
     /// <summary>
     /// A building-structure item that also implements the camera interface.
     /// </summary>
-    public class ModelViewObject : BuildingStructureItem, global::Autodesk.AdvanceSteel.ConstructionHelper.ICamera
+    public partial class ModelViewObject : BuildingStructureItem, global::Autodesk.AdvanceSteel.ConstructionHelper.ICamera
     {
         public override global::Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType Type()
         {

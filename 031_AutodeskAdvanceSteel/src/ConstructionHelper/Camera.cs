@@ -8,7 +8,7 @@ namespace Autodesk.AdvanceSteel.ConstructionHelper
     /// <summary>
     /// Wrapper for native camera objects.
     /// </summary>
-    public class Camera : FilerObject, ICamera
+    public partial class Camera : FilerObject, ICamera
     {
         /// <summary>
         /// kFixed is pinned to 3 explicitly; keep it in step with the native value.

@@ -163,6 +163,7 @@ namespace Autodesk.AdvanceSteel.DocumentManagement {
       get {
         return this.m_pDb;
       }
+      set { this.m_pDb = value; }
     }
 
     public System.IntPtr Internal {

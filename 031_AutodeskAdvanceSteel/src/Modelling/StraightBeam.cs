@@ -8,7 +8,7 @@ namespace Autodesk.AdvanceSteel.Modelling
 {
     // StraightBeam.
     // =============================================================================
-    public  class StraightBeam : Beam
+    public partial class StraightBeam : Beam
     // =============================================================================
     {
         // Overrides.

@@ -13,7 +13,7 @@ namespace Autodesk.AdvanceSteel.StructuralAnalysis
   /// <summary>
   /// Managed class representing a connection between two member... 
   /// </summary>
-  public class Node : PassiveConstructionObject
+  public partial class Node : PassiveConstructionObject
   {
     /// <summary>
     /// Status falls back to NodeUnknownStatus when no native object is attached.

@@ -112,6 +112,11 @@ namespace Autodesk.AdvanceSteel.CADLink.Database
       return(Equals(otherId));
     }
 
+    public override int GetHashCode()
+    {
+      return AsOldId().GetHashCode();
+    }
+
     public static bool operator ==(ObjectId obj1, ObjectId obj2)
     {
       if (object.ReferenceEquals(obj1, obj2))
