@@ -13,6 +13,7 @@ namespace Examples
             { "space-analysis", SpaceAnalysisExample.Run },
             { "geometry-kernel", GeometryKernelExample.Run },
             { "steel-ranges", SteelRangesExample.Run },
+            { "steel-model", SteelModelExample.Run },
         };
 
         public static int Main(string[] args)

@@ -124,5 +124,80 @@ namespace Tests
                     Assert.IsAssignableFrom<Beam>(next);
             }
         }
+
+        static int ObjectsInDrawing()
+        {
+            return DatabaseManager.GetDatabaseIterator(null).NumberOfObjects;
+        }
+
+        [Fact]
+        public void AnAbortedTransactionPutsBackWhatItFound()
+        {
+            int before = ObjectsInDrawing();
+            using (Transaction trans = TransactionManager.StartTransaction())
+            {
+                new StraightBeam("IPE300", new Point3d(0, 0, 0), new Point3d(0, 0, 3000));
+                Assert.Equal(before + 1, ObjectsInDrawing());
+                trans.Abort();
+            }
+            Assert.Equal(before, ObjectsInDrawing());
+            using (TransactionManager.StartTransaction())
+                Plate.Create(Square(10));
+            Assert.Equal(before, ObjectsInDrawing());
+        }
+
+        [Fact]
+        public void TheDrawingIsSavedAndReadBackThroughItsDwgDatabase()
+        {
+            string file = System.IO.Path.GetTempFileName();
+            OpenDatabase db = DocumentManager.GetCurrentDocument().CurrentDatabase;
+            using (Transaction trans = TransactionManager.StartTransaction())
+            {
+                new StraightBeam("HEA100", new Point3d(0, 0, 0), new Point3d(1000, 0, 0));
+                trans.Commit();
+            }
+            int saved = ObjectsInDrawing();
+            Assert.True(db.CADDatabase.SaveAs(file));
+            Assert.Equal(file, db.getFileName());
+            Assert.True(db.CADDatabase.Save());
+
+            Assert.True(db.CADDatabase.Open(file));
+            Assert.Equal(2 * saved, ObjectsInDrawing());
+            Assert.True(db.CADDatabase.CloseInput(true));
+            Assert.False(db.CADDatabase.CloseInput(true));
+            Assert.False(db.CADDatabase.Open(file + ".missing"));
+        }
+
+        [Fact]
+        public void ANodeKeepsTheEffortsOfItsElements()
+        {
+            var node = new Node();
+            var info = new NodeElemInfo();
+            info.AddEffort(new Effort { ForceZ = -40 });
+            node.AddElementInfo(info);
+            var key = new NodeElemKey(0, Node.eNodeElemEnd.StartNode);
+
+            Assert.True(key.IsValid);
+            Assert.Equal(-40.0, node.GetEffort(key, 0).ForceZ);
+            Assert.Equal(1, node.AddEffort(key, new Effort { MomentX = 2 }));
+            Assert.Equal(2, node.GetEffortLength(key));
+            Assert.Equal(2, node.GetElementInfo(key).Count);
+            Assert.Null(node.GetEffort(new NodeElemKey(1, Node.eNodeElemEnd.EndNode), 0));
+            Assert.False(new NodeElemKey(0, Node.eNodeElemEnd.NotSet).IsValid);
+        }
+
+        [Fact]
+        public void ADisposedWrapperHasANullIdAndOpensNothing()
+        {
+            var beam = new StraightBeam("IPE100", new Point3d(0, 0, 0), new Point3d(100, 0, 0));
+            var id = beam.GetObjectId();
+            var again = DatabaseManager.Open(id);
+            beam.Dispose();
+
+            Assert.True(beam.GetObjectId().IsNull());
+            Assert.False(beam == again);
+            Assert.NotNull(DatabaseManager.Open(id));
+            Assert.Null(DatabaseManager.Open(beam.GetObjectId()));
+        }
     }
 }

@@ -22,6 +22,30 @@ internal static unsafe partial class NativeMethods
 		SetObjectValue(p, name, new[] { v[0], v[1], v[2] });
 	}
 
+	/// <summary>A contour is kept as its vertices (x, y, z each), closed.</summary>
+	internal static void SetContour(void* p, Polyline3d contour)
+	{
+		SetObjectValue(p, "Contour", contour.Vertices.SelectMany(v => new[] { v.x, ((double*)v.Native)[1], ((double*)v.Native)[2] }).ToArray());
+	}
+
+	internal static Polyline3d GetContour(void* p)
+	{
+		double[] v = (double[])GetObjectValue(p, "Contour", null);
+		if (v == null)
+		{
+			return null;
+		}
+		Polyline3d contour = new Polyline3d();
+		int count = v.Length / 3;
+		for (int i = 0; i < count; i++)
+		{
+			int j = (i + 1) % count;
+			contour.CreateFrom(new Point3d(v[3 * i], v[3 * i + 1], v[3 * i + 2]), new Point3d(v[3 * j], v[3 * j + 1], v[3 * j + 2]), VertexInfo.kNone);
+		}
+		contour.IsClosed = true;
+		return contour;
+	}
+
 	/// <summary>The point moved by the distance towards the other point.</summary>
 	internal static Point3d Along(Point3d from, Point3d towards, double distance)
 	{
@@ -84,7 +108,7 @@ internal unsafe partial class Module1
 	internal static ASObjectsAPI.Grating* CreateGrating(AstGeomPolyline3d* contour)
 	{
 		ASObjectsAPI.FilerObject* p = NativeMethods.NewObject(FilerObject.eObjectType.kGrating);
-		NativeMethods.SetObjectValue(p, "Contour", new Polyline3d(contour));
+		NativeMethods.SetContour(p, new Polyline3d(contour));
 		return (ASObjectsAPI.Grating*)p;
 	}
 
@@ -221,7 +245,7 @@ internal static unsafe class ASModelingCC_
 		ASObjectsAPI.FilerObject* p = NativeMethods.NewObject(FilerObject.eObjectType.kPlate);
 		if (contour != null)
 		{
-			NativeMethods.SetObjectValue(p, "Contour", new Polyline3d(contour));
+			NativeMethods.SetContour(p, new Polyline3d(contour));
 		}
 		return (ASObjectsAPI.Plate*)p;
 	}

@@ -140,7 +140,7 @@ namespace Autodesk.AdvanceSteel.Modelling
         /// </summary>
         public unsafe double GetArea(int face)
         {
-            Polyline3d contour = (Polyline3d)NativeMethods.GetObjectValue(m_pFilerObject, "Contour", null);
+            Polyline3d contour = NativeMethods.GetContour(m_pFilerObject);
             return contour == null ? 0.0 : contour.Area;
         }
 
@@ -165,7 +165,7 @@ namespace Autodesk.AdvanceSteel.Modelling
 
         public unsafe bool GetPolygon(out Polyline3d polygon, double dDeviation)
         {
-            polygon = (Polyline3d)NativeMethods.GetObjectValue(m_pFilerObject, "Contour", null);
+            polygon = NativeMethods.GetContour(m_pFilerObject);
             return polygon != null;
         }
     }
@@ -174,7 +174,7 @@ namespace Autodesk.AdvanceSteel.Modelling
     {
         public unsafe bool GetPolygon(out Polyline3d polygon, int nSide)
         {
-            polygon = (Polyline3d)NativeMethods.GetObjectValue(m_pFilerObject, "Contour", null);
+            polygon = NativeMethods.GetContour(m_pFilerObject);
             return polygon != null;
         }
 
