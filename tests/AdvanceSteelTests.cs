@@ -199,5 +199,25 @@ namespace Tests
             Assert.NotNull(DatabaseManager.Open(id));
             Assert.Null(DatabaseManager.Open(beam.GetObjectId()));
         }
+
+        [Fact]
+        public void ABoltPatternAndAWeldJoinABeamAndAPlate()
+        {
+            using (Transaction trans = TransactionManager.StartTransaction())
+            {
+                var beam = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(2000, 0, 0));
+                Plate plate = Plate.Create(Square(200));
+                var bolts = new CircleScrewBoltPattern(new Point3d(100, 100, 0), 50, 4, new FilerObject[] { beam, plate });
+                var weld = new WeldPoint(new Point3d(0, 0, 0), new FilerObject[] { beam, plate });
+                trans.Commit();
+
+                Assert.Equal(new[] { beam.GetObjectId(), plate.GetObjectId() }, bolts.Drivers);
+                Assert.Contains(weld.GetObjectId(), beam.Drivens);
+                var opened = DatabaseManager.Open(bolts.GetObjectId());
+                Assert.IsType<CircleScrewBoltPattern>(opened);
+                Assert.True(opened.IsKindOf(FilerObject.eObjectType.kBoltPattern));
+                Assert.IsType<WeldPoint>(DatabaseManager.Open(weld.GetObjectId()));
+            }
+        }
     }
 }

@@ -14,14 +14,6 @@ namespace ASObjectsAPI
 		private static int I(Arranger* p, string name, int otherwise) { return (int)A(p).Get(name, otherwise); }
 		private static void S(Arranger* p, string name, object value) { A(p).Values[name] = value; }
 
-		/// <summary>A new arranger of the given kind (the managed eArrangerType).</summary>
-		internal static Arranger* NewArranger(int type)
-		{
-			CoreObject arranger = new CoreObject();
-			arranger.Values["Type"] = type;
-			return (Arranger*)NativeCore.Wrap(arranger);
-		}
-
 		internal static Arranger* eib(Arranger* p)
 		{
 			CoreObject copy = new CoreObject();

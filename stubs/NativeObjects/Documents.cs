@@ -25,16 +25,14 @@ internal sealed class CoreDocument
 internal sealed class CoreTransaction
 {
 	internal CoreDatabase Database;
-	internal bool ReadOnly;
 	internal bool Ended;
 	private List<CoreObject> m_objects;
 	private List<Dictionary<string, object>> m_values;
 	private List<bool> m_erased;
 
-	internal CoreTransaction(CoreDatabase database, bool readOnly)
+	internal CoreTransaction(CoreDatabase database)
 	{
 		Database = database;
-		ReadOnly = readOnly;
 		m_objects = database.Objects.ToList();
 		m_values = m_objects.Select(o => new Dictionary<string, object>(o.Values)).ToList();
 		m_erased = m_objects.Select(o => o.Erased).ToList();
@@ -115,11 +113,12 @@ namespace ASObjectsAPI
 {
 	internal static unsafe partial class Module1
 	{
-		/// <summary>Starts a transaction on the document's database (the current document's for null).</summary>
+		/// <summary>Starts a transaction on the document's database (the current document's for null); a read-only one
+		/// keeps the same copy, its changes being none.</summary>
 		internal static Transaction* euh(Document* doc, bool readOnly)
 		{
 			CoreDocument document = NativeCore.Get<CoreDocument>(doc) ?? CoreDocument.Current;
-			return (Transaction*)NativeCore.Wrap(new CoreTransaction(document.Database, readOnly));
+			return (Transaction*)NativeCore.Wrap(new CoreTransaction(document.Database));
 		}
 
 		/// <summary>Ends (commits) a transaction that is still open.</summary>

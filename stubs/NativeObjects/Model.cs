@@ -267,6 +267,16 @@ internal static unsafe class ExtendedHoleGetSetMethods
 
 internal static unsafe partial class NativeMethods
 {
+	/// <summary>The objects become drivers of the object, which they drive.</summary>
+	internal static void Connect(ASObjectsAPI.FilerObject* p, IEnumerable<FilerObject> connected)
+	{
+		foreach (FilerObject obj in connected)
+		{
+			Handles(p, "Drivers").Add(GetObjectHandle(obj.GetFilerObject()));
+			Handles(obj.GetFilerObject(), "Drivens").Add(GetObjectHandle(p));
+		}
+	}
+
 	/// <summary>The objects of the current drawing whose named value is the given one.</summary>
 	internal static int CountObjectsWithValue(string name, object value)
 	{

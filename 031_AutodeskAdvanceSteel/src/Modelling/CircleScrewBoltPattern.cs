@@ -10,7 +10,7 @@ namespace Autodesk.AdvanceSteel.Modelling
     /// <summary>
     /// Circular bolt pattern; its kind test adds its own type ahead of ScrewBoltPattern's.
     /// </summary>
-    public class CircleScrewBoltPattern : ScrewBoltPattern
+    public partial class CircleScrewBoltPattern : ScrewBoltPattern
     {
         public override global::Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType Type()
         {

@@ -7,7 +7,7 @@ namespace Autodesk.AdvanceSteel.Modelling
     /// <summary>
     /// A weld pattern whose reported type is kWeldLevel, not a point-specific type.
     /// </summary>
-    public class WeldPoint : WeldPattern
+    public partial class WeldPoint : WeldPattern
     {
         /// <summary>
         /// Returns kWeldLevel. Callers that test the type must use that value to find WeldPoint

@@ -59,6 +59,36 @@ namespace Autodesk.AdvanceSteel.Modelling
     }
 
     /// <summary>
+    /// The other half of CircleScrewBoltPattern: a new pattern of screws round a centre in the current drawing,
+    /// connecting the given objects (its drivers).
+    /// </summary>
+    public partial class CircleScrewBoltPattern
+    {
+        public unsafe CircleScrewBoltPattern(Point3d center, double radius, int numberOfScrews, System.Collections.Generic.IEnumerable<FilerObject> connected)
+            : base(NativeMethods.NewObject(FilerObject.eObjectType.kCircleScrewBoltPattern))
+        {
+            NativeMethods.SetPoint(m_pFilerObject, "Center", center);
+            NativeMethods.SetObjectValue(m_pFilerObject, "Radius", radius);
+            NativeMethods.SetObjectValue(m_pFilerObject, "NumberOfScrews", numberOfScrews);
+            NativeMethods.Connect(m_pFilerObject, connected);
+        }
+    }
+
+    /// <summary>
+    /// The other half of WeldPoint: a new weld at a point in the current drawing, joining the given objects (its
+    /// drivers).
+    /// </summary>
+    public partial class WeldPoint
+    {
+        public unsafe WeldPoint(Point3d point, System.Collections.Generic.IEnumerable<FilerObject> connected)
+            : base(NativeMethods.NewObject(FilerObject.eObjectType.kWeldLevel))
+        {
+            NativeMethods.SetPoint(m_pFilerObject, "Point", point);
+            NativeMethods.Connect(m_pFilerObject, connected);
+        }
+    }
+
+    /// <summary>
     /// The other half of BentBeamBase: its arc (center, normal, radius from the start point).
     /// </summary>
     public partial class BentBeamBase
