@@ -14,6 +14,8 @@ namespace Examples
             { "geometry-kernel", GeometryKernelExample.Run },
             { "alignments", AlignmentsExample.Run },
             { "content-mapper", ContentMapperExample.Run },
+            { "steel-ranges", SteelRangesExample.Run },
+            { "steel-model", SteelModelExample.Run },
         };
 
         public static int Main(string[] args)
