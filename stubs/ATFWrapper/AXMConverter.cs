@@ -3,11 +3,14 @@
 // their transforms), leaving out the (history, object) pairs excluded:
 //   <ATFXML Source="model.axm"><Body Layer="Walls"><Face><Point X=".." Y=".." Z=".."/>...</Face>...</Body>...</ATFXML>
 // A body or instance without a layer gives its own layer to what it holds; a body with no layer has no Layer attribute.
+// The other way, an exchange XML file is read into a new history, a body for each Body on its layer, the faces' points
+// shared where they meet.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
 using WSMDotNetWrapper;
 
 namespace ATFWrapper
@@ -27,6 +30,41 @@ namespace ATFWrapper
             {
                 return false;
             }
+            return true;
+        }
+
+        /// <summary>Reads an exchange XML file into a new history of the modeller and sets historyId to it; false
+        /// when the file is missing or no exchange XML.</summary>
+        public static bool ConvertXML2AXM(string xmlFilePath, ref ulong historyId)
+        {
+            XElement root;
+            try
+            {
+                root = XDocument.Load(xmlFilePath).Root;
+            }
+            catch (Exception e) when (e is IOException || e is System.Xml.XmlException)
+            {
+                return false;
+            }
+            if (root.Name != "ATFXML") return false;
+            ulong id = 0;
+            WSMAPI.APICreateHistory(ref id);
+            WSMHistory history = WSMAPI.Histories[id];
+            foreach (XElement body in root.Elements("Body"))
+            {
+                var vertices = new List<string>();
+                var faces = new JArray(body.Elements("Face").Select(face => new JArray(face.Elements("Point").Select(p =>
+                {
+                    string point = string.Join(",", new[] { "X", "Y", "Z" }.Select(a => (string)p.Attribute(a)));
+                    if (!vertices.Contains(point)) vertices.Add(point);
+                    return vertices.IndexOf(point);
+                }))));
+                var item = new JObject(new JProperty("Vertices", new JArray(vertices.Select(v => new JArray(v.Split(',').Select(c => double.Parse(c, System.Globalization.CultureInfo.InvariantCulture)))))),
+                    new JProperty("Faces", faces));
+                if (body.Attribute("Layer") != null) item["Layer"] = (string)body.Attribute("Layer");
+                WSMAPI.LoadBody(history, history, item);
+            }
+            historyId = id;
             return true;
         }
 

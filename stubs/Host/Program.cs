@@ -1,7 +1,7 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
 // new | open FILE | save FILE | import FILE | buttons | run NAME | set ID NAME VALUE | translate FILE | print |
-// idle | options [DISCIPLINE...] | quit.
+// idle | options [DISCIPLINE...] | view ID | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,10 +128,14 @@ namespace Host
                         break;
                     case "idle":
                         uiControlledApplication.RaiseIdling(uiApplication);
+                        RunDispatched();
                         ExternalEvent.RunRaised(uiApplication);
                         break;
                     case "options":
                         OptionsDialog(argument);
+                        break;
+                    case "view":
+                        ActivateView(argument);
                         break;
                     case "quit":
                         return false;
@@ -153,6 +157,25 @@ namespace Host
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
             uiControlledApplication.RaiseViewActivated(uiApplication, previous, new View(document));
+        }
+
+        /// <summary>"ID": makes the view element ID of the active document its active view.</summary>
+        private void ActivateView(string id)
+        {
+            View view = int.TryParse(id, out int number) ? ActiveDocument?.GetElement(new ElementId(number)) as View : null;
+            if (view == null) throw new ArgumentException("usage: view ID, with the id of a view of the active document");
+            View previous = uiApplication.ActiveUIDocument.ActiveView;
+            uiApplication.ActiveUIDocument.ActiveView = view;
+            Console.WriteLine("view " + view.Title + " (" + view.ViewType + ")");
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, view);
+        }
+
+        /// <summary>Runs the work that other threads handed to the main thread's dispatcher.</summary>
+        private static void RunDispatched()
+        {
+            var frame = new System.Windows.Threading.DispatcherFrame();
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
         }
 
         /// <summary>"ID NAME VALUE": sets a property of an element of the active document in a transaction.</summary>

@@ -13,6 +13,11 @@ namespace Autodesk.Revit.Exceptions
         public ArgumentNullException(string paramName) : base("The argument is null.", paramName) { }
     }
 
+    public class ModificationForbiddenException : ApplicationException
+    {
+        public ModificationForbiddenException(string message) : base(message) { }
+    }
+
     public class InvalidOperationException : ApplicationException
     {
         public InvalidOperationException(string message) : base(message) { }

@@ -17,6 +17,7 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 
 [assembly: InternalsVisibleTo("ATFWrapper")]
+[assembly: InternalsVisibleTo("RFAToAXMDotNetWrapper")]
 
 namespace WSMDotNetWrapper
 {
@@ -164,7 +165,7 @@ namespace WSMDotNetWrapper
             }
         }
 
-        private static void LoadBody(WSMHistory main, WSMHistory h, JObject item)
+        internal static void LoadBody(WSMHistory main, WSMHistory h, JObject item)
         {
             WSMObject body = h.Create(APIWSMConstants.APIObjectType.nBodyType, (string)item["Name"]);
             SetLayerAndLevels(main, h, body, item);

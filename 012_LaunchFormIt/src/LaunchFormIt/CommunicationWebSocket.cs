@@ -320,7 +320,7 @@ namespace LaunchFormIt
           // A written port of 0 is shown as a connection error. It goes through the dispatcher
           // because this runs on the socket thread.
           if (port == 0)
-            MainDispatcher.BeginInvoke(actionTaskDialog, RFAToAXMAddon.Properties.StringResources.LaunchFormItMsgConnectionErrorTitle, 
+            MainDispatcher.BeginInvoke(DispatcherPriority.Normal, actionTaskDialog, RFAToAXMAddon.Properties.StringResources.LaunchFormItMsgConnectionErrorTitle, 
               RFAToAXMAddon.Properties.StringResources.LaunchFormItMsgConnectionErrorInstruction, RFAToAXMAddon.Properties.StringResources.LaunchFormItMsgConnectionErrorContent);
           return port;
         }

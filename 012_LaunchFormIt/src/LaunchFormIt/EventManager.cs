@@ -88,7 +88,7 @@ namespace LaunchFormIt
                     eventManager.AXMImportPath = messageFromFormIt.Path; ;
                     // The path is queued now, but the external event is raised from the main
                     // thread, since Raise and the view refresh need the UI thread.
-                    mainDispatcher.BeginInvoke(triggerImportEvent, Array.Empty<object>());
+                    mainDispatcher.BeginInvoke(DispatcherPriority.Normal, triggerImportEvent);
                 }
                 else if (messageHeader.ObjectName == MessageEnableCameraSynchronization.ObjectNameStr)
                 {

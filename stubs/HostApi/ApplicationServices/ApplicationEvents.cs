@@ -41,6 +41,10 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
 
+        /// <summary>The host's language, as the controlled application gives it.</summary>
+        public LanguageType Language =>
+            Enum.TryParse(Environment.GetEnvironmentVariable("HOST_LANGUAGE"), out LanguageType language) ? language : LanguageType.English_USA;
+
         /// <summary>The stand-in keeps no journal file: a comment is printed.</summary>
         public void WriteJournalComment(string comment, bool timeStamp) { System.Console.WriteLine("[journal] " + comment); }
 

@@ -1,7 +1,7 @@
 // Stand-in for the host API: built-in parameter ids (add-ins name them by number) and the host's exceptions.
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInParameter { SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530 }
+    public enum BuiltInParameter { SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530, VIEW_PLAN_ASSOCIATED_LEVEL_ELEVATION = -1005190 }
 }
 
 namespace Autodesk.Revit.DB.Analysis

@@ -16,5 +16,11 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The element's properties as the model file holds them.</summary>
         public Dictionary<string, object> Properties { get; } = new Dictionary<string, object>();
+
+        /// <summary>An element other than a view can be hidden in a view.</summary>
+        public bool CanBeHidden(View view) { return !(this is View); }
+
+        /// <summary>The elements that depend on this one, itself included; the stand-in's elements depend on no other.</summary>
+        public IList<ElementId> GetDependentElements(ElementFilter filter) { return new List<ElementId> { Id }; }
     }
 }

@@ -83,6 +83,9 @@ namespace Autodesk.Revit.DB
 
         internal int OpenTransactions;
 
+        /// <summary>True while a transaction is open.</summary>
+        public bool IsModifiable => OpenTransactions > 0;
+
         public void PostFailure(FailureMessage message) { PostedFailures.Add(message); }
 
         /// <summary>Called when the outermost transaction commits: failures processing, the warnings left, DocumentChanged.</summary>

@@ -20,6 +20,8 @@ namespace Autodesk.Revit.DB
             level.Properties["Elevation"] = elevation;
             return level;
         }
+
+        public double Elevation => Properties.TryGetValue("Elevation", out var e) && e != null ? System.Convert.ToDouble(e) : 0.0;
     }
 
     public class Family : Element

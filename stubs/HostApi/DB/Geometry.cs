@@ -26,6 +26,10 @@ namespace Autodesk.Revit.DB
 
         public XYZ Multiply(double f) { return new XYZ(X * f, Y * f, Z * f); }
 
+        public XYZ Subtract(XYZ o) { return this - o; }
+
+        public double DotProduct(XYZ o) { return X * o.X + Y * o.Y + Z * o.Z; }
+
         public XYZ Normalize() { return Multiply(1 / GetLength()); }
 
         public bool IsAlmostEqualTo(XYZ o) { return (this - o).GetLength() < 1e-9; }

@@ -24,6 +24,7 @@ namespace Autodesk.Revit.DB
     {
         public bool ImportLevels { get; set; } = true;
         public bool CreateMassfloors { get; set; }
+        public XYZ ReferencePoint { get; set; }
     }
 
     public enum DirectShapeCreationMode { kMultipleDirectShapesByLayer }
@@ -66,7 +67,9 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        public View ActiveView => new View(this);
+        internal View activeView;
+
+        public View ActiveView => activeView ?? new View(this);
 
         public ElementId Import(string file, AXMImportOptions options, View view)
         {

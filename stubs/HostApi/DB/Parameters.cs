@@ -39,6 +39,9 @@ namespace Autodesk.Revit.DB
 
         public Parameter get_Parameter(BuiltInParameter parameterId) { return new Parameter(this, ((int)parameterId).ToString()); }
 
+        /// <summary>The parameter of that name: the property named so.</summary>
+        public Parameter LookupParameter(string name) { return new Parameter(this, name); }
+
         public ElementId GetTypeId() { return IdProperty("TypeId"); }
 
         public ElementId OwnerViewId => IdProperty("OwnerViewId");

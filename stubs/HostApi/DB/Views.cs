@@ -31,6 +31,19 @@ namespace Autodesk.Revit.DB
             Properties["HiddenCategories"] = string.Join(",", hidden);
         }
 
+        /// <summary>Hides the elements in this view (its "HiddenElements" property).</summary>
+        public void HideElements(ICollection<ElementId> elementIds)
+        {
+            Properties["HiddenElements"] = string.Join(",", HiddenElements().Union(elementIds.Select(id => id.IntegerValue)));
+        }
+
+        internal IEnumerable<int> HiddenElements()
+        {
+            return Properties.TryGetValue("HiddenElements", out var value) && value != null
+                ? value.ToString().Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(int.Parse)
+                : Enumerable.Empty<int>();
+        }
+
         private IEnumerable<int> HiddenCategories()
         {
             return Properties.TryGetValue("HiddenCategories", out var value) && value != null
@@ -42,5 +55,29 @@ namespace Autodesk.Revit.DB
     public class View3D : View
     {
         public override ViewType ViewType => ViewType.ThreeD;
+
+        /// <summary>The model's "IsPerspective" property.</summary>
+        public bool IsPerspective => Properties.TryGetValue("IsPerspective", out var perspective) && perspective is bool b && b;
+
+        /// <summary>The "EyePosition", "UpDirection" and "ForwardDirection" properties ([x, y, z]); a view that has none
+        /// looks from the origin down the diagonal of the first quadrant.</summary>
+        public ViewOrientation3D GetOrientation()
+        {
+            return new ViewOrientation3D(Stored("EyePosition") ?? XYZ.Zero, Stored("UpDirection") ?? new XYZ(1, 1, 2).Normalize(), Stored("ForwardDirection") ?? new XYZ(1, 1, -1).Normalize());
+        }
+
+        public void SetOrientation(ViewOrientation3D orientation)
+        {
+            foreach (var p in new[] { new KeyValuePair<string, XYZ>("EyePosition", orientation.EyePosition), new KeyValuePair<string, XYZ>("UpDirection", orientation.UpDirection),
+                new KeyValuePair<string, XYZ>("ForwardDirection", orientation.ForwardDirection) })
+                Properties[p.Key] = new[] { p.Value.X, p.Value.Y, p.Value.Z };
+        }
+
+        private XYZ Stored(string name)
+        {
+            if (!Properties.TryGetValue(name, out var value) || value == null) return null;
+            double[] a = Newtonsoft.Json.Linq.JToken.FromObject(value).ToObject<double[]>();
+            return new XYZ(a[0], a[1], a[2]);
+        }
     }
 }

@@ -7,7 +7,7 @@ using Autodesk.Revit.UI.Events;
 
 namespace Autodesk.Revit.UI
 {
-    public enum Result { Failed = -1, Succeeded = 0 }
+    public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
 
     public interface IExternalApplication
     {
@@ -47,7 +47,10 @@ namespace Autodesk.Revit.UI
     {
         internal UIControlledApplication controlledApplication;
 
-        public UIDocument ActiveUIDocument { get; set; }
+        private UIDocument activeUIDocument;
+
+        /// <summary>The active document's window; the host program sets it, and the window knows this application.</summary>
+        public UIDocument ActiveUIDocument { get => activeUIDocument; set { activeUIDocument = value; if (value != null) value.Application = this; } }
 
         /// <summary>The same event as the controlled application's Idling.</summary>
         public event EventHandler<IdlingEventArgs> Idling { add { controlledApplication.Idling += value; } remove { controlledApplication.Idling -= value; } }
@@ -58,5 +61,7 @@ namespace Autodesk.Revit.UI
         public UIDocument(Document document) { Document = document; }
 
         public Document Document { get; }
+
+        public UIApplication Application { get; internal set; }
     }
 }

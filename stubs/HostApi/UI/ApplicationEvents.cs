@@ -63,6 +63,8 @@ namespace Autodesk.Revit.UI.Selection
             ids.Clear();
             ids.AddRange(elementIds);
         }
+
+        public ICollection<ElementId> GetElementIds() { return new List<ElementId>(ids); }
     }
 }
 

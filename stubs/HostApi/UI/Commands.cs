@@ -55,6 +55,8 @@ namespace Autodesk.Revit.UI.Events
         public ExecutedEventArgs(Document activeDocument) { ActiveDocument = activeDocument; }
 
         public Document ActiveDocument { get; }
+
+        public bool Cancel { get; set; }
     }
 
     public class IdlingEventArgs : EventArgs

@@ -23,6 +23,12 @@ namespace Autodesk.Revit.UI
             lock (raised) if (!raised.Contains(this)) raised.Add(this);
         }
 
+        /// <summary>A disposed event no longer runs, even when raised before.</summary>
+        public void Dispose()
+        {
+            lock (raised) raised.Remove(this);
+        }
+
         /// <summary>Called by the host program when it is idle: runs each raised event once.</summary>
         public static void RunRaised(UIApplication app)
         {
