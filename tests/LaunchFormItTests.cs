@@ -44,13 +44,16 @@ namespace Tests
             foreach (var setting in settings) setup.EnvironmentVariables[setting.Key] = setting.Value;
             using (var process = Process.Start(setup)) process.WaitForExit(30000);
 
-            string output = Session(settings, "open " + model + "\nrun ID_LAUNCH_FORMIT\nview 1\nrun ID_LAUNCH_FORMIT", "[modeler] {\"eye\":{\"x\":10.0", "save " + saved);
+            string output = Session(settings, "open " + model + "\nrun ID_LAUNCH_FORMIT\nview 1\nrun ID_LAUNCH_FORMIT", "[modeler] {\"eye\":{\"x\":10.0", "save " + saved,
+                "[modeler] {\"documentName\":\"saved\"");
 
             // Outside a 3D view the command is not available; in one, the modeller gets the exported view.
             Assert.Contains("not available: ID_LAUNCH_FORMIT", output);
             Assert.Contains("ran ID_LAUNCH_FORMIT", output);
             Assert.Contains("[modeler] started -a ENU -v " + export, output);
+            // The document's name goes out at once and again once it is saved under another.
             Assert.Contains("[modeler] {\"documentName\":\"Room\",\"objectName\":\"DocumentNameChanged\"}", output);
+            Assert.Contains("[modeler] {\"documentName\":\"saved\",\"objectName\":\"DocumentNameChanged\"}", output);
             // The view turns to the modeller's camera (its up made square to its forward direction) and is sent back.
             var elements = ((JArray)JObject.Parse(File.ReadAllText(saved))["Elements"]).Cast<JObject>().ToList();
             var view = elements.Single(e => (int)e["Id"] == 1)["Properties"];
@@ -76,8 +79,8 @@ namespace Tests
         }
 
         /// <summary>Starts the host, types the commands, idles until the awaited text shows (and a few times more),
-        /// then types the closing command and quits.</summary>
-        private static string Session(IDictionary<string, string> settings, string commands, string awaited, string closing)
+        /// then types the closing command, idles until its awaited text shows, and quits.</summary>
+        private static string Session(IDictionary<string, string> settings, string commands, string awaited, string closing, string closed)
         {
             var info = new ProcessStartInfo("mono", "Host.exe")
             {
@@ -97,13 +100,15 @@ namespace Tests
                 host.StandardInput.WriteLine(commands);
                 var clock = Stopwatch.StartNew();
                 int more = 5;
-                while (clock.Elapsed < TimeSpan.FromSeconds(60) && more > 0)
+                while (clock.Elapsed < TimeSpan.FromSeconds(60))
                 {
-                    lock (output) if (output.ToString().Contains(awaited)) more--;
+                    string text;
+                    lock (output) text = output.ToString();
+                    if (more == 0 && text.Contains(closed)) break;
+                    if (more > 0 && text.Contains(awaited) && --more == 0) host.StandardInput.WriteLine(closing);
                     host.StandardInput.WriteLine("idle");
                     Thread.Sleep(100);
                 }
-                host.StandardInput.WriteLine(closing);
                 host.StandardInput.WriteLine("quit");
                 host.StandardInput.Close();
                 if (!host.WaitForExit(30000)) host.Kill();
