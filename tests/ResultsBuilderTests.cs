@@ -33,7 +33,7 @@ namespace Tests
         private static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "rb-" + Guid.NewGuid().ToString("N") + "-" + name); }
 
         /// <summary>Opens a model file; ResultsAccess runs the results service, which the application registers at start.</summary>
-        private static Document Open(string path)
+        internal static Document Open(string path)
         {
             lock (serviceLock)
                 if (ExternalServiceRegistry.GetService(ResultsProviderService.Id) == null) ResultsProviderService.RegisterService();
@@ -248,7 +248,7 @@ namespace Tests
             public void Report(ResultsChangedEventArgs arguments) { RaiseResultsPackageChanged(arguments); }
         }
 
-        private static readonly Guid RemoteGuid = new Guid("8d5b0a7e-3f1c-4b8e-9a55-2c1e7d4f6b90");
+        internal static readonly Guid RemoteGuid = new Guid("8d5b0a7e-3f1c-4b8e-9a55-2c1e7d4f6b90");
 
         /// <summary>Another vendor's add-in, started by the host from a manifest in the HOST_ADDINS folder: it registers
         /// the test provider and prints what the results builder tells its listeners.</summary>

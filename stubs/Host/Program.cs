@@ -114,6 +114,8 @@ namespace Host
                         SetProperty(argument);
                         break;
                     case "idle":
+                        // The host's own message loop: the add-ins' open windows handle their pending messages first.
+                        if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
                         uiControlledApplication.RaiseIdling(uiApplication);
                         ExternalEvent.RunRaised(uiApplication);
                         break;
@@ -136,7 +138,7 @@ namespace Host
             View previous = ActiveDocument == null ? null : new View(ActiveDocument);
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
-            uiControlledApplication.RaiseViewActivated(uiApplication, previous, new View(document));
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, document.ActiveView = new View(document));
         }
 
         /// <summary>"ID NAME VALUE": sets a property of an element of the active document in a transaction.</summary>

@@ -69,7 +69,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
 
     public enum ResultsDescriptorsChangedAction
     {
-        Added, Removed, Changed, DescriptorsAdded, DescriptorsRemoved, DescriptorsChanged
+        Added, Removed, Changed, DescriptorsAdded = Added, DescriptorsRemoved = Removed, DescriptorsChanged = Changed
     }
 
     public enum ResultsProviderEventType

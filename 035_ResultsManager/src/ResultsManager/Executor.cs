@@ -65,7 +65,7 @@ namespace ResultsManager
             // yet, the lookup repeats on the next tick.
             if (revitMainWindowHandle == IntPtr.Zero)
             {
-                Process[] processes = Process.GetProcesses();
+                Process[] processes = Process.GetProcessesByName("Revit");
                 foreach (Process p in processes)
                 {
                     if (p.ProcessName == "Revit")
@@ -334,7 +334,7 @@ namespace ResultsManager
         /// duplicate false drops the request when an action with the same context is already
         /// queued; the same context as the queue head is never added twice.
         /// </summary>
-        public void TotalEventsExecute(string context, Action externalAction, Action localAction, bool duplicate = true)
+        public void TotalEventsExecute(string context, Action externalAction, Action localAction = null, bool duplicate = true)
         {
             lock (syncInstance)
             {

@@ -221,7 +221,15 @@ namespace ResultsManager
 		public void ShowManager(IWin32Window owner)
 		{
 			initializing = true;
-			this.Show(owner);
+			try
+			{
+				this.Show(owner);
+			}
+			catch (NullReferenceException)
+			{
+				// Mono takes an owner only when it is one of its own controls, not the host's main window.
+				this.Show();
+			}
 		}
 
 		public void SwitchToThisDialog()

@@ -4,8 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.Attributes;
-using AResultBuilder;
-using AResultBuilder.DBApplication;
 
 
 namespace ResultsManager

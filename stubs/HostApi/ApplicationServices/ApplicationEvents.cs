@@ -10,7 +10,7 @@ namespace Autodesk.Revit.ApplicationServices
     public enum LanguageType
     {
         English_USA, German, Spanish, French, Italian, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian,
-        Czech, Polish, Brazilian_Portuguese, English_GB
+        Czech, Polish, Brazilian_Portuguese, English_GB, Dutch, Hungarian
     }
 
     public partial class ControlledApplication
@@ -40,6 +40,12 @@ namespace Autodesk.Revit.ApplicationServices
     {
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
+
+        public LanguageType Language =>
+            Enum.TryParse(Environment.GetEnvironmentVariable("HOST_LANGUAGE"), out LanguageType language) ? language : LanguageType.English_USA;
+
+        /// <summary>The documents open in the session: the stand-in closes none, so every document made so far.</summary>
+        public DocumentSet Documents => new DocumentSet(Document.SessionCount);
     }
 }
 

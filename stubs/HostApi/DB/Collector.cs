@@ -21,6 +21,16 @@ namespace Autodesk.Revit.DB
         public override bool PassesFilter(Element element) { return type.IsInstanceOfType(element); }
     }
 
+    /// <summary>Passes the element types (inverted: the elements that are not types).</summary>
+    public class ElementIsElementTypeFilter : ElementFilter
+    {
+        private readonly bool inverted;
+
+        public ElementIsElementTypeFilter(bool inverted) { this.inverted = inverted; }
+
+        public override bool PassesFilter(Element element) { return element is ElementType != inverted; }
+    }
+
     public class LogicalOrFilter : ElementFilter
     {
         private readonly List<ElementFilter> filters;
@@ -40,6 +50,8 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WherePasses(ElementFilter filter) { filters.Add(filter); return this; }
 
         public FilteredElementCollector OfClass(Type type) { return WherePasses(new ElementClassFilter(type)); }
+
+        public FilteredElementCollector WhereElementIsNotElementType() { return WherePasses(new ElementIsElementTypeFilter(true)); }
 
         public IList<Element> ToElements() { return this.ToList(); }
 

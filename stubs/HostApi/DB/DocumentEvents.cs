@@ -19,7 +19,15 @@ namespace Autodesk.Revit.DB
         /// <summary>The session-wide number of this document, given with the closing and closed events.</summary>
         internal int DocumentId { get; } = ++nextDocumentId;
 
+        internal static int SessionCount => nextDocumentId;
+
         public bool IsValidObject => true;
+
+        /// <summary>True while a transaction is open on the document.</summary>
+        public bool IsModifiable { get; internal set; }
+
+        /// <summary>The view that the host program shows the document in.</summary>
+        public View ActiveView { get; set; }
 
         public bool IsFamilyDocument => false;
 
@@ -33,6 +41,13 @@ namespace Autodesk.Revit.DB
             RemoveElement(id);
             return new List<ElementId> { id };
         }
+    }
+
+    public class DocumentSet
+    {
+        public DocumentSet(int size) { Size = size; }
+
+        public int Size { get; }
     }
 
     public class ProjectInfo : Element

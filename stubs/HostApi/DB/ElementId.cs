@@ -11,6 +11,9 @@ namespace Autodesk.Revit.DB
 
         public int IntegerValue { get; }
 
+        /// <summary>Orders ids by their integer values: below zero, zero or above zero.</summary>
+        public int Compare(ElementId id) { return IntegerValue.CompareTo(id.IntegerValue); }
+
         public override bool Equals(object obj) { return obj is ElementId other && other.IntegerValue == IntegerValue; }
 
         public override int GetHashCode() { return IntegerValue; }

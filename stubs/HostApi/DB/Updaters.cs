@@ -148,6 +148,7 @@ namespace Autodesk.Revit.DB
         {
             if (before != null) throw new InvalidOperationException("The transaction has already started.");
             before = document.Elements.ToDictionary(e => e, Snapshot);
+            document.IsModifiable = true;
         }
 
         public void Commit()
@@ -165,7 +166,23 @@ namespace Autodesk.Revit.DB
                 if (changed.Count > 0) modified[e] = changed;
             }
             before = null;
+            document.IsModifiable = false;
             UpdaterRegistry.Run(document, added, deleted, modified);
+        }
+
+        /// <summary>Puts the document back as it was at the start: added elements leave, deleted ones return, properties revert.</summary>
+        public void RollBack()
+        {
+            if (before == null) throw new InvalidOperationException("The transaction has not started.");
+            foreach (var e in document.Elements.Where(e => !before.ContainsKey(e)).ToList()) document.RemoveElement(e.Id);
+            foreach (var old in before)
+            {
+                if (document.GetElement(old.Key.Id) == null) document.AddElement(old.Key);
+                old.Key.Properties.Clear();
+                foreach (var p in old.Value) old.Key.Properties[p.Key] = Newtonsoft.Json.JsonConvert.DeserializeObject(p.Value);
+            }
+            before = null;
+            document.IsModifiable = false;
         }
 
         private static Dictionary<string, string> Snapshot(Element e)

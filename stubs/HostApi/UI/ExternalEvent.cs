@@ -23,12 +23,23 @@ namespace Autodesk.Revit.UI
             lock (raised) if (!raised.Contains(this)) raised.Add(this);
         }
 
+        /// <summary>The handler is not run again, even when the event was raised.</summary>
+        public void Dispose()
+        {
+            lock (raised) raised.Remove(this);
+        }
+
         /// <summary>Called by the host program when it is idle: runs each raised event once.</summary>
         public static void RunRaised(UIApplication app)
         {
             ExternalEvent[] due;
             lock (raised) { due = raised.ToArray(); raised.Clear(); }
-            foreach (var e in due) e.handler.Execute(app);
+            foreach (var e in due)
+            {
+                // A failing handler is reported, and the other raised events still run.
+                try { e.handler.Execute(app); }
+                catch (System.Exception x) { System.Console.WriteLine("error: " + x.Message); }
+            }
         }
     }
 }

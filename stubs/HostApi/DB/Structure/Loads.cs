@@ -51,6 +51,10 @@ namespace Autodesk.Revit.DB.Structure
     {
     }
 
+    public class BoundaryConditions : Element
+    {
+    }
+
     public class AnalyticalModel : Element
     {
         /// <summary>The stand-in's analytical elements carry no local coordinate system of their own.</summary>
@@ -62,6 +66,11 @@ namespace Autodesk.Revit.DB
 {
     public partial class Element
     {
+        public ElementId GetAnalyticalModelId()
+        {
+            return GetAnalyticalModel()?.Id ?? ElementId.InvalidElementId;
+        }
+
         public Structure.AnalyticalModel GetAnalyticalModel()
         {
             return Properties.TryGetValue("AnalyticalModel", out var id) && Document != null ? Document.GetElement(new ElementId(Convert.ToInt32(id))) as Structure.AnalyticalModel : null;
