@@ -73,12 +73,19 @@ namespace Tests
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Press("removeSelectedButton"); return Result.Succeeded; }
         }
 
-        /// <summary>An explorer add-in hooks in and the user explores the current row's package.</summary>
+        /// <summary>An explorer add-in hooks in and the user explores the current row's package; the explorer changes the
+        /// slab and then fails.</summary>
         public class ExploreCommand : IExternalCommand
         {
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
             {
-                ResultsManager.Command.ResultsExplorer = () => Console.WriteLine("explorer runs");
+                Document doc = commandData.Application.ActiveUIDocument.Document;
+                ResultsManager.Command.ResultsExplorer = () =>
+                {
+                    Console.WriteLine("explorer runs");
+                    doc.GetElement(new ElementId(7)).Properties["Explored"] = 1.0;
+                    throw new InvalidOperationException("explorer failed");
+                };
                 ResultsManager.Command.SelectedResults += (sender, e) => Console.WriteLine("selected " + e.SelectedResultsGuid);
                 Press("exploreButton");
                 return Result.Succeeded;
@@ -91,14 +98,16 @@ namespace Tests
         }
 
         /// <summary>Selects the provider's package (the row of type "All") and downloads it; the download runs on a thread
-        /// of its own, done after about a second.</summary>
+        /// of its own, which shows 100% and hands its end to the window a second later.</summary>
         public class DownloadCommand : IExternalCommand
         {
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
             {
-                Grid().CurrentCell = Grid().Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColType"].Value == "All").Cells["ColModel"];
+                DataGridViewRow remote = Grid().Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["ColType"].Value == "All");
+                Grid().CurrentCell = remote.Cells["ColModel"];
                 Press("downloadButton");
-                System.Threading.Thread.Sleep(2500);
+                for (int wait = 0; wait < 200 && (string)remote.Cells["ColLocation"].Value != "Downloading100%"; wait++) System.Threading.Thread.Sleep(100);
+                System.Threading.Thread.Sleep(2000);
                 return Result.Succeeded;
             }
         }
@@ -115,7 +124,11 @@ namespace Tests
             File.WriteAllText(Path.Combine(folder, "Manager.addin"), "<AddIns>" + string.Concat(applications.Select(a => addIn("DBApplication", a, a.Name)))
                 + addIn("Command", typeof(ListCommand), "List") + addIn("Command", typeof(RemoveCommand), "Remove") + addIn("Command", typeof(ExploreCommand), "Explore")
                 + addIn("Command", typeof(HelpCommand), "Help") + addIn("Command", typeof(DownloadCommand), "Download") + "</AddIns>");
-            return HostRunner.Run("open " + model + "\nrun Results Manager\n" + Idle + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
+            // This machine's X server now and then refuses a new connection; the window's host then runs again.
+            string output = "";
+            for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
+                output = HostRunner.Run("open " + model + "\nrun Results Manager\n" + Idle + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
+            return output;
         }
 
         private static IList<ResultsPackage> PackagesIn(string path)
@@ -153,11 +166,14 @@ namespace Tests
         }
 
         [Fact]
-        public void ExploringRaisesTheSelectionAndRunsTheExplorerWhenTheHostIsIdle()
+        public void ExploringRaisesTheSelectionAndRunsTheExplorerInATransactionWhenTheHostIsIdle()
         {
-            string output = RunManager(ModelWithTwoPackages(), "run Explore\n" + Idle);
+            string saved = TempFile("saved.json");
+            string output = RunManager(ModelWithTwoPackages(), "run Explore\n" + Idle + "save " + saved);
             int selected = output.IndexOf("selected "), explored = output.IndexOf("Explore: Succeeded"), runs = output.IndexOf("explorer runs");
             Assert.True(selected >= 0 && explored > selected && runs > explored, output);
+            // The explorer failed: its change to the document is rolled back.
+            Assert.False(Document.Open(saved).GetElement(new ElementId(7)).Properties.ContainsKey("Explored"));
         }
 
         /// <summary>The provider's package is listed as remote and downloads on a thread of its own. Under Mono the
@@ -168,9 +184,8 @@ namespace Tests
             string saved = TempFile("saved.json");
             string output = RunManager(ModelWithTwoPackages(), "run List\nrun Download\nrun List\n" + Idle + "run List\nsave " + saved, typeof(ResultsBuilderTests.ProviderAddIn));
             string[] lists = output.Split(new[] { "List: Succeeded" }, StringSplitOptions.None);
-            Assert.Matches(@"\* +\| +\| All \| [^|]+ \| Unknown \| +\| Remote \(0 KB\)", lists[0]);
-            Assert.Contains("| Downloading100%", lists[1]);
-            Assert.Contains("| Downloading Failed", lists[2]);
+            Assert.True(System.Text.RegularExpressions.Regex.IsMatch(lists[0], @"\* +\| +\| All \| [^|]+ \| Unknown \| +\| Remote \(0 KB\)")
+                && lists[1].Contains("| Downloading100%") && lists[2].Contains("| Downloading Failed"), output);
             Assert.DoesNotContain(PackagesIn(saved), p => p.GUID == ResultsBuilderTests.RemoteGuid);
         }
     }
