@@ -16,11 +16,13 @@ namespace Tests
 {
     public class ResultsManagerTests
     {
-        // A beam (1) and a slab (7) with their analytical elements (8, 9), two load cases and a 3D view family type.
+        // A beam (1) and a slab (7) with their analytical elements (8, 9), two load cases, a point load (6) and a 3D view
+        // family type.
         private const string Model = @"{""Title"": ""Frame"", ""Elements"": [
             {""Id"": 1, ""Class"": ""FamilyInstance"", ""Name"": ""Beam"", ""Properties"": {""Category"": -2001320, ""AnalyticalModel"": 8}},
             {""Id"": 2, ""Class"": ""LoadCase"", ""Name"": ""DL""},
             {""Id"": 3, ""Class"": ""LoadCase"", ""Name"": ""LL""},
+            {""Id"": 6, ""Class"": ""PointLoad"", ""Name"": ""P1"", ""Properties"": {""Fz"": -10.0}},
             {""Id"": 7, ""Class"": ""Floor"", ""Name"": ""Slab"", ""Properties"": {""Category"": -2000032, ""AnalyticalModel"": 9}},
             {""Id"": 8, ""Class"": ""AnalyticalModel"", ""Name"": ""Beam axis"", ""Properties"": {""Category"": -2009000}},
             {""Id"": 9, ""Class"": ""AnalyticalModel"", ""Name"": ""Slab surface"", ""Properties"": {""Category"": -2009001}},
@@ -153,6 +155,14 @@ namespace Tests
             View3D view = doc.Elements.OfType<View3D>().Single();
             Assert.Equal("Results package", view.Name);
             Assert.Equal(new[] { 9 }, new[] { 1, 7, 8, 9 }.Where(id => !doc.GetElement(new ElementId(id)).IsHidden(view)));
+        }
+
+        [Fact]
+        public void ChangingALoadMarksEveryListedPackageOutOfDate()
+        {
+            string output = RunManager(ModelWithTwoPackages(), "set 6 Fz -12\nrun List");
+            string list = output.Substring(output.IndexOf("set Fz of element 6"));
+            Assert.Matches(@"\* +\| +\| Gravity \| [^|]+ \| Local version out of date \| +\| In Project \(1 KB\) *\n +\| +\| Static \| [^|]+ \| Local version out of date \|", list);
         }
 
         [Fact]

@@ -322,11 +322,10 @@ namespace ResultsManager
 			RemoteResultsAccess remoteResultsAccess = RemoteResultsAccess.CreateRemoteResultsAccess(e.Document);
 			foreach (Guid guid in e.ChangedPackages)
 			{
-				// Every changed GUID refreshes the first listed project package that already has a
-				// row, not necessarily the package with that GUID.
+				// Every changed GUID refreshes the row of the project package with that GUID.
 				foreach (ResultsPackage package in remoteResultsAccess.ResultsPackages)
 				{
-					int indexRow = TheItemsIndexOf(package.GUID);
+					int indexRow = package.GUID == guid ? TheItemsIndexOf(package.GUID) : -1;
 					if (0 <= indexRow)
 					{
 						this.FillStaticPackageInfo(indexRow, package);
