@@ -99,6 +99,16 @@ namespace Tests
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Press("HelpButton"); return Result.Succeeded; }
         }
 
+        /// <summary>Another add-in opens the manager on the document's Static package.</summary>
+        public class PreselectCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                Guid guid = RemoteResultsAccess.CreateRemoteResultsAccess(commandData.Application.ActiveUIDocument.Document).ResultsPackages.Single(p => p.ResultsPackageType == ResultsPackageTypes.Static).GUID;
+                return new ResultsManager.Command().Execute(commandData, guid);
+            }
+        }
+
         /// <summary>Selects the provider's package (the row of type "All") and downloads it; the download runs on a thread
         /// of its own, which shows 100% and hands its end to the window a second later.</summary>
         public class DownloadCommand : IExternalCommand
@@ -125,7 +135,8 @@ namespace Tests
             Func<string, Type, string, string> addIn = (kind, type, text) => "<AddIn Type=\"" + kind + "\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Manager.addin"), "<AddIns>" + string.Concat(applications.Select(a => addIn("DBApplication", a, a.Name)))
                 + addIn("Command", typeof(ListCommand), "List") + addIn("Command", typeof(RemoveCommand), "Remove") + addIn("Command", typeof(ExploreCommand), "Explore")
-                + addIn("Command", typeof(HelpCommand), "Help") + addIn("Command", typeof(DownloadCommand), "Download") + "</AddIns>");
+                + addIn("Command", typeof(HelpCommand), "Help") + addIn("Command", typeof(DownloadCommand), "Download")
+                + addIn("Command", typeof(PreselectCommand), "Preselect") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the window's host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
@@ -142,13 +153,15 @@ namespace Tests
         public void TheWindowListsThePackagesAndPreviewsTheSelectedOnesElements()
         {
             string saved = TempFile("saved.json");
-            string output = RunManager(ModelWithTwoPackages(), "run List\nrun Help\nsave " + saved);
+            string output = RunManager(ModelWithTwoPackages(), "run List\nrun Help\nsave " + saved + "\nrun Preselect\nrun List");
             Assert.Contains("Results Manager: Succeeded", output);
             Assert.Matches(@"\* +\| +\| Gravity \| [^|]+ \| Up to date \| +\| In Project \(1 KB\) *\n +\| +\| Static \| [^|]+ \| Up to date \| +\| In Project \(1 KB\)", output);
             Assert.Contains("[help] ContextId CONC_RESULTS_MANAGER_DIALOG", output);
+            // Opened again on a given package, the window selects it.
+            Assert.Matches(@"\* +\| +\| Static \|", output.Substring(output.IndexOf("Preselect: Succeeded")));
 
             // The preview: an isometric view that shows the slab's analytical element only, exported as a PNG.
-            string preview = output.Split('\n').Single(l => l.StartsWith("preview ")).Substring(8);
+            string preview = output.Split('\n').First(l => l.StartsWith("preview ")).Substring(8);
             Assert.EndsWith(" - 3D View - Results package.jpg", preview);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(preview).Take(4));
             Document doc = Document.Open(saved);
