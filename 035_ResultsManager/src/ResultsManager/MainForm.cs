@@ -221,7 +221,15 @@ namespace ResultsManager
 		public void ShowManager(IWin32Window owner)
 		{
 			initializing = true;
-			this.Show(owner);
+			try
+			{
+				this.Show(owner);
+			}
+			catch (NullReferenceException)
+			{
+				// Mono takes an owner only when it is one of its own controls, not the host's main window.
+				this.Show();
+			}
 		}
 
 		public void SwitchToThisDialog()
@@ -314,11 +322,10 @@ namespace ResultsManager
 			RemoteResultsAccess remoteResultsAccess = RemoteResultsAccess.CreateRemoteResultsAccess(e.Document);
 			foreach (Guid guid in e.ChangedPackages)
 			{
-				// Every changed GUID refreshes the first listed project package that already has a
-				// row, not necessarily the package with that GUID.
+				// Every changed GUID refreshes the row of the project package with that GUID.
 				foreach (ResultsPackage package in remoteResultsAccess.ResultsPackages)
 				{
-					int indexRow = TheItemsIndexOf(package.GUID);
+					int indexRow = package.GUID == guid ? TheItemsIndexOf(package.GUID) : -1;
 					if (0 <= indexRow)
 					{
 						this.FillStaticPackageInfo(indexRow, package);

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.ApplicationServices
     public enum LanguageType
     {
         English_USA, German, Spanish, French, Italian, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian,
-        Czech, Polish, Brazilian_Portuguese, English_GB
+        Czech, Polish, Brazilian_Portuguese, English_GB, Dutch, Hungarian
     }
 
     public partial class ControlledApplication
@@ -57,6 +57,9 @@ namespace Autodesk.Revit.ApplicationServices
         }
 
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+
+        /// <summary>The documents open in the session: the stand-in closes none, so every document made so far.</summary>
+        public DocumentSet Documents => new DocumentSet(Document.SessionCount);
     }
 }
 

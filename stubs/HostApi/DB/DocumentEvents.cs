@@ -19,6 +19,8 @@ namespace Autodesk.Revit.DB
         /// <summary>The session-wide number of this document, given with the closing and closed events.</summary>
         internal int DocumentId { get; } = ++nextDocumentId;
 
+        internal static int SessionCount => nextDocumentId;
+
         public bool IsValidObject => true;
 
         public bool IsFamilyDocument { get; internal set; }
@@ -33,6 +35,13 @@ namespace Autodesk.Revit.DB
             RemoveElement(id);
             return new List<ElementId> { id };
         }
+    }
+
+    public class DocumentSet
+    {
+        public DocumentSet(int size) { Size = size; }
+
+        public int Size { get; }
     }
 
     public class ProjectInfo : Element

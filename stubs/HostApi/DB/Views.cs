@@ -1,4 +1,5 @@
-// Stand-in for the host API: views of a model; a view keeps the categories it hides in its "HiddenCategories" property.
+// Stand-in for the host API: views of a model; a view keeps the categories it hides in its "HiddenCategories" property
+// and the elements it hides in "HiddenElements".
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,7 +15,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The model's "ViewType" property (one of the type names), a floor plan when it has none.</summary>
         public virtual ViewType ViewType => Properties.TryGetValue("ViewType", out var type) && type != null ? (ViewType)System.Enum.Parse(typeof(ViewType), type.ToString()) : ViewType.FloorPlan;
 
-        public string Title => Name;
+        /// <summary>The view's type and name, e.g. "Floor Plan: Level 1", "3D View: {3D}".</summary>
+        public string Title => (ViewType == ViewType.ThreeD ? "3D View" : ViewType == ViewType.DrawingSheet ? "Sheet"
+            : System.Text.RegularExpressions.Regex.Replace(ViewType.ToString(), "(?<=[a-z])(?=[A-Z])", " ")) + ": " + Name;
 
         /// <summary>False when the model's "CanBePrinted" property says so.</summary>
         public bool CanBePrinted => !(Properties.TryGetValue("CanBePrinted", out var printable) && printable is bool b && !b);
@@ -35,6 +38,16 @@ namespace Autodesk.Revit.DB
         public void HideElements(ICollection<ElementId> elementIds)
         {
             Properties["HiddenElements"] = string.Join(",", HiddenElements().Union(elementIds.Select(id => id.IntegerValue)));
+        }
+
+        public void UnhideElements(ICollection<ElementId> elementIds)
+        {
+            Properties["HiddenElements"] = string.Join(",", HiddenElements().Except(elementIds.Select(id => id.IntegerValue)));
+        }
+
+        internal bool IsElementHidden(ElementId elementId)
+        {
+            return HiddenElements().Contains(elementId.IntegerValue);
         }
 
         internal IEnumerable<int> HiddenElements()
@@ -78,6 +91,12 @@ namespace Autodesk.Revit.DB
             if (!Properties.TryGetValue(name, out var value) || value == null) return null;
             double[] a = Newtonsoft.Json.Linq.JToken.FromObject(value).ToObject<double[]>();
             return new XYZ(a[0], a[1], a[2]);
+        }
+
+        /// <summary>A new isometric 3D view of the document, of the given view family type.</summary>
+        public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
+        {
+            return document.AddElement(new View3D { Name = "{3D}" });
         }
     }
 }

@@ -7,13 +7,13 @@ using System.Linq;
 namespace Autodesk.Revit.UI
 {
     [Flags]
-    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, Cancel = 8, Close = 32 }
+    public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Close = 32 }
 
     public enum TaskDialogResult { Ok = 1, Cancel = 2, Yes = 6, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002 }
 
     public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2 = 1002 }
 
-    public enum TaskDialogIcon { TaskDialogIconInformation }
+    public enum TaskDialogIcon { TaskDialogIconInformation, TaskDialogIconWarning }
 
     public class TaskDialog
     {
