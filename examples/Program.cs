@@ -16,6 +16,7 @@ namespace Examples
             { "content-mapper", ContentMapperExample.Run },
             { "steel-ranges", SteelRangesExample.Run },
             { "steel-model", SteelModelExample.Run },
+            { "steel-profiles", SteelProfilesExample.Run },
         };
 
         public static int Main(string[] args)

@@ -655,6 +655,7 @@ internal struct AstCS3d
   private long _data;
 }
 
+#if false // 013's copies of these five native structs build (stubs/NativeGeometry)
 [StructLayout(LayoutKind.Sequential, Size = 56)]
 [NativeCppClass]
 internal struct AstGeomExtents
@@ -690,6 +691,7 @@ internal struct AstGeomVector3d
 {
   private long _data;
 }
+#endif
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 56)]
@@ -701,7 +703,7 @@ internal struct AstMemFiler
 [CLSCompliant(false)]
 [StructLayout(LayoutKind.Sequential, Size = 144)]
 [NativeCppClass]
-public struct AstProfCalcVal
+public partial struct AstProfCalcVal
 {
   private double _data;
 }
@@ -709,7 +711,7 @@ public struct AstProfCalcVal
 [StructLayout(LayoutKind.Sequential, Size = 48)]
 [NativeCppClass]
 [CLSCompliant(false)]
-public struct AstProfGapCollection
+public partial struct AstProfGapCollection
 {
   private long _data;
 }
@@ -724,7 +726,7 @@ public struct AstProfSectVal
 
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 48)]
-public struct AstProfStaticsVal
+public partial struct AstProfStaticsVal
 {
   private double _data;
 }
@@ -733,7 +735,7 @@ public struct AstProfStaticsVal
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 296)]
 [CLSCompliant(false)]
-public struct AstProfType
+public partial struct AstProfType
 {
   private long _data;
 }
@@ -779,7 +781,7 @@ public struct AstProfTypeCEx
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 240)]
 [CLSCompliant(false)]
-public struct AstProfTypeDSTVValues
+public partial struct AstProfTypeDSTVValues
 {
   private long _data;
 }

@@ -9,5 +9,28 @@ namespace Autodesk.AdvanceSteel.Profiles
         {
             
         }
+
+        /// <summary>
+        /// A new C profile with no dimensions set; the dimensions below are kept on its native profile.
+        /// </summary>
+        public ProfileTypeC() : base(eProfType.C)
+        {
+        }
+
+        public double B { get { return GetDimension("B"); } set { SetDimension("B", value); } }
+
+        public double E { get { return GetDimension("E"); } set { SetDimension("E", value); } }
+
+        public double H { get { return GetDimension("H"); } set { SetDimension("H", value); } }
+
+        public double H1 { get { return GetDimension("H1"); } set { SetDimension("H1", value); } }
+
+        public double H2 { get { return GetDimension("H2"); } set { SetDimension("H2", value); } }
+
+        public double R { get { return GetDimension("R"); } set { SetDimension("R", value); } }
+
+        public double Tf { get { return GetDimension("Tf"); } set { SetDimension("Tf", value); } }
+
+        public double Tw { get { return GetDimension("Tw"); } set { SetDimension("Tw", value); } }
     }
 }

@@ -9,5 +9,16 @@ namespace Autodesk.AdvanceSteel.Profiles
         {
 
         }
+
+        /// <summary>
+        /// A new F profile with no dimensions set; the dimensions below are kept on its native profile.
+        /// </summary>
+        public ProfileTypeF() : base(eProfType.F)
+        {
+        }
+
+        public double B { get { return GetDimension("B"); } set { SetDimension("B", value); } }
+
+        public double H { get { return GetDimension("H"); } set { SetDimension("H", value); } }
     }
 }

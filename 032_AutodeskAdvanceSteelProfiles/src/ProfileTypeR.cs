@@ -9,5 +9,16 @@ namespace Autodesk.AdvanceSteel.Profiles
         {
 
         }
+
+        /// <summary>
+        /// A new R profile with no dimensions set; the dimensions below are kept on its native profile.
+        /// </summary>
+        public ProfileTypeR() : base(eProfType.R)
+        {
+        }
+
+        public double D { get { return GetDimension("D"); } set { SetDimension("D", value); } }
+
+        public double T { get { return GetDimension("T"); } set { SetDimension("T", value); } }
     }
 }

@@ -9,5 +9,14 @@ namespace Autodesk.AdvanceSteel.Profiles
         {
 
         }
+
+        /// <summary>
+        /// A new S profile with no dimensions set; the dimensions below are kept on its native profile.
+        /// </summary>
+        public ProfileTypeS() : base(eProfType.S)
+        {
+        }
+
+        public double H { get { return GetDimension("H"); } set { SetDimension("H", value); } }
     }
 }

@@ -9,5 +9,36 @@ namespace Autodesk.AdvanceSteel.Profiles
         {
 
         }
+
+        /// <summary>
+        /// A new W profile with no dimensions set; the dimensions below are kept on its native profile.
+        /// </summary>
+        public ProfileTypeW() : base(eProfType.W)
+        {
+        }
+
+        public double B { get { return GetDimension("B"); } set { SetDimension("B", value); } }
+
+        public double Ey { get { return GetDimension("Ey"); } set { SetDimension("Ey", value); } }
+
+        public double Ez { get { return GetDimension("Ez"); } set { SetDimension("Ez", value); } }
+
+        public double H { get { return GetDimension("H"); } set { SetDimension("H", value); } }
+
+        public double R1 { get { return GetDimension("R1"); } set { SetDimension("R1", value); } }
+
+        public double R2 { get { return GetDimension("R2"); } set { SetDimension("R2", value); } }
+
+        public double R3 { get { return GetDimension("R3"); } set { SetDimension("R3", value); } }
+
+        public double Tf { get { return GetDimension("Tf"); } set { SetDimension("Tf", value); } }
+
+        public double Tw { get { return GetDimension("Tw"); } set { SetDimension("Tw", value); } }
+
+        public double W1 { get { return GetDimension("W1"); } set { SetDimension("W1", value); } }
+
+        public double W2 { get { return GetDimension("W2"); } set { SetDimension("W2", value); } }
+
+        public double W3 { get { return GetDimension("W3"); } set { SetDimension("W3", value); } }
     }
 }

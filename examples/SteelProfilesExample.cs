@@ -1,0 +1,31 @@
+// Parts 032 and 036: a profile type with its dimensions, calc values, property codes and gaps; connection zones and
+// groups.
+using System;
+using Autodesk.AdvanceSteel.Profiles;
+
+namespace Examples
+{
+    static class SteelProfilesExample
+    {
+        public static unsafe void Run()
+        {
+            var profile = new ProfileTypeI();
+            profile.H = 200;
+            profile["B"] = 100;
+            profile.Tf = 8.5;
+            profile.Tw = 5.6;
+            var values = new ProfileCalcValues { A = 2850, Iy = 19430000 };
+            profile.SetCalcValues(values);
+            ProfileType copy = ProfilesManager.GetProfileType(profile.Native);
+            ProfileCalcValues read;
+            copy.GetCalcValues(out read);
+            Console.WriteLine("{0}: H {1} B {2} Tf {3} Tw {4}, A {5} Iy {6}, equal to its copy: {7}", copy.GetType().Name,
+                copy["H"], copy["B"], copy["Tf"], copy["Tw"], read.A, read.Iy, copy == profile);
+            Console.WriteLine("I properties: " + string.Join(", ", ProfileTypeSpecificData.getProperties(ProfileType.eProfType.I)));
+            var gaps = new ProfileGapCollection(2, 5);
+            gaps.LimitTo(1, 3);
+            Console.WriteLine("gaps {0}: general {1}, face {2}, flange in {3}", gaps.Mode, gaps.GetGap(),
+                gaps.GetGap(ProfileGapCollection.eGapMode.kFace), gaps.GetGap(ProfileGapCollection.eGapMode.kFlangeIn));
+        }
+    }
+}
