@@ -1,6 +1,7 @@
 // Parts 032 and 036: a profile type with its dimensions, calc values, property codes and gaps; connection zones and
 // groups.
 using System;
+using Autodesk.AdvanceSteel.AutoConnection;
 using Autodesk.AdvanceSteel.Profiles;
 
 namespace Examples
@@ -26,6 +27,20 @@ namespace Examples
             gaps.LimitTo(1, 3);
             Console.WriteLine("gaps {0}: general {1}, face {2}, flange in {3}", gaps.Mode, gaps.GetGap(),
                 gaps.GetGap(ProfileGapCollection.eGapMode.kFace), gaps.GetGap(ProfileGapCollection.eGapMode.kFlangeIn));
+
+            var zone = new ConnectionZoneVolume { Key = ConnectionZone.ZoneId.Start, Limits = 150 };
+            var group = new ZonesGroup { Index = 0 };
+            group.AddConnectionZone(zone);
+            zone.AddGroup(group);
+            Console.WriteLine("zone {0}, limits {1}, in group {2}", zone.Key, zone.Limits, group.Index);
+            ZoneResult[][] groups =
+            {
+                new[] { new ZoneResult(1, ZoneResult.eZoneId.kStart), new ZoneResult(2, ZoneResult.eZoneId.kEnd) },
+                new[] { new ZoneResult(3, ZoneResult.eZoneId.kLine) },
+                new[] { new ZoneResult(2, ZoneResult.eZoneId.kEnd), new ZoneResult(3, ZoneResult.eZoneId.kStart) },
+            };
+            foreach (ZoneResult[] merged in AutoConnectionUtilities.MergeGroups(groups))
+                Console.WriteLine("group: " + string.Join(", ", Array.ConvertAll(merged, r => r.DescIndex + " " + r.ZoneId)));
         }
     }
 }

@@ -643,6 +643,7 @@ internal struct NativeRecord32H
   private long _data;
 }
 
+#if false // a repeat: 036's fuller AstCS3d and 013's copies of the five geometry structs below build (stubs/NativeGeometry)
 /// <summary>
 /// Size must stay at 136 bytes to match the native coordinate-system layout that is passed by
 /// pointer.
@@ -655,7 +656,6 @@ internal struct AstCS3d
   private long _data;
 }
 
-#if false // 013's copies of these five native structs build (stubs/NativeGeometry)
 [StructLayout(LayoutKind.Sequential, Size = 56)]
 [NativeCppClass]
 internal struct AstGeomExtents

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Security;
 using Autodesk.AdvanceSteel.AutoConnection;
 
-internal class Module1 {
+internal partial class Module1 {
 
 
     /// <summary>
@@ -23,9 +23,9 @@ internal class Module1 {
             {
                 ZoneResult zoneResult2 = gr2[j];
                 // A pair counts only when both entries name the same element (DescIndex) and the
-                // same zone, and that zone is the start (kBase) or end (kEnd); other shared zones
+                // same zone, and that zone is the start (kStart) or end (kEnd); other shared zones
                 // are ignored.
-                if (zoneResult.DescIndex == zoneResult2.DescIndex && zoneResult.ZoneId == zoneResult2.ZoneId && (zoneResult.ZoneId == ZoneResult.eZoneId.kBase || zoneResult.ZoneId == ZoneResult.eZoneId.kEnd))
+                if (zoneResult.DescIndex == zoneResult2.DescIndex && zoneResult.ZoneId == zoneResult2.ZoneId && (zoneResult.ZoneId == ZoneResult.eZoneId.kStart || zoneResult.ZoneId == ZoneResult.eZoneId.kEnd))
                 {
                     flag = true;
                 }

@@ -426,6 +426,7 @@ internal struct NativeHandleA
 	}
 }
 
+#if false // a repeat: 031's AstString (src/AstString.cs) copy builds
 [NativeCppClass, UnsafeValueType, StructLayout(LayoutKind.Sequential, Size = 64)]
 internal struct AstString
 {
@@ -437,6 +438,7 @@ internal struct AstString
 		Module1.ks(native);
 	}
 }
+#endif
 
 namespace Autodesk.AdvanceSteel.AutoConnection
 {
@@ -719,7 +721,7 @@ public struct AstConnGeomDesc
 }
 
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 128)]
-public struct AstConnectionZone
+public partial struct AstConnectionZone
 {
 	private long _dummy;
 }
@@ -730,47 +732,61 @@ internal struct AstDbHandle
 	private long _dummy;
 }
 
+#if false // a repeat: the object core's (stubs/NativeObjects) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 40)]
 internal struct AstDbObjectId
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: the object core's (stubs/NativeObjects) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 664)]
 internal struct AstFilerObject
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's (stubs/NativeGeometry) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 56)]
 internal struct AstGeomExtents
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's (stubs/NativeGeometry) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 96)]
 internal struct AstGeomLineSeg3d
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's (stubs/NativeGeometry) copy builds
 [NativeCppClass, UnsafeValueType, StructLayout(LayoutKind.Sequential, Size = 128)]
 internal struct AstGeomMatrix3d
 {
 	private double _dummy;
 }
+#endif
 
+#if false // a repeat: 013's (stubs/NativeGeometry) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 24)]
 internal struct AstGeomPoint3d
 {
 	private double _dummy;
 }
+#endif
 
+#if false // a repeat: 013's (stubs/NativeGeometry) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 144)]
 internal struct AstGeomPolyline3d
 {
 	private long _dummy;
 }
+#endif
 
 [NativeCppClass, UnsafeValueType, StructLayout(LayoutKind.Sequential, Size = 2000)]
 internal struct AstGroupedAutoConObj
@@ -784,11 +800,13 @@ internal struct AstLinearElemConnGeomDesc
 	private long _dummy;
 }
 
+#if false // a repeat: 032's (src/ProfileData_cppcli.cs) copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 240)]
 internal struct AstProfTypeDSTVValues
 {
 	private long _dummy;
 }
+#endif
 
 [NativeCppClass, UnsafeValueType, StructLayout(LayoutKind.Sequential, Size = 592)]
 internal struct AstSurfaceElemConnGeomDesc
@@ -808,41 +826,53 @@ internal struct EHExceptionRecord
 	private long _dummy;
 }
 
+#if false // a repeat: 013's copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct ICLRRuntimeHost
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct ICorRuntimeHost
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 8)]
 internal struct IUnknown
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _EXCEPTION_POINTERS
 {
 	private long _dummy;
 }
+#endif
 
+#if false // a repeat: 013's copy builds
 [NativeCppClass, UnsafeValueType, StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct _GUID
 {
 	private int _dummy;
 }
+#endif
 
+#if false // a repeat: 013's copy builds
 [NativeCppClass, StructLayout(LayoutKind.Sequential, Size = 16), UnsafeValueType]
 internal struct __s_GUID
 {
 	private int _dummy;
 }
+#endif
 
 [StructLayout(LayoutKind.Sequential, Size = 16), NativeCppClass]
 internal struct __std_exception_data
@@ -976,6 +1006,7 @@ namespace Autodesk.AdvanceSteel.AutoConnection
 		}
 	}
 }
+#if false // a repeat: 020's copy of these module classes (src/b/ExceptionHandling.cs) builds
 namespace b
 {
 	[Serializable]
@@ -1159,3 +1190,4 @@ namespace b
 		}
 	}
 }
+#endif
