@@ -1,8 +1,11 @@
-// Parts 032 and 036: a profile type with its dimensions, calc values, property codes and gaps; connection zones and
-// groups.
+// Parts 032, 036 and 017: a profile type with its dimensions, calc values, property codes and gaps; connection zones
+// and groups; a host's I section and channel turned into profiles.
 using System;
 using Autodesk.AdvanceSteel.AutoConnection;
 using Autodesk.AdvanceSteel.Profiles;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure.StructuralSections;
+using Autodesk.SteelConnections.ASDynamicProfiles;
 
 namespace Examples
 {
@@ -41,6 +44,30 @@ namespace Examples
             };
             foreach (ZoneResult[] merged in AutoConnectionUtilities.MergeGroups(groups))
                 Console.WriteLine("group: " + string.Join(", ", Array.ConvertAll(merged, r => r.DescIndex + " " + r.ZoneId)));
+
+            Func<double, double> mm = v => UnitUtils.ConvertToInternalUnits(v, UnitTypeId.Millimeters);
+            StructuralSection[] sections =
+            {
+                new StructuralSectionIParallelFlange { Height = mm(200), Width = mm(100), WebThickness = mm(5.6), FlangeThickness = mm(8.5),
+                    WebFillet = mm(12), SectionArea = UnitUtils.ConvertToInternalUnits(2850, UnitTypeId.SquareMillimeters) },
+                new StructuralSectionCParallelFlange { Height = mm(200), Width = mm(75), WebThickness = mm(8.5), FlangeThickness = mm(11.5),
+                    WebFillet = mm(11.5), FlangeFillet = mm(6), CentroidHorizontal = mm(20.1) },
+                new StructuralSectionSigmaProfile { Height = mm(200), Width = mm(60), WallNominalThickness = mm(2) },
+            };
+            foreach (StructuralSection section in sections)
+            {
+                ProfileType dynamic = ASDynamicProfileCreator.CreateDynamicProfType(section, null);
+                Console.Write(section.GetType().Name + " -> ");
+                if (dynamic == null)
+                {
+                    Console.WriteLine("no profile");
+                    continue;
+                }
+                ProfileCalcValues calc;
+                dynamic.GetCalcValues(out calc);
+                Console.WriteLine("{0}: H {1:0.##} B {2:0.##} Tw {3:0.##} Tf {4:0.##}, A {5:0.##}", dynamic.GetType().Name,
+                    dynamic["H"], dynamic["B"], dynamic["Tw"], dynamic["Tf"], calc.A);
+            }
         }
     }
 }

@@ -49,10 +49,12 @@ namespace Autodesk.Revit.DB
     {
         public static ForgeTypeId Custom => new ForgeTypeId("unit:custom");
         public static ForgeTypeId Meters => new ForgeTypeId("unit:meters");
+        public static ForgeTypeId Millimeters => new ForgeTypeId("unit:millimeters");
         public static ForgeTypeId Feet => new ForgeTypeId("unit:feet");
         public static ForgeTypeId StationingMeters => new ForgeTypeId("unit:stationingMeters");
         public static ForgeTypeId FeetFractionalInches => new ForgeTypeId("unit:feetFractionalInches");
         public static ForgeTypeId Radians => new ForgeTypeId("unit:radians");
+        public static ForgeTypeId Degrees => new ForgeTypeId("unit:degrees");
         public static ForgeTypeId Newtons => new ForgeTypeId("unit:newtons");
         public static ForgeTypeId Kips => new ForgeTypeId("unit:kips");
         public static ForgeTypeId NewtonMeters => new ForgeTypeId("unit:newtonMeters");
@@ -60,6 +62,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId NewtonMetersPerMeter => new ForgeTypeId("unit:newtonMetersPerMeter");
         public static ForgeTypeId KipFeetPerFoot => new ForgeTypeId("unit:kipFeetPerFoot");
         public static ForgeTypeId NewtonsPerMeter => new ForgeTypeId("unit:newtonsPerMeter");
+        public static ForgeTypeId KilogramsForcePerMeter => new ForgeTypeId("unit:kilogramsForcePerMeter");
         public static ForgeTypeId KipsPerFoot => new ForgeTypeId("unit:kipsPerFoot");
         public static ForgeTypeId NewtonsPerSquareMeter => new ForgeTypeId("unit:newtonsPerSquareMeter");
         public static ForgeTypeId KipsPerSquareFoot => new ForgeTypeId("unit:kipsPerSquareFoot");
@@ -68,6 +71,8 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId SquareInches => new ForgeTypeId("unit:squareInches");
         public static ForgeTypeId SquareCentimeters => new ForgeTypeId("unit:squareCentimeters");
         public static ForgeTypeId SquareMillimeters => new ForgeTypeId("unit:squareMillimeters");
+        public static ForgeTypeId CubicMillimeters => new ForgeTypeId("unit:cubicMillimeters");
+        public static ForgeTypeId MillimetersToTheFourthPower => new ForgeTypeId("unit:millimetersToTheFourthPower");
         public static ForgeTypeId SquareMetersPerMeter => new ForgeTypeId("unit:squareMetersPerMeter");
         public static ForgeTypeId SquareInchesPerFoot => new ForgeTypeId("unit:squareInchesPerFoot");
     }
@@ -80,10 +85,12 @@ namespace Autodesk.Revit.DB
         private static readonly Dictionary<string, double> factors = new Dictionary<string, double>
         {
             { UnitTypeId.Meters.TypeId, 1 / Foot },
+            { UnitTypeId.Millimeters.TypeId, 0.001 / Foot },
             { UnitTypeId.Feet.TypeId, 1 },
             { UnitTypeId.StationingMeters.TypeId, 1 / Foot },
             { UnitTypeId.FeetFractionalInches.TypeId, 1 },
             { UnitTypeId.Radians.TypeId, 1 },
+            { UnitTypeId.Degrees.TypeId, Math.PI / 180 },
             { UnitTypeId.Newtons.TypeId, Newton },
             { UnitTypeId.Kips.TypeId, Kip },
             { UnitTypeId.NewtonMeters.TypeId, Newton / Foot },
@@ -91,6 +98,7 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.NewtonMetersPerMeter.TypeId, Newton },
             { UnitTypeId.KipFeetPerFoot.TypeId, Kip },
             { UnitTypeId.NewtonsPerMeter.TypeId, Newton * Foot },
+            { UnitTypeId.KilogramsForcePerMeter.TypeId, 9.80665 * Newton * Foot },
             { UnitTypeId.KipsPerFoot.TypeId, Kip },
             { UnitTypeId.NewtonsPerSquareMeter.TypeId, Newton * Foot * Foot },
             { UnitTypeId.KipsPerSquareFoot.TypeId, Kip },
@@ -99,6 +107,8 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.SquareInches.TypeId, 1 / 144.0 },
             { UnitTypeId.SquareCentimeters.TypeId, 1e-4 / (Foot * Foot) },
             { UnitTypeId.SquareMillimeters.TypeId, 1e-6 / (Foot * Foot) },
+            { UnitTypeId.CubicMillimeters.TypeId, 1e-9 / (Foot * Foot * Foot) },
+            { UnitTypeId.MillimetersToTheFourthPower.TypeId, 1e-12 / (Foot * Foot * Foot * Foot) },
             { UnitTypeId.SquareMetersPerMeter.TypeId, 1 / Foot },
             { UnitTypeId.SquareInchesPerFoot.TypeId, 1 / 144.0 },
         };
