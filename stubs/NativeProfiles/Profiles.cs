@@ -285,9 +285,9 @@ public unsafe partial struct AstProfTypeDSTVValues
 
 public struct AstProfTypeSpecificData
 {
+	/// <summary>A property code (see ProfileTypeSpecificData.ePropertyType).</summary>
 	public enum eProperty
 	{
-		k_UndefinedProperty
 	}
 }
 
