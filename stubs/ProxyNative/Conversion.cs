@@ -5,7 +5,7 @@ using System;
 namespace Autodesk.Revit.Proxy.DB
 {
     /// <summary>What a converter does with a null proxy.</summary>
-    public enum ManagedProxyToNativeOption { None, AllowNull, OptReturnNullPtr, kUseDefaultValue }
+    public enum ManagedProxyToNativeOption { AllowNull, OptReturnNullPtr, kUseDefaultValue }
 
     public class ManagedProxyToNativeParameter
     {

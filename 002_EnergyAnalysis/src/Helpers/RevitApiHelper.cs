@@ -12,11 +12,8 @@ namespace EnergyAnalysis.Helpers
     /// </summary>
     public class RevitApiHelper
     {
-        private readonly UIApplication m_uiApp;
-
         public RevitApiHelper(UIApplication uiApp)
         {
-            m_uiApp = uiApp;
         }
 
         /// <summary>The run type of the last submission, or -1 when none was stored.</summary>
