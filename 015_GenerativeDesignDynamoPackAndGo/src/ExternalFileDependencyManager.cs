@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using CoreNodeModels.Input;
 using Dynamo.Graph.Workspaces;
+using GenerativeDesign.Dynamo.PackAndGo.Studies;
 
 namespace GenerativeDesign.Dynamo.PackAndGo
 {
@@ -30,20 +31,13 @@ namespace GenerativeDesign.Dynamo.PackAndGo
 
         public bool TryPackExternalFiles(DirectoryInfo dependenciesDir, out Exception exception)
         {
-            exception = null;
-            try
+            return Study.Try(() =>
             {
                 foreach (var file in files)
                 {
                     file.CopyTo(Path.Combine(dependenciesDir.FullName, file.Name), true);
                 }
-                return true;
-            }
-            catch (Exception ex)
-            {
-                exception = ex;
-                return false;
-            }
+            }, out exception);
         }
     }
 }

@@ -59,8 +59,7 @@ namespace GenerativeDesign.Dynamo.PackAndGo
 
         public bool TryPackDependencies(DirectoryInfo dependenciesDir, out Exception exception)
         {
-            exception = null;
-            try
+            return Study.Try(() =>
             {
                 foreach (var package in packages)
                 {
@@ -73,13 +72,7 @@ namespace GenerativeDesign.Dynamo.PackAndGo
                 {
                     File.Copy(definition, Path.Combine(definitionsDir.FullName, Path.GetFileName(definition)), true);
                 }
-                return true;
-            }
-            catch (Exception ex)
-            {
-                exception = ex;
-                return false;
-            }
+            }, out exception);
         }
     }
 }

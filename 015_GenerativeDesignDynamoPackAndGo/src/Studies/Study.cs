@@ -80,19 +80,12 @@ namespace GenerativeDesign.Dynamo.PackAndGo.Studies
         /// </summary>
         public bool TryExport(DirectoryInfo dependenciesDir, ILogger log, out Exception exception)
         {
-            exception = null;
-            try
+            return Try(() =>
             {
                 CheckWriteAccess(dependenciesDir);
                 Info.Save(Path.Combine(dependenciesDir.FullName, InfoFileName));
                 log.Log("Pack'N'Go", $"Study info of {File.Name} written to {dependenciesDir.FullName}");
-                return true;
-            }
-            catch (Exception ex)
-            {
-                exception = ex;
-                return false;
-            }
+            }, out exception);
         }
 
         /// <summary>
@@ -100,11 +93,22 @@ namespace GenerativeDesign.Dynamo.PackAndGo.Studies
         /// </summary>
         public bool TrySaveStudyGraph(DirectoryInfo target, DynamoViewModel dynamoViewModel, out Exception exception)
         {
-            exception = null;
-            try
+            return Try(() =>
             {
                 CheckWriteAccess(target);
                 dynamoViewModel.SaveAs(Path.Combine(target.FullName, File.Name));
+            }, out exception);
+        }
+
+        /// <summary>
+        /// Runs a step of an export; false, with the exception it threw, when it fails.
+        /// </summary>
+        internal static bool Try(Action step, out Exception exception)
+        {
+            exception = null;
+            try
+            {
+                step();
                 return true;
             }
             catch (Exception ex)
