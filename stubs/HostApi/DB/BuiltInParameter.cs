@@ -1,7 +1,16 @@
 // Stand-in for the host API: built-in parameter ids (add-ins name them by number) and the host's exceptions.
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInParameter { SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530 }
+    public enum BuiltInParameter
+    {
+        SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530,
+        // The analytical model's end results (forces and moments at a member's start and end), for 018.
+        STRUCTURAL_ANALYTICAL_MODEL_START_FORCE_X, STRUCTURAL_ANALYTICAL_MODEL_START_FORCE_Y, STRUCTURAL_ANALYTICAL_MODEL_START_FORCE_Z,
+        STRUCTURAL_ANALYTICAL_MODEL_START_MOMENT_X, STRUCTURAL_ANALYTICAL_MODEL_START_MOMENT_Y, STRUCTURAL_ANALYTICAL_MODEL_START_MOMENT_Z,
+        STRUCTURAL_ANALYTICAL_MODEL_END_FORCE_X, STRUCTURAL_ANALYTICAL_MODEL_END_FORCE_Y, STRUCTURAL_ANALYTICAL_MODEL_END_FORCE_Z,
+        STRUCTURAL_ANALYTICAL_MODEL_END_MOMENT_X, STRUCTURAL_ANALYTICAL_MODEL_END_MOMENT_Y, STRUCTURAL_ANALYTICAL_MODEL_END_MOMENT_Z,
+        INVALID = -1
+    }
 }
 
 namespace Autodesk.Revit.DB.Analysis

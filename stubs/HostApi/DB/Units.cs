@@ -55,6 +55,8 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Radians => new ForgeTypeId("unit:radians");
         public static ForgeTypeId Newtons => new ForgeTypeId("unit:newtons");
         public static ForgeTypeId Kips => new ForgeTypeId("unit:kips");
+        public static ForgeTypeId Kilonewtons => new ForgeTypeId("unit:kilonewtons");
+        public static ForgeTypeId KilonewtonMeters => new ForgeTypeId("unit:kilonewtonMeters");
         public static ForgeTypeId NewtonMeters => new ForgeTypeId("unit:newtonMeters");
         public static ForgeTypeId KipFeet => new ForgeTypeId("unit:kipFeet");
         public static ForgeTypeId NewtonMetersPerMeter => new ForgeTypeId("unit:newtonMetersPerMeter");
@@ -86,6 +88,8 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.Radians.TypeId, 1 },
             { UnitTypeId.Newtons.TypeId, Newton },
             { UnitTypeId.Kips.TypeId, Kip },
+            { UnitTypeId.Kilonewtons.TypeId, 1000 * Newton },
+            { UnitTypeId.KilonewtonMeters.TypeId, 1000 * Newton / Foot },
             { UnitTypeId.NewtonMeters.TypeId, Newton / Foot },
             { UnitTypeId.KipFeet.TypeId, Kip },
             { UnitTypeId.NewtonMetersPerMeter.TypeId, Newton },

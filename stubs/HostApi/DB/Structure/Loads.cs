@@ -55,6 +55,9 @@ namespace Autodesk.Revit.DB.Structure
     {
         /// <summary>The stand-in's analytical elements carry no local coordinate system of their own.</summary>
         public Transform GetLocalCoordinateSystem() { return null; }
+
+        /// <summary>Enabled unless its "Enabled" property is false.</summary>
+        public bool IsEnabled() { return !Properties.TryGetValue("Enabled", out var enabled) || !Equals(enabled, false); }
     }
 }
 
