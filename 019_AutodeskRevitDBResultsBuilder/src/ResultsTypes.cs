@@ -60,11 +60,11 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     /// </summary>
     public enum MeasurementResultType
     {
-            AreaNormalForceState, Bar, BarIndRes, BarNonSymmetric, BarResultsForAll, CombinedReactionForce,
+            AreaNormalForceState, Bar, BarIndRes = Bar, BarNonSymmetric = Bar + 2, BarResultsForAll, CombinedReactionForce,
             CombinedReactionMoment, Diagram, Domain, EdgeLinear, ElementArea, ElementAreaGeometric, ElementGeometric,
             ElementLinear, Faceted, GlobalMaxMin, LinearResult, LinearResults, NodalData, NodeReaction,
             ReactionForcesInWorldAxes, ResultLinearBarForce, ResultPointBarForce, ResultPointReactionForce,
-            ResultPointSurfaceForce, ResultSurfaceForce, Surface, SurfaceComponent, SurfaceIndRes, SurfaceIndResForAll,
+            ResultPointSurfaceForce, ResultSurfaceForce, Surface, SurfaceComponent, SurfaceIndRes = Surface, SurfaceIndResForAll = SurfaceComponent + 2,
             SurfaceLine, SurfaceNonsymmetric, SurfaceResults, SurfaceResultsForAll, UBar, USurf, Vector, VectorBar,
             VectorSurface, Vectored
     }

@@ -39,7 +39,7 @@ namespace Autodesk.Revit.DB
     {
     }
 
-    public class FamilyInstance : Element
+    public partial class FamilyInstance : Element
     {
     }
 

@@ -8,6 +8,9 @@ namespace Autodesk.Revit.DB
         internal FormatOptions(ForgeTypeId unitTypeId) { this.unitTypeId = unitTypeId; }
 
         public ForgeTypeId GetUnitTypeId() { return unitTypeId; }
+
+        /// <summary>The symbol shown after values: that of the unit ("symbol:" and the unit's name).</summary>
+        public ForgeTypeId GetSymbolTypeId() { return new ForgeTypeId("symbol:" + unitTypeId.TypeId.Substring(unitTypeId.TypeId.IndexOf(':') + 1)); }
     }
 
     public class Units
@@ -18,6 +21,12 @@ namespace Autodesk.Revit.DB
 
         /// <summary>The format of a spec; only stationing has one here.</summary>
         public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) { return specTypeId == SpecTypeId.Stationing ? new FormatOptions(stationingUnits) : null; }
+    }
+
+    public static class LabelUtils
+    {
+        /// <summary>The label of a unit symbol: the unit's name.</summary>
+        public static string GetLabelForSymbol(ForgeTypeId symbolTypeId) { return symbolTypeId.TypeId.Substring(symbolTypeId.TypeId.IndexOf(':') + 1).Split('-')[0]; }
     }
 
     public partial class Document

@@ -102,7 +102,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB.Structure
 {
-    public enum StructuralType { NonStructural }
+    public enum StructuralType { NonStructural, Column }
 }
 
 namespace Autodesk.Revit.Creation

@@ -7,7 +7,13 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInCategory { OST_Lines = -2000051, OST_Mass = -2003400 }
+    public enum BuiltInCategory { OST_Lines = -2000051, OST_Mass = -2003400,
+        OST_Walls = -2000011, OST_Floors = -2000032, OST_StructuralFoundation = -2001300, OST_StructuralFraming = -2001320,
+        OST_StructuralColumns = -2001330, OST_ColumnAnalytical = -2005201, OST_BeamAnalytical = -2005202,
+        OST_BraceAnalytical = -2005203, OST_WallAnalytical = -2005204, OST_FloorAnalytical = -2005205,
+        OST_FoundationSlabAnalytical = -2005206, OST_IsolatedFoundationAnalytical = -2005207,
+        OST_WallFoundationAnalytical = -2005208, OST_AnalyticalSurface = -2005209, OST_AnalyticalPanel = -2005210,
+        OST_BoundaryConditions = -2005211 }
 
     public class Category
     {
@@ -27,6 +33,11 @@ namespace Autodesk.Revit.DB
         public double AsDouble() { return element.Properties.TryGetValue(name, out var v) && v != null ? Convert.ToDouble(v) : 0.0; }
 
         public string AsString() { return element.Properties.TryGetValue(name, out var v) ? v as string : null; }
+
+        public bool HasValue => element.Properties.TryGetValue(name, out var v) && v != null;
+
+        /// <summary>Double for a number, String for a text, None otherwise.</summary>
+        public StorageType StorageType => !element.Properties.TryGetValue(name, out var v) ? StorageType.None : v is string ? StorageType.String : v is double || v is long || v is int ? StorageType.Double : StorageType.None;
 
         public bool Set(double value) { element.Properties[name] = value; return true; }
 

@@ -38,6 +38,9 @@ namespace Autodesk.Revit.DB
         public abstract Curve CreateTransformed(Transform transform);
 
         public abstract XYZ GetEndPoint(int index);
+
+        /// <summary>Points along the curve; a line's are its two ends.</summary>
+        public virtual IList<XYZ> Tessellate() { return new List<XYZ> { GetEndPoint(0), GetEndPoint(1) }; }
     }
 
     public class Line : Curve

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
-using SdxData;
+using static ResultsExplorer.Sdx.SdxData;
 using ResultsExplorer;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 

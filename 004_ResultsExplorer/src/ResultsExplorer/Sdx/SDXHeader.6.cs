@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Media.Media3D;
-using Autodesk.ResultsBuilder.DBApplication;
-using Autodesk.ResultsBuilder.DBApplication.Collections;
 using Autodesk.Revit.DB;
 
 namespace ResultsExplorer.Sdx
@@ -10,9 +8,11 @@ namespace ResultsExplorer.Sdx
     /// <summary>
     /// Holds model items keyed by integer and decides how each result kind is drawn on them.
     /// </summary>
-    public class SdxHeader : SdxMultiFormatItem 
+    public partial class SdxHeader : SdxMultiFormatItem 
     {
+#if false // declared in SdxHeader.8.cs
         public SdxDictionary<int, SdxModelItem> Element { get; set; }
+#endif
 
         /// <summary>
         /// Picks the display style and drawing direction for one result kind from the item's local

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using ResultsExplorer.Utility;
 
 namespace ResultsExplorer.Sdx
 {
-    public class SdxHeader : SdxMultiFormatItem
+    public partial class SdxHeader : SdxMultiFormatItem
     {
         /// <summary>
         /// Orders tree groups by their element type enum value.
@@ -21,8 +20,10 @@ namespace ResultsExplorer.Sdx
         }
 
         #region Public properties
+#if false // declared in SdxHeader.8.cs
         public SdxDictionary<int, SdxResultInfo> Result { get; set; }
         public SdxDictionary<int, SdxMeasureUnits> Measure { get; set; }
+#endif
         #endregion
 
 

@@ -1,8 +1,3 @@
-using ResultsExplorer.CommonLib.Application.Sdx;
-using ResultsExplorer.Common;
-using ResultsExplorer.Explorer;
-using ResultsExplorer.UI;
-using ResultsExplorer.Util;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.UI;

@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
+using RemoteResults = Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -169,7 +170,7 @@ namespace ResultsExplorer.Sdx
                         enumPhysicals.Add(SdxData.EPhysical.I_LTD_REACTIONS_POINT);
 
                         // get the max and min force 
-                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.SupportForce, ref min, ref max);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.SupportForce, out min, out max);
 
                         break;
                     case "Moment":
@@ -177,21 +178,21 @@ namespace ResultsExplorer.Sdx
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_REACTION_MY);
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_REACTION_MZ);
 
-                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.SupportMoment, ref min, ref max);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.SupportMoment, out min, out max);
                         break;
                     case "Displacement":
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UX);
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UY);
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_UZ);
 
-                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.Displacement, ref min, ref max);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.Displacement, out min, out max);
                         break;
                     case "Rotation":
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RX);
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RY);
                         enumPhysicals.Add(SdxData.EPhysical.I_EVT_DISPLACEMENT_NODE_RZ);
 
-                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.Rotation, ref min, ref max);
+                        package.GetNodeResultsExtremes(new List<ElementId>() { sdxCase.Id }, NodeResultType.Rotation, out min, out max);
                         break;
                 }
 
@@ -414,7 +415,7 @@ namespace ResultsExplorer.Sdx
                             else
                             {
                                 LinearResultType linResultType = SdxData.PhysicalTooLinearResult[resultInfo.Physical];
-                                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType>() { linResultType }, ref min, ref max);
+                                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType>() { linResultType }, out min, out max);
 
                                 // Bar results whose linear result type falls in 1015..1023 are
                                 // scaled by 0.000001 before storing, so a raw extreme of 2500000
@@ -448,7 +449,7 @@ namespace ResultsExplorer.Sdx
                             }
                             else
                             {
-                                package.GetSurfaceGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[resultInfo.Physical] }, ref min, ref max);
+                                package.GetSurfaceGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[resultInfo.Physical] }, out min, out max);
 
                                 // The same 0.000001 scaling applies to surface result types 20..24
                                 // by integer value; a raw 1200000 is stored as 1.2.
@@ -469,7 +470,7 @@ namespace ResultsExplorer.Sdx
                             }
                             break;
                         case MeasurementResultType.SurfaceComponent:
-                            package.GetSurfaceLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[resultInfo.Physical] }, ref min, ref max);
+                            package.GetSurfaceLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<SurfaceResultType>() { SdxData.PhysicalToSurfaceResult[resultInfo.Physical] }, out min, out max);
                             break;
                     }
                     extreme.MinValue = min;
@@ -516,7 +517,7 @@ namespace ResultsExplorer.Sdx
                 double dMin = 0;
                 double dMax = 0;
 
-                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType>() { LinearResultType.ReductionFactorMy }, ref dMin, ref dMax);
+                package.GetLineGraphsExtremes(new List<ElementId>() { LoadCase[0].Id }, new List<LinearResultType>() { LinearResultType.ReductionFactorMy }, out dMin, out dMax);
                 // The reduction factor extremes become a percentage as f * (1 - f) * 100. For
                 // example, 0.2 gives 0.2 * 0.8 * 100 = 16. The formula is not monotonic, so the
                 // stored "min" can exceed the stored "max" (0.5 gives 25, 0.9 gives 9).

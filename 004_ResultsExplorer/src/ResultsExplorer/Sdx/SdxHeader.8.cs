@@ -14,7 +14,7 @@ namespace ResultsExplorer.Sdx
 {
     #region Headers
 
-    public class SdxHeader : SdxMultiFormatItem
+    public partial class SdxHeader : SdxMultiFormatItem
     {
         #region Protected Methods
         /// <summary>

@@ -12,11 +12,13 @@ namespace ResultsExplorer.Sdx
 	/// Header of a results set: the load cases and combinations, the model items keyed by Revit
 	/// element id, and the result types each item can show.
 	/// </summary>
-	public class SdxHeader : SdxMultiFormatItem
+	public partial class SdxHeader : SdxMultiFormatItem
 	{
+#if false // declared in SdxHeader.8.cs
 		public SdxList<SdxLoadCase> LoadCase { get; set; }
 		public SdxDictionary<int, SdxModelItem> Element { get; set; }
 		public SdxDictionary<int, SdxResultInfo> Result { get; set; }
+#endif
 
 		/// <summary>
 		/// Lists every load case, then every load combination, in document order. A load case

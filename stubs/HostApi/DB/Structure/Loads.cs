@@ -55,6 +55,21 @@ namespace Autodesk.Revit.DB.Structure
     {
         /// <summary>The stand-in's analytical elements carry no local coordinate system of their own.</summary>
         public Transform GetLocalCoordinateSystem() { return null; }
+
+        /// <summary>The element whose analytical element this is (it names this one in "AnalyticalModel").</summary>
+        public ElementId GetElementId()
+        {
+            return Document?.Elements.FirstOrDefault(e => e.Properties.TryGetValue("AnalyticalModel", out var id) && id != null && Convert.ToInt32(id) == Id.IntegerValue)?.Id ?? ElementId.InvalidElementId;
+        }
+
+        /// <summary>Its curve: a line from the six coordinates (feet) of its "Curve" property, [x1, y1, z1, x2, y2, z2].</summary>
+        public IList<Curve> GetCurves(AnalyticalCurveType curveType)
+        {
+            var curves = new List<Curve>();
+            if (Properties.TryGetValue("Curve", out var c) && c is JArray a && a.Count == 6)
+                curves.Add(Line.CreateBound(new XYZ((double)a[0], (double)a[1], (double)a[2]), new XYZ((double)a[3], (double)a[4], (double)a[5])));
+            return curves;
+        }
     }
 }
 
@@ -62,6 +77,11 @@ namespace Autodesk.Revit.DB
 {
     public partial class Element
     {
+        public ElementId GetAnalyticalModelId()
+        {
+            return GetAnalyticalModel()?.Id ?? ElementId.InvalidElementId;
+        }
+
         public Structure.AnalyticalModel GetAnalyticalModel()
         {
             return Properties.TryGetValue("AnalyticalModel", out var id) && Document != null ? Document.GetElement(new ElementId(Convert.ToInt32(id))) as Structure.AnalyticalModel : null;
