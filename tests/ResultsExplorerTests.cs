@@ -1,5 +1,5 @@
 // Part 004: the results explorer. So far its results description (Sdx), read from a results package that 019
-// stores in the document.
+// stores in the document, and the dialog's result tree (grid tree rows of the dialog's result entries).
 using System;
 using System.IO;
 using System.Linq;
@@ -7,6 +7,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
+using ResultsExplorer.Dialog;
+using ResultsExplorer.GridTree;
 using ResultsExplorer.Sdx;
 using Xunit;
 
@@ -63,6 +65,63 @@ namespace Tests
             Assert.Equal(SdxData.EDisplaType.DIAGRAM, onBeam.DisplayType);
             Assert.Equal(new[] { 0.0, 0, 1 }, new[] { onBeam.Direction.X, onBeam.Direction.Y, onBeam.Direction.Z }.Select(v => Math.Round(v, 9)));
             Assert.Equal((int)SdxData.EMeasure.I_UT_MOMENT, header.Result[mx].MeasureType);
+        }
+
+        /// <summary>Adds the entry's row under the parent as the dialog's form does: an excluding parent roots
+        /// its group, whose leaves are radio buttons.</summary>
+        private static GridTreeRow AddRow(GridTreeView grid, GridTreeRow parent, DialogGridTreeResult item)
+        {
+            var row = new GridTreeRow(item);
+            if (item.IsExcludingParent)
+            {
+                row.IsExcluding = true;
+                row.ExcludingRoot = row;
+            }
+            parent.Children.Add(row);
+            var node = new GridTreeNode(row, (GridTreeColumn)grid.Columns[0]);
+            node.Value = item.Text;
+            row.Cells.Add(node);
+            node.ControlMode = row.IsExcluding && row.ExcludingRoot != row
+                ? (item.IsParent ? GridTreeNode.EControlMode.None : GridTreeNode.EControlMode.RadioButton)
+                : GridTreeNode.EControlMode.CheckBox;
+            grid.Add(row);
+            foreach (DialogGridTreeResult child in item.Children) AddRow(grid, row, child);
+            return row;
+        }
+
+        private static DialogGridTreeResult Entry(string text, params DialogGridTreeResult[] children) { return new DialogGridTreeResult(text, children); }
+
+        [Fact]
+        public void ResultTreeChecksChildrenWithTheirParentAndKeepsOneRadioButtonOfAGroup()
+        {
+            var grid = new GridTreeView();
+            grid.Columns.Add(new GridTreeColumn());
+            DialogGridTreeResult fx = Entry("Fx"), fy = Entry("Fy"), mxx = Entry("Mxx"), myy = Entry("Myy");
+            DialogGridTreeResult surface = Entry("Surface", Entry("Moments", mxx, myy));
+            surface.IsExcludingParent = true;
+            GridTreeRow forces = AddRow(grid, grid.Root, Entry("Forces", fx, fy));
+            GridTreeRow surfaceRow = AddRow(grid, grid.Root, surface);
+            GridTreeNode Node(GridTreeRow row) => (GridTreeNode)row.Cells[0];
+
+            // Children show once their parent is expanded.
+            Assert.False(forces.Children[0].Visible);
+            forces.Expand();
+            Assert.True(forces.Children[0].Visible);
+
+            forces.SetCheck(Node(forces), 0, true);
+            Assert.True(fx.IsChecked && fy.IsChecked);
+            GridTreeRow fxRow = forces.Children[0];
+            fxRow.SetCheck(Node(fxRow), 0, true);
+            Assert.False(fx.IsChecked);
+            Assert.Equal(GridTreeNode.ECheckState.Undefined, forces.Checked());
+
+            GridTreeRow mxxRow = surfaceRow.Children[0].Children[0], myyRow = surfaceRow.Children[0].Children[1];
+            Assert.Equal(GridTreeNode.EControlMode.RadioButton, Node(mxxRow).ControlMode);
+            mxxRow.SetCheck(Node(mxxRow), 0, true);
+            myyRow.SetCheck(Node(myyRow), 0, true);
+            Assert.False(mxx.IsChecked);
+            Assert.True(myy.IsChecked);
+            Assert.Same(myyRow, surfaceRow.ExcludingSelected);
         }
     }
 }
