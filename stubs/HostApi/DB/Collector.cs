@@ -27,6 +27,8 @@ namespace Autodesk.Revit.DB
 
         public LogicalOrFilter(IList<ElementFilter> filters) { this.filters = new List<ElementFilter>(filters); }
 
+        public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) : this(new List<ElementFilter> { filter1, filter2 }) { }
+
         public override bool PassesFilter(Element element) { return filters.Any(f => f.PassesFilter(element)); }
     }
 

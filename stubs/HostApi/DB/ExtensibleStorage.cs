@@ -114,6 +114,9 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Guid SubSchemaGUID { get; internal set; }
         public ForgeTypeId Spec { get; internal set; } = new ForgeTypeId();
 
+        /// <summary>Whether values of the field can be given in the unit (it shows values of the field's spec).</summary>
+        public bool CompatibleUnit(ForgeTypeId unitTypeId) { return UnitUtils.Measures(unitTypeId, Spec); }
+
         /// <summary>Whether values are measured (kept in internal units and converted on the way in and out).</summary>
         internal bool IsMeasurable => (ValueType == typeof(double) || ValueType == typeof(float) || ValueType == typeof(XYZ) || ValueType == typeof(UV))
                                       && !Spec.Empty() && Spec != SpecTypeId.Custom;
@@ -292,5 +295,20 @@ namespace Autodesk.Revit.DB
         internal bool HasEntity(Guid schemaGuid) { return entities.ContainsKey(schemaGuid); }
 
         internal IEnumerable<Entity> Entities => entities.Values;
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    using Autodesk.Revit.DB.ExtensibleStorage;
+
+    public partial class Document
+    {
+        /// <summary>Removes the schema's entities from the document's elements and the schema from the session.</summary>
+        public void EraseSchemaAndAllEntities(Schema schema)
+        {
+            foreach (Element element in Elements) element.DeleteEntity(schema);
+            lock (Schema.registry) Schema.registry.Remove(schema.GUID);
+        }
     }
 }

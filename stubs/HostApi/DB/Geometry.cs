@@ -34,6 +34,10 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ a, XYZ b) { return new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
         public static XYZ operator -(XYZ a) { return new XYZ(-a.X, -a.Y, -a.Z); }
         public static XYZ operator *(XYZ a, double f) { return a.Multiply(f); }
+        public static XYZ operator *(double f, XYZ a) { return a.Multiply(f); }
+        public static XYZ operator /(XYZ a, double f) { return a.Multiply(1 / f); }
+
+        public double DistanceTo(XYZ o) { return (this - o).GetLength(); }
     }
 
     public class UV
@@ -42,6 +46,11 @@ namespace Autodesk.Revit.DB
 
         public double U { get; }
         public double V { get; }
+
+        public double DistanceTo(UV o) { return Math.Sqrt((U - o.U) * (U - o.U) + (V - o.V) * (V - o.V)); }
+
+        public static UV operator +(UV a, UV b) { return new UV(a.U + b.U, a.V + b.V); }
+        public static UV operator *(double f, UV a) { return new UV(a.U * f, a.V * f); }
     }
 
     /// <summary>A coordinate system: origin and three basis vectors.</summary>

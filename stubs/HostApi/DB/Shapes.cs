@@ -39,6 +39,27 @@ namespace Autodesk.Revit.DB
 
         public abstract XYZ GetEndPoint(int index);
 
+        /// <summary>The curve's reference, when it stands for an element's geometry.</summary>
+        public Reference Reference { get; internal set; }
+
+        /// <summary>Where the curves meet: Overlap with the points, Equal when they coincide, else Disjoint.</summary>
+        public SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            results = null;
+            XYZ a0 = GetEndPoint(0), a1 = GetEndPoint(1), b0 = curve.GetEndPoint(0), b1 = curve.GetEndPoint(1);
+            if ((a0.IsAlmostEqualTo(b0) && a1.IsAlmostEqualTo(b1)) || (a0.IsAlmostEqualTo(b1) && a1.IsAlmostEqualTo(b0))) return SetComparisonResult.Equal;
+            XYZ d1 = a1 - a0, d2 = b1 - b0, r = b0 - a0, n = d1.CrossProduct(d2);
+            double nn = n.X * n.X + n.Y * n.Y + n.Z * n.Z;
+            if (nn < 1e-18) return SetComparisonResult.Disjoint;
+            XYZ c2 = r.CrossProduct(d2), c1 = r.CrossProduct(d1);
+            double t = (c2.X * n.X + c2.Y * n.Y + c2.Z * n.Z) / nn, u = (c1.X * n.X + c1.Y * n.Y + c1.Z * n.Z) / nn;
+            XYZ p = a0 + d1 * t;
+            if (t < -1e-9 || t > 1 + 1e-9 || u < -1e-9 || u > 1 + 1e-9 || !p.IsAlmostEqualTo(b0 + d2 * u)) return SetComparisonResult.Disjoint;
+            results = new IntersectionResultArray();
+            results.Append(new IntersectionResult(p));
+            return SetComparisonResult.Overlap;
+        }
+
         /// <summary>Points along the curve; a line's are its two ends.</summary>
         public virtual IList<XYZ> Tessellate() { return new List<XYZ> { GetEndPoint(0), GetEndPoint(1) }; }
     }

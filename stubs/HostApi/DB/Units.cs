@@ -29,7 +29,7 @@ namespace Autodesk.Revit.DB
         public static bool operator !=(ForgeTypeId a, ForgeTypeId b) { return !(a == b); }
     }
 
-    public static class SpecTypeId
+    public static partial class SpecTypeId
     {
         public static ForgeTypeId Length => new ForgeTypeId("spec:length");
         public static ForgeTypeId Area => new ForgeTypeId("spec:area");
@@ -45,7 +45,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Stationing => new ForgeTypeId("spec:stationing");
     }
 
-    public static class UnitTypeId
+    public static partial class UnitTypeId
     {
         public static ForgeTypeId Custom => new ForgeTypeId("unit:custom");
         public static ForgeTypeId Meters => new ForgeTypeId("unit:meters");
@@ -72,7 +72,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId SquareInchesPerFoot => new ForgeTypeId("unit:squareInchesPerFoot");
     }
 
-    public static class UnitUtils
+    public static partial class UnitUtils
     {
         private const double Foot = 0.3048, Newton = 1 / Foot, Kip = 4448.2216152605 * Newton;
 

@@ -1,17 +1,17 @@
 // Stand-in for the host API: boundary conditions (supports) and the kinds of analytical curves. A support
-// names its host element by id in "Host" and its kind in "BoundaryConditionsType" ("Point", the default,
-// "Line" or "Area").
+// names its host analytical element by id in "Host" and its kind in "BoundaryConditionsType" ("Point", the
+// default, "Line" or "Area").
 using System;
 
 namespace Autodesk.Revit.DB.Structure
 {
     public enum BoundaryConditionsType { Point, Line, Area }
 
-    public enum AnalyticalCurveType { RawCurves }
+    public enum AnalyticalCurveType { RawCurves, ActualCurve }
 
     public class BoundaryConditions : Element
     {
-        public Element HostElement => Document?.GetElement(IdProperty("Host"));
+        public AnalyticalModel HostElement => Document?.GetElement(IdProperty("Host")) as AnalyticalModel;
 
         public BoundaryConditionsType GetBoundaryConditionsType()
         {

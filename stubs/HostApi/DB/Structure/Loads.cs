@@ -62,6 +62,22 @@ namespace Autodesk.Revit.DB.Structure
             return Document?.Elements.FirstOrDefault(e => e.Properties.TryGetValue("AnalyticalModel", out var id) && id != null && Convert.ToInt32(id) == Id.IntegerValue)?.Id ?? ElementId.InvalidElementId;
         }
 
+        /// <summary>Whether it has one curve (the stand-in's analytical elements have one line or none).</summary>
+        public bool IsSingleCurve() { return GetCurves(AnalyticalCurveType.RawCurves).Count == 1; }
+
+        public Curve GetCurve() { return GetCurves(AnalyticalCurveType.RawCurves).FirstOrDefault(); }
+
+        /// <summary>A reference to this element's geometry that the selector picks.</summary>
+        public Reference GetReference(AnalyticalModelSelector selector) { return new Reference(Id); }
+
+        /// <summary>Its geometry: its curve, with a reference to it when asked.</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            Curve curve = GetCurve();
+            if (curve != null && options.ComputeReferences) curve.Reference = new Reference(Id);
+            return new GeometryElement(curve == null ? new GeometryObject[0] : new GeometryObject[] { curve });
+        }
+
         /// <summary>Its curve: a line from the six coordinates (feet) of its "Curve" property, [x1, y1, z1, x2, y2, z2].</summary>
         public IList<Curve> GetCurves(AnalyticalCurveType curveType)
         {

@@ -1,0 +1,125 @@
+// Stand-in for the host API: the geometry of elements beyond points and lines: faces, solids, edges and their
+// loops, intersections of curves, and the geometry of an element. The stand-in's model holds no surfaces or
+// solids: faces and solids are kinds that a modeller would make, and an element's geometry is its analytical
+// curve where it has one.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum SetComparisonResult { Disjoint, Overlap, Subset, Superset, Equal }
+
+    public class BoundingBoxUV
+    {
+        public BoundingBoxUV(UV min, UV max) { Min = min; Max = max; }
+
+        public UV Min { get; }
+        public UV Max { get; }
+    }
+
+    public class IntersectionResult
+    {
+        internal IntersectionResult(XYZ point) { XYZPoint = point; }
+
+        public XYZ XYZPoint { get; }
+    }
+
+    public class IntersectionResultArray
+    {
+        private readonly List<IntersectionResult> results = new List<IntersectionResult>();
+
+        internal void Append(IntersectionResult result) { results.Add(result); }
+
+        public IntersectionResultArrayIterator ForwardIterator() { return new IntersectionResultArrayIterator(results.GetEnumerator()); }
+    }
+
+    public class IntersectionResultArrayIterator
+    {
+        private IEnumerator<IntersectionResult> items;
+
+        internal IntersectionResultArrayIterator(IEnumerator<IntersectionResult> items) { this.items = items; }
+
+        public bool MoveNext() { return items.MoveNext(); }
+
+        public object Current => items.Current;
+    }
+
+    public abstract class Edge : GeometryObject
+    {
+        public abstract Curve AsCurve();
+    }
+
+    public class EdgeArray : IEnumerable
+    {
+        private readonly List<Edge> edges = new List<Edge>();
+
+        public int Size => edges.Count;
+
+        public IEnumerator GetEnumerator() { return edges.GetEnumerator(); }
+    }
+
+    public class EdgeArrayArray
+    {
+        private readonly List<EdgeArray> loops = new List<EdgeArray>();
+
+        public int Size => loops.Count;
+
+        public EdgeArrayArrayIterator ForwardIterator() { return new EdgeArrayArrayIterator(loops.GetEnumerator()); }
+    }
+
+    public class EdgeArrayArrayIterator
+    {
+        private IEnumerator<EdgeArray> items;
+
+        internal EdgeArrayArrayIterator(IEnumerator<EdgeArray> items) { this.items = items; }
+
+        public bool MoveNext() { return items.MoveNext(); }
+
+        public object Current => items.Current;
+    }
+
+    /// <summary>A face of a solid: a surface a modeller makes; the stand-in's model holds none.</summary>
+    public abstract class Face : GeometryObject
+    {
+        public Reference Reference { get; protected set; }
+
+        public abstract EdgeArrayArray EdgeLoops { get; }
+
+        public abstract BoundingBoxUV GetBoundingBox();
+
+        public abstract XYZ Evaluate(UV parameters);
+    }
+
+    public class FaceArray
+    {
+        private readonly List<Face> faces = new List<Face>();
+
+        public int Size => faces.Count;
+
+        public Face this[int index] => faces[index];
+    }
+
+    /// <summary>A solid of an element's geometry: the stand-in's model holds none.</summary>
+    public class Solid : GeometryObject
+    {
+        public FaceArray Faces { get; } = new FaceArray();
+    }
+
+    public class Options
+    {
+        public bool ComputeReferences { get; set; }
+    }
+
+    /// <summary>The geometry objects of an element.</summary>
+    public class GeometryElement : IEnumerable<GeometryObject>
+    {
+        private readonly List<GeometryObject> objects;
+
+        internal GeometryElement(IEnumerable<GeometryObject> objects) { this.objects = objects.ToList(); }
+
+        public IEnumerator<GeometryObject> GetEnumerator() { return objects.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+}
