@@ -1,15 +1,7 @@
 // Stand-in for the host API: built-in parameter ids (add-ins name them by number) and the host's exceptions.
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInParameter { SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530 }
-}
-
-namespace Autodesk.Revit.DB.Analysis
-{
-    /// <summary>The analysis namespace (results display); nothing of it is called yet.</summary>
-    internal static class AnalysisNamespace
-    {
-    }
+    public enum BuiltInParameter { SPOT_ELEV_POSITION_NUMBER_2VAL = -1006530, STRUCTURAL_BEND_DIR_ANGLE = -1133700 }
 }
 
 namespace Autodesk.Revit.Exceptions

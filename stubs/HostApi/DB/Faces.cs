@@ -22,7 +22,15 @@ namespace Autodesk.Revit.DB
     {
         internal IntersectionResult(XYZ point) { XYZPoint = point; }
 
+        internal IntersectionResult(XYZ point, double parameter, UV uvPoint) { XYZPoint = point; Parameter = parameter; UVPoint = uvPoint; }
+
         public XYZ XYZPoint { get; }
+
+        /// <summary>Where on the curve the point lies.</summary>
+        public double Parameter { get; }
+
+        /// <summary>Where on the face the point lies.</summary>
+        public UV UVPoint { get; }
     }
 
     public class IntersectionResultArray
@@ -89,6 +97,11 @@ namespace Autodesk.Revit.DB
         public abstract BoundingBoxUV GetBoundingBox();
 
         public abstract XYZ Evaluate(UV parameters);
+
+        /// <summary>The point of the face closest to the point, or null.</summary>
+        public abstract IntersectionResult Project(XYZ point);
+
+        public abstract XYZ ComputeNormal(UV point);
     }
 
     public class FaceArray

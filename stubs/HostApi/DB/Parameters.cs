@@ -13,7 +13,10 @@ namespace Autodesk.Revit.DB
         OST_BraceAnalytical = -2005203, OST_WallAnalytical = -2005204, OST_FloorAnalytical = -2005205,
         OST_FoundationSlabAnalytical = -2005206, OST_IsolatedFoundationAnalytical = -2005207,
         OST_WallFoundationAnalytical = -2005208, OST_AnalyticalSurface = -2005209, OST_AnalyticalPanel = -2005210,
-        OST_BoundaryConditions = -2005211 }
+        OST_BoundaryConditions = -2005211, OST_StructuralFramingOther = -2001327, OST_StructuralBeamSystem = -2001312,
+        OST_AnalyticalCurvesLocalCoordinateSystems = -2005212, OST_AnalyticalCurvesGlobalCoordinateSystems = -2005213,
+        OST_AnalyticalCurvesProjectedToLocalCoordinateSystems = -2005214, OST_StructuralFramingLocalCoordinateSystems = -2005215,
+        OST_StructuralFramingGlobalCoordinateSystems = -2005216, OST_StructuralFramingProjectedToAlignedLocalCoordinateSystems = -2005217 }
 
     public class Category
     {

@@ -60,6 +60,21 @@ namespace Autodesk.Revit.DB
             return SetComparisonResult.Overlap;
         }
 
+        /// <summary>The point at the parameter: a fraction of the length when normalized, else a length from the start.</summary>
+        public virtual XYZ Evaluate(double parameter, bool normalized)
+        {
+            XYZ start = GetEndPoint(0), d = GetEndPoint(1) - GetEndPoint(0);
+            return start + d * (normalized ? parameter : parameter / d.GetLength());
+        }
+
+        /// <summary>The point of the curve closest to the point; its parameter is the length from the start.</summary>
+        public virtual IntersectionResult Project(XYZ point)
+        {
+            XYZ start = GetEndPoint(0), d = GetEndPoint(1) - GetEndPoint(0), r = point - start;
+            double length = d.GetLength(), t = System.Math.Max(0, System.Math.Min(1, (r.X * d.X + r.Y * d.Y + r.Z * d.Z) / (length * length)));
+            return new IntersectionResult(start + d * t, t * length, null);
+        }
+
         /// <summary>Points along the curve; a line's are its two ends.</summary>
         public virtual IList<XYZ> Tessellate() { return new List<XYZ> { GetEndPoint(0), GetEndPoint(1) }; }
     }

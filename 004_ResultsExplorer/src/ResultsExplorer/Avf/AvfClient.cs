@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ResultsExplorer.Documents;
 using ResultsExplorer.Sdx;
 using SdxWrapper = ResultsExplorer.Sdx.SdxData;
 

@@ -6,14 +6,8 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB.ResultsBuilder;
-using Autodesk.StructuralRibbon.Results;
 using ResultsExplorer.Avf;
-using Autodesk.ResultsManager.Session;
-using Autodesk.ResultsManager.Domain;
-using ResultsExplorer.Avf.Graph;
 using ResultsExplorer.Sdx;
-using ResultsExplorer.Tools;
-using ResultsExplorer.Explorer.Sdk;
 using ResultsExplorer.Explorer;
 
 

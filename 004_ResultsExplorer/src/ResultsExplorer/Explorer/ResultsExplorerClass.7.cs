@@ -11,25 +11,13 @@ using System.Windows.Media.Media3D;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.Windows.Forms;
-using ResultsExplorer.Controller;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.Explorer;
 using ResultsExplorer.Properties;
 using ResultsExplorer.Sdx;
-using ResultsExplorer.Sdx.Merlin;
-using ResultsExplorer.Sdx.Revit;
-using ResultsExplorer.Sdx.Robot;
-using ResultsExplorer.Visualizer.Internal;
-using Autodesk.Administration;
-using ResultsExplorer.Avf.Material;
-using ResultsExplorer.Avf.Merlin;
-using ResultsExplorer.Avf.Robot;
-using ResultsExplorer.Avf.Revit;
 using ResultsExplorer.Avf;
-using ResultsExplorer.Avf.Revit.Helper;
 using Document = Autodesk.Revit.DB.Document;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
-using Autodesk.Revit.DB.ResultsBuilder.ResultsDisplay;
 using Autodesk.Revit.DB.ResultsBuilder;
 
 namespace ResultsExplorer.Explorer

@@ -17,7 +17,6 @@ using ResultsExplorer.Explorer;
 using ResultsExplorer.Avf;
 using ResultsExplorer.Sdx;
 using ResultsExplorer.Dialog;
-using ResultsExplorer.Utilities;
 
 namespace ResultsExplorer.Explorer
 {

@@ -154,8 +154,6 @@ namespace ResultsExplorer.Sdx
 
         public bool ContainsKey(TKey key) { return items.ContainsKey(key); }
 
-        public bool TryGetValue(TKey key, out TValue value) { return items.TryGetValue(key, out value); }
-
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() { return items.GetEnumerator(); }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return items.GetEnumerator(); }
