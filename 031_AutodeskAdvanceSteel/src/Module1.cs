@@ -1,5 +1,3 @@
-using msclr;
-using Standard;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,10 +7,8 @@ using System.Security;
 
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
-using Autodesk.AdvanceSteel.ConstructionTypes.ActiveConstructionElement;
+using static Autodesk.AdvanceSteel.ConstructionTypes.ActiveConstructionElement;
 using Autodesk.AdvanceSteel.DocumentManagement;
-using ATL;
-using ASModelerAPI;
 
 internal partial class Module1
 {
@@ -120,7 +116,7 @@ internal partial class Module1
   {
     // Only a non-null array is released, so calling this on an empty or already released array
     // does nothing.
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -131,7 +127,7 @@ internal partial class Module1
   internal static unsafe void ForwardDatabaseFiling(DbManObserver* a, AcDbDatabase* pDwg, AstFilerObject* pFiler)
   {
     // Forwards to the single reactor held in xm, which GetDatabaseReactor also returns.
-    Module1.cbd(Module1.xm, pDwg, pFiler);
+    Module1.cbd(Module1.xmr, pDwg, pFiler);
   }
 
   internal static unsafe void ForwardDatabaseCopy(
@@ -140,7 +136,7 @@ internal partial class Module1
     AcDbDatabase* pDwgDest,
     OpaqueRecord60* uidsMap)
   {
-    Module1.cbe(Module1.xm, pDwgSource, pDwgDest, uidsMap);
+    Module1.cbe(Module1.xmr, pDwgSource, pDwgDest, uidsMap);
   }
 
   internal static unsafe void Tidy(StdBlock16P* a) => Module1.ccn((StdBlock16N*) a, (Block48Allocator*) a);
@@ -177,7 +173,7 @@ internal partial class Module1
   /// <summary>
   /// Returns the shared reactor that the filing and copy notifications are sent to.
   /// </summary>
-  internal static unsafe DatabaseReactor* GetDatabaseReactor() => Module1.xm;
+  internal static unsafe DatabaseReactor* GetDatabaseReactor() => Module1.xmr;
 
   [SecuritySafeCritical]
   internal static unsafe List<OpenDatabase> GetOpenDatabaseList(MsclrBlock8I* a)
@@ -283,7 +279,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void DeallocateArray(DoubleArray* a, double** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -293,7 +289,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AstFilerObjectPtrArray* a, AstFilerObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -303,7 +299,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(FilerObjectPtrArray* a, ASObjectsAPI.FilerObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -321,7 +317,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record56PtrArray* a, OpaqueRecord56*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -331,13 +327,13 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record57Array* a, OpaqueRecord57** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
   internal static unsafe void DeallocateArray(Record57PtrArray* a, OpaqueRecord57*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -532,7 +528,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ByteArray* a, byte** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd(curArray);
   }
 
@@ -546,7 +542,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(PlateFoldRelationPtrArray* a, ASObjectsAPI.PlateFoldRelation*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -556,7 +552,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(PlateFoldPtrArray* a, ASObjectsAPI.PlateFold*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -566,7 +562,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(GridElementPtrArray* a, ASObjectsAPI.GridElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -618,7 +614,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(NodeElemInfoPtrArray* a, ASObjectsAPI.NodeElemInfo*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -628,7 +624,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AutoConstructionObjectPtrArray* a, ASObjectsAPI.AutoConstructionObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -638,7 +634,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(NodePtrArray* a, ASObjectsAPI.Node*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -652,7 +648,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(LocationArray* a, AstRuleApplicabilityPropertyId.eLocation** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -662,7 +658,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ObjectDescriptorPtrArray* a, AstRuleApplicabilityObjectDescriptor*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -676,7 +672,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AstConElementPtrArray* a, AstConElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -686,7 +682,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ConditionPtrArray* a, AstRuleApplicabilityCondition*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -700,7 +696,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(MainAliasPtrArray* a, ASObjectsAPI.MainAlias*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -752,7 +748,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(AstModelerPtrArray* a, AstModeler*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -762,7 +758,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(IntArray* a, int** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -772,7 +768,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ConnectionHoleFeaturePtrArray* a, ASObjectsAPI.ConnectionHoleFeature*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -782,7 +778,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ConstructionElementPtrArray* a, ASObjectsAPI.ConstructionElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -792,7 +788,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(BuildingStructureObjectPtrArray* a, ASObjectsAPI.BuildingStructureObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -802,7 +798,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(BuildingStructureItemPtrArray* a, ASObjectsAPI.BuildingStructureItem*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -812,7 +808,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(TreeObjectDataPtrArray* a, ASObjectsAPI.BuildingStructureTreeObjectData*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -822,7 +818,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(OpenDatabasePtrArray* a, ASObjectsAPI.OpenDatabase*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -832,7 +828,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(DocumentPtrArray* a, ASObjectsAPI.Document*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -842,7 +838,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(LevelObjectPtrArray* a, ASObjectsAPI.LevelObject*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -852,7 +848,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(WorkingPlanePtrArray* a, ASObjectsAPI.WorkingPlane*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -866,7 +862,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record55Array* a, OpaqueRecord55** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -886,7 +882,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(Record55PtrArray* a, OpaqueRecord55*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -966,7 +962,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(EffortPtrArray* a, ASObjectsAPI.Effort*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -976,7 +972,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(LongArray* a, long** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 
@@ -986,7 +982,7 @@ internal partial class Module1
 
   internal static unsafe void DeallocateArray(ActiveConstructionElementPtrArray* a, ASObjectsAPI.ActiveConstructionElement*** curArray, int numElements)
   {
-    if ((IntPtr) *(long*) curArray != IntPtr.Zero)
+    if ((IntPtr) (*(long*) curArray) != IntPtr.Zero)
       Module1.dfd((byte**) curArray);
   }
 

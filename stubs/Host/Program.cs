@@ -1,7 +1,7 @@
 // Stand-in for the CAD host program. It reads every *.addin manifest in its folder, starts each
 // application add-in, then runs the commands typed on standard input, one a line:
 // new | open FILE | save FILE | import FILE | buttons | run NAME | set ID NAME VALUE | translate FILE | print |
-// idle | options [DISCIPLINE...] | quit.
+// link NAME | update | idle | options [DISCIPLINE...] | view ID | quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +22,7 @@ namespace Host
         private readonly UIApplication uiApplication;
         private readonly List<object> applications = new List<object>();
         private readonly Dictionary<string, Type> commands = new Dictionary<string, Type>();
+        private readonly List<ExternalDataInstance> links = new List<ExternalDataInstance>();
         private int untitled;
 
         private Program()
@@ -126,12 +127,24 @@ namespace Host
                     case "print":
                         Print();
                         break;
+                    case "link":
+                        Link(argument);
+                        break;
+                    case "update":
+                        UpdateLinks();
+                        break;
                     case "idle":
+                        // The host's own message loop: the add-ins' open windows handle their pending messages first.
+                        if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
                         uiControlledApplication.RaiseIdling(uiApplication);
+                        RunDispatched();
                         ExternalEvent.RunRaised(uiApplication);
                         break;
                     case "options":
                         OptionsDialog(argument);
+                        break;
+                    case "view":
+                        ActivateView(argument);
                         break;
                     case "quit":
                         return false;
@@ -152,7 +165,26 @@ namespace Host
             View previous = ActiveDocument == null ? null : new View(ActiveDocument);
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
-            uiControlledApplication.RaiseViewActivated(uiApplication, previous, new View(document));
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, document.ActiveView = new View(document));
+        }
+
+        /// <summary>"ID": makes the view element ID of the active document its active view.</summary>
+        private void ActivateView(string id)
+        {
+            View view = int.TryParse(id, out int number) ? ActiveDocument?.GetElement(new ElementId(number)) as View : null;
+            if (view == null) throw new ArgumentException("usage: view ID, with the id of a view of the active document");
+            View previous = uiApplication.ActiveUIDocument.ActiveView;
+            uiApplication.ActiveUIDocument.ActiveView = view;
+            Console.WriteLine("view " + view.Title + " (" + view.ViewType + ")");
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, view);
+        }
+
+        /// <summary>Runs the work that other threads handed to the main thread's dispatcher.</summary>
+        private static void RunDispatched()
+        {
+            var frame = new System.Windows.Threading.DispatcherFrame();
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => frame.Continue = false));
+            System.Windows.Threading.Dispatcher.PushFrame(frame);
         }
 
         /// <summary>"ID NAME VALUE": sets a property of an element of the active document in a transaction.</summary>
@@ -209,6 +241,63 @@ namespace Host
                 transaction.Commit();
             }
             Console.WriteLine("document " + ActiveDocument.Title + " (" + ActiveDocument.Elements.Count() + " elements)");
+        }
+
+        private static IEnumerable<IExternalDataTypeServer> ExternalDataTypeServers()
+        {
+            var service = ExternalServiceRegistry.GetService(ExternalServices.BuiltInExternalServices.ExternalDataTypeService);
+            return service.GetRegisteredServerIds().Select(service.GetServer).OfType<IExternalDataTypeServer>();
+        }
+
+        /// <summary>"NAME": the external data type server of this name links data into the active document; the host
+        /// places it by its outline and draws it.</summary>
+        private void Link(string name)
+        {
+            if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
+            IExternalDataTypeServer server = ExternalDataTypeServers().FirstOrDefault(s => s.GetName() == name)
+                ?? throw new ArgumentException("no external data type server named " + name);
+            ExternalDataInstance data = server.AddData(ActiveDocument);
+            if (data == null)
+            {
+                Console.WriteLine("nothing linked");
+                return;
+            }
+            links.Add(data);
+            PrintLink("linked", server, data);
+            var view = new View(ActiveDocument);
+            Outline outline = server.GetOutline(ActiveDocument, view, data);
+            Console.WriteLine(outline == null ? "no outline" : "outline (" + Format(outline.MinimumPoint) + ") - (" + Format(outline.MaximumPoint) + ")");
+            server.Draw(ActiveDocument, view, DisplayStyle.Shading, data);
+        }
+
+        /// <summary>Asks the server of each link for a newer version and takes it in the link's place.</summary>
+        private void UpdateLinks()
+        {
+            for (int i = 0; i < links.Count; i++)
+            {
+                IExternalDataTypeServer server = ExternalDataTypeServers().First(s => s.GetServerId() == links[i].ServerId);
+                ExternalDataInstance newer = server.GetLatestVersion(links[i]);
+                if (newer == null)
+                {
+                    Console.WriteLine("up to date: " + links[i].DisplayName);
+                    continue;
+                }
+                links[i] = newer;
+                PrintLink("updated", server, newer);
+            }
+        }
+
+        /// <summary>A link's name, its data source and its columns as its server names them.</summary>
+        private static void PrintLink(string what, IExternalDataTypeServer server, ExternalDataInstance data)
+        {
+            var properties = data.GetPropertiesInformation();
+            Console.WriteLine(what + " " + data.DisplayName + ": " + data.DataSource);
+            Console.WriteLine("  " + string.Join(" | ", server.GetTypePropertiesNames().Select(c => c.DisplayName + ": " + (properties.TryGetValue(c.KeyName, out string value) ? value : ""))));
+        }
+
+        private static string Format(XYZ point)
+        {
+            return string.Join(", ", new[] { point.X, point.Y, point.Z }.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)));
         }
 
         private void Run(string name)

@@ -2,14 +2,13 @@ using System;
 
 using Autodesk.AdvanceSteel.Geometry;                       // tol
 using Autodesk.AdvanceSteel.CADAccess;            // FilerObject
-using Autodesk.AdvanceSteel.DotNetRoots.Extension;
 using Autodesk.AdvanceSteel.Modeler;
 
 namespace Autodesk.AdvanceSteel.Modelling
 {
     // StraightBeam.
     // =============================================================================
-    public  class StraightBeam : Beam
+    public partial class StraightBeam : Beam
     // =============================================================================
     {
         // Overrides.

@@ -4,7 +4,6 @@ using System.Runtime.ExceptionServices;
 
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.CADLink.Database;
-using Autodesk.AdvanceSteel.CADLink.Geometry;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Geometry;
@@ -14,7 +13,7 @@ namespace Autodesk.AdvanceSteel.StructuralAnalysis
   /// <summary>
   /// Managed class representing a connection between two member... 
   /// </summary>
-  public class Node : PassiveConstructionObject
+  public partial class Node : PassiveConstructionObject
   {
     /// <summary>
     /// Status falls back to NodeUnknownStatus when no native object is attached.

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.ApplicationServices
     public enum LanguageType
     {
         English_USA, German, Spanish, French, Italian, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian,
-        Czech, Polish, Brazilian_Portuguese, English_GB
+        Czech, Polish, Brazilian_Portuguese, English_GB, Dutch, Hungarian
     }
 
     public partial class ControlledApplication
@@ -41,6 +41,10 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The usage-analytics session id; the stand-in runs no analytics session, so it is empty.</summary>
         public string GetAdpSessionId() { return ""; }
 
+        /// <summary>The host's language, as the controlled application gives it.</summary>
+        public LanguageType Language =>
+            Enum.TryParse(Environment.GetEnvironmentVariable("HOST_LANGUAGE"), out LanguageType language) ? language : LanguageType.English_USA;
+
         /// <summary>The stand-in keeps no journal file: a comment is printed.</summary>
         public void WriteJournalComment(string comment, bool timeStamp) { System.Console.WriteLine("[journal] " + comment); }
 
@@ -53,6 +57,9 @@ namespace Autodesk.Revit.ApplicationServices
         }
 
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
+
+        /// <summary>The documents open in the session: the stand-in closes none, so every document made so far.</summary>
+        public DocumentSet Documents => new DocumentSet(Document.SessionCount);
     }
 }
 

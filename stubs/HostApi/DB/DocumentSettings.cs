@@ -30,10 +30,4 @@ namespace Autodesk.Revit.DB
     {
         public DocumentSettings Settings => new DocumentSettings(this);
     }
-
-    public partial class Element
-    {
-        /// <summary>The parameter of the name: the property of that name.</summary>
-        public Parameter LookupParameter(string name) { return Properties.ContainsKey(name) ? new Parameter(this, name) : null; }
-    }
 }

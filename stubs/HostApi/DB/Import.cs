@@ -24,6 +24,7 @@ namespace Autodesk.Revit.DB
     {
         public bool ImportLevels { get; set; } = true;
         public bool CreateMassfloors { get; set; }
+        public XYZ ReferencePoint { get; set; }
     }
 
     public enum DirectShapeCreationMode { kMultipleDirectShapesByLayer }
@@ -66,7 +67,10 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        public View ActiveView => new View(this);
+        internal View activeView;
+
+        /// <summary>The view that the host program shows the document in.</summary>
+        public View ActiveView { get => activeView ?? new View(this); set => activeView = value; }
 
         public ElementId Import(string file, AXMImportOptions options, View view)
         {

@@ -7,16 +7,25 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInCategory { OST_Lines = -2000051, OST_Mass = -2003400,
-        OST_Walls = -2000011, OST_Floors = -2000032, OST_StructuralFoundation = -2001300, OST_StructuralFraming = -2001320,
-        OST_StructuralColumns = -2001330, OST_ColumnAnalytical = -2005201, OST_BeamAnalytical = -2005202,
+    public enum BuiltInCategory
+    {
+        OST_Walls = -2000011,
+        OST_Floors = -2000032,
+        OST_Lines = -2000051,
+        OST_StructuralFoundation = -2001300,
+        OST_IsolatedFoundations = -2001301,
+        OST_StructuralFraming = -2001320,
+        OST_StructuralColumns = -2001330,
+        OST_Mass = -2003400,
+        OST_ColumnAnalytical = -2005201, OST_BeamAnalytical = -2005202,
         OST_BraceAnalytical = -2005203, OST_WallAnalytical = -2005204, OST_FloorAnalytical = -2005205,
         OST_FoundationSlabAnalytical = -2005206, OST_IsolatedFoundationAnalytical = -2005207,
         OST_WallFoundationAnalytical = -2005208, OST_AnalyticalSurface = -2005209, OST_AnalyticalPanel = -2005210,
         OST_BoundaryConditions = -2005211, OST_StructuralFramingOther = -2001327, OST_StructuralBeamSystem = -2001312,
         OST_AnalyticalCurvesLocalCoordinateSystems = -2005212, OST_AnalyticalCurvesGlobalCoordinateSystems = -2005213,
         OST_AnalyticalCurvesProjectedToLocalCoordinateSystems = -2005214, OST_StructuralFramingLocalCoordinateSystems = -2005215,
-        OST_StructuralFramingGlobalCoordinateSystems = -2005216, OST_StructuralFramingProjectedToAlignedLocalCoordinateSystems = -2005217 }
+        OST_StructuralFramingGlobalCoordinateSystems = -2005216, OST_StructuralFramingProjectedToAlignedLocalCoordinateSystems = -2005217,
+    }
 
     public class Category
     {
@@ -52,6 +61,9 @@ namespace Autodesk.Revit.DB
         public Category Category => Properties.TryGetValue("Category", out var id) && id != null ? new Category(new ElementId(Convert.ToInt32(id))) : null;
 
         public Parameter get_Parameter(BuiltInParameter parameterId) { return new Parameter(this, ((int)parameterId).ToString()); }
+
+        /// <summary>The parameter of that name: the property named so.</summary>
+        public Parameter LookupParameter(string name) { return new Parameter(this, name); }
 
         public ElementId GetTypeId() { return IdProperty("TypeId"); }
 

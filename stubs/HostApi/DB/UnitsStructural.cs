@@ -19,7 +19,6 @@ namespace Autodesk.Revit.DB
     {
         public static ForgeTypeId Centimeters => new ForgeTypeId("unit:centimeters");
         public static ForgeTypeId Decimeters => new ForgeTypeId("unit:decimeters");
-        public static ForgeTypeId Millimeters => new ForgeTypeId("unit:millimeters");
         public static ForgeTypeId Inches => new ForgeTypeId("unit:inches");
         public static ForgeTypeId FractionalInches => new ForgeTypeId("unit:fractionalInches");
         public static ForgeTypeId MetersCentimeters => new ForgeTypeId("unit:metersCentimeters");
@@ -34,7 +33,6 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId MeganewtonsPerMeter => new ForgeTypeId("unit:meganewtonsPerMeter");
         public static ForgeTypeId KipsPerInch => new ForgeTypeId("unit:kipsPerInch");
         public static ForgeTypeId PoundsForcePerFoot => new ForgeTypeId("unit:poundsForcePerFoot");
-        public static ForgeTypeId KilogramsForcePerMeter => new ForgeTypeId("unit:kilogramsForcePerMeter");
         public static ForgeTypeId TonnesForcePerMeter => new ForgeTypeId("unit:tonnesForcePerMeter");
         public static ForgeTypeId Pascals => new ForgeTypeId("unit:pascals");
         public static ForgeTypeId Kilopascals => new ForgeTypeId("unit:kilopascals");
@@ -67,14 +65,12 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId KilogramForceMetersPerMeter => new ForgeTypeId("unit:kilogramForceMetersPerMeter");
         public static ForgeTypeId TonneForceMetersPerMeter => new ForgeTypeId("unit:tonneForceMetersPerMeter");
         public static ForgeTypeId PoundForceFeetPerFoot => new ForgeTypeId("unit:poundForceFeetPerFoot");
-        public static ForgeTypeId Degrees => new ForgeTypeId("unit:degrees");
         public static ForgeTypeId DegreesMinutes => new ForgeTypeId("unit:degreesMinutes");
         public static ForgeTypeId Gradians => new ForgeTypeId("unit:gradians");
         public static ForgeTypeId Acres => new ForgeTypeId("unit:acres");
         public static ForgeTypeId Hectares => new ForgeTypeId("unit:hectares");
         public static ForgeTypeId CubicMeters => new ForgeTypeId("unit:cubicMeters");
         public static ForgeTypeId CubicCentimeters => new ForgeTypeId("unit:cubicCentimeters");
-        public static ForgeTypeId CubicMillimeters => new ForgeTypeId("unit:cubicMillimeters");
         public static ForgeTypeId CubicFeet => new ForgeTypeId("unit:cubicFeet");
         public static ForgeTypeId CubicInches => new ForgeTypeId("unit:cubicInches");
         public static ForgeTypeId CubicYards => new ForgeTypeId("unit:cubicYards");
@@ -106,7 +102,7 @@ namespace Autodesk.Revit.DB
         {
             Add(UnitTypeId.Centimeters, 0.01 / Foot, new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId });
             Add(UnitTypeId.Decimeters, 0.1 / Foot, new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId });
-            Add(UnitTypeId.Millimeters, 0.001 / Foot, new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId });
+            measures[UnitTypeId.Millimeters.TypeId] = new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId };
             Add(UnitTypeId.Inches, 1 / 12.0, new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId });
             Add(UnitTypeId.FractionalInches, 1 / 12.0, new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId });
             Add(UnitTypeId.MetersCentimeters, 1 / Foot, new[] { SpecTypeId.Length.TypeId, SpecTypeId.Displacement.TypeId });
@@ -121,7 +117,7 @@ namespace Autodesk.Revit.DB
             Add(UnitTypeId.MeganewtonsPerMeter, 1e6 * Newton * Foot, new[] { SpecTypeId.LinearForce.TypeId });
             Add(UnitTypeId.KipsPerInch, 12 * Kip, new[] { SpecTypeId.LinearForce.TypeId });
             Add(UnitTypeId.PoundsForcePerFoot, PoundForce, new[] { SpecTypeId.LinearForce.TypeId });
-            Add(UnitTypeId.KilogramsForcePerMeter, KilogramForce * Foot, new[] { SpecTypeId.LinearForce.TypeId });
+            measures[UnitTypeId.KilogramsForcePerMeter.TypeId] = new[] { SpecTypeId.LinearForce.TypeId };
             Add(UnitTypeId.TonnesForcePerMeter, 1e3 * KilogramForce * Foot, new[] { SpecTypeId.LinearForce.TypeId });
             Add(UnitTypeId.Pascals, Newton * Foot * Foot, new[] { SpecTypeId.Stress.TypeId, SpecTypeId.AreaForce.TypeId });
             Add(UnitTypeId.Kilopascals, 1e3 * Newton * Foot * Foot, new[] { SpecTypeId.Stress.TypeId, SpecTypeId.AreaForce.TypeId });
@@ -154,14 +150,14 @@ namespace Autodesk.Revit.DB
             Add(UnitTypeId.KilogramForceMetersPerMeter, KilogramForce, new[] { SpecTypeId.LinearMoment.TypeId });
             Add(UnitTypeId.TonneForceMetersPerMeter, 1e3 * KilogramForce, new[] { SpecTypeId.LinearMoment.TypeId });
             Add(UnitTypeId.PoundForceFeetPerFoot, PoundForce, new[] { SpecTypeId.LinearMoment.TypeId });
-            Add(UnitTypeId.Degrees, Math.PI / 180, new[] { SpecTypeId.Angle.TypeId, SpecTypeId.Rotation.TypeId });
+            measures[UnitTypeId.Degrees.TypeId] = new[] { SpecTypeId.Angle.TypeId, SpecTypeId.Rotation.TypeId };
             Add(UnitTypeId.DegreesMinutes, Math.PI / 180, new[] { SpecTypeId.Angle.TypeId, SpecTypeId.Rotation.TypeId });
             Add(UnitTypeId.Gradians, Math.PI / 200, new[] { SpecTypeId.Angle.TypeId, SpecTypeId.Rotation.TypeId });
             Add(UnitTypeId.Acres, 43560, new[] { SpecTypeId.Area.TypeId, SpecTypeId.ReinforcementArea.TypeId });
             Add(UnitTypeId.Hectares, 1e4 / (Foot * Foot), new[] { SpecTypeId.Area.TypeId, SpecTypeId.ReinforcementArea.TypeId });
             Add(UnitTypeId.CubicMeters, 1 / (Foot * Foot * Foot), new[] { SpecTypeId.Volume.TypeId });
             Add(UnitTypeId.CubicCentimeters, 1e-6 / (Foot * Foot * Foot), new[] { SpecTypeId.Volume.TypeId });
-            Add(UnitTypeId.CubicMillimeters, 1e-9 / (Foot * Foot * Foot), new[] { SpecTypeId.Volume.TypeId });
+            measures[UnitTypeId.CubicMillimeters.TypeId] = new[] { SpecTypeId.Volume.TypeId };
             Add(UnitTypeId.CubicFeet, 1, new[] { SpecTypeId.Volume.TypeId });
             Add(UnitTypeId.CubicInches, 1 / 1728.0, new[] { SpecTypeId.Volume.TypeId });
             Add(UnitTypeId.CubicYards, 27, new[] { SpecTypeId.Volume.TypeId });

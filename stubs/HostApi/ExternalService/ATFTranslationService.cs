@@ -59,6 +59,7 @@ namespace Autodesk.Revit.DB.ExternalService
         static ExternalServiceRegistry()
         {
             services[Guid.NewGuid()] = new SingleServerService(new ATFTranslationService());
+            services[Guid.NewGuid()] = new SingleServerService(new ExternalDataTypeService());
         }
 
         /// <summary>Executes the translation service on its active server; false without one.</summary>

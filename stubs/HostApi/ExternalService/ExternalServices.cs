@@ -13,6 +13,8 @@ namespace Autodesk.Revit.DB.ExternalService
             public static readonly ExternalServiceId AXMImporterService = new ExternalServiceId(new Guid("3c7e6a1e-8f0d-4f7b-9b53-2a7d5c1e0a11"));
 
             public static readonly ExternalServiceId ATFTranslationService = new ExternalServiceId(new Guid("bbdce684-ec1e-4fac-b96a-737a6ff956bf"));
+
+            public static readonly ExternalServiceId ExternalDataTypeService = new ExternalServiceId(new Guid("8d1a2c4e-5b7f-4e0a-9c3d-2f6e8a1b7c90"));
         }
     }
 
@@ -77,6 +79,10 @@ namespace Autodesk.Revit.DB.ExternalService
             if (servers.Any(s => s.GetServerId() == server.GetServerId())) throw new ArgumentException("The server is already added.");
             servers.Add(server);
         }
+
+        public IList<Guid> GetRegisteredServerIds() { return servers.Select(s => s.GetServerId()).ToList(); }
+
+        public IExternalServer GetServer(Guid serverId) { return servers.FirstOrDefault(s => s.GetServerId() == serverId); }
     }
 
     public class MultiServerService : ExternalService

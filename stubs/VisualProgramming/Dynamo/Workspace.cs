@@ -31,7 +31,7 @@ namespace Dynamo.Graph.Workspaces
         public NodeModel End { get; set; }
     }
 
-    public class WorkspaceModel
+    public partial class WorkspaceModel : IWorkspaceModel
     {
         private readonly List<NodeModel> nodes = new List<NodeModel>();
         private readonly List<ConnectorModel> connectors = new List<ConnectorModel>();
@@ -58,7 +58,12 @@ namespace Dynamo.Graph.Workspaces
         /// <summary>Opens a graph file; a node of a type the stand-in lacks is kept as a dummy node.</summary>
         public static HomeWorkspaceModel Load(string path, CustomNodeManager customNodeManager)
         {
-            var json = JObject.Parse(File.ReadAllText(path));
+            return Load(JObject.Parse(File.ReadAllText(path)), path, customNodeManager);
+        }
+
+        /// <summary>Opens a graph given as JSON; path names it where the graph has no name.</summary>
+        internal static HomeWorkspaceModel Load(JObject json, string path, CustomNodeManager customNodeManager)
+        {
             var workspace = new HomeWorkspaceModel { FileName = path, Name = (string)json["Name"] ?? Path.GetFileNameWithoutExtension(path) };
             if (Guid.TryParse((string)json["Uuid"], out Guid uuid)) workspace.Guid = uuid;
             foreach (JObject item in (JArray)json["Nodes"] ?? new JArray())
@@ -112,7 +117,10 @@ namespace Dynamo.Graph.Workspaces
             UpdateStates();
             var done = new HashSet<NodeModel>();
             foreach (NodeModel node in Nodes) Evaluate(node, done, new HashSet<NodeModel>());
+            EvaluationCompleted?.Invoke(this, EventArgs.Empty);
         }
+
+        public event EventHandler EvaluationCompleted;
 
         private object Evaluate(NodeModel node, HashSet<NodeModel> done, HashSet<NodeModel> path)
         {
@@ -230,6 +238,7 @@ namespace Dynamo.Logging
     /// <summary>The log that the workspace converters take; the player hands them none.</summary>
     public interface ILogger
     {
+        void Log(string tag, string message);
     }
 }
 

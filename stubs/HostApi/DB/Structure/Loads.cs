@@ -70,9 +70,10 @@ namespace Autodesk.Revit.DB.Structure
         /// <summary>A reference to this element's geometry that the selector picks.</summary>
         public Reference GetReference(AnalyticalModelSelector selector) { return new Reference(Id); }
 
-        /// <summary>Its geometry: its curve, with a reference to it when asked.</summary>
-        public GeometryElement get_Geometry(Options options)
+        /// <summary>Its geometry (when it is a model element): its curve, with a reference to it when asked.</summary>
+        public new GeometryElement get_Geometry(Options options)
         {
+            if (base.get_Geometry(options) == null) return null;
             Curve curve = GetCurve();
             if (curve != null && options.ComputeReferences) curve.Reference = new Reference(Id);
             return new GeometryElement(curve == null ? new GeometryObject[0] : new GeometryObject[] { curve });
