@@ -10,15 +10,8 @@ namespace Autodesk.Revit.DB
         STRUCTURAL_ANALYTICAL_MODEL_END_FORCE_X, STRUCTURAL_ANALYTICAL_MODEL_END_FORCE_Y, STRUCTURAL_ANALYTICAL_MODEL_END_FORCE_Z,
         STRUCTURAL_ANALYTICAL_MODEL_END_MOMENT_X, STRUCTURAL_ANALYTICAL_MODEL_END_MOMENT_Y, STRUCTURAL_ANALYTICAL_MODEL_END_MOMENT_Z,
         INVALID = -1,
-        VIEW_PLAN_ASSOCIATED_LEVEL_ELEVATION = -1005190
-    }
-}
-
-namespace Autodesk.Revit.DB.Analysis
-{
-    /// <summary>The analysis namespace (results display); nothing of it is called yet.</summary>
-    internal static class AnalysisNamespace
-    {
+        VIEW_PLAN_ASSOCIATED_LEVEL_ELEVATION = -1005190,
+        STRUCTURAL_BEND_DIR_ANGLE = -1133700
     }
 }
 

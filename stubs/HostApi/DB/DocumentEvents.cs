@@ -48,7 +48,7 @@ namespace Autodesk.Revit.DB
     {
     }
 
-    public class FamilyInstance : Element
+    public partial class FamilyInstance : Element
     {
     }
 

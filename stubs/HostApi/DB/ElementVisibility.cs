@@ -1,15 +1,8 @@
 // Stand-in for the host API: an element's geometry and whether a view shows it. The stand-in's model holds no
-// shapes: an element with a category (a model element) has geometry, an empty GeometryElement, and can be hidden.
+// shapes: an element with a category (a model element) has geometry, an empty GeometryElement (Faces.cs), and can be
+// hidden.
 namespace Autodesk.Revit.DB
 {
-    public class Options
-    {
-    }
-
-    public class GeometryElement
-    {
-    }
-
     public partial class Element
     {
         /// <summary>False once the element has left its document.</summary>
@@ -17,7 +10,7 @@ namespace Autodesk.Revit.DB
 
         public GeometryElement get_Geometry(Options options)
         {
-            return Category != null ? new GeometryElement() : null;
+            return Category != null ? new GeometryElement(new GeometryObject[0]) : null;
         }
 
         public bool CanBeHidden(View view)

@@ -17,6 +17,14 @@ namespace Autodesk.Revit.DB
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
         OST_Mass = -2003400,
+        OST_ColumnAnalytical = -2005201, OST_BeamAnalytical = -2005202,
+        OST_BraceAnalytical = -2005203, OST_WallAnalytical = -2005204, OST_FloorAnalytical = -2005205,
+        OST_FoundationSlabAnalytical = -2005206, OST_IsolatedFoundationAnalytical = -2005207,
+        OST_WallFoundationAnalytical = -2005208, OST_AnalyticalSurface = -2005209, OST_AnalyticalPanel = -2005210,
+        OST_BoundaryConditions = -2005211, OST_StructuralFramingOther = -2001327, OST_StructuralBeamSystem = -2001312,
+        OST_AnalyticalCurvesLocalCoordinateSystems = -2005212, OST_AnalyticalCurvesGlobalCoordinateSystems = -2005213,
+        OST_AnalyticalCurvesProjectedToLocalCoordinateSystems = -2005214, OST_StructuralFramingLocalCoordinateSystems = -2005215,
+        OST_StructuralFramingGlobalCoordinateSystems = -2005216, OST_StructuralFramingProjectedToAlignedLocalCoordinateSystems = -2005217,
     }
 
     public class Category
@@ -37,6 +45,11 @@ namespace Autodesk.Revit.DB
         public double AsDouble() { return element.Properties.TryGetValue(name, out var v) && v != null ? Convert.ToDouble(v) : 0.0; }
 
         public string AsString() { return element.Properties.TryGetValue(name, out var v) ? v as string : null; }
+
+        public bool HasValue => element.Properties.TryGetValue(name, out var v) && v != null;
+
+        /// <summary>Double for a number, String for a text, None otherwise.</summary>
+        public StorageType StorageType => !element.Properties.TryGetValue(name, out var v) ? StorageType.None : v is string ? StorageType.String : v is double || v is long || v is int ? StorageType.Double : StorageType.None;
 
         public bool Set(double value) { element.Properties[name] = value; return true; }
 

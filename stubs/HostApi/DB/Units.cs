@@ -29,7 +29,7 @@ namespace Autodesk.Revit.DB
         public static bool operator !=(ForgeTypeId a, ForgeTypeId b) { return !(a == b); }
     }
 
-    public static class SpecTypeId
+    public static partial class SpecTypeId
     {
         public static ForgeTypeId Length => new ForgeTypeId("spec:length");
         public static ForgeTypeId Area => new ForgeTypeId("spec:area");
@@ -45,7 +45,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Stationing => new ForgeTypeId("spec:stationing");
     }
 
-    public static class UnitTypeId
+    public static partial class UnitTypeId
     {
         public static ForgeTypeId Custom => new ForgeTypeId("unit:custom");
         public static ForgeTypeId Meters => new ForgeTypeId("unit:meters");
@@ -57,8 +57,6 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Degrees => new ForgeTypeId("unit:degrees");
         public static ForgeTypeId Newtons => new ForgeTypeId("unit:newtons");
         public static ForgeTypeId Kips => new ForgeTypeId("unit:kips");
-        public static ForgeTypeId Kilonewtons => new ForgeTypeId("unit:kilonewtons");
-        public static ForgeTypeId KilonewtonMeters => new ForgeTypeId("unit:kilonewtonMeters");
         public static ForgeTypeId NewtonMeters => new ForgeTypeId("unit:newtonMeters");
         public static ForgeTypeId KipFeet => new ForgeTypeId("unit:kipFeet");
         public static ForgeTypeId NewtonMetersPerMeter => new ForgeTypeId("unit:newtonMetersPerMeter");
@@ -79,7 +77,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId SquareInchesPerFoot => new ForgeTypeId("unit:squareInchesPerFoot");
     }
 
-    public static class UnitUtils
+    public static partial class UnitUtils
     {
         private const double Foot = 0.3048, Newton = 1 / Foot, Kip = 4448.2216152605 * Newton;
 
@@ -95,8 +93,6 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.Degrees.TypeId, Math.PI / 180 },
             { UnitTypeId.Newtons.TypeId, Newton },
             { UnitTypeId.Kips.TypeId, Kip },
-            { UnitTypeId.Kilonewtons.TypeId, 1000 * Newton },
-            { UnitTypeId.KilonewtonMeters.TypeId, 1000 * Newton / Foot },
             { UnitTypeId.NewtonMeters.TypeId, Newton / Foot },
             { UnitTypeId.KipFeet.TypeId, Kip },
             { UnitTypeId.NewtonMetersPerMeter.TypeId, Newton },

@@ -51,10 +51,6 @@ namespace Autodesk.Revit.DB.Structure
     {
     }
 
-    public class BoundaryConditions : Element
-    {
-    }
-
     public class AnalyticalModel : Element
     {
         /// <summary>The stand-in's analytical elements carry no local coordinate system of their own.</summary>
@@ -62,6 +58,38 @@ namespace Autodesk.Revit.DB.Structure
 
         /// <summary>Enabled unless its "Enabled" property is false.</summary>
         public bool IsEnabled() { return !Properties.TryGetValue("Enabled", out var enabled) || !Equals(enabled, false); }
+
+        /// <summary>The element whose analytical element this is (it names this one in "AnalyticalModel").</summary>
+        public ElementId GetElementId()
+        {
+            return Document?.Elements.FirstOrDefault(e => e.Properties.TryGetValue("AnalyticalModel", out var id) && id != null && Convert.ToInt32(id) == Id.IntegerValue)?.Id ?? ElementId.InvalidElementId;
+        }
+
+        /// <summary>Whether it has one curve (the stand-in's analytical elements have one line or none).</summary>
+        public bool IsSingleCurve() { return GetCurves(AnalyticalCurveType.RawCurves).Count == 1; }
+
+        public Curve GetCurve() { return GetCurves(AnalyticalCurveType.RawCurves).FirstOrDefault(); }
+
+        /// <summary>A reference to this element's geometry that the selector picks.</summary>
+        public Reference GetReference(AnalyticalModelSelector selector) { return new Reference(Id); }
+
+        /// <summary>Its geometry (when it is a model element): its curve, with a reference to it when asked.</summary>
+        public new GeometryElement get_Geometry(Options options)
+        {
+            if (base.get_Geometry(options) == null) return null;
+            Curve curve = GetCurve();
+            if (curve != null && options.ComputeReferences) curve.Reference = new Reference(Id);
+            return new GeometryElement(curve == null ? new GeometryObject[0] : new GeometryObject[] { curve });
+        }
+
+        /// <summary>Its curve: a line from the six coordinates (feet) of its "Curve" property, [x1, y1, z1, x2, y2, z2].</summary>
+        public IList<Curve> GetCurves(AnalyticalCurveType curveType)
+        {
+            var curves = new List<Curve>();
+            if (Properties.TryGetValue("Curve", out var c) && c is JArray a && a.Count == 6)
+                curves.Add(Line.CreateBound(new XYZ((double)a[0], (double)a[1], (double)a[2]), new XYZ((double)a[3], (double)a[4], (double)a[5])));
+            return curves;
+        }
     }
 }
 
