@@ -64,13 +64,13 @@ namespace Tests
             var viewModel = new ViewSheetSetViewModel(doc, data);
 
             // By view type, then by title; the template cannot be printed.
-            Assert.Equal(new[] { "Level 1", "Level 2", "South", "{3D}", "A101 - Plans" }, Titles(viewModel.PrintableViews));
+            Assert.Equal(new[] { "Floor Plan: Level 1", "Floor Plan: Level 2", "Elevation: South", "3D View: {3D}", "Sheet: A101 - Plans" }, Titles(viewModel.PrintableViews));
             Assert.Equal(new[] { "Everything", "In-Session", "Plans" }, viewModel.ViewSheetSets.Select(s => s.Name));
             Assert.Equal(new[] { 4 }, viewModel.ViewSheetSets.Single(s => s.InSession).ViewIds);
             Assert.Equal("Plans", viewModel.CurrentViewSheetSetEntity.Name);
             // A set with views opens with its unchecked views hidden.
             Assert.True(viewModel.HideUnCheckedViews);
-            Assert.Equal(new[] { "Level 1", "Level 2", "A101 - Plans" }, Titles(viewModel.PrintableViews.Where(v => v.Visible)));
+            Assert.Equal(new[] { "Floor Plan: Level 1", "Floor Plan: Level 2", "Sheet: A101 - Plans" }, Titles(viewModel.PrintableViews.Where(v => v.Visible)));
             Assert.Equal(3, viewModel.IncludeViewCountInCurrentView);
             Assert.True(viewModel.IncludeAllAnyNoneVisibleView);
 
@@ -95,7 +95,7 @@ namespace Tests
             Assert.Null(viewModel.IncludeAllAnyNoneVisibleView);
 
             viewModel.ViewFilterItems.Single(f => f.ViewFilterType == ViewFilterType.Show2DViews).IsChecked = false;
-            Assert.Equal(new[] { "{3D}", "A101 - Plans" }, Titles(viewModel.PrintableViews.Where(v => v.Visible)));
+            Assert.Equal(new[] { "3D View: {3D}", "Sheet: A101 - Plans" }, Titles(viewModel.PrintableViews.Where(v => v.Visible)));
             Assert.Equal("Multiselect", viewModel.Filter);
             viewModel.ShowSheets = false;
             Assert.Equal("3D Views", viewModel.Filter);
@@ -104,7 +104,7 @@ namespace Tests
 
             // Every word, in any order, without case.
             viewModel.SearchString = "1 LEVEL";
-            Assert.Equal(new[] { "Level 1" }, Titles(viewModel.PrintableViews.Where(v => v.Visible)));
+            Assert.Equal(new[] { "Floor Plan: Level 1" }, Titles(viewModel.PrintableViews.Where(v => v.Visible)));
             viewModel.SearchString = "level";
             viewModel.IncludeAllAnyNoneVisibleView = false;
             viewModel.SearchString = "";

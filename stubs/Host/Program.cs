@@ -134,6 +134,8 @@ namespace Host
                         UpdateLinks();
                         break;
                     case "idle":
+                        // The host's own message loop: the add-ins' open windows handle their pending messages first.
+                        if (System.Windows.Forms.Application.OpenForms.Count > 0) System.Windows.Forms.Application.DoEvents();
                         uiControlledApplication.RaiseIdling(uiApplication);
                         RunDispatched();
                         ExternalEvent.RunRaised(uiApplication);
@@ -163,7 +165,7 @@ namespace Host
             View previous = ActiveDocument == null ? null : new View(ActiveDocument);
             uiApplication.ActiveUIDocument = new UIDocument(document);
             Console.WriteLine("document " + document.Title + " (" + document.Elements.Count() + " elements)");
-            uiControlledApplication.RaiseViewActivated(uiApplication, previous, new View(document));
+            uiControlledApplication.RaiseViewActivated(uiApplication, previous, document.ActiveView = new View(document));
         }
 
         /// <summary>"ID": makes the view element ID of the active document its active view.</summary>

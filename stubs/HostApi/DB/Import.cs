@@ -69,7 +69,8 @@ namespace Autodesk.Revit.DB
     {
         internal View activeView;
 
-        public View ActiveView => activeView ?? new View(this);
+        /// <summary>The view that the host program shows the document in.</summary>
+        public View ActiveView { get => activeView ?? new View(this); set => activeView = value; }
 
         public ElementId Import(string file, AXMImportOptions options, View view)
         {

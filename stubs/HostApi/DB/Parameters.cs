@@ -7,7 +7,17 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum BuiltInCategory { OST_Lines = -2000051, OST_Mass = -2003400 }
+    public enum BuiltInCategory
+    {
+        OST_Walls = -2000011,
+        OST_Floors = -2000032,
+        OST_Lines = -2000051,
+        OST_StructuralFoundation = -2001300,
+        OST_IsolatedFoundations = -2001301,
+        OST_StructuralFraming = -2001320,
+        OST_StructuralColumns = -2001330,
+        OST_Mass = -2003400,
+    }
 
     public class Category
     {

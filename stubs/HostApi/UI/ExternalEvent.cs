@@ -34,7 +34,12 @@ namespace Autodesk.Revit.UI
         {
             ExternalEvent[] due;
             lock (raised) { due = raised.ToArray(); raised.Clear(); }
-            foreach (var e in due) e.handler.Execute(app);
+            foreach (var e in due)
+            {
+                // A failing handler is reported, and the other raised events still run.
+                try { e.handler.Execute(app); }
+                catch (System.Exception x) { System.Console.WriteLine("error: " + x.Message); }
+            }
         }
     }
 }

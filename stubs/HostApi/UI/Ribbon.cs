@@ -12,17 +12,6 @@ namespace Autodesk.Revit.UI
     /// <summary>The host's own tabs that add-ins may put panels on.</summary>
     public enum Tab { AddIns, Analyze }
 
-    public enum ContextualHelpType { None, Url }
-
-    public class ContextualHelp
-    {
-        public ContextualHelp(ContextualHelpType helpType, string helpPath) { HelpType = helpType; HelpPath = helpPath; }
-
-        public ContextualHelpType HelpType { get; }
-
-        public string HelpPath { get; }
-    }
-
     public partial class UIApplication
     {
         private readonly Dictionary<string, List<RibbonPanel>> ribbon = Enum.GetNames(typeof(Tab)).ToDictionary(t => t, t => new List<RibbonPanel>());
