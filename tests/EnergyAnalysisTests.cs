@@ -85,7 +85,18 @@ namespace Tests
         }
 
         // Mono cannot open an address in a browser (Process.Start of a URL throws "Cannot find the specified file"),
-        // so the browser start is where a results path ends here.
+        // so the browser start is where a dashboard or results path ends here.
+        [Fact]
+        public void EachDashboardRequestReachesTheBrowserStart()
+        {
+            using (var insight360 = new ShowInsight360())
+            {
+                Assert.Throws<Win32Exception>(() => insight360.Show(42, null));
+                Assert.Throws<Win32Exception>(() => insight360.Show(null, Guid.NewGuid()));
+                Assert.Throws<Win32Exception>(() => insight360.Show(null, null));
+            }
+        }
+
         [Fact]
         public void StoredResultsOpenForTheUserWhoSubmittedThemOnly()
         {
