@@ -269,7 +269,7 @@ namespace ResultsExplorer.Explorer
 
                             // The extremes returned here are the package-wide ones for the
                             // requested load case and type.
-                            resultsPackage.GetLineGraphsExtremes(loadCases, linearResultTypes, ref min, ref max);
+                            resultsPackage.GetLineGraphsExtremes(loadCases, linearResultTypes, out min, out max);
                             if ((int)element1DType >= 1015 && (int)element1DType <= 1023)//conical stress
                             {
                                 // This is the same division by 1,000,000 that is applied to each
@@ -433,7 +433,7 @@ namespace ResultsExplorer.Explorer
                             XYZ max = new XYZ();
                             // min and max are component-wise vectors. Only the component that
                             // matches results.Id is kept.
-                            resultsPackage.GetNodeResultsExtremes(loadCases, nodeResultType, ref min, ref max);
+                            resultsPackage.GetNodeResultsExtremes(loadCases, nodeResultType, out min, out max);
                             SdxResultInfo resInfo = Project_Header.Result[idPhysical];
                             SdxExtreme maxMinResult = SdxExtreme.Create(resInfo);
                             maxMinResult.IdLoadCase = sdxLC.Id;
@@ -890,7 +890,7 @@ namespace ResultsExplorer.Explorer
                             {
                                 double min = 0;
                                 double max = 0;
-                                resultsPackage.GetSurfaceGraphsExtremes(loadCases, list1, ref min, ref max);
+                                resultsPackage.GetSurfaceGraphsExtremes(loadCases, list1, out min, out max);
                                 // Surface type codes 20–24 are divided by 1,000,000 like the bar
                                 // stress types, in both the extremes and each value below.
                                 if ((int)list1[0] >= 20 && (int)list1[0] <= 24)//conical stress
@@ -983,7 +983,7 @@ namespace ResultsExplorer.Explorer
                                     {
                                         double min = 0;
                                         double max = 0;
-                                        resultsPackage.GetSurfaceLineGraphsExtremes(loadCases, new List<SurfaceResultType>() { surfaceLineTypeResultsSdxToResBuilder }, ref min, ref max);
+                                        resultsPackage.GetSurfaceLineGraphsExtremes(loadCases, new List<SurfaceResultType>() { surfaceLineTypeResultsSdxToResBuilder }, out min, out max);
 
                                         SdxExtreme maxMinResult = Project_Header.Result[idPhysical].LoadCaseExtremes[sdxLC.Id];
 
@@ -997,7 +997,7 @@ namespace ResultsExplorer.Explorer
                                 {
                                     double min = 0;
                                     double max = 0;
-                                    resultsPackage.GetSurfaceLineGraphsExtremes(loadCases, new List<SurfaceResultType>() { surfaceLineTypeResultsSdxToResBuilder }, ref min, ref max);
+                                    resultsPackage.GetSurfaceLineGraphsExtremes(loadCases, new List<SurfaceResultType>() { surfaceLineTypeResultsSdxToResBuilder }, out min, out max);
                                     SdxResultInfo resInfo = Project_Header.Result[idPhysical];
                                     SdxExtreme maxMinResult = SdxExtreme.Create(resInfo);
                                     maxMinResult.IdLoadCase = sdxLC.Id;
