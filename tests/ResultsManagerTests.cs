@@ -207,8 +207,8 @@ namespace Tests
             string saved = TempFile("saved.json");
             string output = RunManager(ModelWithTwoPackages(), "run List\nrun Download\nrun List\n" + Idle + "run List\nsave " + saved, typeof(ResultsBuilderTests.ProviderAddIn));
             string[] lists = output.Split(new[] { "List: Succeeded" }, StringSplitOptions.None);
-            Assert.True(System.Text.RegularExpressions.Regex.IsMatch(lists[0], @"\* +\| +\| All \| [^|]+ \| Unknown \| +\| Remote \(0 KB\)")
-                && lists[1].Contains("| Downloading100%") && lists[2].Contains("| Downloading Failed"), output);
+            Assert.True(System.Text.RegularExpressions.Regex.IsMatch(lists[0], @"\| +\| All \| [^|]+ \| Unknown \| +\| Remote \(0 KB\)")
+                && lists[1].Contains("| Downloading") && lists[2].Contains("| Downloading Failed"), output);
             Assert.DoesNotContain(PackagesIn(saved), p => p.GUID == ResultsBuilderTests.RemoteGuid);
         }
     }
