@@ -34,7 +34,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB.Analysis
 {
-    public enum AnalysisMode { ConceptualMasses, BuildingElements, ConceptualMassesAndBuildingElements }
+    public enum AnalysisMode { ConceptualMasses, BuildingElements }
 
     public enum EnergyModelType { SpatialElement, BuildingElement }
 

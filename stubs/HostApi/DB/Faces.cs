@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum SetComparisonResult { Disjoint, Overlap, Subset, Superset, Equal }
+    public enum SetComparisonResult { Disjoint, Overlap, Equal }
 
     public class BoundingBoxUV
     {
