@@ -1,6 +1,8 @@
 // Stand-in for the host API: an element's geometry and whether a view shows it. The stand-in's model holds no
 // shapes: an element with a category (a model element) has geometry, an empty GeometryElement (Faces.cs), and can be
 // hidden.
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
     public partial class Element
@@ -20,7 +22,7 @@ namespace Autodesk.Revit.DB
 
         public bool IsHidden(View view)
         {
-            return view.IsElementHidden(Id);
+            return view.HiddenElements().Contains(Id.IntegerValue);
         }
     }
 }

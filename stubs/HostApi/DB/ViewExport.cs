@@ -34,7 +34,7 @@ namespace Autodesk.Revit.DB
 
         public override bool PassesFilter(Element element)
         {
-            if (element is View || view.HiddenElements().Contains(element.Id.IntegerValue) || (element.OwnerViewId != ElementId.InvalidElementId && element.OwnerViewId != view.Id)) return false;
+            if (element is View || element.IsHidden(view) || (element.OwnerViewId != ElementId.InvalidElementId && element.OwnerViewId != view.Id)) return false;
             return element.Category == null || !view.GetCategoryHidden(element.Category.Id);
         }
     }

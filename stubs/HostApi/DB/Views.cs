@@ -45,11 +45,6 @@ namespace Autodesk.Revit.DB
             Properties["HiddenElements"] = string.Join(",", HiddenElements().Except(elementIds.Select(id => id.IntegerValue)));
         }
 
-        internal bool IsElementHidden(ElementId elementId)
-        {
-            return HiddenElements().Contains(elementId.IntegerValue);
-        }
-
         internal IEnumerable<int> HiddenElements()
         {
             return Properties.TryGetValue("HiddenElements", out var value) && value != null
