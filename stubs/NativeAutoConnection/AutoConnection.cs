@@ -57,7 +57,7 @@ public partial struct AstConnectionZone
 {
 	public enum eZoneId
 	{
-		kUnknown = -1, kStart, kEnd, kLine, kPolyline
+		kUnknown = -1
 	}
 }
 

@@ -38,8 +38,8 @@ public struct OpaqueRecord47 { private long _value; }
 
 public partial struct AstRuleApplicabilityPropertyId
 {
-	public enum eObjects { kBeam = 1 }
-	public enum eLocation { kStart = 1, kEnd = 2, kNotSet = 3 }
+	public enum eObjects { }
+	public enum eLocation { }
 }
 
 internal unsafe partial class Module1

@@ -16,7 +16,7 @@ using RevitServices.Persistence;
 
 namespace Dynamo.Graph
 {
-    public enum SaveContext { File, Copy }
+    public enum SaveContext { Copy }
 }
 
 namespace Dynamo.Graph.Nodes
