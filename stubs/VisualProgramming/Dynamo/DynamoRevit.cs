@@ -58,16 +58,13 @@ namespace Dynamo.Applications
 
         public static RevitDynamoModel RevitDynamoModel { get; private set; }
 
-        /// <summary>The editor's view model and its view extensions, there while the editor is shown.</summary>
-        public static DynamoViewModel RevitDynamoViewModel { get; private set; }
-
+        /// <summary>The editor's view extensions, there while the editor is shown.</summary>
         public static List<IViewExtension> ViewExtensions { get; private set; } = new List<IViewExtension>();
 
         internal static void ShutDownModel()
         {
             foreach (var extension in ViewExtensions) { extension.Shutdown(); extension.Dispose(); }
             ViewExtensions = new List<IViewExtension>();
-            RevitDynamoViewModel = null;
             RevitDynamoModel = null;
             ModelState = RevitDynamoModelState.NotStarted;
         }
@@ -88,8 +85,7 @@ namespace Dynamo.Applications
             {
                 ModelState = RevitDynamoModelState.StartedUI;
                 Console.WriteLine("[visual programming] editor shown");
-                RevitDynamoViewModel = new DynamoViewModel(RevitDynamoModel);
-                ViewExtensions = ViewExtensionLoader.LoadAll(RevitDynamoViewModel);
+                ViewExtensions = ViewExtensionLoader.LoadAll(new DynamoViewModel(RevitDynamoModel));
             }
 
             try
