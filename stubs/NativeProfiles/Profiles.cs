@@ -48,8 +48,7 @@ public unsafe partial struct AstProfType
 {
 	public enum eProfType
 	{
-		C, CEx, F, H, I, IAsym, KTR, LA, LZ, PSF, PSFAsym, R, Rail, S, Sigma, T, TR, U, UltraBeam, UltraZED, W, Z, ZG, ZK,
-		ZP, ZRH, ZTG, ZTH, ZUni, User, Unknown
+		KTR = 6
 	}
 
 	public void SetCalcValues(AstProfCalcVal values)
