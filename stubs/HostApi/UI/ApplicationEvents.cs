@@ -77,6 +77,9 @@ namespace Autodesk.Revit.UI.Events
         public View PreviousActiveView { get; }
 
         public View CurrentActiveView { get; }
+
+        /// <summary>The document of the view now active.</summary>
+        public Document Document { get { return CurrentActiveView?.Document; } }
     }
 
     public class ApplicationClosingEventArgs : EventArgs
