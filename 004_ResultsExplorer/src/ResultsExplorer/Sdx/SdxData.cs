@@ -107,6 +107,9 @@ namespace ResultsExplorer.Sdx
         /// </summary>
         public enum EEnvelope
         {
+            // the dialog's kind of a load case: a plain load case has no envelope, an envelope shows its top (max)
+            LOADCASE = I_ENV_NULL,
+
             I_ENV_NULL = 0,
 
             I_ENV_SIMPLECASE_TOP = -1,
@@ -117,6 +120,8 @@ namespace ResultsExplorer.Sdx
 
             I_ENV_COMBINATION_SLS_TOP = -5,
             I_ENV_COMBINATION_SLS_BOTTOM = -6,
+
+            MAXENV = I_ENV_SIMPLECASE_TOP,
         }
 
         /// <summary>
@@ -396,6 +401,7 @@ namespace ResultsExplorer.Sdx
 
             // Deformation
             I_RES_DEFORMATION = 3500,
+            I_RES_DEF = I_RES_DEFORMATION,
 
             // Others
             I_RES_OTHER_NODE = 4000,
@@ -435,7 +441,15 @@ namespace ResultsExplorer.Sdx
             I_VG_LTD_BAR,
             I_VG_LTD_SURF,
             I_VG_LTD_LIVE_LOAD_REDUCTION,
-            I_VG_LTD_REACTIONS
+            I_VG_LTD_REACTIONS,
+
+            // groups of the result tree that no header of this version fills
+            I_VG_RESULT_FORCE,
+            I_VG_RESULT_STRESS,
+            I_VG_RESULT_STRAIN,
+            I_VG_GLOBAL,
+            I_VG_OGS_RESULTS,
+            I_VG_LTD_RESULTS
         }
 
         /// <summary>
@@ -452,6 +466,8 @@ namespace ResultsExplorer.Sdx
             I_UT_MOMENT,
             I_UT_STRESS,
 
+            // second names (here and below) stand where the first name still prints: style names and tree labels show it
+            I_UT_GRAPH_LENGTH = I_UT_DISPLACEMENT,
             I_UT_DISPLACEMENT = I_UT_FORCE + 100 - 7,
             I_UT_ROTATION,
 
@@ -487,9 +503,13 @@ namespace ResultsExplorer.Sdx
             I_UT_DEFORMATION = I_UT_SURFACE_NODE_DISPLACEMENT + 500,
 
             I_UT_OTHER_BAR = 4 * 1000,
+            // the result tree's names of the bands of "other" measures (bar, surf, strain, node)
+            I_UT_OTHER_SURF = I_UT_OTHER_SURFACE,
+            I_UT_OTHER_STRAIN = I_UT_OTHER_VECTOR,
             I_UT_OTHER_SURFACE = 5 * 1000,
             I_UT_OTHER_VECTOR = 6 * 1000,
-            I_UT_OTHER_SCALAR = 7 * 1000
+            I_UT_OTHER_SCALAR = 7 * 1000,
+            I_UT_OTHER_NODE = I_UT_OTHER_SCALAR
         }
 
         /// <summary>
