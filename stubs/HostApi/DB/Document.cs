@@ -52,7 +52,7 @@ namespace Autodesk.Revit.DB
         public static Document Open(string path)
         {
             var json = JObject.Parse(File.ReadAllText(path));
-            var doc = new Document { Title = (string)json["Title"] ?? Path.GetFileNameWithoutExtension(path), PathName = Path.GetFullPath(path) };
+            var doc = new Document { Title = (string)json["Title"] ?? Path.GetFileNameWithoutExtension(path), PathName = Path.GetFullPath(path), IsWorkshared = (bool?)json["Workshared"] ?? false };
             ExtensibleStorage.ExtensibleStorageFile.ReadSchemas(json["Schemas"]);
             foreach (JObject item in (JArray)json["Elements"] ?? new JArray())
             {
@@ -79,7 +79,9 @@ namespace Autodesk.Revit.DB
                 new JProperty("Name", e.Name),
                 new JProperty("Properties", JObject.FromObject(e.Properties)),
                 ExtensibleStorage.ExtensibleStorageFile.WriteEntities(e))));
-            File.WriteAllText(path, new JObject(new JProperty("Title", Title), new JProperty("Elements", items), ExtensibleStorage.ExtensibleStorageFile.WriteSchemas(Elements)).ToString());
+            var model = new JObject(new JProperty("Title", Title), new JProperty("Elements", items), ExtensibleStorage.ExtensibleStorageFile.WriteSchemas(Elements));
+            if (IsWorkshared) model.Add("Workshared", true);
+            File.WriteAllText(path, model.ToString());
             PathName = Path.GetFullPath(path);
             Title = Path.GetFileNameWithoutExtension(path);
         }

@@ -110,6 +110,8 @@ namespace Autodesk.Revit.DB
 
         public int Size => faces.Count;
 
+        public bool IsEmpty => faces.Count == 0;
+
         public Face this[int index] => faces[index];
     }
 
@@ -117,6 +119,9 @@ namespace Autodesk.Revit.DB
     public class Solid : GeometryObject
     {
         public FaceArray Faces { get; } = new FaceArray();
+
+        /// <summary>Its faces enclose none here: the stand-in's solids hold no faces.</summary>
+        public double Volume => 0.0;
     }
 
     public class Options
@@ -134,5 +139,15 @@ namespace Autodesk.Revit.DB
         public IEnumerator<GeometryObject> GetEnumerator() { return objects.GetEnumerator(); }
 
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    /// <summary>An instance of other geometry (a family's) placed in an element's geometry.</summary>
+    public class GeometryInstance : GeometryObject
+    {
+        private readonly GeometryElement geometry;
+
+        internal GeometryInstance(GeometryElement geometry) { this.geometry = geometry; }
+
+        public GeometryElement GetInstanceGeometry() { return geometry; }
     }
 }

@@ -68,6 +68,13 @@ namespace Autodesk.Revit.DB
         public void PostFailure(FailureMessage message) { failures.Add(message); }
     }
 
+    public enum FailureProcessingResult { Continue }
+
+    public interface IFailuresPreprocessor
+    {
+        FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor);
+    }
+
     public class FailureHandlingOptions
     {
         internal bool ClearAfterRollback { get; private set; }
@@ -75,6 +82,11 @@ namespace Autodesk.Revit.DB
         public void SetForcedModalHandling(bool forced) { }
 
         public void SetClearAfterRollback(bool clear) { ClearAfterRollback = clear; }
+
+        internal IFailuresPreprocessor Preprocessor { get; private set; }
+
+        /// <summary>The preprocessor sees the failures posted when the outermost transaction commits, before the session's handlers.</summary>
+        public void SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { Preprocessor = preprocessor; }
     }
 
     public partial class Document

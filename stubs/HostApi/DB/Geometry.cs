@@ -65,7 +65,7 @@ namespace Autodesk.Revit.DB
             Origin = source.Origin; BasisX = source.BasisX; BasisY = source.BasisY; BasisZ = source.BasisZ;
         }
 
-        private Transform() { }
+        public Transform() { }
 
         public static Transform CreateTranslation(XYZ vector) { Transform t = Identity; t.Origin = vector; return t; }
 

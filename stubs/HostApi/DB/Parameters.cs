@@ -9,6 +9,7 @@ namespace Autodesk.Revit.DB
 {
     public enum BuiltInCategory
     {
+        INVALID = -1,
         OST_Walls = -2000011,
         OST_Floors = -2000032,
         OST_Lines = -2000051,
@@ -32,6 +33,8 @@ namespace Autodesk.Revit.DB
         internal Category(ElementId id) { Id = id; }
 
         public ElementId Id { get; }
+
+        public static Category GetCategory(Document document, BuiltInCategory categoryId) { return new Category(new ElementId(categoryId)); }
     }
 
     /// <summary>A parameter of an element: a property of it, read and set in internal units.</summary>
@@ -45,6 +48,8 @@ namespace Autodesk.Revit.DB
         public double AsDouble() { return element.Properties.TryGetValue(name, out var v) && v != null ? Convert.ToDouble(v) : 0.0; }
 
         public string AsString() { return element.Properties.TryGetValue(name, out var v) ? v as string : null; }
+
+        public ElementId AsElementId() { return element.IdProperty(name); }
 
         public bool HasValue => element.Properties.TryGetValue(name, out var v) && v != null;
 

@@ -142,7 +142,7 @@ namespace Autodesk.Revit.DB
         private Dictionary<Element, Dictionary<string, string>> before;
         private Dictionary<Element, KeyValuePair<string, Dictionary<string, object>>> undo;
         private string name;
-        private readonly FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
+        private FailureHandlingOptions failureHandlingOptions = new FailureHandlingOptions();
 
         public Transaction(Document document) { this.document = document; }
 
@@ -166,6 +166,10 @@ namespace Autodesk.Revit.DB
         }
 
         public FailureHandlingOptions GetFailureHandlingOptions() { return failureHandlingOptions; }
+
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) { failureHandlingOptions = options; }
+
+        public bool HasStarted() { return before != null; }
 
         public TransactionStatus Commit(FailureHandlingOptions options) { return Commit(); }
 
@@ -211,7 +215,11 @@ namespace Autodesk.Revit.DB
             undo = null;
             document.OpenTransactions--;
             UpdaterRegistry.Run(document, added, deleted, modified);
-            if (document.OpenTransactions == 0) document.EndTransaction();
+            if (document.OpenTransactions == 0)
+            {
+                failureHandlingOptions.Preprocessor?.PreprocessFailures(new FailuresAccessor(document.PostedFailures));
+                document.EndTransaction();
+            }
             return TransactionStatus.Committed;
         }
 

@@ -19,6 +19,9 @@ namespace Autodesk.Revit.DB
         public string Title => (ViewType == ViewType.ThreeD ? "3D View" : ViewType == ViewType.DrawingSheet ? "Sheet"
             : System.Text.RegularExpressions.Regex.Replace(ViewType.ToString(), "(?<=[a-z])(?=[A-Z])", " ")) + ": " + Name;
 
+        /// <summary>True when the model's "IsTemplate" property says so.</summary>
+        public bool IsTemplate => Properties.TryGetValue("IsTemplate", out var template) && template is bool b && b;
+
         /// <summary>False when the model's "CanBePrinted" property says so.</summary>
         public bool CanBePrinted => !(Properties.TryGetValue("CanBePrinted", out var printable) && printable is bool b && !b);
 
