@@ -2,11 +2,15 @@
 // object database. Databases hold objects by handle; objects keep the values their wrappers set, by name. A native
 // pointer that the wrappers hold is an 8-byte block whose only field is a GCHandle to the managed object it stands for.
 // A database is saved to and read from a file as its list of objects (binary serialization).
+// The DWG host API's and the steel host's stand-ins (stubs/DwgApi, stubs/SteelHost) work on this core too.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization.Formatters.Binary;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DwgApi")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SteelHost")]
 
 internal static unsafe class NativeCore
 {

@@ -9,7 +9,10 @@ using System.Linq;
 
 internal sealed class CoreDocument
 {
-	internal readonly CoreDatabase Database = new CoreDatabase();
+	/// <summary>The drawings registered with the document besides its working one.</summary>
+	internal readonly List<CoreDatabase> Drawings = new List<CoreDatabase>();
+	/// <summary>The document's working drawing (another one once a database is made current in it).</summary>
+	internal CoreDatabase Database = new CoreDatabase();
 	internal int Locks;
 
 	/// <summary>The documents open in the host, and its current one (a document created with the session).</summary>
@@ -141,5 +144,39 @@ namespace ASObjectsAPI
 
 		/// <summary>The stand-in edits no external references.</summary>
 		internal static int ffm() { return 0; }
+	}
+}
+
+internal static unsafe partial class NativeMethods
+{
+	internal static AcDbDatabase* GetDocumentDrawing(ASObjectsAPI.Document* doc)
+	{
+		return (AcDbDatabase*)NativeCore.Get<CoreDocument>(doc).Database.Block;
+	}
+
+	internal static void SetDocumentDrawing(ASObjectsAPI.Document* doc, AcDbDatabase* db)
+	{
+		NativeCore.Get<CoreDocument>(doc).Database = NativeCore.Get<CoreDatabase>(db);
+	}
+
+	internal static void RegisterDocumentDrawing(ASObjectsAPI.Document* doc, AcDbDatabase* db)
+	{
+		CoreDocument document = NativeCore.Get<CoreDocument>(doc);
+		CoreDatabase database = NativeCore.Get<CoreDatabase>(db);
+		if (!document.Drawings.Contains(database))
+		{
+			document.Drawings.Add(database);
+		}
+	}
+
+	/// <summary>No document holds the drawing any more; its objects are gone.</summary>
+	internal static void DestroyDrawing(AcDbDatabase* db)
+	{
+		CoreDatabase database = NativeCore.Get<CoreDatabase>(db);
+		foreach (CoreDocument document in CoreDocument.All)
+		{
+			document.Drawings.Remove(database);
+		}
+		AcDbDatabase.Destroy(db);
 	}
 }

@@ -15,6 +15,23 @@ public unsafe struct AcDbDatabase
 		kForReadAndReadShare = 1
 	}
 
+	/// <summary>A new, empty database.</summary>
+	internal static AcDbDatabase* Create()
+	{
+		return (AcDbDatabase*)new CoreDatabase().Block;
+	}
+
+	/// <summary>Destroys a database: its objects leave the process; the block stays, pointing at the empty drawing.</summary>
+	internal static void Destroy(AcDbDatabase* db)
+	{
+		CoreDatabase database = NativeCore.Get<CoreDatabase>(db);
+		foreach (CoreObject obj in database.Objects)
+		{
+			NativeCore.Objects.Remove(obj.Handle);
+		}
+		database.Objects.Clear();
+	}
+
 	internal static int acdbSave(AcDbDatabase* db)
 	{
 		CoreDatabase database = NativeCore.Get<CoreDatabase>(db);

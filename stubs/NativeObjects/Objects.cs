@@ -54,6 +54,17 @@ internal static unsafe partial class NativeMethods
 		return p;
 	}
 
+	/// <summary>Marks the object erased; the watchers of its drawing hear of it.</summary>
+	internal static void EraseObject(ASObjectsAPI.FilerObject* p, FilerObject wrapper)
+	{
+		CoreObject obj = NativeCore.Get<CoreObject>(p);
+		obj.Erased = true;
+		foreach (OpenDatabase watcher in obj.Database.Watchers)
+		{
+			watcher.objectErased(new Autodesk.AdvanceSteel.CADLink.Database.Database(GetDatabaseInternal(null, obj.Database)), wrapper);
+		}
+	}
+
 	internal static IEnumerable<long> ModelObjectHandles()
 	{
 		return CoreDocument.Current.Database.Objects.Where(o => !o.Erased).Select(o => o.Handle).ToList();

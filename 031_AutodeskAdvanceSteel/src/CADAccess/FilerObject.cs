@@ -105,7 +105,37 @@ namespace Autodesk.AdvanceSteel.CADAccess
             kWeldPattern = 800,
             kWeldStraight = 0x323,
             kWorkArea = 1220,
-            kWorkingPlane = 1409
+            kWorkingPlane = 1409,
+            // Names that part 018 uses: other names of the kinds above, and kinds that no wrapper class here stands
+            // for, with codes of their own above all others.
+            kAtomicElement = kAtomicElem,
+            kNullObj = kUnknown,
+            eInvalid = kUnknown,
+            eConElement = kConstructionElem,
+            kMultiSectionObject = 0x1771,
+            eSupport = 0x1772,
+            eUserPieceSC = 0x1773,
+            eLine3d2d = 0x1774,
+            eAnnotationBase = 0x1775,
+            eSymbol = 0x1776,
+            eAnnotationHolder = 0x1777,
+            eLinkAnnotation = 0x1778,
+            eDimObject = 0x1779,
+            eDimText = 0x177a,
+            ePrinterInfoExtraData = 0x177b,
+            ePrinterInfo = 0x177c,
+            ePrinterFile = 0x177d,
+            ePrinterInfoProvider = 0x177e,
+            eCuttingPlane = 0x177f,
+            eDimDataObject = 0x1780,
+            eViewport = 0x1781,
+            eDctTextInfo = 0x1782,
+            eViewPage = 0x1783,
+            ePlotSettings = 0x1784,
+            eDimensionStyle = 0x1785,
+            ePgObject = 0x1786,
+            eTextStyle = 0x1787,
+            eExtradimension = 0x1788
         }
 
         /// <summary>

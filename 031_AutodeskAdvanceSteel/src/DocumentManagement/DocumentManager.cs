@@ -8,7 +8,7 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
 /// Static entry points for locking, unlocking, reading and switching the current drawing document.
 /// Every method goes straight to the native layer and keeps no state of its own.
 /// </summary>
-public class DocumentManager
+public partial class DocumentManager
 {
 
         /// <summary>

@@ -1,6 +1,6 @@
 namespace Autodesk.AdvanceSteel.Modelling
 {
-public class ProjectData
+public partial class ProjectData
 {
 /// <summary>
 /// This stays null until SetNative is called; a ProjectData made with new and never set has no

@@ -17,6 +17,13 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
                 GC.KeepAlive(this);
                 return db;
             }
+            // The open database becomes the one the document works on.
+            set
+            {
+                if (m_pDocument != null && value != null)
+                    NativeMethods.SetDocumentDrawing(m_pDocument, NativeMethods.GetDatabaseInternal(NativeMethods.GetDatabaseProxy(value.Native)));
+                GC.KeepAlive(this);
+            }
         }
 
         unsafe private void releaseUnManagedMembers()

@@ -7,7 +7,7 @@ namespace Autodesk.AdvanceSteel.CADLink.Database
   /// Wraps a native database pointer it does not own; Dispose does nothing, so closing or deleting
   /// the native database stays with whoever supplied the pointer.
   /// </summary>
-  public class Database : IDisposable
+  public partial class Database : IDisposable
   {
     unsafe private AcDbDatabase* m_pNative;
 

@@ -3,7 +3,7 @@ using Autodesk.AdvanceSteel.CADLink.InteropServices;
 
 namespace Autodesk.AdvanceSteel.CADLink.Database
 {
-  public class ObjectId : IEquatable<ObjectId>, IDisposable
+  public partial class ObjectId : IEquatable<ObjectId>, IDisposable
   {
     unsafe private AstDbObjectId* m_pNative;
 

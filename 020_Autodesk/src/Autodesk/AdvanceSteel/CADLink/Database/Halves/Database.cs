@@ -1,0 +1,38 @@
+using System;
+
+namespace Autodesk.AdvanceSteel.CADLink.Database
+{
+  /// <summary>
+  /// The other half of Database, as part 018 calls it: a new empty database, and letting go of the native one.
+  /// </summary>
+  public partial class Database
+  {
+    /// <summary>
+    /// A new, empty DWG database that no document holds yet.
+    /// </summary>
+    public static unsafe Database CreateDatabase(bool bBuildDefaultDrawing, bool bNoDocument)
+    {
+      return new Database(AcDbDatabase.Create());
+    }
+
+    /// <summary>
+    /// The wrapper lets go of its native database; a destroyed database is released this way last.
+    /// </summary>
+    public unsafe void ReleaseDatabase()
+    {
+      m_pNative = null;
+      GC.KeepAlive(this);
+    }
+  }
+
+  /// <summary>
+  /// The other half of ObjectId: its handle, hexadecimal as the drawing writes it.
+  /// </summary>
+  public partial class ObjectId
+  {
+    public string Handle
+    {
+      get { return ((long)AsOldId()).ToString("X"); }
+    }
+  }
+}
