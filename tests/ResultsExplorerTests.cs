@@ -1,12 +1,18 @@
-// Part 004: the results explorer. So far its results description (Sdx), read from a results package that 019
-// stores in the document, and the dialog's result tree (grid tree rows of the dialog's result entries).
+// Part 004: the results explorer, run by the host stand-in from its manifest on a document whose packages part 019
+// wrote (test commands, loaded from this assembly through HOST_ADDINS, act on the open dialog as a user would); its
+// results description (Sdx), read from a stored package, and the dialog's result tree (grid tree rows of the
+// dialog's result entries).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.DB.ExternalService;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
+using Autodesk.Revit.UI;
 using ResultsExplorer.Dialog;
 using ResultsExplorer.GridTree;
 using ResultsExplorer.Sdx;
@@ -122,6 +128,147 @@ namespace Tests
             Assert.False(mxx.IsChecked);
             Assert.True(myy.IsChecked);
             Assert.Same(myyRow, surfaceRow.ExcludingSelected);
+        }
+
+        // A column (1) standing on its analytical bar (8), 10 ft high, and two load cases.
+        private const string ColumnModel = @"{""Title"": ""Column"", ""Elements"": [
+            {""Id"": 1, ""Class"": ""FamilyInstance"", ""Name"": ""Column"", ""Properties"": {""Category"": -2001330, ""AnalyticalModel"": 8}},
+            {""Id"": 2, ""Class"": ""LoadCase"", ""Name"": ""DL""},
+            {""Id"": 3, ""Class"": ""LoadCase"", ""Name"": ""LL""},
+            {""Id"": 8, ""Class"": ""AnalyticalModel"", ""Name"": ""Column bar"", ""Properties"": {""Category"": -2005202, ""Curve"": [0, 0, 0, 0, 0, 10]}}]}";
+
+        private static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "re-" + Guid.NewGuid().ToString("N") + "-" + name); }
+
+        /// <summary>Writes a package "name" of the column's axial forces (DL and LL) into the open document, through 019.</summary>
+        private static void WriteColumnPackage(Document doc, string name)
+        {
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(Guid.NewGuid(), name, UnitsSystem.Metric, ResultsPackageTypes.Static);
+            builder.AddMeasurement("FX", MeasurementResultType.BarIndRes, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
+            builder.SetValues(new ElementId(1), new ElementId(2), "FX", MeasurementResultType.BarIndRes, new[] { 10.0, 20, 30 });
+            builder.SetValues(new ElementId(1), new ElementId(3), "FX", MeasurementResultType.BarIndRes, new[] { -4.0, 0, 8 });
+            builder.Finish();
+        }
+
+        /// <summary>The column model file with its package "Static".</summary>
+        private static string ColumnModelWithPackage()
+        {
+            string path = TempFile("column.json");
+            File.WriteAllText(path, ColumnModel);
+            Document doc = ResultsBuilderTests.Open(path);
+            var transaction = new Transaction(doc);
+            transaction.Start();
+            WriteColumnPackage(doc, "Static");
+            transaction.Commit();
+            doc.SaveAs(path);
+            return path;
+        }
+
+        private static Form Dialog() { return System.Windows.Forms.Application.OpenForms["AvfSelectResultForm"]; }
+
+        private static T Find<T>(string name) where T : Control { return (T)Dialog().Controls.Find(name, true).Single(); }
+
+        private static IEnumerable<GridTreeRow> Rows(IEnumerable<GridTreeRow> rows)
+        {
+            return rows.SelectMany(r => new[] { r }.Concat(Rows(r.Children.Cast<GridTreeRow>())));
+        }
+
+        private static IEnumerable<GridTreeRow> Rows() { return Rows(Find<GridTreeView>("gridTreeView").Root.Children.Cast<GridTreeRow>()); }
+
+        /// <summary>Prints the dialog's lists (the selected item marked) and its result rows with their extremes.</summary>
+        public class ListCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                foreach (string combo in new[] { "cboModel", "cboAnalysis", "cboLoadCase" })
+                {
+                    ComboBox box = Find<ComboBox>(combo);
+                    Console.WriteLine(combo + ": " + string.Join(", ", box.Items.Cast<object>().Select((item, i) => (i == box.SelectedIndex ? "*" : "") + item)));
+                }
+                foreach (GridTreeRow row in Rows())
+                {
+                    var result = (DialogGridTreeResult)row.GetDataObject();
+                    Console.WriteLine("row " + result.Text + (result.IsPhysical ? " max " + result.MaxValue + " min " + result.MinValue : ""));
+                }
+                return Result.Succeeded;
+            }
+        }
+
+        /// <summary>Checks (or, checked, unchecks) every result row that has no children, and presses Apply.</summary>
+        public class ToggleAndApplyCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                foreach (GridTreeRow row in Rows().Where(r => r.Children.Count == 0).ToList())
+                    row.SetCheck((GridTreeNode)row.Cells[0], 0, true);
+                Find<Button>("btnOk").PerformClick();
+                return Result.Succeeded;
+            }
+        }
+
+        /// <summary>Prints what the active view shows of the results: each primitive's points and values.</summary>
+        public class DrawnCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                SpatialFieldManager manager = SpatialFieldManager.GetSpatialFieldManager(commandData.Application.ActiveUIDocument.ActiveView);
+                Console.WriteLine("primitives " + (manager == null ? 0 : manager.Primitives.Count));
+                if (manager != null)
+                    foreach (var primitive in manager.Primitives.Values)
+                        Console.WriteLine("primitive " + primitive);
+                return Result.Succeeded;
+            }
+        }
+
+        public class ManagerCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnPackagesManager").PerformClick(); return Result.Succeeded; }
+        }
+
+        public class HelpCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnHelp").PerformClick(); return Result.Succeeded; }
+        }
+
+        /// <summary>Another add-in writes a second package, "Modal", into the document while the dialog is open.</summary>
+        public class AddPackageCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                Document doc = commandData.Application.ActiveUIDocument.Document;
+                var transaction = new Transaction(doc);
+                transaction.Start();
+                WriteColumnPackage(doc, "Modal");
+                transaction.Commit();
+                return Result.Succeeded;
+            }
+        }
+
+        private static readonly string Idle = string.Concat(Enumerable.Repeat("idle\n", 6));
+
+        /// <summary>Runs the host on the model, opens the explorer, and runs the commands.</summary>
+        private static string RunExplorer(string model, string commands)
+        {
+            string folder = TempFile("addins"), tests = Path.Combine(HostRunner.BinFolder, "Tests.dll");
+            Directory.CreateDirectory(folder);
+            Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
+            File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
+                + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
+                + command(typeof(AddPackageCommand), "Add package") + "</AddIns>");
+            // This machine's X server now and then refuses a new connection; the host then runs again.
+            string output = "";
+            for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
+                output = HostRunner.Run("open " + model + "\nrun Results Explorer\n" + Idle + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
+            return output;
+        }
+
+        [Fact]
+        public void OpeningTheDialogListsThePackageAndTheResultsOfItsFirstLoadCase()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run List");
+            Assert.Contains("Results Explorer: Succeeded", output);
+            Assert.Contains("cboAnalysis: *Static", output);
+            Assert.Contains("cboLoadCase: *DL, LL", output);
+            Assert.Matches(@"row .* max 30 min 10", output);
         }
     }
 }
