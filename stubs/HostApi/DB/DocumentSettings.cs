@@ -14,6 +14,10 @@ namespace Autodesk.Revit.DB
     public class Categories
     {
         public Category get_Item(BuiltInCategory category) { return new Category(new ElementId((int)category)); }
+
+        /// <summary>The same category through the indexer (its accessor is named apart from get_Item, which callers also name).</summary>
+        [System.Runtime.CompilerServices.IndexerName("Category")]
+        public Category this[BuiltInCategory category] => get_Item(category);
     }
 
     public static class CategoryVisibility

@@ -9,6 +9,9 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; internal set; }
 
+        /// <summary>Its id as eight hexadecimal digits (ids last in the model file, so this does too).</summary>
+        public string UniqueId => Id.IntegerValue.ToString("x8");
+
         public virtual string Name { get; set; }
 
         /// <summary>The class name the model file gives (a host class of this name is created where one exists).</summary>

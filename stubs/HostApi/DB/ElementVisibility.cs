@@ -15,6 +15,14 @@ namespace Autodesk.Revit.DB
             return Category != null ? new GeometryElement(new GeometryObject[0]) : null;
         }
 
+        /// <summary>The box round the points it holds (its "Point", its "Curve"'s ends); null when it holds none.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            var points = new[] { PointProperty("Point"), CurveProperty("Curve")?.GetEndPoint(0), CurveProperty("Curve")?.GetEndPoint(1) }.Where(p => p != null).ToList();
+            if (points.Count == 0) return null;
+            return new BoundingBoxXYZ { Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)), Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z)) };
+        }
+
         public bool CanBeHidden(View view)
         {
             return Category != null;

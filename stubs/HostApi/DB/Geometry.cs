@@ -44,6 +44,13 @@ namespace Autodesk.Revit.DB
         public double DistanceTo(XYZ o) { return (this - o).GetLength(); }
     }
 
+    /// <summary>A box along the model's axes.</summary>
+    public class BoundingBoxXYZ
+    {
+        public XYZ Min { get; set; }
+        public XYZ Max { get; set; }
+    }
+
     public class UV
     {
         public UV(double u, double v) { U = u; V = v; }

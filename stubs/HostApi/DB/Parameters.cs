@@ -25,6 +25,11 @@ namespace Autodesk.Revit.DB
         OST_AnalyticalCurvesLocalCoordinateSystems = -2005212, OST_AnalyticalCurvesGlobalCoordinateSystems = -2005213,
         OST_AnalyticalCurvesProjectedToLocalCoordinateSystems = -2005214, OST_StructuralFramingLocalCoordinateSystems = -2005215,
         OST_StructuralFramingGlobalCoordinateSystems = -2005216, OST_StructuralFramingProjectedToAlignedLocalCoordinateSystems = -2005217,
+        OST_GenericModel = -2000151, OST_FoundationSlabs = -2001302, OST_StructuralFloor = -2001303,
+        OST_FloorsAnalyticalGeometry = -2005218, OST_WallsAnalyticalGeometry = -2005219,
+        // the span direction symbols of panels, and their local coordinate systems
+        OBJECTS_SPAN_DIR_PLANAR = -2005220, OBJECTS_SPAN_DIR_PRIMARY = -2005221, OBJECTS_SPAN_DIR_SECONDARY = -2005222,
+        OBJECTS_SPAN_DIR_PLANAR_LOCAL = -2005223, OBJECTS_SPAN_DIR_PRIMARY_LOCAL = -2005224, OBJECTS_SPAN_DIR_SECONDARY_LOCAL = -2005225,
     }
 
     public class Category

@@ -75,6 +75,9 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult(start + d * t, t * length, null);
         }
 
+        /// <summary>Its length; a line's is the distance between its ends.</summary>
+        public virtual double Length => (GetEndPoint(1) - GetEndPoint(0)).GetLength();
+
         /// <summary>Points along the curve; a line's are its two ends.</summary>
         public virtual IList<XYZ> Tessellate() { return new List<XYZ> { GetEndPoint(0), GetEndPoint(1) }; }
     }

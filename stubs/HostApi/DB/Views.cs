@@ -19,6 +19,12 @@ namespace Autodesk.Revit.DB
         public string Title => (ViewType == ViewType.ThreeD ? "3D View" : ViewType == ViewType.DrawingSheet ? "Sheet"
             : System.Text.RegularExpressions.Regex.Replace(ViewType.ToString(), "(?<=[a-z])(?=[A-Z])", " ")) + ": " + Name;
 
+        /// <summary>The view's axes on screen: right, up and towards the viewer; a plan's are the model's X, Y and Z
+        /// (the stand-in keeps no other orientation but a 3D view's).</summary>
+        public virtual XYZ RightDirection => XYZ.BasisX;
+        public virtual XYZ UpDirection => XYZ.BasisY;
+        public virtual XYZ ViewDirection => XYZ.BasisZ;
+
         /// <summary>False when the model's "CanBePrinted" property says so.</summary>
         public bool CanBePrinted => !(Properties.TryGetValue("CanBePrinted", out var printable) && printable is bool b && !b);
 
@@ -63,6 +69,10 @@ namespace Autodesk.Revit.DB
     public class View3D : View
     {
         public override ViewType ViewType => ViewType.ThreeD;
+
+        public override XYZ RightDirection => UpDirection.CrossProduct(ViewDirection);
+        public override XYZ UpDirection => GetOrientation().UpDirection;
+        public override XYZ ViewDirection => -GetOrientation().ForwardDirection;
 
         /// <summary>The model's "IsPerspective" property.</summary>
         public bool IsPerspective => Properties.TryGetValue("IsPerspective", out var perspective) && perspective is bool b && b;

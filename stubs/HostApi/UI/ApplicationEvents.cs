@@ -77,6 +77,8 @@ namespace Autodesk.Revit.UI.Events
         public View PreviousActiveView { get; }
 
         public View CurrentActiveView { get; }
+
+        public Document Document => CurrentActiveView.Document;
     }
 
     public class ApplicationClosingEventArgs : EventArgs

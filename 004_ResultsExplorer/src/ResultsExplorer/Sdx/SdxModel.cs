@@ -247,6 +247,28 @@ namespace ResultsExplorer.Sdx
         public double MinValue { get; set; } = double.PositiveInfinity;
         public double MaxValue { get; set; } = double.NegativeInfinity;
 
+        /// <summary>The names of its units, in order.</summary>
+        public IEnumerable<string> Keys
+        {
+            get
+            {
+                foreach (SdxUnitInfo unit in this)
+                    yield return unit.Name;
+            }
+        }
+
+        /// <summary>Its unit of that name.</summary>
+        public SdxUnitInfo this[string name]
+        {
+            get
+            {
+                foreach (SdxUnitInfo unit in this)
+                    if (unit.Name == name)
+                        return unit;
+                throw new KeyNotFoundException(name);
+            }
+        }
+
         public static SdxMeasureUnits Create(SdxItem parent)
         {
             return new SdxMeasureUnits(parent, "meas");

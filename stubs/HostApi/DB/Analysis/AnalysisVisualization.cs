@@ -199,6 +199,10 @@ namespace Autodesk.Revit.DB.Analysis
         public IList<XYZ> Points { get; }
     }
 
+    public class AnalysisDisplayLegend : Element
+    {
+    }
+
     /// <summary>What a primitive is drawn on, and the domain points and values of each result given to it.</summary>
     public class SpatialFieldPrimitive
     {
@@ -220,6 +224,11 @@ namespace Autodesk.Revit.DB.Analysis
         public IList<string> MeasurementNames { get; private set; } = new List<string>();
         public IList<string> MeasurementDescriptions { get; private set; } = new List<string>();
         public ElementId LegendTextTypeId { get; set; }
+
+        private readonly AnalysisDisplayLegend legend = new AnalysisDisplayLegend();
+
+        /// <summary>The legend of the results it shows.</summary>
+        public AnalysisDisplayLegend GetLegend() { return legend; }
 
         /// <summary>Where the legend stands: the view's origin unless moved.</summary>
         public XYZ LegendPosition { get; set; } = XYZ.Zero;

@@ -70,6 +70,11 @@ namespace Autodesk.Revit.DB.Structure
 
         public Curve GetCurve() { return GetCurves(AnalyticalCurveType.RawCurves).FirstOrDefault(); }
 
+        /// <summary>Whether it is one point (a foundation's or a point support's): it has a "Point" ([x, y, z]) and no curve.</summary>
+        public bool IsSinglePoint() { return GetPoint() != null && GetCurves(AnalyticalCurveType.RawCurves).Count == 0; }
+
+        public XYZ GetPoint() { return PointProperty("Point"); }
+
         /// <summary>A reference to this element's geometry that the selector picks.</summary>
         public Reference GetReference(AnalyticalModelSelector selector) { return new Reference(Id); }
 
@@ -105,6 +110,18 @@ namespace Autodesk.Revit.DB
         public Structure.AnalyticalModel GetAnalyticalModel()
         {
             return Properties.TryGetValue("AnalyticalModel", out var id) && Document != null ? Document.GetElement(new ElementId(Convert.ToInt32(id))) as Structure.AnalyticalModel : null;
+        }
+
+        /// <summary>The point that the property holds as [x, y, z] (feet); null when it holds none.</summary>
+        internal XYZ PointProperty(string name)
+        {
+            return Properties.TryGetValue(name, out var p) && p is JArray a && a.Count == 3 ? new XYZ((double)a[0], (double)a[1], (double)a[2]) : null;
+        }
+
+        /// <summary>The line that the property holds as [x1, y1, z1, x2, y2, z2] (feet); null when it holds none.</summary>
+        internal Curve CurveProperty(string name)
+        {
+            return Properties.TryGetValue(name, out var c) && c is JArray a && a.Count == 6 ? Line.CreateBound(new XYZ((double)a[0], (double)a[1], (double)a[2]), new XYZ((double)a[3], (double)a[4], (double)a[5])) : null;
         }
     }
 }
