@@ -78,8 +78,7 @@ namespace Autodesk.Revit.UI.Events
 
         public View CurrentActiveView { get; }
 
-        /// <summary>The document of the view now active.</summary>
-        public Document Document { get { return CurrentActiveView?.Document; } }
+        public Document Document => CurrentActiveView.Document;
     }
 
     public class ApplicationClosingEventArgs : EventArgs
