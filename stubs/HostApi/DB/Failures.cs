@@ -14,11 +14,16 @@ namespace Autodesk.Revit.DB
 
     public class FailureDefinitionId
     {
-        internal FailureDefinitionId(Guid guid, string description) { Guid = guid; Description = description; }
+        private readonly string description;
+
+        internal FailureDefinitionId(Guid guid, string description) { Guid = guid; this.description = description; }
+
+        /// <summary>The id of a failure that an add-in defines (FailureDefinition.CreateFailureDefinition).</summary>
+        public FailureDefinitionId(Guid guid) { Guid = guid; }
 
         public Guid Guid { get; }
 
-        internal string Description { get; }
+        internal string Description => description ?? FailureDefinition.Descriptions[Guid];
 
         public override bool Equals(object obj) { return obj is FailureDefinitionId other && other.Guid == Guid; }
 
@@ -36,11 +41,27 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>The failures that add-ins define: their descriptions by id.</summary>
+    public class FailureDefinition
+    {
+        internal static readonly Dictionary<Guid, string> Descriptions = new Dictionary<Guid, string>();
+
+        public static FailureDefinition CreateFailureDefinition(FailureDefinitionId id, FailureSeverity severity, string messageString)
+        {
+            Descriptions[id.Guid] = messageString;
+            return new FailureDefinition();
+        }
+    }
+
     public class FailureMessage
     {
         public FailureMessage(FailureDefinitionId id) { Id = id; }
 
         internal FailureDefinitionId Id { get; }
+
+        internal ElementId FailingElement { get; private set; }
+
+        public FailureMessage SetFailingElement(ElementId id) { FailingElement = id; return this; }
     }
 
     public class FailureMessageAccessor
@@ -104,7 +125,8 @@ namespace Autodesk.Revit.DB
         internal void EndTransaction()
         {
             Application.RaiseFailuresProcessing(new FailuresProcessingEventArgs(new FailuresAccessor(PostedFailures)));
-            foreach (FailureMessage warning in PostedFailures) Console.WriteLine("[warning] " + warning.Id.Description);
+            foreach (FailureMessage warning in PostedFailures)
+                Console.WriteLine("[warning] " + warning.Id.Description + (warning.FailingElement == null ? "" : " (element " + warning.FailingElement.IntegerValue + ")"));
             PostedFailures.Clear();
             ControlledApplication.Session?.RaiseDocumentChanged(this);
         }

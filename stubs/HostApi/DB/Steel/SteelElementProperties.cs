@@ -15,7 +15,8 @@ namespace Autodesk.Revit.DB.Steel
 
         private SteelElementProperties(Element element) { this.element = element; }
 
-        internal Guid UniqueId => Guid.Parse((string)element.Properties["SteelElementUid"]);
+        /// <summary>The unique id of the steel object the element stands for.</summary>
+        public Guid UniqueId => Guid.Parse((string)element.Properties["SteelElementUid"]);
 
         /// <summary>Makes the element stand for the steel object; hasSteelGraphics: its graphics come from the steel object.</summary>
         public static SteelElementProperties AddToElement(Element element, Guid uniqueId, bool hasSteelGraphics)
