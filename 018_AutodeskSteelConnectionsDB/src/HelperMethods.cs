@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+
+namespace Autodesk.SteelConnectionsDB
+{
+   /// <summary>
+   /// Small helpers shared by the steel model's classes: comparing lengths within a tolerance, and the process
+   /// environment that the steel engine's native libraries need.
+   /// </summary>
+   internal static class HelperMethods
+   {
+      /// <summary>
+      /// The tolerance of ISEQUAL when none is given.
+      /// </summary>
+      private const double Epsilon = 1e-9;
+
+      internal static bool ISEQUAL(double a, double b)
+      {
+         return ISEQUAL(a, b, Epsilon);
+      }
+
+      internal static bool ISEQUAL(double a, double b, double tolerance)
+      {
+         return Math.Abs(a - b) <= tolerance;
+      }
+
+      /// <summary>
+      /// The steel engine's native libraries lie beside this add-in: its folder is put on the process's search path
+      /// (PATH) once, ahead of the rest, so that they are found when the engine starts.
+      /// </summary>
+      internal static void EnsureAddinEnvironmentSet()
+      {
+         string addinFolder = Path.GetDirectoryName(typeof(HelperMethods).Assembly.Location);
+         string path = Environment.GetEnvironmentVariable("PATH") ?? "";
+         foreach (string entry in path.Split(Path.PathSeparator))
+         {
+            if (string.Equals(entry.TrimEnd(Path.DirectorySeparatorChar), addinFolder, StringComparison.OrdinalIgnoreCase))
+            {
+               return;
+            }
+         }
+         Environment.SetEnvironmentVariable("PATH", addinFolder + Path.PathSeparator + path);
+      }
+   }
+}

@@ -1,0 +1,37 @@
+// Stand-in for the steel connections' geometry conversions library (ASRvtGeomConversions): between the steel
+// engine's points, in millimetres, and the host's, in feet.
+using Autodesk.Revit.DB;
+using Point3d = Autodesk.AdvanceSteel.Geometry.Point3d;
+
+namespace Autodesk.SteelConnections.ASRvtGeomConversions
+{
+    public static class GeometryConversion
+    {
+        /// <summary>Millimetres in a foot.</summary>
+        private const double MmPerFoot = 304.8;
+
+        /// <summary>The host's point as a steel point, in the same units.</summary>
+        public static Point3d ToPoint(XYZ point)
+        {
+            return new Point3d(point.X, point.Y, point.Z);
+        }
+
+        /// <summary>A steel point given in feet, in millimetres.</summary>
+        public static Point3d ScaleToMM(Point3d point)
+        {
+            return new Point3d(point).ScaleBy(MmPerFoot, Point3d.kOrigin);
+        }
+
+        /// <summary>A length in millimetres, in feet.</summary>
+        public static double ScaleToFeet(double length)
+        {
+            return length / MmPerFoot;
+        }
+
+        /// <summary>A point in millimetres, in feet.</summary>
+        public static XYZ ScaleToFeet(XYZ point)
+        {
+            return new XYZ(point.X / MmPerFoot, point.Y / MmPerFoot, point.Z / MmPerFoot);
+        }
+    }
+}
