@@ -139,13 +139,22 @@ namespace Tests
 
         private static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "re-" + Guid.NewGuid().ToString("N") + "-" + name); }
 
-        /// <summary>Writes a package "name" of the column's axial forces (DL and LL) into the open document, through 019.</summary>
+        /// <summary>Writes a package "name" of a static analysis into the open document, through 019: the column's
+        /// bar results "FX" (DL and LL) at three points along it ("X", in metres from its start), and the list of the
+        /// analysis's bar results, "ForceMx" (the explorer's Mx).</summary>
         private static void WriteColumnPackage(Document doc, string name)
         {
             ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(Guid.NewGuid(), name, UnitsSystem.Metric, ResultsPackageTypes.Static);
-            builder.AddMeasurement("FX", MeasurementResultType.BarIndRes, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
-            builder.SetValues(new ElementId(1), new ElementId(2), "FX", MeasurementResultType.BarIndRes, new[] { 10.0, 20, 30 });
-            builder.SetValues(new ElementId(1), new ElementId(3), "FX", MeasurementResultType.BarIndRes, new[] { -4.0, 0, 8 });
+            var measurements = new[] { (Name: "X", Type: MeasurementResultType.Domain, Dl: new[] { 0.0, 1.524, 3.048 }, Ll: new[] { 0.0, 1.524, 3.048 }),
+                (Name: "FX", Type: MeasurementResultType.BarIndRes, Dl: new[] { 10.0, 20, 30 }, Ll: new[] { -4.0, 0, 8 }),
+                (Name: "ForceMx", Type: MeasurementResultType.LinearResults, Dl: new[] { 10.0, 20, 30 }, Ll: new[] { -4.0, 0, 8 }) };
+            foreach (var measurement in measurements)
+            {
+                builder.AddMeasurement(measurement.Name, measurement.Type, measurement.Type == MeasurementResultType.Domain ? SpecTypeId.Custom : SpecTypeId.Force,
+                    measurement.Type == MeasurementResultType.Domain ? UnitTypeId.Custom : UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
+                builder.SetValues(new ElementId(1), new ElementId(2), measurement.Name, measurement.Type, measurement.Dl);
+                builder.SetValues(new ElementId(1), new ElementId(3), measurement.Name, measurement.Type, measurement.Ll);
+            }
             builder.Finish();
         }
 
@@ -214,9 +223,22 @@ namespace Tests
                 Console.WriteLine("primitives " + (manager == null ? 0 : manager.Primitives.Count));
                 if (manager != null)
                     foreach (var primitive in manager.Primitives.Values)
-                        Console.WriteLine("primitive " + primitive);
+                        foreach (var result in primitive.Results)
+                        {
+                            var parameters = result.Value.Key as FieldDomainPointsByParameter;
+                            var values = result.Value.Value.Values;
+                            Console.WriteLine("primitive on " + primitive.Reference?.ElementId + ": " + manager.GetResultSchema(result.Key).Name
+                                + (parameters == null ? "" : " at " + string.Join(" ", parameters.Parameters.Select(p => Math.Round(p, 3))))
+                                + (values == null ? "" : " values " + string.Join(" ", values.Select(v => Math.Round(v.Values[0], 6)))));
+                        }
                 return Result.Succeeded;
             }
+        }
+
+        /// <summary>Lets a second pass: the explorer looks every half second whether its downloads are done.</summary>
+        public class WaitCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { System.Threading.Thread.Sleep(1000); return Result.Succeeded; }
         }
 
         public class ManagerCommand : IExternalCommand
@@ -245,6 +267,9 @@ namespace Tests
 
         private static readonly string Idle = string.Concat(Enumerable.Repeat("idle\n", 6));
 
+        /// <summary>The host idles while the explorer's downloads end and it draws (it looks every half second).</summary>
+        private static readonly string IdleDrawing = Idle + "run Wait\n" + Idle;
+
         /// <summary>Runs the host on the model, opens the explorer, and runs the commands.</summary>
         private static string RunExplorer(string model, string commands)
         {
@@ -253,7 +278,7 @@ namespace Tests
             Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
                 + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
-                + command(typeof(AddPackageCommand), "Add package") + "</AddIns>");
+                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
@@ -266,9 +291,19 @@ namespace Tests
         {
             string output = RunExplorer(ColumnModelWithPackage(), "run List");
             Assert.Contains("Results Explorer: Succeeded", output);
-            Assert.Contains("cboAnalysis: *Static", output);
-            Assert.Contains("cboLoadCase: *DL, LL", output);
-            Assert.Matches(@"row .* max 30 min 10", output);
+            // The package (stored in the document, it names no model or analysis) and its load cases, the first
+            // selected; its bar's Mx under the bar results' moments, with its extremes for DL.
+            Assert.Contains("cboModel: *\ncboAnalysis: *\ncboLoadCase: *DL, LL\n", output);
+            Assert.Contains("row I_VG_RESULT_BAR\nrow I_UT_MOMENT\nrow I_EVT_FORCE_BAR_MX max 30 min 10\n", output);
+        }
+
+        [Fact]
+        public void ApplyDrawsTheCheckedResultAlongTheBarInTheActiveView()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run Apply\n" + IdleDrawing + "run Drawn");
+            // The bar's Mx for DL (10, 20, 30 N, shown in the host's imperial units, kips) at its start, middle and
+            // end, on its analytical bar.
+            Assert.Contains("primitives 1\nprimitive on 8: I_EVT_FORCE_BAR_MX at 0 5 10 values 0.002248 0.004496 0.006744\n", output);
         }
     }
 }

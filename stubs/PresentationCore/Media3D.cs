@@ -25,6 +25,8 @@ namespace System.Windows.Media.Media3D
         public double M32 { get { return m32; } set { Set(); m32 = value; } }
         public double M33 { get { return set ? m33 : 1; } set { Set(); m33 = value; } }
 
+        public static Matrix3D Identity { get { return new Matrix3D(); } }
+
         public static Matrix3D Multiply(Matrix3D a, Matrix3D b)
         {
             return new Matrix3D

@@ -9,8 +9,9 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; internal set; }
 
-        /// <summary>Its id as eight hexadecimal digits (ids last in the model file, so this does too).</summary>
-        public string UniqueId => Id.IntegerValue.ToString("x8");
+        /// <summary>Its id as eight hexadecimal digits (ids last in the model file, so this does too); the host
+        /// program's own view of a document, which has no id, has the invalid id's.</summary>
+        public string UniqueId => (Id ?? ElementId.InvalidElementId).IntegerValue.ToString("x8");
 
         public virtual string Name { get; set; }
 

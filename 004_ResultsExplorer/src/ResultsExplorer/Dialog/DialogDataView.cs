@@ -28,7 +28,7 @@ namespace ResultsExplorer.Dialog
 
 		public DialogDataView()
 		{
-			SelectedModelId = String.Empty;
+			SelectedModelId = null;
 			SelectedAnalysisId = Guid.Empty;
 			Result = new List<DialogGridTreeResult>();
 			Header = new DialogGridTreeFile();
@@ -39,16 +39,17 @@ namespace ResultsExplorer.Dialog
 		}
 
 		/// <summary>
-		/// A view is valid when a model and an analysis are chosen and it holds a result tree.
+		/// A view is valid when a model (a package stored in the document names none: "") and an analysis are
+		/// chosen and it holds a result tree.
 		/// </summary>
 		public bool IsValid()
 		{
-			return !String.IsNullOrEmpty(SelectedModelId) && SelectedAnalysisId != Guid.Empty && Result != null;
+			return SelectedModelId != null && SelectedAnalysisId != Guid.Empty && Result != null;
 		}
 
 		public static bool IsNullOrEmpty(DialogDataView view)
 		{
-			return view == null || String.IsNullOrEmpty(view.SelectedModelId);
+			return view == null || view.SelectedModelId == null;
 		}
 
 		/// <summary>The available physical results checked in the tree.</summary>

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Analysis;
 using Autodesk.Revit.DB.ResultsBuilder;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.DB.ResultsBuilder.RemoteResults;
 using Autodesk.Revit.UI;
 using ResultsExplorer.Avf;
@@ -249,6 +250,7 @@ namespace ResultsExplorer.Explorer
             Dialog_ResultsForm = new AvfSelectResultForm();
             Dialog_ResultsForm.RevitDocument = RevitDocument;
             OnEvent_SetResultsDialogEventsHandlers(true);
+            Dialog_ResultsForm.SetGridPanelVisible(true);
             Dialog_ResultsForm.Show();
             Dialog_ResultsForm.ShowProject();
         }
@@ -551,11 +553,11 @@ namespace ResultsExplorer.Explorer
                 DialogDataProject dataProject = Dialog_DataSet.Project;
                 Project_GetNitrogenModelDataVerified(dataProject);
                 DialogDataView dataView = Dialog_DataSet.View;
-                if (!dataProject.DataAnalysis.ContainsKey(dataView.SelectedModelId) ||
+                if (dataView.SelectedModelId == null || !dataProject.DataAnalysis.ContainsKey(dataView.SelectedModelId) ||
                     !dataProject.DataAnalysis[dataView.SelectedModelId].ContainsKey(dataView.SelectedAnalysisId))
                 {
-                    dataView.SelectedModelId = dataProject.DataModel.Keys.FirstOrDefault() ?? string.Empty;
-                    dataView.SelectedAnalysisId = dataView.SelectedModelId.Length > 0 ? dataProject.DataAnalysis[dataView.SelectedModelId].Keys.First() : Guid.Empty;
+                    dataView.SelectedModelId = dataProject.DataModel.Keys.FirstOrDefault();
+                    dataView.SelectedAnalysisId = dataView.SelectedModelId != null ? dataProject.DataAnalysis[dataView.SelectedModelId].Keys.First() : Guid.Empty;
                 }
             }
             Dialog_TryToInvoke(new Action(Dialog_ResultsForm.UpdateComboModel));
@@ -580,8 +582,8 @@ namespace ResultsExplorer.Explorer
 
         private void ResultsAccess_PackagesStatusChanged(object sender, PackagesStatusChangedEventArgs e)
         {
-            if (e.ChangedPackages != null && e.ChangedPackages.Contains(Dialog_DataSet.View.SelectedAnalysisId))
-                OnEvent_Handle_Revit_AnalysisChanged(Dialog_DataSet.View.SelectedAnalysisId);
+            if (e.ChangedPackages != null && Dialog_DataSet.View != null && e.ChangedPackages.Contains(Dialog_DataSet.View.SelectedAnalysisId))
+                OnEvent_Handle_Revit_AnalysisChanged(Guid.Empty);
         }
 
         private void RemoteResultsAccess_ResultsDescriptorsChanged(object sender, ResultsDescriptorsChangedEventArgs e)
@@ -591,12 +593,13 @@ namespace ResultsExplorer.Explorer
         }
 
         /// <summary>
-        /// A provider's work began or ended: the dialog's status shows whether the selected analysis still
-        /// matches its results.
+        /// A provider's background work ended: the dialog's status shows whether the selected analysis still
+        /// matches its results. (The synchronous queries, which the status's own check makes, are not followed.)
         /// </summary>
         private void ResultsProvidersEventsManager_ProviderEvent(object sender, ResultsProviderEventArgs e)
         {
-            OnEvent_Handle_Revit_AnalysisChanged(Dialog_DataSet.View.SelectedAnalysisId);
+            if (e.ControlType == ControlType.Async)
+                OnEvent_Handle_Revit_AnalysisChanged(Guid.Empty);
         }
 
         #endregion
@@ -721,7 +724,8 @@ namespace ResultsExplorer.Explorer
         }
 
         /// <summary>
-        /// The geometry of each element drawn, with its reference: its analytical curve or face. The second
+        /// The geometry of each element drawn, with its reference: its analytical curve, or the face of its
+        /// analytical surface. The second
         /// collection holds all of them, for the results on nodes, which are drawn over the elements they stand on.
         /// </summary>
         protected virtual bool Visualizer_GetGeometry(Document document, Dictionary<int, int> elementAnalyticalId,
@@ -735,23 +739,33 @@ namespace ResultsExplorer.Explorer
             foreach (KeyValuePair<int, int> pair in elementAnalyticalId)
             {
                 Element analytical = pair.Value == 0 ? null : document.GetElement(new ElementId(pair.Value));
-                GeometryElement geometryElement = analytical == null ? null : analytical.get_Geometry(options);
-                if (geometryElement == null)
-                    continue;
-                foreach (GeometryObject geometryObject in geometryElement)
+                AnalyticalModel model = analytical as AnalyticalModel;
+                GeometryObject geometry = null;
+                Reference reference = null;
+                if (model != null && model.IsSingleCurve())
                 {
-                    GeometryObject geometry = geometryObject;
-                    if (geometry is Solid && (geometry as Solid).Faces.Size > 0)
-                        geometry = (geometry as Solid).Faces[0];
-                    Reference reference = geometry is Curve ? (geometry as Curve).Reference : geometry is Face ? (geometry as Face).Reference : null;
-                    if (geometry is Curve || geometry is Face)
+                    Curve curve = model.GetCurve();
+                    geometry = curve;
+                    reference = model.GetReference(new AnalyticalModelSelector(curve));
+                }
+                else if (analytical != null && analytical.get_Geometry(options) != null)
+                {
+                    foreach (GeometryObject geometryObject in analytical.get_Geometry(options))
                     {
-                        KeyValuePair<GeometryObject, Reference> geometryReference = new KeyValuePair<GeometryObject, Reference>(geometry, reference);
-                        elementGeometryReference.Add(pair.Key, geometryReference);
-                        elementGeometryReferenceVis.Add(pair.Key, geometryReference);
-                        break;
+                        Face face = geometryObject is Solid && (geometryObject as Solid).Faces.Size > 0 ? (geometryObject as Solid).Faces[0] : geometryObject as Face;
+                        if (face != null)
+                        {
+                            geometry = face;
+                            reference = face.Reference;
+                            break;
+                        }
                     }
                 }
+                if (geometry == null)
+                    continue;
+                KeyValuePair<GeometryObject, Reference> geometryReference = new KeyValuePair<GeometryObject, Reference>(geometry, reference);
+                elementGeometryReference.Add(pair.Key, geometryReference);
+                elementGeometryReferenceVis.Add(pair.Key, geometryReference);
             }
             return elementGeometryReference.Count > 0;
         }
