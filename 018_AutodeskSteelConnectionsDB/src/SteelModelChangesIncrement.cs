@@ -14,6 +14,7 @@ using Autodesk.AdvanceSteel.Connection;
 using Autodesk.AdvanceSteel.Profiles;
 
 using Autodesk.Revit.DB;
+using Document = Autodesk.Revit.DB.Document;
 
 namespace Autodesk.SteelConnectionsDB
 {
