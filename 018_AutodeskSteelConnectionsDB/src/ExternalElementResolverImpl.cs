@@ -2,13 +2,14 @@ using System;
 using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.Revit.DB;
+using Autodesk.SteelConnections.ASRvtGeomConversions;
 
 namespace Autodesk.SteelConnectionsDB
 {
   /// <summary>
   /// Resolves, for the steel engine, an external element a steel connection refers to by unique id: the building
   /// element standing for that id in the document the database is attached to, seen through its coordinate system
-  /// (placed at its location, in millimetres) and its structural material's name. Null when the database has no
+  /// (placed at its location point, in millimetres) and its structural material's name. Null when the database has no
   /// attachment or no element stands for the id.
   /// </summary>
   internal class ExternalElementResolverImpl : IExternalElementResolver
@@ -27,16 +28,13 @@ namespace Autodesk.SteelConnectionsDB
       }
 
       XYZ origin = XYZ.Zero;
-      if (element.Location is LocationPoint)
+      var instance = element as FamilyInstance;
+      if (null != instance && instance.Location is LocationPoint)
       {
-        origin = (element.Location as LocationPoint).Point;
+        origin = (instance.Location as LocationPoint).Point;
       }
-      else if (element.Location is LocationCurve)
-      {
-        origin = (element.Location as LocationCurve).Curve.GetEndPoint(0);
-      }
-      // feet to millimetres
-      var cs = new Matrix3d().SetToTranslation(new Vector3d(origin.X * 304.8, origin.Y * 304.8, origin.Z * 304.8));
+      Point3d at = GeometryConversion.ScaleToMM(new Point3d(origin.X, origin.Y, origin.Z));
+      var cs = new Matrix3d().SetToTranslation(new Vector3d(at.x, at.y, at.z));
 
       string material = "";
       Parameter p = element.get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM);

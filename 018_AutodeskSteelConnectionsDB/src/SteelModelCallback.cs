@@ -8,6 +8,7 @@ using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Steel;
 using Autodesk.Revit.DB.Structure;
+using Autodesk.SteelConnections.ASRvtGeomConversions;
 using Autodesk.SteelConnectionsDB.Utils;
 
 namespace Autodesk.SteelConnectionsDB
@@ -73,8 +74,7 @@ namespace Autodesk.SteelConnectionsDB
         ExtObjectId extId = att.GetExtObjectId(memberId);
         if (null != extId)
         {
-          // feet to millimetres
-          jointInputInfo.Add(Tuple.Create(extId.ExtId, new Point3d(origin.X * 304.8, origin.Y * 304.8, origin.Z * 304.8)));
+          jointInputInfo.Add(Tuple.Create(extId.ExtId, GeometryConversion.ScaleToMM(new Point3d(origin.X, origin.Y, origin.Z))));
         }
       }
     }

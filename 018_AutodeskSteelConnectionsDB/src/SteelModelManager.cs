@@ -19,6 +19,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Document = Autodesk.Revit.DB.Document;
+using Transaction = Autodesk.Revit.DB.Transaction;
 
 namespace Autodesk.SteelConnectionsDB
 {
@@ -258,7 +259,7 @@ namespace Autodesk.SteelConnectionsDB
       {
         return null;
       }
-      return GetASObject(doc, (string)id.ExtId);
+      return GetASObject(doc, (Guid)id.ExtId);
     }
 
 
