@@ -17,6 +17,7 @@ namespace Autodesk.Revit.DB
         OST_IsolatedFoundations = -2001301,
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
+        OST_StructConnections = -2001380,
         OST_Mass = -2003400,
         OST_ColumnAnalytical = -2005201, OST_BeamAnalytical = -2005202,
         OST_BraceAnalytical = -2005203, OST_WallAnalytical = -2005204, OST_FloorAnalytical = -2005205,

@@ -70,10 +70,17 @@ namespace Autodesk.Revit.DB.Steel
 
     public static class SteelConnectionUtil
     {
-        /// <summary>A connection handler of the type joining the referenced elements, at the input points given; its name is its type's.</summary>
+        /// <summary>A connection handler of the type joining the referenced elements, at the input points given; its name is its
+        /// type's. Its origin is the middle of its input points, else the start of the first element it joins.</summary>
         public static StructuralConnectionHandler CreateStructuralConnectionHandler(Document doc, IList<Reference> references, ElementId typeId, string name, IList<ConnectionInputPoint> inputPoints)
         {
             var handler = doc.AddElement(new StructuralConnectionHandler { Name = doc.GetElement(typeId)?.Name });
+            Location first = references.Count > 0 ? doc.GetElement(references[0].ElementId)?.Location : null;
+            XYZ origin = inputPoints.Count > 0 ? inputPoints.Select(p => p.Point).Aggregate((a, b) => a + b) / inputPoints.Count
+                : (first as LocationPoint)?.Point ?? (first as LocationCurve)?.Curve.GetEndPoint(0) ?? XYZ.Zero;
+            handler.Properties["X"] = origin.X;
+            handler.Properties["Y"] = origin.Y;
+            handler.Properties["Z"] = origin.Z;
             handler.Properties["TypeId"] = typeId.IntegerValue;
             handler.Properties["ConnectedElements"] = string.Join(",", references.Select(r => r.ElementId.IntegerValue));
             handler.Properties["InputPoints"] = string.Join(";", inputPoints.Select(p => p.Point.X + "," + p.Point.Y + "," + p.Point.Z + "," + p.UniqueId));

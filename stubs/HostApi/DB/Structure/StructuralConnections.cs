@@ -16,6 +16,15 @@ namespace Autodesk.Revit.DB.Structure
 
     public class StructuralConnectionHandler : Element
     {
+        /// <summary>Where the connection is: its location point.</summary>
+        public XYZ GetOrigin() { return (Location as LocationPoint)?.Point ?? XYZ.Zero; }
+
+        public IList<ElementId> GetConnectedElementIds()
+        {
+            return Properties.TryGetValue("ConnectedElements", out var ids) && !string.IsNullOrEmpty(ids as string)
+                ? ((string)ids).Split(',').Select(id => new ElementId(int.Parse(id))).ToList() : new List<ElementId>();
+        }
+
         /// <summary>The handler's parameters come from its steel connection rather than from its type.</summary>
         public bool OverrideTypeParams
         {
