@@ -25,6 +25,9 @@ namespace Autodesk.Revit.DB
         public virtual XYZ UpDirection => XYZ.BasisY;
         public virtual XYZ ViewDirection => XYZ.BasisZ;
 
+        /// <summary>True when the model's "IsTemplate" property says so.</summary>
+        public bool IsTemplate => Properties.TryGetValue("IsTemplate", out var template) && template is bool b && b;
+
         /// <summary>False when the model's "CanBePrinted" property says so.</summary>
         public bool CanBePrinted => !(Properties.TryGetValue("CanBePrinted", out var printable) && printable is bool b && !b);
 
