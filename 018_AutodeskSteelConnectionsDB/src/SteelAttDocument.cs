@@ -36,7 +36,7 @@ namespace Autodesk.SteelConnectionsDB
       RevitChanges = new ChangesFromRvt(this);
       RedrawASync = new RedrawRvtElements(doc);
       SubelementsInfo = new SubelementsInfo();
-      DefProvider = new DefaultsProvider();
+      DefProvider = new DefaultsProvider(doc);
     }
 
     internal Document RvtDoc { get; private set; }

@@ -7,17 +7,20 @@ using System.Linq;
 namespace Autodesk.SteelConnectionsDB.FamilyProfile
 {
   /// <summary>
-  /// Creates the building element standing for a steel object: a beam becomes a structural framing instance of
-  /// its profile's type (SymbolsManager) along its system line, on the document's lowest level.
+  /// Creates the building element standing for a steel object: a beam becomes a structural framing instance along
+  /// its system line, of the document's type named for its profile section, on the document's lowest level.
   /// </summary>
   internal static class RvtCreator
   {
-    /// The new element; null when no type could be had for the beam's profile.
+    /// The new element; null when the document has no type for the beam's profile section.
     internal static Element CreateBeam(Document doc, Beam beam)
     {
-      FamilySymbol symbol = SymbolsManager.GetOrCreateSymbol(doc, beam) as FamilySymbol;
+      string sectionName = beam.ProfSectionName;
+      FamilySymbol symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+        .FirstOrDefault(s => s.Name == sectionName);
       if (null == symbol)
       {
+        SCAssert.Assert(false, "No building type for the profile section " + sectionName);
         return null;
       }
       if (!symbol.IsActive)
