@@ -104,7 +104,13 @@ namespace Autodesk.Revit.DB
         public abstract XYZ ComputeNormal(UV point);
     }
 
-    public class FaceArray
+    /// <summary>A flat face: its normal and the reference to it.</summary>
+    public abstract class PlanarFace : Face
+    {
+        public abstract XYZ FaceNormal { get; }
+    }
+
+    public class FaceArray : IEnumerable<Face>
     {
         private readonly List<Face> faces = new List<Face>();
 
@@ -113,6 +119,10 @@ namespace Autodesk.Revit.DB
         public bool IsEmpty => faces.Count == 0;
 
         public Face this[int index] => faces[index];
+
+        public IEnumerator<Face> GetEnumerator() { return faces.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 
     /// <summary>A solid of an element's geometry: the stand-in's model holds none.</summary>

@@ -86,6 +86,12 @@ namespace Autodesk.Revit.DB
 
         public void DeleteWarning(FailureMessageAccessor warning) { failures.Remove(warning.Message); }
 
+        /// <summary>True while the failures are being processed (the accessor is handed out only then).</summary>
+        public bool IsActive() { return true; }
+
+        /// <summary>The stand-in's failures are all warnings.</summary>
+        public void DeleteAllWarnings() { failures.Clear(); }
+
         public void PostFailure(FailureMessage message) { failures.Add(message); }
     }
 

@@ -3,7 +3,8 @@
 // A family document is made empty in memory (the template is not read); loading it into a project adds a
 // Family named as the family document and one FamilySymbol ("Family": the family's id, "Faces": the faces of the
 // family document's imported content). A placed instance keeps its location in "X", "Y", "Z" and its rotation
-// about the vertical in "Rotation" (radians).
+// about the vertical in "Rotation" (radians); one placed along a curve keeps its end in "EndX", "EndY", "EndZ", its level
+// in "Level" and its structural type in "StructuralType".
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,14 +27,19 @@ namespace Autodesk.Revit.DB
 
     public class Family : Element
     {
+        public ElementId FamilyCategoryId => IdProperty("FamilyCategory");
+
         public ISet<ElementId> GetFamilySymbolIds()
         {
             return new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => Equals(s.Properties["Family"], Id.IntegerValue)).Select(s => s.Id));
         }
     }
 
-    public class FamilySymbol : Element
+    public class FamilySymbol : ElementType
     {
+        /// <summary>The name of its family.</summary>
+        public string FamilyName => Document.GetElement(IdProperty("Family"))?.Name;
+
         public bool IsActive => Properties.ContainsKey("Active");
 
         public void Activate() { Properties["Active"] = true; }
@@ -104,7 +110,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB.Structure
 {
-    public enum StructuralType { NonStructural, Column }
+    public enum StructuralType { NonStructural, Beam, Column }
 }
 
 namespace Autodesk.Revit.Creation
@@ -126,6 +132,24 @@ namespace Autodesk.Revit.Creation
             instance.Properties["Y"] = location.Y;
             instance.Properties["Z"] = location.Z;
             instance.Properties["Rotation"] = 0.0;
+            return instance;
+        }
+
+        /// <summary>An instance placed along the curve (from its start, "X".., to its end, "EndX"..), on the level.</summary>
+        public FamilyInstance NewFamilyInstance(Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            if (!symbol.IsActive) throw new ArgumentException("The family symbol is not active.");
+            var instance = document.AddElement(new FamilyInstance { Name = symbol.Name });
+            XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
+            instance.Properties["Symbol"] = symbol.Id.IntegerValue;
+            instance.Properties["X"] = start.X;
+            instance.Properties["Y"] = start.Y;
+            instance.Properties["Z"] = start.Z;
+            instance.Properties["EndX"] = end.X;
+            instance.Properties["EndY"] = end.Y;
+            instance.Properties["EndZ"] = end.Z;
+            if (level != null) instance.Properties["Level"] = level.Id.IntegerValue;
+            instance.Properties["StructuralType"] = structuralType.ToString();
             return instance;
         }
     }

@@ -26,6 +26,8 @@ namespace Autodesk.Revit.DB
 
         public XYZ Multiply(double f) { return new XYZ(X * f, Y * f, Z * f); }
 
+        public XYZ Negate() { return Multiply(-1); }
+
         public XYZ Subtract(XYZ o) { return this - o; }
 
         public double DotProduct(XYZ o) { return X * o.X + Y * o.Y + Z * o.Z; }

@@ -43,6 +43,10 @@ namespace Autodesk.Revit.DB
 
     public partial class FamilyInstance
     {
+        public FamilySymbol Symbol => Document.GetElement(IdProperty("Symbol")) as FamilySymbol;
+
+        public ElementId StructuralMaterialId => get_Parameter(BuiltInParameter.STRUCTURAL_MATERIAL_PARAM).AsElementId();
+
         public Structure.StructuralType StructuralType =>
             Properties.TryGetValue("StructuralType", out var t) && t != null ? (Structure.StructuralType)Enum.Parse(typeof(Structure.StructuralType), t.ToString()) : Structure.StructuralType.NonStructural;
     }

@@ -31,9 +31,16 @@ namespace Autodesk.Revit.DB
 
     public class Category
     {
-        internal Category(ElementId id) { Id = id; }
+        private readonly Document document;
+
+        internal Category(ElementId id, Document document = null) { Id = id; this.document = document; }
 
         public ElementId Id { get; }
+
+        /// <summary>The category's material: the document's material whose "CategoryMaterial" property names the category.</summary>
+        public Material Material => document?.Elements.OfType<Material>().FirstOrDefault(m => m.IdProperty("CategoryMaterial") == Id);
+
+        public bool HasMaterialQuantities => Material != null;
 
         public static Category GetCategory(Document document, BuiltInCategory categoryId) { return new Category(new ElementId(categoryId)); }
     }
@@ -64,7 +71,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
-        public Category Category => Properties.TryGetValue("Category", out var id) && id != null ? new Category(new ElementId(Convert.ToInt32(id))) : null;
+        public Category Category => Properties.TryGetValue("Category", out var id) && id != null ? new Category(new ElementId(Convert.ToInt32(id)), Document) : null;
 
         public Parameter get_Parameter(BuiltInParameter parameterId) { return new Parameter(this, ((int)parameterId).ToString()); }
 

@@ -13,6 +13,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId AreaForce => new ForgeTypeId("spec:areaForce");
         public static ForgeTypeId Volume => new ForgeTypeId("spec:volume");
         public static ForgeTypeId Currency => new ForgeTypeId("spec:currency");
+        public static ForgeTypeId MassDensity => new ForgeTypeId("spec:massDensity");
     }
 
     public static partial class UnitTypeId
@@ -47,6 +48,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId MeganewtonsPerSquareMeter => new ForgeTypeId("unit:meganewtonsPerSquareMeter");
         public static ForgeTypeId KilonewtonsPerSquareCentimeter => new ForgeTypeId("unit:kilonewtonsPerSquareCentimeter");
         public static ForgeTypeId NewtonsPerSquareMillimeter => new ForgeTypeId("unit:newtonsPerSquareMillimeter");
+        public static ForgeTypeId KilogramsPerCubicMeter => new ForgeTypeId("unit:kilogramsPerCubicMeter");
         public static ForgeTypeId KilonewtonsPerSquareMillimeter => new ForgeTypeId("unit:kilonewtonsPerSquareMillimeter");
         public static ForgeTypeId PoundsForcePerSquareInch => new ForgeTypeId("unit:poundsForcePerSquareInch");
         public static ForgeTypeId PoundsForcePerSquareFoot => new ForgeTypeId("unit:poundsForcePerSquareFoot");
@@ -196,6 +198,7 @@ namespace Autodesk.Revit.DB
             measures[UnitTypeId.SquareMillimeters.TypeId] = new[] { SpecTypeId.Area.TypeId, SpecTypeId.ReinforcementArea.TypeId };
             measures[UnitTypeId.SquareMetersPerMeter.TypeId] = new[] { SpecTypeId.ReinforcementAreaPerUnitLength.TypeId };
             measures[UnitTypeId.SquareInchesPerFoot.TypeId] = new[] { SpecTypeId.ReinforcementAreaPerUnitLength.TypeId };
+            Add(UnitTypeId.KilogramsPerCubicMeter, Foot * Foot * Foot, new[] { SpecTypeId.MassDensity.TypeId });
         }
 
         private static void Add(ForgeTypeId unit, double factor, string[] specs)

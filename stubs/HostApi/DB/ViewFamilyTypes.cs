@@ -6,7 +6,7 @@ namespace Autodesk.Revit.DB
 {
     public enum ViewFamily { Invalid, ThreeDimensional }
 
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
     }
 

@@ -19,11 +19,11 @@ namespace Autodesk.Revit.DB.Steel
         public Guid UniqueId => Guid.Parse((string)element.Properties["SteelElementUid"]);
 
         /// <summary>Makes the element stand for the steel object; hasSteelGraphics: its graphics come from the steel object.</summary>
-        public static SteelElementProperties AddToElement(Element element, Guid uniqueId, bool hasSteelGraphics)
+        public static bool AddToElement(Element element, Guid uniqueId, bool hasSteelGraphics)
         {
             element.Properties["SteelElementUid"] = uniqueId.ToString();
             element.Properties["SteelGraphics"] = hasSteelGraphics;
-            return new SteelElementProperties(element);
+            return true;
         }
 
         /// <summary>The steel properties of the element, null when it stands for no steel object.</summary>
@@ -49,6 +49,24 @@ namespace Autodesk.Revit.DB.Steel
             return doc.Elements.OfType<Material>().FirstOrDefault(m => m.Name == materialName)?.Id ?? ElementId.InvalidElementId;
         }
 
+        /// <summary>The document's materials, that steel objects can take.</summary>
+        public static IList<ElementId> GetAllRevitMaterialsIds(Document doc)
+        {
+            return doc.Elements.OfType<Material>().Select(m => m.Id).ToList();
+        }
+
+        /// <summary>The steel material a document's material stands for: its name.</summary>
+        public static string GetExternalMaterial(Document doc, ElementId materialId)
+        {
+            return (doc.GetElement(materialId) as Material)?.Name ?? "";
+        }
+
+        /// <summary>The unique id of the steel object that the referenced element stands for (empty when none).</summary>
+        public static Guid GetFabricationUniqueID(Document doc, Reference reference)
+        {
+            return GetSteelElementProperties(doc.GetElement(reference.ElementId))?.UniqueId ?? Guid.Empty;
+        }
+
         /// <summary>The category of the element's sub-element (a sub-element has its element's category); INVALID when none.</summary>
         public static BuiltInCategory GetRevitBuiltInCategory(Document doc, ElementId elementId, int subelementId)
         {
@@ -70,6 +88,12 @@ namespace Autodesk.Revit.DB.Steel
 
     public static class SteelConnectionUtil
     {
+        /// <summary>The elements that the connection handler joins, as references.</summary>
+        public static IList<Reference> GetInputMemberInfos(StructuralConnectionHandler handler)
+        {
+            return handler.GetConnectedElementIds().Select(id => new Reference(id)).ToList();
+        }
+
         /// <summary>A connection handler of the type joining the referenced elements, at the input points given; its name is its
         /// type's. Its origin is the middle of its input points, else the start of the first element it joins.</summary>
         public static StructuralConnectionHandler CreateStructuralConnectionHandler(Document doc, IList<Reference> references, ElementId typeId, string name, IList<ConnectionInputPoint> inputPoints)

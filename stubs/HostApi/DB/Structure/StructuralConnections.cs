@@ -1,7 +1,10 @@
 // Stand-in for the host API: structural connections. A connection handler joins the elements referenced when it was
 // made ("ConnectedElements", its input points in "InputPoints") and is of a connection handler type, which carries
-// the connection's guid ("ConnectionGuid"), its family name and category, its input points' descriptions and the
-// detailed parameters stored with it (base64 in "DetailedParameters"), all in the elements' properties.
+// the connection's guid ("ConnectionGuid"), its family name ("FamilyName") and category, its input points' descriptions,
+// and byte data stored with it (base64): its detailed parameters ("DetailedParameters"), its ranges of applicability
+// ("RangesOfApplicability") and, for a custom connection, its template's data ("CustomConnectionTemplateData") with the
+// template's unique id and data hash ("CustomConnectionTemplateUniqueId", "CustomConnectionTemplateDataHash"), all in
+// the elements' properties.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,12 +55,52 @@ namespace Autodesk.Revit.DB.Structure
             return type;
         }
 
+        public string FamilyName => Properties.TryGetValue("FamilyName", out var name) ? name as string : null;
+
         /// <summary>Stores the buffer's bytes as the type's detailed parameters, in place of those it had.</summary>
         public void SetDetailedParameters(IntPtr buffer, int size, bool merge)
         {
+            SetBytes("DetailedParameters", buffer, size);
+        }
+
+        public int GetRangesOfApplicabilityBufferSize() { return GetBytes("RangesOfApplicability").Length; }
+
+        /// <summary>Copies the ranges (at most size bytes) into the buffer.</summary>
+        public void GetRangesOfApplicabilityBuffer(IntPtr buffer, int size) { CopyBytes("RangesOfApplicability", buffer, size); }
+
+        public void SetRangesOfApplicabilityBuffer(IntPtr buffer, int size) { SetBytes("RangesOfApplicability", buffer, size); }
+
+        public bool GetCustomConnectionTemplateUniqueId(ref Guid uniqueId) { return GetGuid("CustomConnectionTemplateUniqueId", ref uniqueId); }
+
+        public bool GetCustomConnectionTemplateDataHash(ref Guid hash) { return GetGuid("CustomConnectionTemplateDataHash", ref hash); }
+
+        public int GetCustomConnectionTemplateDataSize() { return GetBytes("CustomConnectionTemplateData").Length; }
+
+        public void GetCustomConnectionTemplateData(IntPtr buffer, int size) { CopyBytes("CustomConnectionTemplateData", buffer, size); }
+
+        private byte[] GetBytes(string name)
+        {
+            return Properties.TryGetValue(name, out var data) && data != null ? Convert.FromBase64String(data.ToString()) : new byte[0];
+        }
+
+        private void CopyBytes(string name, IntPtr buffer, int size)
+        {
+            byte[] bytes = GetBytes(name);
+            Marshal.Copy(bytes, 0, buffer, Math.Min(size, bytes.Length));
+        }
+
+        private void SetBytes(string name, IntPtr buffer, int size)
+        {
             var bytes = new byte[size];
             Marshal.Copy(buffer, bytes, 0, size);
-            Properties["DetailedParameters"] = Convert.ToBase64String(bytes);
+            Properties[name] = Convert.ToBase64String(bytes);
+        }
+
+        private bool GetGuid(string name, ref Guid value)
+        {
+            if (!Properties.TryGetValue(name, out var text) || text == null || !Guid.TryParse(text.ToString(), out var guid)) return false;
+            value = guid;
+            return true;
         }
     }
 
