@@ -116,6 +116,13 @@ internal unsafe partial class Module1
 	internal static void PassiveConstructionObject_UpdateDrivenConstruction(ASObjectsAPI.PassiveConstructionObject* p)
 	{
 		CoreObject obj = NativeCore.Get<CoreObject>(p);
+		// The engine's validator may hold the update back.
+		if (NativeMethods.UpdateValidator != null && !NativeMethods.UpdateValidator.isConstructionUpdateAllowed(
+			new Autodesk.AdvanceSteel.DocumentManagement.OpenDatabase((ASObjectsAPI.OpenDatabase*)NativeCore.Wrap(obj.Database)),
+			(Autodesk.AdvanceSteel.ConstructionTypes.PassiveConstructionObject)Autodesk.AdvanceSteel.CADAccess.FilerObject.GetFilerObject((ASObjectsAPI.FilerObject*)NativeCore.Wrap(obj))))
+		{
+			return;
+		}
 		obj.Values["Updates"] = (int)obj.Get("Updates", 0) + 1;
 	}
 

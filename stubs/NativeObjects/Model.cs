@@ -79,20 +79,19 @@ internal static unsafe partial class NativeMethods
 	/// <summary>A model proxy built in place: a GCHandle to the dictionary it reads ids through.</summary>
 	internal static ASObjectsAPI.ASModelProxy* ConstructModelProxy(ASObjectsAPI.ASModelProxy* p, ASObjectsAPI.UidDictionary* dict)
 	{
-		return (ASObjectsAPI.ASModelProxy*)InPlace(p, new CoreObject());
+		return (ASObjectsAPI.ASModelProxy*)InPlace(p, NativeCore.Get<CoreUidDictionary>(dict));
 	}
 
-	/// <summary>A save descriptor built in place, for an object (its handle) or empty.</summary>
+	/// <summary>A save descriptor built in place, for an object (what it is, its values, its relations by unique id) or
+	/// empty.</summary>
 	internal static ASObjectsAPI.FilerObjectSaveDescriptor* ConstructSaveDescriptor(ASObjectsAPI.FilerObjectSaveDescriptor* p, ASObjectsAPI.FilerObject* obj, ASObjectsAPI.UidDictionary* dict)
 	{
-		CoreObject descriptor = new CoreObject();
-		descriptor.Values["Object"] = NativeCore.Get<CoreObject>(obj).Handle;
-		return (ASObjectsAPI.FilerObjectSaveDescriptor*)InPlace(p, descriptor);
+		return (ASObjectsAPI.FilerObjectSaveDescriptor*)InPlace(p, CoreDescriptor.Of(NativeCore.Get<CoreObject>(obj)));
 	}
 
 	internal static ASObjectsAPI.FilerObjectSaveDescriptor* ConstructSaveDescriptor(ASObjectsAPI.FilerObjectSaveDescriptor* p)
 	{
-		return (ASObjectsAPI.FilerObjectSaveDescriptor*)InPlace(p, new CoreObject());
+		return (ASObjectsAPI.FilerObjectSaveDescriptor*)InPlace(p, new CoreDescriptor());
 	}
 
 	private static void* InPlace(void* p, object target)

@@ -19,6 +19,9 @@ internal sealed class NativeProfile
 	internal double[] CalcValues = new double[18];
 	internal double[] StaticValues = new double[6];
 	internal double SpecificGravity;
+	/// <summary>The name the catalogue knows the profile by, and whether it is a dynamic (user-made) one.</summary>
+	internal string Name = "";
+	internal bool Dynamic;
 
 	internal static unsafe NativeProfile Of(AstProfType* profile)
 	{
@@ -40,6 +43,8 @@ internal sealed class NativeProfile
 		copy.CalcValues = (double[])CalcValues.Clone();
 		copy.StaticValues = (double[])StaticValues.Clone();
 		copy.SpecificGravity = SpecificGravity;
+		copy.Name = Name;
+		copy.Dynamic = Dynamic;
 		return copy;
 	}
 }

@@ -8,7 +8,7 @@ namespace Autodesk.AdvanceSteel.Connection
     /// Managed view of a native connection object. It only answers type queries, routes visitors,
     /// and forwards disposal to the base class.
     /// </summary>
-    public class Connection : ConstructionTypes.ActiveConstructionElement
+    public partial class Connection : ConstructionTypes.ActiveConstructionElement
     {
         public enum eType
         {

@@ -8,7 +8,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
 /// <summary>
 /// Base class for construction elements that can own features and drive other objects.
 /// </summary>
-public class ActiveConstructionElement : ConstructionElement {
+public partial class ActiveConstructionElement : ConstructionElement {
 	/// <summary>This is to be used by constructions that are able to update their profile on construction update. Construction implementation must implement this interface.</summary>
 	public interface IConstructionUpdateValidator
 	{

@@ -9,7 +9,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
     /// Managed view of a native connection construction object. It adds only type identity and
     /// visitor routing.
     /// </summary>
-    public class ConnectionConstructionObject : PassiveConstructionObject
+    public partial class ConnectionConstructionObject : PassiveConstructionObject
     {
         /// <summary>
         /// Always reports kConnectionConstructionObject.

@@ -11,7 +11,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
 /// <summary>
 /// This class describes the main alias and features of ExternalConElement entity.
 /// </summary>
-public class ExternalConElement : ActiveConstructionElement
+public partial class ExternalConElement : ActiveConstructionElement
 {
 
 

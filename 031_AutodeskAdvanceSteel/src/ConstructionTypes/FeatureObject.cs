@@ -9,7 +9,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
 /// Base class for beam processing features; eFeatureType lists shortenings, notches and contour
 /// processing.
 /// </summary>
-public class FeatureObject : ActiveConstructionElement {
+public partial class FeatureObject : ActiveConstructionElement {
 	public enum eFeatureType
 	{
 		kShortening,

@@ -10,7 +10,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
 /// Managed wrapper for a passive construction object; a non-null driver marks it as driven by
 /// another passive object.
 /// </summary>
-public class PassiveConstructionObject : ConstructionElement {
+public partial class PassiveConstructionObject : ConstructionElement {
     public override eObjectType Type() {
         return eObjectType.kPassiveConstructionObject;
     }

@@ -22,7 +22,10 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
             NodeUnknownStatus = 0,
             NodeWithoutConnection = 1,
             NodeSupported = 2,
-            NodeNotSupported = 3
+            NodeNotSupported = 3,
+            // The names part 018 uses for a supported node (its check passes) and a not supported one (it fails).
+            kOk = NodeSupported,
+            kFails = NodeNotSupported
         }
 
         public enum GUIDimension

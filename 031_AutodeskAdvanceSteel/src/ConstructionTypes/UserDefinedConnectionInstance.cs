@@ -14,7 +14,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
 	/// <summary>
 	/// Placed instance of a user connection template, run as an auto construction object.
 	/// </summary>
-	public class UserDefinedConnectionInstance : AutoConstructionObject
+	public partial class UserDefinedConnectionInstance : AutoConstructionObject
 	{
 		public override FilerObject.eObjectType Type()
 		{

@@ -87,7 +87,7 @@ public class PlateFold : Plate
 // /**
 // * @brief ASDBPlateFoldRelation class is a geometrical relation class which mantains the geometrical contraints between a plate fold and a chamfer.
 // */
-public class PlateFoldRelation : ConstructionElement
+public partial class PlateFoldRelation : ConstructionElement
 {
     /// <summary>
     /// This relation derives from ConstructionElement, not from Plate, so IsKindOf(kPlate) is false

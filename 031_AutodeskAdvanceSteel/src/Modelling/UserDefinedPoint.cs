@@ -14,7 +14,7 @@ namespace Autodesk.AdvanceSteel.Modelling
 	/// <summary>
 	/// User point, built on ActiveConstructionElement.
 	/// </summary>
-	public class UserDefinedPoint : ActiveConstructionElement
+	public partial class UserDefinedPoint : ActiveConstructionElement
 	{
 		public override FilerObject.eObjectType Type()
 		{

@@ -5,6 +5,14 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
   /// </summary>
   public partial class Filer
   {
+    /// <summary>
+    /// A new, empty filer (version 0, no items).
+    /// </summary>
+    public unsafe Filer()
+      : this(NativeMethods.NewFiler())
+    {
+    }
+
     public unsafe int ReadVersion() {
       int version = NativeMethods.FilerReadVersion(m_pNative);
       System.GC.KeepAlive(this);

@@ -41,6 +41,9 @@ namespace Autodesk.AdvanceSteel.Geometry
         {
             kNoProcessings = -1,
             Arc = 0,
+            // The names part 018 uses for the two.
+            kInvalid = kNoProcessings,
+            kArc = Arc,
         }
 
         /// <summary>

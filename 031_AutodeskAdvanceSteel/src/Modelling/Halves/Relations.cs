@@ -1,0 +1,73 @@
+namespace Autodesk.AdvanceSteel.Modelling
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Autodesk.AdvanceSteel.CADAccess;
+    using Autodesk.AdvanceSteel.Geometry;
+
+    /// <summary>
+    /// The other half of FoldedPlate, as part 018 calls it: the fold relations of the plate (those that name it as
+    /// their parent).
+    /// </summary>
+    public partial class FoldedPlate
+    {
+        public unsafe IEnumerable<PlateFoldRelation> GetAllFoldRelations()
+        {
+            List<PlateFoldRelation> relations = m_pFilerObject != null
+                ? NativeMethods.Referencing(m_pFilerObject, "Parent", eObjectType.kPlateFoldRelation)
+                    .Select(h => (PlateFoldRelation)GetFilerObject(NativeMethods.OpenObject(h))).ToList()
+                : new List<PlateFoldRelation>();
+            GC.KeepAlive(this);
+            return relations;
+        }
+    }
+
+    /// <summary>
+    /// The other half of PlateFoldRelation: the folded plate it belongs to.
+    /// </summary>
+    public partial class PlateFoldRelation
+    {
+        public unsafe FoldedPlate FoldedPlateParent
+        {
+            get
+            {
+                var parent = m_pFilerObject != null ? GetFilerObject(NativeMethods.OpenRelated(m_pFilerObject, "Parent")) as FoldedPlate : null;
+                GC.KeepAlive(this);
+                return parent;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The other half of UserDefinedPoint: where the point is.
+    /// </summary>
+    public partial class UserDefinedPoint
+    {
+        public unsafe Point3d Point
+        {
+            get { return NativeMethods.GetPoint(m_pFilerObject, "Point"); }
+        }
+    }
+}
+
+namespace Autodesk.AdvanceSteel.Modelling
+{
+    using System;
+    using Autodesk.AdvanceSteel.Profiles;
+
+    /// <summary>
+    /// The other half of Beam, as part 018 calls it: the profile type of its section.
+    /// </summary>
+    public partial class Beam
+    {
+        public unsafe ProfileType GetProfType()
+        {
+            AstProfType* native = Module1.ProfTypeOfSection((string)NativeMethods.GetObjectValue(m_pFilerObject, "SectionName", ""));
+            ProfileType profile = ProfilesManager.GetInternalProfType(native);
+            Module1.DeleteProfType(native);
+            GC.KeepAlive(this);
+            return profile;
+        }
+    }
+}
