@@ -24,7 +24,10 @@ namespace Autodesk.Revit.DB
         PL_MEMBER_FAM_SYMMETRIC_SECTION_E, STRUCTURAL_SECTION_AREA,
         INVALID = -1,
         VIEW_PLAN_ASSOCIATED_LEVEL_ELEVATION = -1005190,
-        STRUCTURAL_BEND_DIR_ANGLE = -1133700
+        STRUCTURAL_BEND_DIR_ANGLE = -1133700,
+        // an analysis legend's offset upwards and outline width
+        ABD_LEGEND_OFFSET_UP = -1150001,
+        ABD_LEGEND_OUTLINE_WIDTH = -1150002
     }
 }
 
