@@ -94,10 +94,15 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
   using Autodesk.AdvanceSteel.ExternalDb;
 
   /// <summary>
-  /// The other half of OpenDatabase, as part 018 calls it: the dictionary of its objects' unique ids.
+  /// The other half of OpenDatabase, as part 018 calls it: the dictionary of its objects' unique ids, and the id of an
+  /// object by its handle under the name 018 uses (getFilerObjectIdFromHandle).
   /// </summary>
   public partial class OpenDatabase
   {
+    public Autodesk.AdvanceSteel.CADLink.Database.ObjectId getObjectIdFromHandle(string handle) {
+      return getFilerObjectIdFromHandle(handle);
+    }
+
     public unsafe UidDictionary getUidDictionary() {
       UidDictionary dict = m_pDb != null ? new UidDictionary(NativeMethods.GetUidDictionary(m_pDb)) : null;
       System.GC.KeepAlive(this);
