@@ -103,6 +103,7 @@ namespace Host
                         break;
                     case "save":
                         if (ActiveDocument == null) throw new InvalidOperationException("no document is open");
+                        application.RaiseDocumentSaving(ActiveDocument, Path.GetFullPath(argument) != ActiveDocument.PathName);
                         ActiveDocument.SaveAs(argument);
                         Console.WriteLine("saved " + ActiveDocument.PathName);
                         application.RaiseDocumentSavedAs(ActiveDocument);
@@ -373,7 +374,11 @@ namespace Host
 
         private void Shutdown()
         {
-            if (ActiveDocument != null) application.RaiseDocumentClosing(ActiveDocument);
+            if (ActiveDocument != null)
+            {
+                application.RaiseDocumentClosing(ActiveDocument);
+                application.RaiseDocumentClosed(ActiveDocument);
+            }
             uiControlledApplication.RaiseApplicationClosing(uiApplication);
             foreach (object instance in applications)
             {

@@ -21,6 +21,21 @@ namespace Autodesk.Revit.ApplicationServices
         public string VersionBuild => Environment.GetEnvironmentVariable("HOST_VERSION_BUILD") ?? SubVersionNumber;
 
         public event EventHandler<DocumentSavedAsEventArgs> DocumentSavedAs;
+        public event EventHandler<DocumentSavingEventArgs> DocumentSaving;
+        public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
+
+        /// <summary>Raised by the host program before a document is saved: to its own file (Saving) or under a new name (SavingAs).</summary>
+        public void RaiseDocumentSaving(Document document, bool savingAs)
+        {
+            if (savingAs) DocumentSavingAs?.Invoke(this, new DocumentSavingAsEventArgs(document));
+            else DocumentSaving?.Invoke(this, new DocumentSavingEventArgs(document));
+        }
+
+        /// <summary>Raised by the host program once a document has closed.</summary>
+        public void RaiseDocumentClosed(Document document)
+        {
+            DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(document.DocumentId));
+        }
 
         /// <summary>Raised by the host program before a document closes.</summary>
         public void RaiseDocumentClosing(Document document)
