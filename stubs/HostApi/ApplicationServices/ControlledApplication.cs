@@ -16,6 +16,11 @@ namespace Autodesk.Revit.ApplicationServices
 
         public string VersionNumber { get; }
 
+        /// <summary>Raised when the host is idle (the host program's `idle`).</summary>
+        public event EventHandler<Autodesk.Revit.UI.Events.IdlingEventArgs> Idling;
+
+        internal void RaiseIdling(object sender, Autodesk.Revit.UI.Events.IdlingEventArgs args) { Idling?.Invoke(sender, args); }
+
         public string SubVersionNumber { get; }
 
         public event EventHandler<ApplicationInitializedEventArgs> ApplicationInitialized;

@@ -24,7 +24,8 @@ namespace Autodesk.Revit.UI
         /// <summary>The command bindings that add-ins created, by command name.</summary>
         public Dictionary<string, AddInCommandBinding> CommandBindings { get; } = new Dictionary<string, AddInCommandBinding>();
 
-        public event EventHandler<IdlingEventArgs> Idling;
+        /// <summary>The same event as the DB-level application's Idling.</summary>
+        public event EventHandler<IdlingEventArgs> Idling { add { ControlledApplication.Idling += value; } remove { ControlledApplication.Idling -= value; } }
 
         public AddInCommandBinding CreateAddInCommandBinding(RevitCommandId commandId)
         {
@@ -36,10 +37,16 @@ namespace Autodesk.Revit.UI
             return binding;
         }
 
-        /// <summary>Raised by the host program when it is idle.</summary>
+        /// <summary>Raised by the host program when it is idle; raised again at once while a handler asks for it.</summary>
         public void RaiseIdling(UIApplication sender)
         {
-            Idling?.Invoke(sender, new IdlingEventArgs());
+            IdlingEventArgs args;
+            do
+            {
+                args = new IdlingEventArgs();
+                ControlledApplication.RaiseIdling(sender, args);
+            }
+            while (args.RaiseWithoutDelay);
         }
     }
 

@@ -61,5 +61,9 @@ namespace Autodesk.Revit.UI.Events
 
     public class IdlingEventArgs : EventArgs
     {
+        internal bool RaiseWithoutDelay { get; private set; }
+
+        /// <summary>Asks the host to raise Idling again at once, not only when it is next idle.</summary>
+        public void SetRaiseWithoutDelay() { RaiseWithoutDelay = true; }
     }
 }
