@@ -57,10 +57,15 @@ namespace Autodesk.AdvanceSteel.Modelling
     using Autodesk.AdvanceSteel.Profiles;
 
     /// <summary>
-    /// The other half of Beam, as part 018 calls it: the profile type of its section.
+    /// The other half of Beam, as part 018 calls it: the name of its profile section and the section's profile type.
     /// </summary>
     public partial class Beam
     {
+        public unsafe string ProfSectionName
+        {
+            get { return (string)NativeMethods.GetObjectValue(m_pFilerObject, "SectionName", ""); }
+        }
+
         public unsafe ProfileType GetProfType()
         {
             AstProfType* native = Module1.ProfTypeOfSection((string)NativeMethods.GetObjectValue(m_pFilerObject, "SectionName", ""));
