@@ -16,6 +16,12 @@ namespace Autodesk.SteelConnections.ASRvtGeomConversions
             return new Point3d(point.X, point.Y, point.Z);
         }
 
+        /// <summary>The steel point as the host's point, in the same units.</summary>
+        public static XYZ ToXYZ(this Point3d point)
+        {
+            return new XYZ(point.x, point.y, point.z);
+        }
+
         /// <summary>A steel point given in feet, in millimetres.</summary>
         public static Point3d ScaleToMM(Point3d point)
         {
