@@ -1,7 +1,7 @@
 // Stand-in for the host API: the host's own side of the steel model attached to a document (its steel manager, the
-// start and stop of its DWG library host, which has nothing to do here). The stand-in host runs in one process: it is the primary process and
-// has no worker process, so a task it is asked to run is left to the add-in's own run that follows. It keeps a
-// temporary geometry container per document, the steel undo items created per document, and writes a journal
+// start and stop of its DWG library host, which has nothing to do here). The stand-in host runs in one process: it is
+// the primary process and has no worker process, so a task it is asked to run is left to the add-in's own run that
+// follows, and it keeps no undo history. It keeps a temporary geometry container per document and writes a journal
 // line for each delayed task that ran.
 using System;
 using System.Collections.Generic;
@@ -14,8 +14,6 @@ namespace Autodesk.Revit.DB.Steel
         private static readonly SteelModelManager instance = new SteelModelManager();
 
         private readonly Dictionary<Document, SteelElementTempGeometryContainer> containers = new Dictionary<Document, SteelElementTempGeometryContainer>();
-
-        private readonly Dictionary<Document, List<Guid>> undoItems = new Dictionary<Document, List<Guid>>();
 
         public static SteelModelManager GetInstance() { return instance; }
 
@@ -30,11 +28,8 @@ namespace Autodesk.Revit.DB.Steel
             doc.Application.WriteJournalComment("Steel delayed task executed (" + attemptsToCommit + " attempts to commit) " + methodLog, true);
         }
 
-        public void CreateSteelElementsUndoItem(Document doc, Guid undoItemId)
-        {
-            if (!undoItems.TryGetValue(doc, out var items)) undoItems[doc] = items = new List<Guid>();
-            items.Add(undoItemId);
-        }
+        /// <summary>The host's undo item for a steel change: the stand-in host keeps no undo history.</summary>
+        public void CreateSteelElementsUndoItem(Document doc, Guid undoItemId) { }
 
         public SteelElementTempGeometryContainer GetSteelElementTempGeometryContainer(Document doc)
         {
