@@ -42,6 +42,13 @@ namespace Autodesk.SteelConnectionsDB
       return strHandle;
     }
 
+    /// The handle of the steel object the building element stands for; "" when it stands for none.
+    internal string GetExtHandle(ElementId rvtId)
+    {
+      var props = Autodesk.Revit.DB.Steel.SteelElementProperties.GetSteelElementProperties(_att.RvtDoc.GetElement(rvtId));
+      return null == props ? "" : GetExtHandle(props.UniqueId);
+    }
+
     /// The unique id of the steel object; Guid.Empty when the handle is unknown.
     internal Guid GetExtUniqueId(string strHandle)
     {
