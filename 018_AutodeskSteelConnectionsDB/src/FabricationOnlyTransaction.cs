@@ -13,6 +13,7 @@ namespace Autodesk.SteelConnectionsDB
     using Autodesk.SteelConnectionsDB.Utils;
     using Document = Autodesk.Revit.DB.Document;
     using DocumentManagement = Autodesk.AdvanceSteel.DocumentManagement;
+    using Autodesk.AdvanceSteel.Runtime;
     
     /// <summary>
     /// Transaction scope class to be used for working with Advance Steel assembly

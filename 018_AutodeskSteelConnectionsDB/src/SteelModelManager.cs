@@ -20,6 +20,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Document = Autodesk.Revit.DB.Document;
 using Transaction = Autodesk.Revit.DB.Transaction;
+using Autodesk.AdvanceSteel.Runtime;
 
 namespace Autodesk.SteelConnectionsDB
 {
