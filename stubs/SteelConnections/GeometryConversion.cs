@@ -2,6 +2,7 @@
 // engine's points, in millimetres, and the host's, in feet.
 using Autodesk.Revit.DB;
 using Point3d = Autodesk.AdvanceSteel.Geometry.Point3d;
+using Polyline3d = Autodesk.AdvanceSteel.Geometry.Polyline3d;
 
 namespace Autodesk.SteelConnections.ASRvtGeomConversions
 {
@@ -38,6 +39,35 @@ namespace Autodesk.SteelConnections.ASRvtGeomConversions
         public static XYZ ScaleToFeet(XYZ point)
         {
             return new XYZ(point.X / MmPerFoot, point.Y / MmPerFoot, point.Z / MmPerFoot);
+        }
+
+        /// <summary>
+        /// The polyline's outline, in millimetres, as a loop of lines in feet: from each vertex to the next, and from
+        /// the last back to the first when the polyline is closed.
+        /// </summary>
+        public static CurveLoop ToCurveLoop(Polyline3d polyline)
+        {
+            CurveLoop loop = new CurveLoop();
+            int count = polyline.VertexCount;
+            int segments = polyline.IsClosed ? count : count - 1;
+            for (int i = 0; i < segments; i++)
+            {
+                Point3d start, end;
+                polyline.GetVertexAt(i, out start);
+                polyline.GetVertexAt((i + 1) % count, out end);
+                loop.Append(Line.CreateBound(ScaleToFeet(start.ToXYZ()), ScaleToFeet(end.ToXYZ())));
+            }
+            return loop;
+        }
+
+        public static CurveArray ToCurveArray(CurveLoop loop)
+        {
+            CurveArray curves = new CurveArray();
+            foreach (Curve curve in loop)
+            {
+                curves.Append(curve);
+            }
+            return curves;
         }
     }
 }
