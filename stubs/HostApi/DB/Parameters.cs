@@ -17,6 +17,7 @@ namespace Autodesk.Revit.DB
         OST_IsolatedFoundations = -2001301,
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
+        OST_StructConnections = -2001380,
         OST_Mass = -2003400,
         OST_ColumnAnalytical = -2005201, OST_BeamAnalytical = -2005202,
         OST_BraceAnalytical = -2005203, OST_WallAnalytical = -2005204, OST_FloorAnalytical = -2005205,
@@ -35,9 +36,16 @@ namespace Autodesk.Revit.DB
 
     public class Category
     {
-        internal Category(ElementId id) { Id = id; }
+        private readonly Document document;
+
+        internal Category(ElementId id, Document document = null) { Id = id; this.document = document; }
 
         public ElementId Id { get; }
+
+        /// <summary>The category's material: the document's material whose "CategoryMaterial" property names the category.</summary>
+        public Material Material => document?.Elements.OfType<Material>().FirstOrDefault(m => m.IdProperty("CategoryMaterial") == Id);
+
+        public bool HasMaterialQuantities => Material != null;
 
         public static Category GetCategory(Document document, BuiltInCategory categoryId) { return new Category(new ElementId(categoryId)); }
     }
@@ -68,7 +76,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
-        public Category Category => Properties.TryGetValue("Category", out var id) && id != null ? new Category(new ElementId(Convert.ToInt32(id))) : null;
+        public Category Category => Properties.TryGetValue("Category", out var id) && id != null ? new Category(new ElementId(Convert.ToInt32(id)), Document) : null;
 
         public Parameter get_Parameter(BuiltInParameter parameterId) { return new Parameter(this, ((int)parameterId).ToString()); }
 

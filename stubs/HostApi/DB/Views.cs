@@ -19,14 +19,14 @@ namespace Autodesk.Revit.DB
         public string Title => (ViewType == ViewType.ThreeD ? "3D View" : ViewType == ViewType.DrawingSheet ? "Sheet"
             : System.Text.RegularExpressions.Regex.Replace(ViewType.ToString(), "(?<=[a-z])(?=[A-Z])", " ")) + ": " + Name;
 
-        /// <summary>True when the model's "IsTemplate" property says so.</summary>
-        public bool IsTemplate => Properties.TryGetValue("IsTemplate", out var template) && template is bool b && b;
-
         /// <summary>The view's axes on screen: right, up and towards the viewer; a plan's are the model's X, Y and Z
         /// (the stand-in keeps no other orientation but a 3D view's).</summary>
         public virtual XYZ RightDirection => XYZ.BasisX;
         public virtual XYZ UpDirection => XYZ.BasisY;
         public virtual XYZ ViewDirection => XYZ.BasisZ;
+
+        /// <summary>True when the model's "IsTemplate" property says so.</summary>
+        public bool IsTemplate => Properties.TryGetValue("IsTemplate", out var template) && template is bool b && b;
 
         /// <summary>False when the model's "CanBePrinted" property says so.</summary>
         public bool CanBePrinted => !(Properties.TryGetValue("CanBePrinted", out var printable) && printable is bool b && !b);
