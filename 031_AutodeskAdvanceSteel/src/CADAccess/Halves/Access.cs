@@ -32,6 +32,15 @@ public partial class DatabaseManager
     }
 
     /// <summary>
+    /// The drawing entity that represents a steel object: each steel object is its own entity here, so this is the
+    /// object's own id.
+    /// </summary>
+    static public ObjectId GetReprId(FilerObject obj)
+    {
+        return obj.GetObjectId();
+    }
+
+    /// <summary>
     /// The host has no picking here: the selection is every object of the current drawing that the filter passes.
     /// </summary>
     static public unsafe void GetModelObjectIds(out ObjectId[] ids, ClassTypeFilter pFilter, string prompt)

@@ -26,10 +26,18 @@ namespace Autodesk.AdvanceSteel.CADLink.Database
   }
 
   /// <summary>
-  /// The other half of ObjectId: its handle, hexadecimal as the drawing writes it.
+  /// The other half of ObjectId: the id of an old id (the object's handle), and its handle, hexadecimal as the drawing
+  /// writes it.
   /// </summary>
   public partial class ObjectId
   {
+    unsafe public ObjectId(IntPtr oldId)
+    {
+      AstDbObjectId native = default(AstDbObjectId);
+      AstDbObjectId.setHandle(&native, (long)oldId);
+      m_pNative = AstDbObjectId.Construct((AstDbObjectId*)NativeRuntime.New(40uL), &native);
+    }
+
     public string Handle
     {
       get { return ((long)AsOldId()).ToString("X"); }
