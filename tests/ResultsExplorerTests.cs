@@ -241,6 +241,17 @@ namespace Tests
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { System.Threading.Thread.Sleep(1000); return Result.Succeeded; }
         }
 
+        /// <summary>Prints the names of the document's analysis display styles and of the open windows.</summary>
+        public class StylesAndWindowsCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                Console.WriteLine("styles " + string.Join(", ", commandData.Application.ActiveUIDocument.Document.Elements.OfType<AnalysisDisplayStyle>().Select(e => e.Name)));
+                Console.WriteLine("windows " + string.Join(", ", System.Windows.Forms.Application.OpenForms.Cast<Form>().Select(f => f.Name)));
+                return Result.Succeeded;
+            }
+        }
+
         public class ManagerCommand : IExternalCommand
         {
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnPackagesManager").PerformClick(); return Result.Succeeded; }
@@ -278,7 +289,7 @@ namespace Tests
             Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
                 + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
-                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + "</AddIns>");
+                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
@@ -304,6 +315,43 @@ namespace Tests
             // The bar's Mx for DL (10, 20, 30 N, shown in the host's imperial units, kips) at its start, middle and
             // end, on its analytical bar.
             Assert.Contains("primitives 1\nprimitive on 8: I_EVT_FORCE_BAR_MX at 0 5 10 values 0.002248 0.004496 0.006744\n", output);
+        }
+
+        [Fact]
+        public void ApplyWithNothingCheckedClearsTheView()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run Apply\n" + IdleDrawing + "run Drawn\nrun Apply\n" + IdleDrawing + "run Drawn");
+            Assert.Matches(@"primitives 1\n(.*\n)*primitives 0\n", output);
+        }
+
+        [Fact]
+        public void OpeningTheDialogCreatesTheDisplayStylesInTheDocument()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run Styles");
+            // Among them, the style of the bar's moments (as its Mx), and the colour map's.
+            string styles = output.Split('\n').Single(l => l.StartsWith("styles "));
+            Assert.Contains("Diagram i_ut_moment", styles);
+            Assert.Contains("Color map", styles);
+        }
+
+        [Fact]
+        public void ThePackagesButtonOpensTheResultsManager()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run Manager\n" + Idle + "run Styles");
+            Assert.Contains("windows AvfSelectResultForm, MainForm", output);
+        }
+
+        [Fact]
+        public void APackageAddedWhileTheDialogIsOpenShowsInItsList()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run Add package\n" + Idle + "run List");
+            Assert.Contains("cboAnalysis: *, \n", output.Substring(output.IndexOf("Add package: Succeeded")));
+        }
+
+        [Fact]
+        public void HelpPrintsTheDialogsTopic()
+        {
+            Assert.Contains("[help] ContextId RESULTS_EXPLORER_DIALOG", RunExplorer(ColumnModelWithPackage(), "run Help"));
         }
     }
 }
