@@ -169,6 +169,21 @@ internal static unsafe partial class NativeMethods
 		}
 	}
 
+	/// <summary>New references to the document's drawings: its working one, then those registered with it.</summary>
+	internal static List<System.IntPtr> GetDocumentDrawings(ASObjectsAPI.Document* doc)
+	{
+		CoreDocument document = NativeCore.Get<CoreDocument>(doc);
+		return new[] { document.Database }.Concat(document.Drawings).Distinct().Select(d => (System.IntPtr)NativeCore.Wrap(d)).ToList();
+	}
+
+	/// <summary>New references to the documents open in the host.</summary>
+	internal static List<System.IntPtr> GetAllDocuments()
+	{
+		return CoreDocument.All.Select(d => (System.IntPtr)NativeCore.Wrap(d)).ToList();
+	}
+
+	internal static string GetDrawingFileName(AcDbDatabase* db) { return NativeCore.Get<CoreDatabase>(db).FileName; }
+
 	/// <summary>No document holds the drawing any more; its objects are gone.</summary>
 	internal static void DestroyDrawing(AcDbDatabase* db)
 	{

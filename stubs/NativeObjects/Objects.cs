@@ -54,10 +54,15 @@ internal static unsafe partial class NativeMethods
 		return p;
 	}
 
-	/// <summary>Marks the object erased; the watchers of its drawing hear of it.</summary>
+	/// <summary>Marks the object erased, with what it takes with it (UserConnections.cs); the watchers of its drawing
+	/// hear of it.</summary>
 	internal static void EraseObject(ASObjectsAPI.FilerObject* p, FilerObject wrapper)
 	{
 		CoreObject obj = NativeCore.Get<CoreObject>(p);
+		foreach (CoreObject driven in ErasedWith(obj))
+		{
+			driven.Erased = true;
+		}
 		obj.Erased = true;
 		foreach (OpenDatabase watcher in obj.Database.Watchers)
 		{

@@ -109,6 +109,7 @@ namespace Autodesk.AdvanceSteel.CADAccess
             // Names that part 018 uses: other names of the kinds above, and kinds that no wrapper class here stands
             // for, with codes of their own above all others.
             kAtomicElement = kAtomicElem,
+            kUserDefinedConnectionInstanceObject = kUserDefinedConnectionInstance,
             kNullObj = kUnknown,
             eInvalid = kUnknown,
             eConElement = kConstructionElem,

@@ -15,7 +15,7 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
 	/// User connection template, a passive construction object, which unlike most wrappers here has
 	/// a public parameterless constructor.
 	/// </summary>
-	public class UserDefinedConnection : PassiveConstructionObject
+	public partial class UserDefinedConnection : PassiveConstructionObject
 	{
 		public override FilerObject.eObjectType Type()
 		{

@@ -70,7 +70,11 @@ public partial class Beam : MainAlias {
 		kMid,
 		kStart,
 		kEnd,
-		kNoEnd
+		kNoEnd,
+		// The names part 018 uses for the start and the end, and both ends at once.
+		_kStart = kStart,
+		_kEnd = kEnd,
+		kBoth = 4
 	}
 
 	/// <summary>

@@ -171,3 +171,84 @@ namespace Autodesk.AdvanceSteel.ConstructionTypes
         }
     }
 }
+
+namespace Autodesk.AdvanceSteel.ConstructionTypes
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using Autodesk.AdvanceSteel.CADAccess;
+    using Autodesk.AdvanceSteel.CADLink.Database;
+    using Autodesk.AdvanceSteel.DocumentManagement;
+    using Autodesk.AdvanceSteel.Modelling;
+
+    /// <summary>
+    /// The other half of UserDefinedConnection, as part 018 calls it: a user connection template made in a drawing
+    /// from one, two or three input beams and the objects it creates, and those created objects it kept.
+    /// </summary>
+    public partial class UserDefinedConnection
+    {
+        public static UserDefinedConnection CreateTemplate(OpenDatabase db, string name, Beam beam, Beam.eEnd beamEnd, List<ObjectId> created)
+        {
+            return Create(db, name, new[] { beam }, new[] { beamEnd }, created);
+        }
+
+        public static UserDefinedConnection CreateTemplate(OpenDatabase db, string name, Beam beam1, Beam beam2, List<ObjectId> created)
+        {
+            return Create(db, name, new[] { beam1, beam2 }, new[] { Beam.eEnd.kBoth, Beam.eEnd.kBoth }, created);
+        }
+
+        public static UserDefinedConnection CreateTemplate(OpenDatabase db, string name, Beam beam1, Beam beam2, Beam beam3, List<ObjectId> created)
+        {
+            return Create(db, name, new[] { beam1, beam2, beam3 }, new[] { Beam.eEnd.kBoth, Beam.eEnd.kBoth, Beam.eEnd.kBoth }, created);
+        }
+
+        private static unsafe UserDefinedConnection Create(OpenDatabase db, string name, Beam[] beams, Beam.eEnd[] ends, List<ObjectId> created)
+        {
+            return GetFilerObject(NativeMethods.NewUserConnectionTemplate(db.Native, name,
+                beams.Select(b => NativeMethods.GetObjectHandle(b.GetFilerObject())), ends.Select(e => (int)e),
+                created.Where(id => id != null).Select(id => (long)id.AsOldId()))) as UserDefinedConnection;
+        }
+
+        /// <summary>
+        /// The ids of the objects the template creates.
+        /// </summary>
+        public unsafe List<ObjectId> Drivens
+        {
+            get
+            {
+                var ids = ((List<long>)NativeMethods.GetObjectValue(m_pFilerObject, "Drivens", new List<long>())).Select(IdOf).ToList();
+                GC.KeepAlive(this);
+                return ids;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The other half of UserDefinedConnectionInstance, as part 018 calls it: an instance of a template joining input
+    /// beams in the current drawing, its unique id set, and whether erasing it erases what it drives.
+    /// </summary>
+    public partial class UserDefinedConnectionInstance
+    {
+        /// <summary>
+        /// A new instance of the template of the name in the template drawing; null when it holds none.
+        /// </summary>
+        public static unsafe UserDefinedConnectionInstance CreateFrom(OpenDatabase templateDb, string templateName, List<ObjectId> beams, List<Beam.eEnd> beamEnds)
+        {
+            return GetFilerObject(NativeMethods.NewUserConnectionInstance(templateDb.Native, templateName,
+                beams.Select(id => (long)id.AsOldId()), beamEnds.Select(e => (int)e))) as UserDefinedConnectionInstance;
+        }
+
+        public unsafe void SetUniqueId(Guid uid)
+        {
+            NativeMethods.SetObjectValue(m_pFilerObject, "UniqueId", uid);
+            GC.KeepAlive(this);
+        }
+
+        public unsafe bool ShouldDeleteDrivenWhenDeleteJoint
+        {
+            get { return (bool)NativeMethods.GetObjectValue(m_pFilerObject, "ShouldDeleteDrivenWhenDeleteJoint", true); }
+            set { NativeMethods.SetObjectValue(m_pFilerObject, "ShouldDeleteDrivenWhenDeleteJoint", value); }
+        }
+    }
+}

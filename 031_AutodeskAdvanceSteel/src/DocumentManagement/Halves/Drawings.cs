@@ -108,3 +108,45 @@ namespace Autodesk.AdvanceSteel.DocumentManagement
         }
     }
 }
+
+namespace Autodesk.AdvanceSteel.DocumentManagement
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// The other half of Document, as part 018 calls it: the databases open in it (its working one first).
+    /// </summary>
+    public partial class Document
+    {
+        unsafe public IEnumerable<OpenDatabase> Databases
+        {
+            get
+            {
+                List<OpenDatabase> dbs = m_pDocument != null
+                    ? NativeMethods.GetDocumentDrawings(m_pDocument).Select(p => new OpenDatabase((ASObjectsAPI.OpenDatabase*)p)).ToList()
+                    : new List<OpenDatabase>();
+                System.GC.KeepAlive(this);
+                return dbs;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The other half of DocumentManager, as part 018 calls it: the documents open in the host.
+    /// </summary>
+    public partial class DocumentManager
+    {
+        public static unsafe List<Document> GetAllDocuments()
+        {
+            var docs = new List<Document>();
+            foreach (System.IntPtr p in NativeMethods.GetAllDocuments())
+            {
+                Document doc = new Document();
+                doc.setDocument((ASObjectsAPI.Document*)p);
+                docs.Add(doc);
+            }
+            return docs;
+        }
+    }
+}

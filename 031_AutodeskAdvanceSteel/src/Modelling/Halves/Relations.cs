@@ -54,6 +54,7 @@ namespace Autodesk.AdvanceSteel.Modelling
 namespace Autodesk.AdvanceSteel.Modelling
 {
     using System;
+    using Autodesk.AdvanceSteel.Geometry;
     using Autodesk.AdvanceSteel.Profiles;
 
     /// <summary>
@@ -61,6 +62,20 @@ namespace Autodesk.AdvanceSteel.Modelling
     /// </summary>
     public partial class Beam
     {
+        /// <summary>
+        /// The point of the beam's system line (the line through its start and end) closest to the point.
+        /// </summary>
+        public unsafe Point3d GetClosestPointToSystemline(Point3d point)
+        {
+            Point3d start = NativeMethods.GetPoint(m_pFilerObject, "StartPoint");
+            Point3d end = NativeMethods.GetPoint(m_pFilerObject, "EndPoint");
+            Vector3d axis = end.Subtract(start);
+            double length2 = axis.GetLengthSqrd();
+            double t = length2 > 0 ? point.Subtract(start).DotProduct(axis) / length2 : 0;
+            GC.KeepAlive(this);
+            return new Point3d(start.x + t * axis.x, start.y + t * axis.y, start.z + t * axis.z);
+        }
+
         public unsafe string ProfSectionName
         {
             get { return (string)NativeMethods.GetObjectValue(m_pFilerObject, "SectionName", ""); }

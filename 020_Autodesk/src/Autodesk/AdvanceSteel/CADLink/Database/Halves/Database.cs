@@ -16,6 +16,19 @@ namespace Autodesk.AdvanceSteel.CADLink.Database
     }
 
     /// <summary>
+    /// The file the database was read from or saved to ("" for one never read or saved).
+    /// </summary>
+    public unsafe string FileName
+    {
+      get
+      {
+        string name = m_pNative != null ? NativeMethods.GetDrawingFileName(m_pNative) : "";
+        GC.KeepAlive(this);
+        return name;
+      }
+    }
+
+    /// <summary>
     /// The wrapper lets go of its native database; a destroyed database is released this way last.
     /// </summary>
     public unsafe void ReleaseDatabase()
