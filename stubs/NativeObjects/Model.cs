@@ -214,6 +214,30 @@ internal unsafe partial class Module1
 	}
 
 	internal static AstAutoConObj* dex(ASObjectsAPI.FilerObject* p) { return (AstAutoConObj*)p; }
+
+	/// <summary>The joint's input objects that are atomic elements, each with where the joint sits on it: the end kept
+	/// for it ("BeamEnds", Beam.eEnd codes: start 1, end 2), else not set.</summary>
+	internal static void GetDriversInfo(AstRuleApplicabilityConnection* p, out List<long> drivers, out List<Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation> locations)
+	{
+		CoreObject joint = (CoreObject)System.Runtime.InteropServices.GCHandle.FromIntPtr(*(IntPtr*)p).Target;
+		List<long> inputs = (List<long>)joint.Get("Drivers", new List<long>());
+		List<int> ends = (List<int>)joint.Get("BeamEnds", new List<int>());
+		drivers = new List<long>();
+		locations = new List<Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation>();
+		for (int i = 0; i < inputs.Count; i++)
+		{
+			CoreObject input;
+			if (!NativeCore.Objects.TryGetValue(inputs[i], out input) || input.Erased || !FilerObject.IsKindOf((FilerObject.eObjectType)input.Type, FilerObject.eObjectType.kAtomicElem))
+			{
+				continue;
+			}
+			drivers.Add(input.Handle);
+			int end = i < ends.Count ? ends[i] : -1;
+			locations.Add(end == 1 ? Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation.kStart
+				: end == 2 ? Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation.kEnd
+				: Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityPropertyId.eLocation.kNotSet);
+		}
+	}
 }
 
 namespace ASObjectsAPI

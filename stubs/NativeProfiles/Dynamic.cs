@@ -1,7 +1,8 @@
 // Stand-in for the steel host's native profile catalogue as part 018 uses it (see Profiles.cs): a profile's name in
-// the catalogue, the dynamic profiles registered in it by name, the profile of a beam's section (its registered
-// dynamic profile, or a profile of unknown kind known by the section's name), and a profile written to and read from
-// a stream (name, dynamic flag, kind, dimensions, calc and static values, specific gravity).
+// the catalogue and its static values read back, the dynamic profiles registered in it by name, the profile of a
+// beam's section (its registered dynamic profile, or a profile of unknown kind known by the section's name), and a
+// profile written to and read from a stream (name, dynamic flag, kind, dimensions, calc and static values, specific
+// gravity).
 using System.Collections.Generic;
 using System.IO;
 using Autodesk.AdvanceSteel.Profiles;
@@ -11,6 +12,11 @@ internal unsafe partial class Module1
 	private static readonly Dictionary<string, NativeProfile> s_dynamicProfiles = new Dictionary<string, NativeProfile>();
 
 	internal static string GetProfInternalName(AstProfType* profile) { return NativeProfile.Of(profile).Name; }
+
+	internal static void GetProfStaticValues(AstProfType* profile, AstProfStaticsVal* values)
+	{
+		System.Runtime.InteropServices.Marshal.Copy(NativeProfile.Of(profile).StaticValues, 0, (System.IntPtr)values, 6);
+	}
 	internal static bool IsProfDynamic(AstProfType* profile) { return NativeProfile.Of(profile).Dynamic; }
 
 	/// <summary>Keeps a copy of the profile as the dynamic profile of its name (replacing one of the same name).</summary>

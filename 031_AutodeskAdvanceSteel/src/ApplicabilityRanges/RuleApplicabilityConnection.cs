@@ -1,6 +1,6 @@
 namespace Autodesk.AdvanceSteel.ApplicabilityRanges
 {
-public class RuleApplicabilityConnection
+public partial class RuleApplicabilityConnection
 : System.IDisposable
 {
 unsafe private AstRuleApplicabilityConnection* m_pRuleApplicConn;

@@ -6,7 +6,7 @@ namespace Autodesk.AdvanceSteel.Modelling
 {
     // UnfoldedStraightBeam.
     // =============================================================================
-    public class UnfoldedStraightBeam : StraightBeam
+    public partial class UnfoldedStraightBeam : StraightBeam
     // =============================================================================
     {
         /// <summary>

@@ -91,3 +91,34 @@ namespace Autodesk.AdvanceSteel.Modelling
         }
     }
 }
+
+namespace Autodesk.AdvanceSteel.Modelling
+{
+    /// <summary>
+    /// The other half of Beam, as part 018's profile families call it: its role ("" until one is given) and its
+    /// section's type (the kind of the section's profile).
+    /// </summary>
+    public partial class Beam
+    {
+        public unsafe string Role
+        {
+            get { return (string)NativeMethods.GetObjectValue(m_pFilerObject, "Role", ""); }
+        }
+
+        public string ProfSectionType
+        {
+            get { return GetProfType().GetSectionShape(); }
+        }
+    }
+
+    /// <summary>
+    /// The other half of UnfoldedStraightBeam: the thickness of its unfolded plate.
+    /// </summary>
+    public partial class UnfoldedStraightBeam
+    {
+        public unsafe double Thickness
+        {
+            get { return (double)NativeMethods.GetObjectValue(m_pFilerObject, "Thickness", 0.0); }
+        }
+    }
+}

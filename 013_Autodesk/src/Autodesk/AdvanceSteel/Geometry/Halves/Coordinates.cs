@@ -42,3 +42,24 @@ public partial class Vector3d
 		set { ((double*)m_pNative)[2] = value; }
 	}
 }
+
+/// <summary>
+/// The other half of Vector3d, as part 018 calls it: the Y and Z axes, and a vector's opposite.
+/// </summary>
+public partial class Vector3d
+{
+	public static Vector3d kYAxis
+	{
+		get { return new Vector3d(0.0, 1.0, 0.0); }
+	}
+
+	public static Vector3d kZAxis
+	{
+		get { return new Vector3d(0.0, 0.0, 1.0); }
+	}
+
+	public static Vector3d operator -(Vector3d vector)
+	{
+		return new Vector3d(-vector.x, -vector.y, -vector.z);
+	}
+}
