@@ -256,8 +256,8 @@ namespace ResultsExplorer.Explorer
         }
 
         /// <summary>
-        /// Sets the data the dialog shows for the document and view: the project from the cache or read from
-        /// the document's packages, and what the view showed last or, for a new view, its first model and analysis.
+        /// Sets the data the dialog shows for the document and view: the project (read once, with the explorer's
+        /// styles created in the document) with the packages the document has now, and what the view showed last.
         /// </summary>
         private void Dialog_SetDataSet()
         {
@@ -265,7 +265,6 @@ namespace ResultsExplorer.Explorer
             if (dataProject == null)
             {
                 Project_GetNitrogenData(out dataProject);
-                Project_GetNitrogenModelDataVerified(dataProject);
                 Transaction transaction = new Transaction(RevitDocument);
                 transaction.SetName("Results Explorer styles");
                 transaction.Start();
@@ -273,23 +272,29 @@ namespace ResultsExplorer.Explorer
                 transaction.Commit();
                 DataCache_UpdateProject(dataProject.Id, dataProject);
             }
+            Project_GetNitrogenModelDataVerified(dataProject);
 
-            DialogDataView dataView = DataCache_GetView(dataProject.Id, RevitView.UniqueId);
-            if (dataView == null)
-            {
-                dataView = new DialogDataView();
-                if (dataProject.DataModel.Count > 0)
-                {
-                    dataView.SelectedModelId = dataProject.DataModel.Keys.First();
-                    dataView.SelectedAnalysisId = dataProject.DataAnalysis[dataView.SelectedModelId].Keys.First();
-                }
-            }
+            DialogDataView dataView = DataCache_GetView(dataProject.Id, RevitView.UniqueId) ?? new DialogDataView();
+            Dialog_SelectAvailableAnalysis(dataProject, dataView);
 
             lock (syncDialogDataSet)
             {
                 Dialog_DataSet.Project = dataProject;
                 Dialog_DataSet.View = dataView;
             }
+        }
+
+        /// <summary>
+        /// Keeps the view's model and analysis when the project has them, else selects its first ones (none when
+        /// it has no package).
+        /// </summary>
+        private static void Dialog_SelectAvailableAnalysis(DialogDataProject dataProject, DialogDataView dataView)
+        {
+            if (dataView.SelectedModelId != null && dataProject.DataAnalysis.ContainsKey(dataView.SelectedModelId) &&
+                dataProject.DataAnalysis[dataView.SelectedModelId].ContainsKey(dataView.SelectedAnalysisId))
+                return;
+            dataView.SelectedModelId = dataProject.DataModel.Keys.FirstOrDefault();
+            dataView.SelectedAnalysisId = dataView.SelectedModelId != null ? dataProject.DataAnalysis[dataView.SelectedModelId].Keys.First() : Guid.Empty;
         }
 
         /// <summary>
@@ -550,15 +555,8 @@ namespace ResultsExplorer.Explorer
                 return;
             lock (syncDialogDataSet)
             {
-                DialogDataProject dataProject = Dialog_DataSet.Project;
-                Project_GetNitrogenModelDataVerified(dataProject);
-                DialogDataView dataView = Dialog_DataSet.View;
-                if (dataView.SelectedModelId == null || !dataProject.DataAnalysis.ContainsKey(dataView.SelectedModelId) ||
-                    !dataProject.DataAnalysis[dataView.SelectedModelId].ContainsKey(dataView.SelectedAnalysisId))
-                {
-                    dataView.SelectedModelId = dataProject.DataModel.Keys.FirstOrDefault();
-                    dataView.SelectedAnalysisId = dataView.SelectedModelId != null ? dataProject.DataAnalysis[dataView.SelectedModelId].Keys.First() : Guid.Empty;
-                }
+                Project_GetNitrogenModelDataVerified(Dialog_DataSet.Project);
+                Dialog_SelectAvailableAnalysis(Dialog_DataSet.Project, Dialog_DataSet.View);
             }
             Dialog_TryToInvoke(new Action(Dialog_ResultsForm.UpdateComboModel));
         }
@@ -842,7 +840,6 @@ namespace ResultsExplorer.Explorer
                     IdPhysical = idPhysical,
                     Name = isComplementary ? result.Text + " " + Properties.Resources.String_MIN : result.Text,
                     StyleName = styleName[idPhysical],
-                    FileName = fileName[idPhysical],
                     Display = info.DisplayType,
                     IsVector = info.IsVector,
                     Vector = Visualizer_ToXyz(info.Direction),

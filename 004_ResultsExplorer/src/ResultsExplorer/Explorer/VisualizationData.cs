@@ -22,7 +22,6 @@ namespace ResultsExplorer.Explorer
             public int IdPhysical { get; set; }
             public string Name { get; set; }
             public string StyleName { get; set; }
-            public string FileName { get; set; }
             public SdxData.EDisplaType Display { get; set; }
             public bool IsVector { get; set; }
             public XYZ Vector { get; set; }
