@@ -36,6 +36,61 @@ internal sealed class CoreDescriptor
 		return descriptor;
 	}
 
+	/// <summary>Copies the objects into the drawing, each copy with its original's values (its own unique id when
+	/// bNewIds, the original's otherwise) and its relations to the other copied objects pointing at their copies; the
+	/// copies by their originals' handles.</summary>
+	internal static Dictionary<long, CoreObject> Copy(IEnumerable<CoreObject> originals, CoreDatabase target, bool bNewIds)
+	{
+		Dictionary<long, CoreObject> copies = new Dictionary<long, CoreObject>();
+		foreach (CoreObject original in originals.Where(o => !o.Erased).Distinct())
+		{
+			CoreObject copy = target.Add(original.Type);
+			copy.Values = new Dictionary<string, object>(original.Values);
+			Guid uid = UniqueId(original);
+			copy.Values["UniqueId"] = bNewIds ? Guid.NewGuid() : uid;
+			copies[original.Handle] = copy;
+		}
+		Func<long, long> map = h => copies.ContainsKey(h) ? copies[h].Handle : h;
+		foreach (CoreObject copy in copies.Values)
+		{
+			foreach (string relation in s_relations.Where(copy.Values.ContainsKey))
+			{
+				object kept = copy.Values[relation];
+				copy.Values[relation] = kept is List<long> ? (object)((List<long>)kept).Select(map).ToList() : map((long)kept);
+			}
+		}
+		return copies;
+	}
+
+	/// <summary>The objects that depend on the given ones, and on those in turn, with the given ones: what they drive,
+	/// the passive objects driven by them, the features they own, their connections and means.</summary>
+	internal static List<CoreObject> Related(IEnumerable<CoreObject> objects)
+	{
+		List<CoreObject> found = objects.Distinct().ToList();
+		for (int i = 0; i < found.Count; i++)
+		{
+			CoreObject obj = found[i];
+			List<long> handles = new List<long>();
+			foreach (string name in new[] { "Drivens", "Means" })
+			{
+				handles.AddRange((List<long>)obj.Get(name, new List<long>()));
+			}
+			handles.Add((long)obj.Get("Connection", 0L));
+			handles.AddRange(obj.Database.Objects.Where(o => Equals(o.Get("Owner", null), obj.Handle) ||
+				(((o.Get("Drivers", null) as List<long>)?.Contains(obj.Handle) ?? false) &&
+				FilerObject.IsKindOf((FilerObject.eObjectType)o.Type, FilerObject.eObjectType.kPassiveConstructionObject))).Select(o => o.Handle));
+			foreach (long handle in handles)
+			{
+				CoreObject related;
+				if (NativeCore.Objects.TryGetValue(handle, out related) && !related.Erased && !found.Contains(related))
+				{
+					found.Add(related);
+				}
+			}
+		}
+		return found;
+	}
+
 	private static Guid UniqueId(CoreObject obj)
 	{
 		Guid uid = (Guid)obj.Get("UniqueId", Guid.Empty);
@@ -108,6 +163,11 @@ internal sealed class CoreUidDictionary
 
 internal static unsafe partial class NativeMethods
 {
+	internal static List<long> RelatedObjects(IEnumerable<long> handles)
+	{
+		return CoreDescriptor.Related(handles.Select(h => NativeCore.Objects[h])).Select(o => o.Handle).ToList();
+	}
+
 	internal static ASObjectsAPI.UidDictionary* GetUidDictionary(ASObjectsAPI.OpenDatabase* db)
 	{
 		return (ASObjectsAPI.UidDictionary*)NativeCore.Wrap(new CoreUidDictionary { Database = NativeCore.Get<CoreDatabase>(db) });

@@ -3,7 +3,7 @@ using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 namespace Autodesk.AdvanceSteel.CADAccess
 {
-    public class CloneController : IDisposable
+    public partial class CloneController : IDisposable
     {
         private unsafe ASObjectsAPI.CloneController* m_pCloneController;
 

@@ -6,10 +6,12 @@
 // back the drawing's objects as the core's transactions do; cloning copies objects into another drawing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public class Database : IDisposable
+    public unsafe class Database : IDisposable
     {
         internal Database(CoreDatabase core)
         {
@@ -43,17 +45,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         /// <summary>
         /// Copies the objects into the database of the owner (a block record), each clone recorded in the mapping
-        /// with its original; a clone keeps the original's values.
+        /// with its original; a clone keeps the original's values and unique id, its relations to the other clones
+        /// pointing at them.
         /// </summary>
         public void WblockCloneObjects(ObjectIdCollection identifiers, ObjectId id, IdMapping mapping, DuplicateRecordCloning cloning, bool deferTranslation)
         {
-            CoreDatabase target = id.Object.Database;
-            foreach (ObjectId original in identifiers)
+            Dictionary<long, CoreObject> clones = CoreDescriptor.Copy(identifiers.Cast<ObjectId>().Select(i => i.Object), id.Object.Database, false);
+            foreach (KeyValuePair<long, CoreObject> clone in clones)
             {
-                CoreObject source = original.Object;
-                CoreObject clone = target.Add(source.Type);
-                clone.Values = new Dictionary<string, object>(source.Values);
-                mapping.Add(new IdPair(original, new ObjectId((IntPtr)clone.Handle)));
+                mapping.Add(new IdPair(new ObjectId((IntPtr)clone.Key), new ObjectId((IntPtr)clone.Value.Handle)));
             }
         }
 
@@ -61,14 +61,33 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Wblock()
         {
             CoreDatabase copy = new CoreDatabase();
-            foreach (CoreObject obj in Core.Objects)
-            {
-                if (!obj.Erased)
-                {
-                    copy.Add(obj.Type).Values = new Dictionary<string, object>(obj.Values);
-                }
-            }
+            CoreDescriptor.Copy(Core.Objects, copy, false);
             return new Database(copy);
+        }
+
+        /// <summary>A new database holding copies of the objects (under new handles; the base point is the copy's
+        /// origin, the objects keep their places).</summary>
+        public Database Wblock(ObjectIdCollection identifiers, Point3d basePoint)
+        {
+            CoreDatabase copy = new CoreDatabase();
+            CoreDescriptor.Copy(identifiers.Cast<ObjectId>().Select(id => id.Object), copy, false);
+            return new Database(copy);
+        }
+
+        /// <summary>
+        /// Copies the objects of the database into this one, each with a unique id of its own; the open databases of
+        /// this drawing hear which unique id each copy took over. The transform is not applied: the objects keep their
+        /// places (part 018 inserts with the identity).
+        /// </summary>
+        public void Insert(Matrix3d transform, Database dataBase, bool preserveSourceDatabase)
+        {
+            Dictionary<long, CoreObject> copies = CoreDescriptor.Copy(dataBase.Core.Objects, Core, true);
+            Dictionary<Guid, Guid> uids = copies.ToDictionary(c => (Guid)NativeCore.Objects[c.Key].Get("UniqueId", Guid.Empty), c => (Guid)c.Value.Get("UniqueId", Guid.Empty));
+            foreach (Autodesk.AdvanceSteel.DocumentManagement.OpenDatabase watcher in Core.Watchers)
+            {
+                watcher.objectsInserted(new Autodesk.AdvanceSteel.CADLink.Database.Database((AcDbDatabase*)dataBase.Core.Block),
+                    new Autodesk.AdvanceSteel.CADLink.Database.Database((AcDbDatabase*)Core.Block), uids);
+            }
         }
 
         public void SaveAs(string fileName, DwgVersion version)

@@ -67,3 +67,34 @@ namespace Autodesk.AdvanceSteel.CADAccess
         }
     }
 }
+
+namespace Autodesk.AdvanceSteel.CADAccess
+{
+    using System.Collections.Generic;
+    using System.Linq;
+
+    /// <summary>
+    /// The other half of FilerObject, as part 018's copy/paste calls it: the drawing entity that represents it (each
+    /// steel object is its own entity here).
+    /// </summary>
+    public partial class FilerObject
+    {
+        public Autodesk.AdvanceSteel.CADLink.Database.ObjectId GetReprId()
+        {
+            return GetObjectId();
+        }
+    }
+
+    /// <summary>
+    /// The other half of CloneController, as part 018's copy/paste calls it: the objects that go with the given ones
+    /// when they are copied (what depends on them, and on that in turn, with them).
+    /// </summary>
+    public partial class CloneController
+    {
+        public static unsafe IEnumerable<FilerObject> GetRelatedObjects(List<FilerObject> objects)
+        {
+            return NativeMethods.RelatedObjects(objects.Select(o => NativeMethods.GetObjectHandle(o.GetFilerObject())))
+                .Select(h => FilerObject.GetFilerObject(NativeMethods.OpenObject(h))).ToList();
+        }
+    }
+}
