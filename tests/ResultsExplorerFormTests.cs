@@ -35,12 +35,17 @@ namespace Tests
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnNarrowMode").PerformClick(); return Result.Succeeded; }
         }
 
+        public class CloseCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnCancel").PerformClick(); return Result.Succeeded; }
+        }
+
         private static string RunDialog(string commands)
         {
             string folder = Path.Combine(Path.GetTempPath(), "ref-" + Guid.NewGuid().ToString("N")), tests = Path.Combine(HostRunner.BinFolder, "Tests.dll");
             Directory.CreateDirectory(folder);
             Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
-            File.WriteAllText(Path.Combine(folder, "Form.addin"), "<AddIns>" + command(typeof(ColumnsCommand), "Columns") + command(typeof(NarrowCommand), "Narrow") + "</AddIns>");
+            File.WriteAllText(Path.Combine(folder, "Form.addin"), "<AddIns>" + command(typeof(ColumnsCommand), "Columns") + command(typeof(NarrowCommand), "Narrow") + command(typeof(CloseCommand), "Close") + "</AddIns>");
             string model = Path.Combine(folder, "empty.json");
             File.WriteAllText(model, @"{""Title"": ""Empty"", ""Elements"": []}");
             string output = "";
@@ -59,6 +64,13 @@ namespace Tests
             Assert.StartsWith("columns Result; button >; width ", lines[0]);
             Assert.StartsWith("columns Result, Style, Units, Scale, Max, Min; button <; width 930", lines[1]);
             Assert.Equal(lines[0], lines[2]);
+        }
+
+        [Fact]
+        public void ClosedWideTheDialogOpensWideAgain()
+        {
+            string output = RunDialog("run Narrow\nidle\nrun Close\nidle\nrun Results Explorer\nidle\nrun Columns");
+            Assert.Contains("columns Result, Style, Units, Scale, Max, Min; button <; width 930", output);
         }
     }
 }
