@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Autodesk.AdvanceSteel.CADLink.Database;
+using Autodesk.AdvanceSteel.ConstructionTypes;
 
 namespace Autodesk.SteelConnectionsDB
 {
    /// <summary>
-   /// Small helpers shared by the steel model's classes: comparing lengths within a tolerance, and the process
-   /// environment that the steel engine's native libraries need.
+   /// Small helpers shared by the steel model's classes: comparing lengths within a tolerance, the objects that a
+   /// bolt or weld pattern joins, and the process environment that the steel engine's native libraries need.
    /// </summary>
    internal static class HelperMethods
    {
@@ -22,6 +25,24 @@ namespace Autodesk.SteelConnectionsDB
       internal static bool ISEQUAL(double a, double b, double tolerance)
       {
          return Math.Abs(a - b) <= tolerance;
+      }
+
+      /// <summary>
+      /// The unique ids of the objects that the bolt or weld pattern joins, found by their handles through the link;
+      /// an object the link does not know is left out.
+      /// </summary>
+      internal static IEnumerable<Guid> GetConnectedObjects(RvtExtLink link, AtomicElement obj)
+      {
+         var connected = new List<Guid>();
+         foreach (ObjectId id in obj.GetConnectedObjects())
+         {
+            Guid uid = link.GetExtUniqueId(id.Handle);
+            if (Guid.Empty != uid)
+            {
+               connected.Add(uid);
+            }
+         }
+         return connected;
       }
 
       /// <summary>
