@@ -12,6 +12,7 @@ using Autodesk.AdvanceSteel.Geometry;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.SteelConnections.ASRvtGeomConversions;
 using Autodesk.SteelConnectionsDB.Utils;
+using Autodesk.AdvanceSteel.Runtime;
 using Document = Autodesk.Revit.DB.Document;
 using DocumentManagement = Autodesk.AdvanceSteel.DocumentManagement;
 
