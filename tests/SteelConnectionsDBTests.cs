@@ -87,5 +87,79 @@ namespace Tests
             finally { application.OnShutdown(null); }
             Assert.Null(manager.GetAddIn("Revit"));
         }
+    
+        [Fact]
+        public void ABeamIsDrawnByItsSystemLineInFeetWhosePieceKeepsItsIdThroughTheObjectsCache()
+        {
+            var rvtDoc = Document.New("Frame");
+            var steelDoc = Autodesk.AdvanceSteel.DocumentManagement.DocumentManager.GetCurrentDocument();
+            using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
+            {
+                var beam = new Autodesk.AdvanceSteel.Modelling.StraightBeam("HEA200",
+                    new Autodesk.AdvanceSteel.Geometry.Point3d(0, 0, 0), new Autodesk.AdvanceSteel.Geometry.Point3d(6096, 0, 0));
+                IList<GeometryObject> fine, medium, coarse;
+                Transform trf;
+                var first = SteelGraphicsUtilities.GetGraphics(rvtDoc, beam, out fine, out medium, out coarse, out trf, null, true, true);
+                var line = Assert.IsType<Line>(Assert.Single(coarse));
+                Assert.True(line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(20, 0, 0)));
+                Assert.Single(fine);
+                Assert.True(trf.Origin.IsAlmostEqualTo(XYZ.Zero));
+
+                AsyncRvtDataSerializer.SaveGraphicalData(beam, first);
+                var cached = AsyncRvtDataSerializer.LoadGraphicalData(beam);
+                var again = SteelGraphicsUtilities.GetGraphics(rvtDoc, beam, out fine, out medium, out coarse, out trf, cached, true, true);
+                Assert.Equal(first.Pieces["SystemLine"], again.Pieces["SystemLine"]);
+
+                // a task that gave the sub-elements new ids: the cache takes them
+                Guid newId = Guid.NewGuid();
+                cached.Adapt(new Dictionary<Guid, Guid> { { first.Pieces["SystemLine"], newId } });
+                Assert.Equal(newId, cached.Pieces["SystemLine"]);
+                trans.Commit();
+            }
+        }
+
+        [Fact]
+        public void AnObjectWithNothingToDrawGivesNoGraphicsAndAnAssertionOnlyWhenAsked()
+        {
+            var steelDoc = Autodesk.AdvanceSteel.DocumentManagement.DocumentManager.GetCurrentDocument();
+            using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
+            {
+                var contour = new Autodesk.AdvanceSteel.Geometry.Polyline3d();
+                var corners = new[] { new Autodesk.AdvanceSteel.Geometry.Point3d(0, 0, 0), new Autodesk.AdvanceSteel.Geometry.Point3d(200, 0, 0), new Autodesk.AdvanceSteel.Geometry.Point3d(200, 100, 0) };
+                for (int i = 0; i < 2; i++)
+                    contour.CreateFrom(corners[i], corners[i + 1], Autodesk.AdvanceSteel.Geometry.VertexInfo.kNone);
+                contour.IsClosed = true;
+                var plate = Autodesk.AdvanceSteel.Modelling.Plate.Create(contour);
+                IList<GeometryObject> fine, medium, coarse;
+                Transform trf;
+                GraphicsGenerationDataHistory history = null;
+                Assert.Equal("", Posts(() => history = SteelGraphicsUtilities.GetGraphics(null, plate, out fine, out medium, out coarse, out trf, null, false, false)));
+                Assert.Null(history);
+                Assert.Contains("Steel object without graphics", Posts(() => SteelGraphicsUtilities.GetGraphics(null, plate, out fine, out medium, out coarse, out trf, null, true, false)));
+                Assert.Null(AsyncRvtDataSerializer.LoadGraphicalData(plate));
+                trans.Commit();
+            }
+        }
+
+        [Fact]
+        public void AnObjectsSubElementMapIsKeptWithItAndAnEmptyOneTakesItAway()
+        {
+            var steelDoc = Autodesk.AdvanceSteel.DocumentManagement.DocumentManager.GetCurrentDocument();
+            using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
+            {
+                var beam = new Autodesk.AdvanceSteel.Modelling.StraightBeam("HEA200",
+                    new Autodesk.AdvanceSteel.Geometry.Point3d(0, 0, 0), new Autodesk.AdvanceSteel.Geometry.Point3d(3000, 0, 0));
+                Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                var sub = new SubelementsInfo.SubelementInfo { subId = Guid.NewGuid(), rvtSubId = 3, directParentId = beam.GetUniqueId() };
+                AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo> { { sub.subId, sub } });
+                var read = Assert.Single(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                Assert.Equal(sub.subId, read.Key);
+                Assert.Equal(3, read.Value.rvtSubId);
+                Assert.Equal(beam.GetUniqueId(), read.Value.directParentId);
+                AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo>());
+                Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                trans.Commit();
+            }
+        }
     }
 }
