@@ -2,11 +2,18 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Autodesk.AdvanceSteel.CADAccess;
+using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Steel;
 using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
 using Autodesk.SteelConnectionsDB;
 using Xunit;
+using Point3d = Autodesk.AdvanceSteel.Geometry.Point3d;
+using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
 
 namespace Tests
 {
@@ -59,7 +66,8 @@ namespace Tests
             beam.Properties["AnalyticalModel"] = model.Id.IntegerValue;
             var manager = ForceProviderAddInManager.GetInstance();
             var application = new SteelConnectionsDBApplication();
-            application.OnStartup(new ControlledApplication());
+            var host = new ControlledApplication();
+            application.OnStartup(host);
             try
             {
                 double f = 99;
@@ -84,7 +92,7 @@ namespace Tests
                 Assert.Contains("Snapshot", manager.GetAddInNames());
                 manager.DeregisterAddIn(cache);
             }
-            finally { application.OnShutdown(null); }
+            finally { application.OnShutdown(host); }
             Assert.Null(manager.GetAddIn("Revit"));
         }
     
@@ -159,6 +167,220 @@ namespace Tests
                 AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo>());
                 Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
                 trans.Commit();
+            }
+        }
+
+        // The steel host's data folder (its setting DataPath) for the steel engine that an attached model starts.
+        static SteelConnectionsDBTests()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "SteelHostData", "2022");
+            Directory.CreateDirectory(data);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\SteelHost\MachineEnvironment"))
+                key.SetValue("DataPath", data);
+        }
+
+        // A document with the structural framing type the beams below are of.
+        static Document Frame(string title)
+        {
+            var document = Document.New(title);
+            document.AddElement(new FamilySymbol { Name = "HEA200" });
+            return document;
+        }
+
+        // A beam added to the document's attached model in a fabrication transaction; its unique id.
+        static Guid AddBeam(Document document, double length)
+        {
+            using (var transaction = new FabricationOnlyTransaction(document, false, true))
+            {
+                var beam = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(length, 0, 0));
+                transaction.Commit();
+                return beam.GetUniqueId();
+            }
+        }
+
+        [Fact]
+        public void ABeamAddedInAFabricationTransactionGetsItsElementWhenTheHostIsIdle()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Frame("Frame");
+            try
+            {
+                Assert.True(SteelModelManager.Instance.CreateAttachedModel(document));
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(document);
+                Assert.NotEqual("", attachment.ExtModelId);
+
+                Guid uid = AddBeam(document, 6000);
+                Assert.Equal(ElementId.InvalidElementId, SteelElementProperties.GetRevitId(document, uid));
+                Assert.Single(attachment.Tasks);
+
+                new UIControlledApplication(host).RaiseIdling(null);
+
+                var element = document.GetElement(SteelElementProperties.GetRevitId(document, uid)) as FamilyInstance;
+                Assert.NotNull(element);
+                Assert.Equal("HEA200", element.Name);
+                Assert.Empty(attachment.Tasks);
+                Assert.Equal(new[] { uid }, attachment.ModelChanges.NewItems.ToArray());
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
+            }
+        }
+
+        [Fact]
+        public void TheAttachedModelIsSavedIntoItsDocumentAndLoadedAgainWhenTheDocumentOpens()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Frame("Saved");
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            try
+            {
+                SteelModelManager.Instance.CreateAttachedModel(document);
+                Guid uid = AddBeam(document, 4000);
+                string modelId = SteelModelManager.Instance.GetAttachments(document).ExtModelId;
+                host.RaiseDocumentSaving(document, false);
+                document.SaveAs(path);
+                host.RaiseDocumentClosing(document);
+                Assert.Null(SteelModelManager.Instance.GetAttachments(document));
+
+                var reopened = Document.Open(path);
+                host.RaiseDocumentOpened(reopened);
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(reopened);
+                Assert.Equal(modelId, attachment.ExtModelId);
+                using (new FabricationReadOnlyTransaction(reopened))
+                {
+                    var beam = SteelModelManager.Instance.GetASObject(reopened, uid) as Beam;
+                    Assert.Equal(4000, beam.GetLength(), 6);
+                }
+                host.RaiseDocumentClosing(reopened);
+            }
+            finally
+            {
+                start.OnShutdown(host);
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ADeleteRecordSavedToAStreamAndReadBackDeletesTheSameSteelObject()
+        {
+            var document = Frame("Records");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                Guid uid = AddBeam(document, 3000);
+                SteelModelManager.Instance.ExecuteAllTasks(document);
+                var ms = new MemoryStream();
+                new ChangeInfo_BasicChange(SteelElementChangeType.kDelete, uid).SaveTo(ms);
+
+                byte[] buffer = ms.ToArray();
+                int index = 0;
+                ChangeInfo_BasicChange record = ChangeInfoFactory.Create((SteelElementChangeType)BitConverter.ToInt32(buffer, 0));
+                record.SetFrom(buffer, ref index);
+                Assert.Equal(buffer.Length, index);
+                Assert.Equal(new[] { uid }, record.TargetSteelElementIds.ToArray());
+
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    Assert.True(record.Execute(document));
+                    transaction.Commit();
+                }
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    Assert.Null(SteelModelManager.Instance.GetASObject(document, uid));
+                }
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
+
+        [Fact]
+        public void AnIncrementSerialisedFromOneDocumentCreatesItsBeamInASecondDocument()
+        {
+            var first = Frame("Central");
+            var second = Frame("Local");
+            SteelModelManager.Instance.CreateAttachedModel(first);
+            try
+            {
+                Guid uid = AddBeam(first, 5000);
+                SteelModelManager.Instance.ExecuteAllTasks(first);
+                SteelModelChangesIncrement increment = SteelModelManager.Instance.GetAttachments(first).ModelChanges;
+                increment.ResolveChanges(first);
+                byte[] data = increment.GetBinaryData();
+
+                // the second document's model is loaded now, and is the steel engine's current one
+                SteelModelManager.Instance.CreateAttachedModel(second);
+                var received = new SteelModelChangesIncrement(data);
+                Assert.Equal(new[] { uid }, received.NewItems.ToArray());
+                Assert.True(received.ApplyTo(SteelModelManager.Instance.GetAttachments(second)));
+                using (new FabricationReadOnlyTransaction(second))
+                {
+                    var beam = SteelModelManager.Instance.GetASObject(second, uid) as Beam;
+                    Assert.Equal(5000, beam.GetLength(), 6);
+                }
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(first);
+                SteelModelManager.Instance.CloseAttachedModel(second);
+            }
+        }
+
+        [Fact]
+        public void AWriteFabricationTransactionCannotStartInsideAnother()
+        {
+            var document = Frame("Nested");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                using (var outer = new FabricationOnlyTransaction(document, false, true))
+                {
+                    Assert.True(FabricationOnlyTransaction.IsWriteTransactionStarted(document));
+                    using (new FabricationReadOnlyTransaction(document)) { }
+                    Assert.Throws<InvalidOperationException>(() => new FabricationOnlyTransaction(document, false, true));
+                    outer.CancelTransaction();
+                }
+                Assert.False(FabricationOnlyTransaction.IsWriteTransactionStarted(document));
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
+
+        [Fact]
+        public void TheDocumentKeepsTheSteelModelDataOfEachFlavourAndTheLocalIncrementAcrossSaveAndOpen()
+        {
+            var document = Document.New("Data");
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            var info = SteelModelInfo.Instance(document);
+            var hash = Guid.NewGuid();
+            var buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(3);
+            try
+            {
+                System.Runtime.InteropServices.Marshal.Copy(new byte[] { 1, 2, 3 }, 0, buffer, 3);
+                info.SetExtModelData(SteelModelFlavour.AttachFull, buffer, 3, hash);
+                info.SetExtModelLocalChangesIncrement(Guid.NewGuid(), buffer, 2);
+                info.ExtModelId = "model";
+                document.SaveAs(path);
+
+                var reopened = SteelModelInfo.Instance(Document.Open(path));
+                Guid stored = Guid.Empty;
+                Assert.True(reopened.GetExtModelDataHash(SteelModelFlavour.AttachFull, ref stored));
+                Assert.Equal(hash, stored);
+                Assert.False(reopened.GetExtModelDataHash(SteelModelFlavour.AttachIncremental, ref stored));
+                Assert.Equal(3, reopened.GetExtModelDataSize(SteelModelFlavour.AttachFull));
+                Assert.False(reopened.GetExtModelData(SteelModelFlavour.AttachFull, buffer, 2));
+                Assert.Equal(2, reopened.GetExtModelLocalChangesIncrementSize());
+                Assert.Equal("model", reopened.ExtModelId);
+                reopened.ResetLocalIncrementalChanges();
+                Assert.Equal(0, reopened.GetExtModelLocalChangesIncrementSize());
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
+                File.Delete(path);
             }
         }
     }
