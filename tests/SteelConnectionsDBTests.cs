@@ -383,5 +383,72 @@ namespace Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void ACancelledFabricationTransactionPutsTheDrawingBackAndQueuesNothing()
+        {
+            var document = Frame("Cancelled");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                Guid uid;
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    uid = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(2000, 0, 0)).GetUniqueId();
+                    transaction.CancelTransaction();
+                }
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(document);
+                Assert.Empty(attachment.Tasks);
+                Assert.Null(attachment.ModelChanges);
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    Assert.Null(SteelModelManager.Instance.GetASObject(document, uid));
+                }
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
+
+        [Fact]
+        public void AWarningKeptOnAnElementReachesTheDocumentWhenFlushedUnlessClearedBefore()
+        {
+            var document = Frame("Warnings");
+            var beam = document.AddElement(new FamilyInstance());
+            string posts = Posts(() =>
+            {
+                RvtExtWarnings.PostWarning(document, beam.Id, RvtExtWarnings.ConnectionFailedWarning);
+                RvtExtWarnings.ClearWarnings(document, beam.Id);
+                RvtExtWarnings.FlushWarnings(document, beam.Id);
+            });
+            Assert.DoesNotContain("[warning]", posts);
+
+            posts = Posts(() =>
+            {
+                RvtExtWarnings.PostWarning(document, beam.Id, RvtExtWarnings.ConnectionFailedWarning);
+                RvtExtWarnings.FlushWarnings(document, beam.Id);
+                RvtExtWarnings.FlushWarnings(document, beam.Id);
+            });
+            Assert.Single(posts.Split('\n').Where(line => line.StartsWith("[warning] The steel connection could not be updated")));
+            Assert.Contains("(element " + beam.Id.IntegerValue + ")", posts);
+        }
+
+        [Fact]
+        public void ADesignCheckRecordKeepsItsMaterialsAndFailsOnAnObjectThatIsNoJoint()
+        {
+            var document = Frame("Design");
+            var ms = new MemoryStream();
+            var uid = Guid.NewGuid();
+            new ChangeInfo_JointDesignChange(SteelElementChangeType.kJointDesignModulePresize, uid,
+                new List<ElementId> { new ElementId(7), new ElementId(9) }).SaveTo(ms);
+            Assert.Equal(4 + 4 + 16 + 4 + 8, ms.Length);
+
+            int index = 0;
+            var record = ChangeInfoFactory.Create(SteelElementChangeType.kJointDesignModulePresize);
+            record.SetFrom(ms.ToArray(), ref index);
+            var again = new MemoryStream();
+            record.SaveTo(again);
+            Assert.Equal(ms.ToArray(), again.ToArray());
+            Assert.False(record.Execute(document));
+            Assert.Null(ChangeInfoFactory.Create((SteelElementChangeType)99));
+        }
     }
 }
