@@ -12,6 +12,9 @@ using Location = Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityProp
 
 namespace Tests
 {
+    // The steel stand-in's native core (its current document and drawings) is one per process: the classes that use it
+    // run one at a time.
+    [Collection("steel native core")]
     public class AdvanceSteelTests
     {
         // One row: the first object's Fx, where it meets the connection, within 50 kN either way; the second

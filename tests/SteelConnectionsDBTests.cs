@@ -17,6 +17,9 @@ using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
 
 namespace Tests
 {
+    // The steel stand-in's native core (its current document and drawings) is one per process: the classes that use it
+    // run one at a time.
+    [Collection("steel native core")]
     public class SteelConnectionsDBTests
     {
         static string Posts(Action action)
