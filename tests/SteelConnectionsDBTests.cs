@@ -11,6 +11,7 @@ using Autodesk.Revit.DB.Steel;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.SteelConnectionsDB;
+using Autodesk.SteelConnectionsDB.Worksharing;
 using Xunit;
 using Point3d = Autodesk.AdvanceSteel.Geometry.Point3d;
 using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
@@ -381,6 +382,58 @@ namespace Tests
             {
                 System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer);
                 File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ErasingABoltMarksThePartsItJoinsForAWeakFeatureChangeAndAWeldOnlyNotifiesThem()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Frame("Bolted");
+            try
+            {
+                Assert.True(SteelModelManager.Instance.CreateAttachedModel(document));
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(document);
+                Guid first, second, bolt, weld;
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    var a = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(3000, 0, 0));
+                    var b = new StraightBeam("HEA200", new Point3d(3000, 0, 0), new Point3d(3000, 3000, 0));
+                    first = a.GetUniqueId();
+                    second = b.GetUniqueId();
+                    bolt = new CircleScrewBoltPattern(new Point3d(3000, 0, 0), 50, 4, new FilerObject[] { a, b }).GetUniqueId();
+                    weld = new WeldPoint(new Point3d(3000, 0, 0), new FilerObject[] { a, b }).GetUniqueId();
+                    transaction.Commit();
+                }
+
+                var items = new Dictionary<Guid, RegenInfo.eRegenReason>();
+                var boltInfo = new RegenInfo();
+                var weldInfo = new RegenInfo();
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    SteelModelManager.Instance.GetASObject(document, bolt).Accept(new RegenClosureVisitor(attachment, RegenInfo.eRegenReason.kErased, boltInfo, items, null));
+                    Assert.Equal(RegenInfo.eRegenReason.kWeakFeatureChanged, items[first]);
+                    Assert.Equal(RegenInfo.eRegenReason.kWeakFeatureChanged, items[second]);
+                    Assert.Equal(RegenInfo.eRegenReason.kHardChange | RegenInfo.eRegenReason.kErased | RegenInfo.eRegenReason.kSupport, boltInfo._reason);
+
+                    items.Clear();
+                    SteelModelManager.Instance.GetASObject(document, weld).Accept(new RegenClosureVisitor(attachment, RegenInfo.eRegenReason.kErased, weldInfo, items, null));
+                    Assert.Equal(RegenInfo.eRegenReason.kNotify, items[first]);
+                    Assert.Equal(RegenInfo.eRegenReason.kNotify, items[second]);
+                    Assert.Equal(RegenInfo.eRegenReason.kAll, weldInfo._reason);
+
+                    // an item already erased is not visited again
+                    items.Clear();
+                    SteelModelManager.Instance.GetASObject(document, bolt).Accept(new RegenClosureVisitor(attachment, RegenInfo.eRegenReason.kHardChange, boltInfo, items, null));
+                    Assert.Empty(items);
+                }
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
             }
         }
     }
