@@ -450,5 +450,36 @@ namespace Tests
             Assert.False(record.Execute(document));
             Assert.Null(ChangeInfoFactory.Create((SteelElementChangeType)99));
         }
+
+        [Fact]
+        public void TheHostOpensADocumentWithItsSteelModelAndSavesTheModelAgainWithIt()
+        {
+            var document = Frame("Hosted");
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
+            try
+            {
+                SteelModelManager.Instance.CreateAttachedModel(document);
+                AddBeam(document, 6000);
+                SteelModelManager.Instance.ExecuteAllTasks(document);
+                string modelId = SteelModelManager.Instance.GetAttachments(document).ExtModelId;
+                SteelModelManager.Instance.SaveAttachedModel(document);
+                document.SaveAs(path);
+                SteelModelManager.Instance.CloseAttachedModel(document);
+
+                string output = HostRunner.Run("open " + path + "\nidle\nsave " + copy);
+                Assert.Contains("saved " + copy, output);
+                Assert.DoesNotContain("Exception", output);
+
+                var saved = SteelModelInfo.Instance(Document.Open(copy));
+                Assert.Equal(modelId, saved.ExtModelId);
+                Assert.True(saved.GetExtModelDataSize(SteelModelFlavour.AttachFull) > 0);
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(copy);
+            }
+        }
     }
 }

@@ -83,7 +83,10 @@ namespace Autodesk.SteelConnectionsDB
     {
       SteelModelSyncState.DuringClose = true;
       SteelModelManager.Instance.CloseAttachedModel(e.Document);
-      SteelModelSyncState.Remove(e.Document);
+      if (SteelModelSyncState.HasStateFor(e.Document))
+      {
+        SteelModelSyncState.Remove(e.Document);
+      }
       SteelModelSyncState.DuringClose = false;
     }
   }
