@@ -3,12 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using Autodesk.AdvanceSteel.CADLink.Database;
 using Autodesk.AdvanceSteel.ConstructionTypes;
+using Autodesk.Revit.DB;
 
 namespace Autodesk.SteelConnectionsDB
 {
    /// <summary>
-   /// Small helpers shared by the steel model's classes: comparing lengths within a tolerance, the objects that a
-   /// bolt or weld pattern joins, and the process environment that the steel engine's native libraries need.
+   /// Small helpers shared by the steel model's classes: comparing lengths within a tolerance, a framing element's
+   /// end points, the objects that a bolt or weld pattern joins, and the process environment that the steel engine's native libraries need.
    /// </summary>
    internal static class HelperMethods
    {
@@ -25,6 +26,16 @@ namespace Autodesk.SteelConnectionsDB
       internal static bool ISEQUAL(double a, double b, double tolerance)
       {
          return Math.Abs(a - b) <= tolerance;
+      }
+
+      /// <summary>
+      /// The start and end of a beam's or column's location line, in the document's units (feet).
+      /// </summary>
+      internal static void GetEndPoints(FamilyInstance framing, Document doc, out XYZ start, out XYZ end)
+      {
+         Curve curve = ((LocationCurve)framing.Location).Curve;
+         start = curve.GetEndPoint(0);
+         end = curve.GetEndPoint(1);
       }
 
       /// <summary>
