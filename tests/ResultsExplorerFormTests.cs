@@ -1,6 +1,6 @@
 // Part 004: the explorer's dialog (AvfSelectResultForm) as the host stand-in opens it from the explorer's command:
-// its layout rules and its status of the results, driven through test commands (loaded from this assembly through HOST_ADDINS) that press its
-// buttons as a user would and print what it shows.
+// its layout rules and the status of its results, driven through test commands (loaded from this assembly through
+// HOST_ADDINS) that press its buttons as a user would and print what it shows.
 using System;
 using System.Collections.Generic;
 using System.IO;
