@@ -156,10 +156,11 @@ public unsafe partial struct AstDbObjectId
 	internal static void setHandle(AstDbObjectId* id, long handle) { *(long*)id = handle; }
 }
 
-/// <summary>Which object kinds a class filter passes: exact kinds and base kinds, accepted or rejected, over a default.</summary>
+/// <summary>Which object kinds a class filter passes: exact kinds and base kinds, accepted or rejected, over a default
+/// (a new or reset filter passes only what its lists accept).</summary>
 internal sealed class CoreClassFilter
 {
-	internal bool AcceptAll = true;
+	internal bool AcceptAll;
 	internal readonly List<int> Accepted = new List<int>(), Rejected = new List<int>(), AcceptedBases = new List<int>(), RejectedBases = new List<int>();
 
 	internal bool Passes(int type)
@@ -193,7 +194,7 @@ namespace Autodesk.AdvanceSteel.CADAccess
 		private static void reset(ASObjectsAPI.ClassTypeFilter* p)
 		{
 			CoreClassFilter f = F(p);
-			f.AcceptAll = true;
+			f.AcceptAll = false;
 			f.Accepted.Clear();
 			f.Rejected.Clear();
 			f.AcceptedBases.Clear();

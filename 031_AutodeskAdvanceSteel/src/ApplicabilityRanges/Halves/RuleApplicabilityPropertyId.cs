@@ -19,6 +19,14 @@ return new RuleApplicabilityPropertyId(eObjects.kBeam, eBeamProperties.kLoadProp
 }
 public static RuleApplicabilityPropertyId kSection_Name => new RuleApplicabilityPropertyId(eObjects.kBeam, eBeamProperties.kSectionName, 0, 0);
 public static RuleApplicabilityPropertyId kSection_Class => new RuleApplicabilityPropertyId(eObjects.kBeam, eBeamProperties.kSectionClass, 0, 0);
+public static RuleApplicabilityPropertyId kSectionShape_Height => SectionShape(eSectionShapeProperties.kHeight);
+public static RuleApplicabilityPropertyId kSectionShape_Width => SectionShape(eSectionShapeProperties.kWidth);
+public static RuleApplicabilityPropertyId kSectionShape_WebThickness => SectionShape(eSectionShapeProperties.kWebThickness);
+public static RuleApplicabilityPropertyId kSectionShape_FlangeThickness => SectionShape(eSectionShapeProperties.kFlageThickness);
+private static RuleApplicabilityPropertyId SectionShape(eSectionShapeProperties property)
+{
+return new RuleApplicabilityPropertyId(eObjects.kBeam, eBeamProperties.kSectionShapeProperties, 0, (int)property);
+}
 public static RuleApplicabilityPropertyId kMaterial_Name => new RuleApplicabilityPropertyId(eObjects.kBeam, eBeamProperties.kMaterialName, 0, 0);
 public static RuleApplicabilityPropertyId kFx_Start => Load(eLocation.kStart, eLoadProperties.kFx);
 public static RuleApplicabilityPropertyId kFy_Start => Load(eLocation.kStart, eLoadProperties.kFy);

@@ -112,7 +112,7 @@ public partial class DatabaseIterator
 }
 
 /// <summary>
-/// The other half of ClassTypeFilter: a new filter that accepts everything until told otherwise.
+/// The other half of ClassTypeFilter: a new filter that passes only the classes its lists accept (until AcceptAllFirst).
 /// </summary>
 public partial class ClassTypeFilter
 {
