@@ -537,5 +537,33 @@ namespace Tests
                 File.Delete(copy);
             }
         }
+
+        [Fact]
+        public void BeforeACheckInTheLocalIncrementIsStoredInTheDocumentOnlyWhenItHasChanges()
+        {
+            var document = Frame("Local");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                var info = SteelModelInfo.Instance(document);
+                Assert.False(SteelModelManager.Instance.PrepareForCheckin(document));
+                Assert.Equal(0, info.GetExtModelLocalChangesIncrementSize());
+
+                Guid uid = AddBeam(document, 3000);
+                Assert.True(SteelModelManager.Instance.PrepareForCheckin(document));
+                Assert.Null(SteelModelManager.Instance.GetAttachments(document).ModelChanges);
+                int size = info.GetExtModelLocalChangesIncrementSize();
+                var buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+                try
+                {
+                    Assert.True(info.GetExtModelLocalChangesIncrement(buffer, size));
+                    var data = new byte[size];
+                    System.Runtime.InteropServices.Marshal.Copy(buffer, data, 0, size);
+                    Assert.Equal(new[] { uid }, new SteelModelChangesIncrement(data).NewItems.ToArray());
+                }
+                finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer); }
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
     }
 }
