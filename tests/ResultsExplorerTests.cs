@@ -257,6 +257,19 @@ namespace Tests
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnPackagesManager").PerformClick(); return Result.Succeeded; }
         }
 
+        /// <summary>In the results manager's window, selects the package that is not selected, and explores it.</summary>
+        public class ExploreCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                Form manager = System.Windows.Forms.Application.OpenForms["MainForm"];
+                var grid = (DataGridView)manager.Controls.Find("mainDataGridView", true).Single();
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => r != grid.CurrentRow).Cells.Cast<DataGridViewCell>().First(c => c.Visible);
+                ((Button)manager.Controls.Find("exploreButton", true).Single()).PerformClick();
+                return Result.Succeeded;
+            }
+        }
+
         public class HelpCommand : IExternalCommand
         {
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnHelp").PerformClick(); return Result.Succeeded; }
@@ -289,7 +302,7 @@ namespace Tests
             Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
                 + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
-                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + "</AddIns>");
+                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + command(typeof(ExploreCommand), "Explore") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
@@ -346,6 +359,14 @@ namespace Tests
         {
             string output = RunExplorer(ColumnModelWithPackage(), "run Add package\n" + Idle + "run List");
             Assert.Contains("cboAnalysis: *, \n", output.Substring(output.IndexOf("Add package: Succeeded")));
+        }
+
+        [Fact]
+        public void ExploringAPackageInTheResultsManagerSelectsItInTheDialog()
+        {
+            string output = RunExplorer(ColumnModelWithPackage(), "run Add package\n" + Idle + "run List\nrun Manager\n" + Idle + "run Explore\n" + Idle + "run List");
+            Assert.Contains("cboAnalysis: *, \n", output.Substring(output.IndexOf("Add package: Succeeded")));
+            Assert.Contains("cboAnalysis: , *\n", output.Substring(output.IndexOf("Explore: Succeeded")));
         }
 
         [Fact]

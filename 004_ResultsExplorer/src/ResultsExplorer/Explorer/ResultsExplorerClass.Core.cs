@@ -428,6 +428,18 @@ namespace ResultsExplorer.Explorer
             Dialog_TryToInvoke(new Action(Dialog_ResultsForm.ShowAnalysis));
         }
 
+        /// <summary>
+        /// A package was chosen in the results manager (its Explore): the open dialog shows it.
+        /// </summary>
+        internal static void OnEvent_ResultsManager_SelectedResults(object sender, ResultsManager.SelectedResultsEventArgs e)
+        {
+            if (Instance == null || !Instance.Dialog_IsVisible() || Instance.Dialog_DataSet.Project == null)
+                return;
+            string idModel = Instance.Dialog_DataSet.Project.DataAnalysis.Where(m => m.Value.ContainsKey(e.SelectedResultsGuid)).Select(m => m.Key).FirstOrDefault();
+            if (idModel != null)
+                Instance.Dialog_ResultsForm.SelectResults(idModel, e.SelectedResultsGuid);
+        }
+
         #endregion
 
         #region Data cache
