@@ -537,5 +537,68 @@ namespace Tests
                 File.Delete(copy);
             }
         }
+
+        [Fact]
+        public void AConnectionHandlersJointIsSavedAsATemplateAndItsInstanceJoinsTheMembers()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Frame("Template");
+            try
+            {
+                Assert.True(SteelModelManager.Instance.CreateAttachedModel(document));
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(document);
+                Guid first = AddBeam(document, 3000);
+                new UIControlledApplication(host).RaiseIdling(null);
+                Guid plate;
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    var contour = new Autodesk.AdvanceSteel.Geometry.Polyline3d();
+                    var corners = new[] { new Point3d(2900, -100, 0), new Point3d(3100, -100, 0), new Point3d(3100, 100, 0), new Point3d(2900, 100, 0) };
+                    for (int i = 0; i < 3; i++)
+                        contour.CreateFrom(corners[i], corners[i + 1], Autodesk.AdvanceSteel.Geometry.VertexInfo.kNone);
+                    contour.IsClosed = true;
+                    plate = Plate.Create(contour).GetUniqueId();
+                    transaction.Commit();
+                }
+                new UIControlledApplication(host).RaiseIdling(null);
+                Element member = document.GetElement(SteelElementProperties.GetRevitId(document, first));
+                Element created = document.GetElement(SteelElementProperties.GetRevitId(document, plate));
+                var type = StructuralConnectionHandlerType.Create(document, "End plate", Guid.NewGuid(), "End plate", new ElementId(BuiltInCategory.OST_StructConnections));
+                var handler = SteelConnectionUtil.CreateStructuralConnectionHandler(document, new List<Reference> { new Reference(member) }, type.Id, "End plate", new List<ConnectionInputPoint>());
+                Assert.Equal("End plate", CustomConnectionUtils.GetSCHTypeFamilyName(document, handler.Id));
+
+                CustomTemplateInfo template;
+                IList<int> rejected;
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    Assert.True(CustomConnectionUtils.CreateASUserConnTemplateFromRvtSCH(document, handler, new List<Reference> { new Reference(created) },
+                        new List<Reference>(), attachment, true, out template, out rejected));
+                    transaction.Commit();
+                }
+                Assert.Empty(rejected);
+                Assert.True(File.Exists(Path.Combine(Path.GetTempPath(), template._uid + ".dwg")));
+                Assert.NotEmpty(template._binaryData);
+                Guid instance = SteelElementProperties.GetSteelElementProperties(handler).UniqueId;
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    Assert.IsType<Autodesk.AdvanceSteel.ConstructionTypes.UserDefinedConnectionInstance>(SteelModelManager.Instance.GetASObject(document, instance));
+                }
+
+                // without a created object there is nothing to make a template of
+                var bare = SteelConnectionUtil.CreateStructuralConnectionHandler(document, new List<Reference> { new Reference(member) }, type.Id, "End plate", new List<ConnectionInputPoint>());
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    Assert.False(CustomConnectionUtils.CreateASUserConnTemplateFromRvtSCH(document, bare, new List<Reference>(), new List<Reference>(), attachment, true, out template, out rejected));
+                }
+                Assert.Null(SteelElementProperties.GetSteelElementProperties(bare));
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
+            }
+        }
     }
 }

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
     public class Reference
     {
         internal Reference(ElementId elementId) { ElementId = elementId; }
+        public Reference(Element element) : this(element.Id) { }
 
         public ElementId ElementId { get; }
     }
