@@ -565,5 +565,30 @@ namespace Tests
             }
             finally { SteelModelManager.Instance.CloseAttachedModel(document); }
         }
+
+        [Fact]
+        public void WithTheAuditOnTheModelIsCheckedAfterEachTaskAndAMissingElementIsReported()
+        {
+            var document = Frame("Audited");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            Environment.SetEnvironmentVariable("STEEL_AUDIT", "1");
+            try
+            {
+                Guid first = AddBeam(document, 1000);
+                string posts = Posts(() => SteelModelManager.Instance.ExecuteAllTasks(document));
+                Assert.DoesNotContain("Audit:", posts);
+                Assert.Contains("Cyborg: Audit time:", posts);
+
+                document.Delete(SteelElementProperties.GetRevitId(document, first));
+                AddBeam(document, 2000);
+                posts = Posts(() => SteelModelManager.Instance.ExecuteAllTasks(document));
+                Assert.Contains("Audit: The relevant number of revit elements (1) differs from the number of objects (2) in dwg!", posts);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STEEL_AUDIT", null);
+                SteelModelManager.Instance.CloseAttachedModel(document);
+            }
+        }
     }
 }
