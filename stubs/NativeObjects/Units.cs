@@ -8,7 +8,8 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.Units
 		{
 			kNoUnitType = 0,
 			kForceUnit = 1,
-			kMomentUnit = 2
+			kMomentUnit = 2,
+			kDistance = 3
 		}
 	}
 }
