@@ -653,5 +653,57 @@ namespace Tests
                 SteelModelManager.Instance.CloseAttachedModel(document);
             }
         }
+
+        [Fact]
+        public void ARangeTableSavedOnAConnectionTypeIsReadBackAndValidatesTheConnectionsBeams()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Document.New("Ranges");
+            document.AddElement(new FamilySymbol { Name = "IPE300" });
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                Guid jointUid;
+                var beams = new List<StraightBeam>();
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    beams.Add(new StraightBeam("IPE300", new Point3d(0, 0, 0), new Point3d(4000, 0, 0)));
+                    beams.Add(new StraightBeam("IPE300", new Point3d(4000, 0, 0), new Point3d(4000, 3000, 0)));
+                    var joint = new Autodesk.AdvanceSteel.ConstructionTypes.UserAutoConstructionObject("Plate",
+                        beams.Select(b => Tuple.Create((FilerObject)b, new Point3d(4000, 0, 0))).ToList(), new List<Point3d>());
+                    jointUid = joint.GetUniqueId();
+                    transaction.Commit();
+                }
+                SteelModelManager.Instance.ExecuteAllTasks(document);
+
+                // the building's connection of the two framing elements, standing for the steel joint
+                var type = StructuralConnectionHandlerType.Create(document, "Plate", Guid.NewGuid(), "Plate", new ElementId(BuiltInCategory.OST_StructConnections));
+                var members = beams.Select(b => new Reference(document.GetElement(SteelElementProperties.GetRevitId(document, b.GetUniqueId())))).ToList();
+                var handler = SteelConnectionUtil.CreateStructuralConnectionHandler(document, members, type.Id, "Plate", new List<ConnectionInputPoint>());
+                SteelElementProperties.AddToElement(handler, jointUid, false);
+
+                var table = new Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityRangeTable
+                {
+                    Data = System.Text.Encoding.UTF8.GetBytes("list 0 1.2.0.0 0 IPE200|IPE300; list 1 1.2.0.0 0 IPE300\n")
+                };
+                ApplicabilityRangesAccess.SaveRanges(type, table);
+                var stored = ApplicabilityRangesAccess.GetRanges(type);
+                Assert.Equal(table.Data, stored.Data);
+                Assert.True(ApplicabilityRangeValidator.Validate(handler, stored, "Revit", ""));
+
+                var other = new Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityRangeTable
+                {
+                    Data = System.Text.Encoding.UTF8.GetBytes("list 1 1.2.0.0 0 HEA100\n")
+                };
+                Assert.False(ApplicabilityRangeValidator.Validate(handler, other, "Revit", ""));
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
+            }
+        }
     }
 }
