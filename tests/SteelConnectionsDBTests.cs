@@ -154,24 +154,39 @@ namespace Tests
         }
 
         [Fact]
-        public void AnObjectsSubElementMapIsKeptWithItAndAnEmptyOneTakesItAway()
+        public void AnObjectsSubElementMapIsKeptWithItInItsSavedDrawingAndAnEmptyOneTakesItAway()
         {
             var steelDoc = Autodesk.AdvanceSteel.DocumentManagement.DocumentManager.GetCurrentDocument();
+            string file = Path.Combine(Path.GetTempPath(), "subelements-" + Guid.NewGuid() + ".dwg");
+            var sub = new SubelementsInfo.SubelementInfo { subId = Guid.NewGuid(), rvtSubId = 3 };
+            string handle;
             using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
             {
-                var beam = new Autodesk.AdvanceSteel.Modelling.StraightBeam("HEA200",
-                    new Autodesk.AdvanceSteel.Geometry.Point3d(0, 0, 0), new Autodesk.AdvanceSteel.Geometry.Point3d(3000, 0, 0));
+                var beam = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(3000, 0, 0));
                 Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
-                var sub = new SubelementsInfo.SubelementInfo { subId = Guid.NewGuid(), rvtSubId = 3, directParentId = beam.GetUniqueId() };
+                sub.directParentId = beam.GetUniqueId();
                 AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo> { { sub.subId, sub } });
-                var read = Assert.Single(AsyncRvtDataSerializer.LoadSubelementsData(beam));
-                Assert.Equal(sub.subId, read.Key);
-                Assert.Equal(3, read.Value.rvtSubId);
-                Assert.Equal(beam.GetUniqueId(), read.Value.directParentId);
-                AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo>());
-                Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                handle = beam.Handle;
                 trans.Commit();
             }
+            try
+            {
+                var db = steelDoc.CurrentDatabase.CADDatabase;
+                Assert.True(db.SaveAs(file));
+                Assert.True(db.Open(file));
+                using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
+                {
+                    FilerObject beam = FilerObject.GetFilerObjectByHandle(handle);
+                    var read = Assert.Single(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                    Assert.Equal(sub.subId, read.Key);
+                    Assert.Equal(3, read.Value.rvtSubId);
+                    Assert.Equal(beam.GetUniqueId(), read.Value.directParentId);
+                    AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo>());
+                    Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                    trans.Commit();
+                }
+            }
+            finally { File.Delete(file); }
         }
 
         // The steel host's data folder (its setting DataPath) for the steel engine that an attached model starts.

@@ -6,14 +6,15 @@ using Autodesk.AdvanceSteel.CADAccess;
 namespace Autodesk.SteelConnectionsDB
 {
    /// <summary>
-   /// Keeps with each steel object, by its unique id, the data that the host side makes of it, as bytes: its
-   /// graphics generation history (GraphicalDataSerializer) and its sub-element map (each sub-element's id, host
-   /// sub-id and direct parent). An object with none gives no history and an empty map.
+   /// Keeps with each steel object, in its permanent user data (saved with the drawing, so kept across sessions), the
+   /// data that the host side makes of it, as bytes: its graphics generation history (GraphicalDataSerializer) and its
+   /// sub-element map (each sub-element's id, host sub-id and direct parent). An object with none gives no history
+   /// and an empty map.
    /// </summary>
    internal static class AsyncRvtDataSerializer
    {
-      private static readonly Dictionary<Guid, byte[]> _graphicalData = new Dictionary<Guid, byte[]>();
-      private static readonly Dictionary<Guid, byte[]> _subelementsData = new Dictionary<Guid, byte[]>();
+      private const string GraphicalDataName = "RvtGraphicalData";
+      private const string SubelementsDataName = "RvtSubelementsData";
 
       internal static void SaveGraphicalData(FilerObject fo, GraphicsGenerationDataHistory history)
       {
@@ -22,12 +23,12 @@ namespace Autodesk.SteelConnectionsDB
 
       internal static void SaveGraphicalData(FilerObject fo, byte[] data)
       {
-         Store(_graphicalData, fo, data);
+         Store(GraphicalDataName, fo, data);
       }
 
       internal static GraphicsGenerationDataHistory LoadGraphicalData(FilerObject fo)
       {
-         return new GraphicalDataSerializer().Load(Read(_graphicalData, fo));
+         return new GraphicalDataSerializer().Load(fo.GetUserData(GraphicalDataName));
       }
 
       internal static void SaveSubelementsData(FilerObject fo, IDictionary<Guid, SubelementsInfo.SubelementInfo> subelements)
@@ -49,13 +50,13 @@ namespace Autodesk.SteelConnectionsDB
                data = ms.ToArray();
             }
          }
-         Store(_subelementsData, fo, data);
+         Store(SubelementsDataName, fo, data);
       }
 
       internal static IDictionary<Guid, SubelementsInfo.SubelementInfo> LoadSubelementsData(FilerObject fo)
       {
          var subelements = new Dictionary<Guid, SubelementsInfo.SubelementInfo>();
-         byte[] data = Read(_subelementsData, fo);
+         byte[] data = fo.GetUserData(SubelementsDataName);
          if (data != null)
          {
             using (BinaryReader reader = new BinaryReader(new MemoryStream(data)))
@@ -77,23 +78,9 @@ namespace Autodesk.SteelConnectionsDB
       /// <summary>
       /// No data (null or empty) takes away what the object had.
       /// </summary>
-      private static void Store(Dictionary<Guid, byte[]> store, FilerObject fo, byte[] data)
+      private static void Store(string name, FilerObject fo, byte[] data)
       {
-         if (data == null || data.Length == 0)
-         {
-            store.Remove(fo.GetUniqueId());
-         }
-         else
-         {
-            store[fo.GetUniqueId()] = data;
-         }
-      }
-
-      private static byte[] Read(Dictionary<Guid, byte[]> store, FilerObject fo)
-      {
-         byte[] data;
-         store.TryGetValue(fo.GetUniqueId(), out data);
-         return data;
+         fo.SetUserData(name, data == null || data.Length == 0 ? null : data);
       }
    }
 }
