@@ -32,16 +32,12 @@ namespace Tests
 
         private static readonly ElementId Beam = new ElementId(1), DL = new ElementId(2), LL = new ElementId(3);
 
-        private static readonly object serviceLock = new object();
-
         /// <summary>Opens the model with a package of the beam's axial forces for DL and LL.</summary>
         private static ResultsPackage OpenModelWithPackage(out Document doc)
         {
             string path = Path.Combine(Path.GetTempPath(), "re-" + Guid.NewGuid().ToString("N") + ".json");
             File.WriteAllText(path, Model);
-            lock (serviceLock)
-                if (ExternalServiceRegistry.GetService(ResultsProviderService.Id) == null) ResultsProviderService.RegisterService();
-            doc = Document.Open(path);
+            doc = ResultsBuilderTests.Open(path);
             Guid guid = Guid.NewGuid();
             var transaction = new Transaction(doc);
             transaction.Start();
