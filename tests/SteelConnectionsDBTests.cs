@@ -199,7 +199,7 @@ namespace Tests
         }
 
         // A document with the structural framing type the beams below are of.
-        static Document Frame(string title)
+        internal static Document Frame(string title)
         {
             var document = Document.New(title);
             document.AddElement(new FamilySymbol { Name = "HEA200" });
@@ -207,7 +207,7 @@ namespace Tests
         }
 
         // A beam added to the document's attached model in a fabrication transaction; its unique id.
-        static Guid AddBeam(Document document, double length)
+        internal static Guid AddBeam(Document document, double length)
         {
             using (var transaction = new FabricationOnlyTransaction(document, false, true))
             {
