@@ -1,7 +1,8 @@
 // Stand-in for the host API: an element's geometry and whether a view shows it. The stand-in's model holds no
-// shapes: an element with a category (a model element) has geometry, an empty GeometryElement (Faces.cs), and can be
-// hidden.
+// shapes: an element with a category (a model element) has geometry, an empty GeometryElement (Faces.cs) or the flat
+// face of its "Outline" (corners [[x, y, z], ...], feet), and can be hidden.
 using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -12,7 +13,9 @@ namespace Autodesk.Revit.DB
 
         public GeometryElement get_Geometry(Options options)
         {
-            return Category != null ? new GeometryElement(new GeometryObject[0]) : null;
+            if (Category == null) return null;
+            var outline = Properties.TryGetValue("Outline", out var o) && o is JArray a ? a.Select(p => new XYZ((double)p[0], (double)p[1], (double)p[2])).ToList() : null;
+            return new GeometryElement(outline != null && outline.Count > 2 ? new GeometryObject[] { new OutlineFace(outline, options.ComputeReferences ? new Reference(Id) : null) } : new GeometryObject[0]);
         }
 
         /// <summary>The box round the points it holds (its "Point", its "Curve"'s ends); null when it holds none.</summary>

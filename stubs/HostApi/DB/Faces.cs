@@ -1,7 +1,7 @@
 // Stand-in for the host API: the geometry of elements beyond points and lines: faces, solids, edges and their
 // loops, intersections of curves, and the geometry of an element. The stand-in's model holds no surfaces or
 // solids: faces and solids are kinds that a modeller would make, and an element's geometry is its analytical
-// curve where it has one.
+// curve where it has one, or the flat face of its "Outline" (an analytical surface's corners).
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,6 +108,51 @@ namespace Autodesk.Revit.DB
     public abstract class PlanarFace : Face
     {
         public abstract XYZ FaceNormal { get; }
+    }
+
+    /// <summary>The flat face that an element's "Outline" spans: its corners [[x, y, z], ...] (feet) in turn; u runs from
+    /// the first corner to the second, v across in the face's plane.</summary>
+    internal class OutlineFace : PlanarFace
+    {
+        private readonly XYZ origin, u, v, normal;
+        private readonly List<UV> corners;
+
+        internal OutlineFace(IList<XYZ> outline, Reference reference)
+        {
+            origin = outline[0];
+            u = (outline[1] - origin).Normalize();
+            normal = u.CrossProduct(outline[2] - origin).Normalize();
+            v = normal.CrossProduct(u);
+            corners = outline.Select(ToUV).ToList();
+            Reference = reference;
+        }
+
+        private UV ToUV(XYZ point) { XYZ d = point - origin; return new UV(d.DotProduct(u), d.DotProduct(v)); }
+
+        public override XYZ FaceNormal => normal;
+
+        /// <summary>The face's edges are not kept: only its corners.</summary>
+        public override EdgeArrayArray EdgeLoops => new EdgeArrayArray();
+
+        public override BoundingBoxUV GetBoundingBox()
+        {
+            return new BoundingBoxUV(new UV(corners.Min(c => c.U), corners.Min(c => c.V)), new UV(corners.Max(c => c.U), corners.Max(c => c.V)));
+        }
+
+        public override XYZ Evaluate(UV parameters) { return origin + u * parameters.U + v * parameters.V; }
+
+        /// <summary>The point's foot on the face's plane, or null when it falls outside the corners' box.</summary>
+        public override IntersectionResult Project(XYZ point)
+        {
+            UV uv = ToUV(point);
+            BoundingBoxUV box = GetBoundingBox();
+            const double tolerance = 1e-6;
+            if (uv.U < box.Min.U - tolerance || uv.U > box.Max.U + tolerance || uv.V < box.Min.V - tolerance || uv.V > box.Max.V + tolerance) return null;
+            XYZ foot = Evaluate(uv);
+            return new IntersectionResult(foot, foot.DistanceTo(point), uv);
+        }
+
+        public override XYZ ComputeNormal(UV point) { return normal; }
     }
 
     public class FaceArray : IEnumerable<Face>
