@@ -537,5 +537,121 @@ namespace Tests
                 File.Delete(copy);
             }
         }
+
+        [Fact]
+        public void AConnectionHandlersJointIsSavedAsATemplateAndItsInstanceJoinsTheMembers()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Frame("Template");
+            try
+            {
+                Assert.True(SteelModelManager.Instance.CreateAttachedModel(document));
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(document);
+                Guid first = AddBeam(document, 3000);
+                new UIControlledApplication(host).RaiseIdling(null);
+                Guid plate;
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    var contour = new Autodesk.AdvanceSteel.Geometry.Polyline3d();
+                    var corners = new[] { new Point3d(2900, -100, 0), new Point3d(3100, -100, 0), new Point3d(3100, 100, 0), new Point3d(2900, 100, 0) };
+                    for (int i = 0; i < 3; i++)
+                        contour.CreateFrom(corners[i], corners[i + 1], Autodesk.AdvanceSteel.Geometry.VertexInfo.kNone);
+                    contour.IsClosed = true;
+                    plate = Plate.Create(contour).GetUniqueId();
+                    transaction.Commit();
+                }
+                new UIControlledApplication(host).RaiseIdling(null);
+                Element member = document.GetElement(SteelElementProperties.GetRevitId(document, first));
+                Element created = document.GetElement(SteelElementProperties.GetRevitId(document, plate));
+                var type = StructuralConnectionHandlerType.Create(document, "End plate", Guid.NewGuid(), "End plate", new ElementId(BuiltInCategory.OST_StructConnections));
+                var handler = SteelConnectionUtil.CreateStructuralConnectionHandler(document, new List<Reference> { new Reference(member) }, type.Id, "End plate", new List<ConnectionInputPoint>());
+                Assert.Equal("End plate", CustomConnectionUtils.GetSCHTypeFamilyName(document, handler.Id));
+
+                CustomTemplateInfo template;
+                IList<int> rejected;
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    Assert.True(CustomConnectionUtils.CreateASUserConnTemplateFromRvtSCH(document, handler, new List<Reference> { new Reference(created) },
+                        new List<Reference>(), attachment, true, out template, out rejected));
+                    transaction.Commit();
+                }
+                Assert.Empty(rejected);
+                Assert.True(File.Exists(Path.Combine(Path.GetTempPath(), template._uid + ".dwg")));
+                Assert.NotEmpty(template._binaryData);
+                Guid instance = SteelElementProperties.GetSteelElementProperties(handler).UniqueId;
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    Assert.IsType<Autodesk.AdvanceSteel.ConstructionTypes.UserDefinedConnectionInstance>(SteelModelManager.Instance.GetASObject(document, instance));
+                }
+
+                // without a created object there is nothing to make a template of
+                var bare = SteelConnectionUtil.CreateStructuralConnectionHandler(document, new List<Reference> { new Reference(member) }, type.Id, "End plate", new List<ConnectionInputPoint>());
+                using (new FabricationReadOnlyTransaction(document))
+                {
+                    Assert.False(CustomConnectionUtils.CreateASUserConnTemplateFromRvtSCH(document, bare, new List<Reference>(), new List<Reference>(), attachment, true, out template, out rejected));
+                }
+                Assert.Null(SteelElementProperties.GetSteelElementProperties(bare));
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
+            }
+        }
+
+        [Fact]
+        public void BeforeACheckInTheLocalIncrementIsStoredInTheDocumentOnlyWhenItHasChanges()
+        {
+            var document = Frame("Local");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                var info = SteelModelInfo.Instance(document);
+                Assert.False(SteelModelManager.Instance.PrepareForCheckin(document));
+                Assert.Equal(0, info.GetExtModelLocalChangesIncrementSize());
+
+                Guid uid = AddBeam(document, 3000);
+                Assert.True(SteelModelManager.Instance.PrepareForCheckin(document));
+                Assert.Null(SteelModelManager.Instance.GetAttachments(document).ModelChanges);
+                int size = info.GetExtModelLocalChangesIncrementSize();
+                var buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(size);
+                try
+                {
+                    Assert.True(info.GetExtModelLocalChangesIncrement(buffer, size));
+                    var data = new byte[size];
+                    System.Runtime.InteropServices.Marshal.Copy(buffer, data, 0, size);
+                    Assert.Equal(new[] { uid }, new SteelModelChangesIncrement(data).NewItems.ToArray());
+                }
+                finally { System.Runtime.InteropServices.Marshal.FreeHGlobal(buffer); }
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
+
+        [Fact]
+        public void WithTheAuditOnTheModelIsCheckedAfterEachTaskAndAMissingElementIsReported()
+        {
+            var document = Frame("Audited");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            Environment.SetEnvironmentVariable("STEEL_AUDIT", "1");
+            try
+            {
+                Guid first = AddBeam(document, 1000);
+                string posts = Posts(() => SteelModelManager.Instance.ExecuteAllTasks(document));
+                Assert.DoesNotContain("Audit:", posts);
+                Assert.Contains("Cyborg: Audit time:", posts);
+
+                document.Delete(SteelElementProperties.GetRevitId(document, first));
+                AddBeam(document, 2000);
+                posts = Posts(() => SteelModelManager.Instance.ExecuteAllTasks(document));
+                Assert.Contains("Audit: The relevant number of revit elements (1) differs from the number of objects (2) in dwg!", posts);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STEEL_AUDIT", null);
+                SteelModelManager.Instance.CloseAttachedModel(document);
+            }
+        }
     }
 }
