@@ -154,24 +154,39 @@ namespace Tests
         }
 
         [Fact]
-        public void AnObjectsSubElementMapIsKeptWithItAndAnEmptyOneTakesItAway()
+        public void AnObjectsSubElementMapIsKeptWithItInItsSavedDrawingAndAnEmptyOneTakesItAway()
         {
             var steelDoc = Autodesk.AdvanceSteel.DocumentManagement.DocumentManager.GetCurrentDocument();
+            string file = Path.Combine(Path.GetTempPath(), "subelements-" + Guid.NewGuid() + ".dwg");
+            var sub = new SubelementsInfo.SubelementInfo { subId = Guid.NewGuid(), rvtSubId = 3 };
+            string handle;
             using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
             {
-                var beam = new Autodesk.AdvanceSteel.Modelling.StraightBeam("HEA200",
-                    new Autodesk.AdvanceSteel.Geometry.Point3d(0, 0, 0), new Autodesk.AdvanceSteel.Geometry.Point3d(3000, 0, 0));
+                var beam = new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(3000, 0, 0));
                 Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
-                var sub = new SubelementsInfo.SubelementInfo { subId = Guid.NewGuid(), rvtSubId = 3, directParentId = beam.GetUniqueId() };
+                sub.directParentId = beam.GetUniqueId();
                 AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo> { { sub.subId, sub } });
-                var read = Assert.Single(AsyncRvtDataSerializer.LoadSubelementsData(beam));
-                Assert.Equal(sub.subId, read.Key);
-                Assert.Equal(3, read.Value.rvtSubId);
-                Assert.Equal(beam.GetUniqueId(), read.Value.directParentId);
-                AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo>());
-                Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                handle = beam.Handle;
                 trans.Commit();
             }
+            try
+            {
+                var db = steelDoc.CurrentDatabase.CADDatabase;
+                Assert.True(db.SaveAs(file));
+                Assert.True(db.Open(file));
+                using (var trans = Autodesk.AdvanceSteel.CADAccess.TransactionManager.StartTransaction(steelDoc))
+                {
+                    FilerObject beam = FilerObject.GetFilerObjectByHandle(handle);
+                    var read = Assert.Single(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                    Assert.Equal(sub.subId, read.Key);
+                    Assert.Equal(3, read.Value.rvtSubId);
+                    Assert.Equal(beam.GetUniqueId(), read.Value.directParentId);
+                    AsyncRvtDataSerializer.SaveSubelementsData(beam, new Dictionary<Guid, SubelementsInfo.SubelementInfo>());
+                    Assert.Empty(AsyncRvtDataSerializer.LoadSubelementsData(beam));
+                    trans.Commit();
+                }
+            }
+            finally { File.Delete(file); }
         }
 
         // The steel host's data folder (its setting DataPath) for the steel engine that an attached model starts.
@@ -651,6 +666,58 @@ namespace Tests
             {
                 Environment.SetEnvironmentVariable("STEEL_AUDIT", null);
                 SteelModelManager.Instance.CloseAttachedModel(document);
+            }
+        }
+
+        [Fact]
+        public void ARangeTableSavedOnAConnectionTypeIsReadBackAndValidatesTheConnectionsBeams()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Document.New("Ranges");
+            document.AddElement(new FamilySymbol { Name = "IPE300" });
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                Guid jointUid;
+                var beams = new List<StraightBeam>();
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    beams.Add(new StraightBeam("IPE300", new Point3d(0, 0, 0), new Point3d(4000, 0, 0)));
+                    beams.Add(new StraightBeam("IPE300", new Point3d(4000, 0, 0), new Point3d(4000, 3000, 0)));
+                    var joint = new Autodesk.AdvanceSteel.ConstructionTypes.UserAutoConstructionObject("Plate",
+                        beams.Select(b => Tuple.Create((FilerObject)b, new Point3d(4000, 0, 0))).ToList(), new List<Point3d>());
+                    jointUid = joint.GetUniqueId();
+                    transaction.Commit();
+                }
+                SteelModelManager.Instance.ExecuteAllTasks(document);
+
+                // the building's connection of the two framing elements, standing for the steel joint
+                var type = StructuralConnectionHandlerType.Create(document, "Plate", Guid.NewGuid(), "Plate", new ElementId(BuiltInCategory.OST_StructConnections));
+                var members = beams.Select(b => new Reference(document.GetElement(SteelElementProperties.GetRevitId(document, b.GetUniqueId())))).ToList();
+                var handler = SteelConnectionUtil.CreateStructuralConnectionHandler(document, members, type.Id, "Plate", new List<ConnectionInputPoint>());
+                SteelElementProperties.AddToElement(handler, jointUid, false);
+
+                var table = new Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityRangeTable
+                {
+                    Data = System.Text.Encoding.UTF8.GetBytes("list 0 1.2.0.0 0 IPE200|IPE300; list 1 1.2.0.0 0 IPE300\n")
+                };
+                ApplicabilityRangesAccess.SaveRanges(type, table);
+                var stored = ApplicabilityRangesAccess.GetRanges(type);
+                Assert.Equal(table.Data, stored.Data);
+                Assert.True(ApplicabilityRangeValidator.Validate(handler, stored, "Revit", ""));
+
+                var other = new Autodesk.AdvanceSteel.ApplicabilityRanges.RuleApplicabilityRangeTable
+                {
+                    Data = System.Text.Encoding.UTF8.GetBytes("list 1 1.2.0.0 0 HEA100\n")
+                };
+                Assert.False(ApplicabilityRangeValidator.Validate(handler, other, "Revit", ""));
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
             }
         }
     }
