@@ -1,8 +1,8 @@
 // Stand-in for the steel host's native profile catalogue as part 018 uses it (see Profiles.cs): a profile's name in
-// the catalogue and its static values read back, the dynamic profiles registered in it by name, the profile of a
-// beam's section (its registered dynamic profile, or a profile of unknown kind known by the section's name), and a
-// profile written to and read from a stream (name, dynamic flag, kind, dimensions, calc and static values, specific
-// gravity).
+// the catalogue and its static values read back, the dynamic profiles registered in it by name (an unnamed one gets
+// its default name), the profile of a beam's section (its registered dynamic profile, or a profile of unknown kind
+// known by the section's name), and a profile written to and read from a stream (name, dynamic flag, kind,
+// dimensions, calc and static values, specific gravity).
 using System.Collections.Generic;
 using System.IO;
 using Autodesk.AdvanceSteel.Profiles;
@@ -19,10 +19,20 @@ internal unsafe partial class Module1
 	}
 	internal static bool IsProfDynamic(AstProfType* profile) { return NativeProfile.Of(profile).Dynamic; }
 
-	/// <summary>Keeps a copy of the profile as the dynamic profile of its name (replacing one of the same name).</summary>
+	/// <summary>Keeps a copy of the profile as the dynamic profile of its name (replacing one of the same name); a
+	/// profile with no name is first given the default name of its class (its kind) of the first run not yet kept.</summary>
 	internal static void RegisterDynamicProfType(AstProfType* profile)
 	{
-		NativeProfile copy = NativeProfile.Of(profile).Copy();
+		NativeProfile data = NativeProfile.Of(profile);
+		for (uint run = 0; data.Name == ""; run++)
+		{
+			string name = ((ProfileType.eProfType)data.Type) + "#metric#" + run;
+			if (!s_dynamicProfiles.ContainsKey(name))
+			{
+				data.Name = name;
+			}
+		}
+		NativeProfile copy = data.Copy();
 		copy.Dynamic = true;
 		s_dynamicProfiles[copy.Name] = copy;
 	}

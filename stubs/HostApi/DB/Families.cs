@@ -31,7 +31,7 @@ namespace Autodesk.Revit.DB
 
         public ISet<ElementId> GetFamilySymbolIds()
         {
-            return new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => Equals(s.Properties["Family"], Id.IntegerValue)).Select(s => s.Id));
+            return new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.IdProperty("Family").IntegerValue == Id.IntegerValue).Select(s => s.Id));
         }
     }
 
