@@ -250,6 +250,32 @@ namespace Tests
         }
 
         [Fact]
+        public void AnUnlinkedModelLeavesItsDocumentAndItsRelinkPutsItBackWithItsModelId()
+        {
+            var document = Frame("Unlinked");
+            try
+            {
+                SteelModelManager.Instance.CreateAttachedModel(document);
+                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(document);
+                string modelId = attachment.ExtModelId;
+
+                SteelModelManager.Instance.UnlinkExtModel(attachment, true);
+                Assert.Null(SteelModelManager.Instance.GetAttachments(document));
+                Assert.Same(attachment, SteelModelManager.Instance.GetUnlinkedAttachments(document));
+                Assert.Equal("", SteelModelInfo.Instance(document).ExtModelId);
+
+                SteelModelManager.Instance.RelinkExtModel(attachment);
+                Assert.Same(attachment, SteelModelManager.Instance.GetAttachments(document));
+                Assert.Null(SteelModelManager.Instance.GetUnlinkedAttachments(document));
+                Assert.Equal(modelId, SteelModelInfo.Instance(document).ExtModelId);
+            }
+            finally
+            {
+                SteelModelManager.Instance.CloseAttachedModel(document);
+            }
+        }
+
+        [Fact]
         public void TheAttachedModelIsSavedIntoItsDocumentAndLoadedAgainWhenTheDocumentOpens()
         {
             var host = new ControlledApplication();
