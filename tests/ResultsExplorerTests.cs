@@ -133,7 +133,7 @@ namespace Tests
             {""Id"": 3, ""Class"": ""LoadCase"", ""Name"": ""LL""},
             {""Id"": 8, ""Class"": ""AnalyticalModel"", ""Name"": ""Column bar"", ""Properties"": {""Category"": -2005202, ""Curve"": [0, 0, 0, 0, 0, 10]}}]}";
 
-        private static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "re-" + Guid.NewGuid().ToString("N") + "-" + name); }
+        internal static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "re-" + Guid.NewGuid().ToString("N") + "-" + name); }
 
         /// <summary>Writes a package "name" of a static analysis into the open document, through 019: the column's
         /// bar results "FX" (DL and LL) at three points along it ("X", in metres from its start), and the list of the
@@ -288,21 +288,22 @@ namespace Tests
         private static readonly string Idle = string.Concat(Enumerable.Repeat("idle\n", 6));
 
         /// <summary>The host idles while the explorer's downloads end and it draws (it looks every half second).</summary>
-        private static readonly string IdleDrawing = Idle + "run Wait\n" + Idle;
+        internal static readonly string IdleDrawing = Idle + "run Wait\n" + Idle;
 
-        /// <summary>Runs the host on the model, opens the explorer, and runs the commands.</summary>
-        private static string RunExplorer(string model, string commands)
+        /// <summary>Runs the host on the model, runs the commands before, opens the explorer, and runs the commands.</summary>
+        internal static string RunExplorer(string model, string commands, string before = "")
         {
             string folder = TempFile("addins"), tests = Path.Combine(HostRunner.BinFolder, "Tests.dll");
             Directory.CreateDirectory(folder);
             Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
                 + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
-                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + command(typeof(ExploreCommand), "Explore") + "</AddIns>");
+                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + command(typeof(ExploreCommand), "Explore")
+                + command(typeof(ResultsExplorerSurfaceTests.SlabPackageCommand), "Slab package") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
-                output = HostRunner.Run("open " + model + "\nrun Results Explorer\n" + Idle + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
+                output = HostRunner.Run("open " + model + "\n" + before + "run Results Explorer\n" + Idle + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
             return output;
         }
 
