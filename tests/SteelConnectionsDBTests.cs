@@ -276,42 +276,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheAttachedModelIsSavedIntoItsDocumentAndLoadedAgainWhenTheDocumentOpens()
-        {
-            var host = new ControlledApplication();
-            var start = new SteelConnectionsDBApplication();
-            start.OnStartup(host);
-            var document = Frame("Saved");
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
-            try
-            {
-                SteelModelManager.Instance.CreateAttachedModel(document);
-                Guid uid = AddBeam(document, 4000);
-                string modelId = SteelModelManager.Instance.GetAttachments(document).ExtModelId;
-                host.RaiseDocumentSaving(document, false);
-                document.SaveAs(path);
-                host.RaiseDocumentClosing(document);
-                Assert.Null(SteelModelManager.Instance.GetAttachments(document));
-
-                var reopened = Document.Open(path);
-                host.RaiseDocumentOpened(reopened);
-                SteelAttDocument attachment = SteelModelManager.Instance.GetAttachments(reopened);
-                Assert.Equal(modelId, attachment.ExtModelId);
-                using (new FabricationReadOnlyTransaction(reopened))
-                {
-                    var beam = SteelModelManager.Instance.GetASObject(reopened, uid) as Beam;
-                    Assert.Equal(4000, beam.GetLength(), 6);
-                }
-                host.RaiseDocumentClosing(reopened);
-            }
-            finally
-            {
-                start.OnShutdown(host);
-                File.Delete(path);
-            }
-        }
-
-        [Fact]
         public void ADeleteRecordSavedToAStreamAndReadBackDeletesTheSameSteelObject()
         {
             var document = Frame("Records");
@@ -551,29 +515,40 @@ namespace Tests
         [Fact]
         public void TheHostOpensADocumentWithItsSteelModelAndSavesTheModelAgainWithIt()
         {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
             var document = Frame("Hosted");
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
             string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
             try
             {
                 SteelModelManager.Instance.CreateAttachedModel(document);
-                AddBeam(document, 6000);
+                Guid uid = AddBeam(document, 6000);
                 SteelModelManager.Instance.ExecuteAllTasks(document);
                 string modelId = SteelModelManager.Instance.GetAttachments(document).ExtModelId;
-                SteelModelManager.Instance.SaveAttachedModel(document);
+                host.RaiseDocumentSaving(document, false);
                 document.SaveAs(path);
-                SteelModelManager.Instance.CloseAttachedModel(document);
+                host.RaiseDocumentClosing(document);
+                Assert.Null(SteelModelManager.Instance.GetAttachments(document));
 
                 string output = HostRunner.Run("open " + path + "\nidle\nsave " + copy);
                 Assert.Contains("saved " + copy, output);
                 Assert.DoesNotContain("Exception", output);
 
-                var saved = SteelModelInfo.Instance(Document.Open(copy));
-                Assert.Equal(modelId, saved.ExtModelId);
-                Assert.True(saved.GetExtModelDataSize(SteelModelFlavour.AttachFull) > 0);
+                var reopened = Document.Open(copy);
+                host.RaiseDocumentOpened(reopened);
+                Assert.Equal(modelId, SteelModelManager.Instance.GetAttachments(reopened).ExtModelId);
+                using (new FabricationReadOnlyTransaction(reopened))
+                {
+                    var beam = SteelModelManager.Instance.GetASObject(reopened, uid) as Beam;
+                    Assert.Equal(6000, beam.GetLength(), 6);
+                }
+                host.RaiseDocumentClosing(reopened);
             }
             finally
             {
+                start.OnShutdown(host);
                 File.Delete(path);
                 File.Delete(copy);
             }
