@@ -1,15 +1,25 @@
 // Part 018 (services): the jobs of the steel model's services (issue 27) that the core's tests do not reach.
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ASRepository.Criteria;
+using Autodesk.AdvanceSteel.CADAccess;
+using Autodesk.AdvanceSteel.ConstructionTypes;
 using Autodesk.AdvanceSteel.Modelling;
 using Autodesk.AdvanceSteel.Profiles;
+using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Steel;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
 using Autodesk.SteelConnectionsDB;
 using Autodesk.SteelConnectionsDB.FamilyProfile;
 using Autodesk.SteelConnectionsDB.Materials;
 using Xunit;
 using Point3d = Autodesk.AdvanceSteel.Geometry.Point3d;
 using SteelMaterial = ASDataObjects.AstorBase.Material;
+using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
 
 namespace Tests
 {
@@ -74,6 +84,131 @@ namespace Tests
             {
                 SteelModelManager.Instance.CloseAttachedModel(document);
                 File.Delete(family);
+            }
+        }
+
+        // A joint of two new beams in the document's attached model, standing for a connection handler on the beams'
+        // elements (made on idle); the beams' and the joint's unique ids.
+        static Guid[] Joint(Document document, ControlledApplication host)
+        {
+            Guid first, second, joint;
+            using (var transaction = new FabricationOnlyTransaction(document, false, true))
+            {
+                var beams = new[] { 3000, 4000 }.Select(length => new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(length, 0, 0))).ToList();
+                joint = new UserAutoConstructionObject("End plate", beams.Select(b => Tuple.Create((FilerObject)b, new Point3d(0, 0, 0))).ToList(), new List<Point3d>()).GetUniqueId();
+                first = beams[0].GetUniqueId();
+                second = beams[1].GetUniqueId();
+                transaction.Commit();
+            }
+            new UIControlledApplication(host).RaiseIdling(null);
+            var type = StructuralConnectionHandlerType.Create(document, "End plate", Guid.NewGuid(), "End plate", new ElementId(BuiltInCategory.OST_StructConnections));
+            var references = new[] { first, second }.Select(uid => SteelElementProperties.GetReference(document, uid)).ToList();
+            var handler = SteelConnectionUtil.CreateStructuralConnectionHandler(document, references, type.Id, "End plate", new List<ConnectionInputPoint>());
+            SteelElementProperties.AddToElement(handler, joint, false);
+            return new[] { first, second, joint };
+        }
+
+        // The host's paste of the elements into the target: copies of them with their properties; the copies by the originals' ids.
+        static Dictionary<ElementId, ElementId> Paste(Document source, Document target, IEnumerable<Guid> uids)
+        {
+            var pasted = new Dictionary<ElementId, ElementId>();
+            foreach (Element original in uids.Select(uid => source.GetElement(SteelElementProperties.GetRevitId(source, uid))))
+            {
+                var copy = target.AddElement((Element)Activator.CreateInstance(original.GetType(), true));
+                copy.Name = original.Name;
+                foreach (var property in original.Properties)
+                    copy.Properties[property.Key] = property.Value;
+                pasted[original.Id] = copy.Id;
+            }
+            return pasted;
+        }
+
+        static Guid[] Inputs(Document document, Guid joint)
+        {
+            using (new FabricationReadOnlyTransaction(document))
+                return ((UserAutoConstructionObject)SteelModelManager.Instance.GetASObject(document, joint)).InputObjects.Select(o => o.GetUniqueId()).ToArray();
+        }
+
+        [Fact]
+        public void AConnectionCopiedWithItsBeamsIsPastedIntoASecondDocumentWithNewSteelObjectsJoiningThePastedBeams()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            Document source = SteelConnectionsDBTests.Frame("Copied"), target = SteelConnectionsDBTests.Frame("Pasted");
+            Guid cut = Guid.NewGuid();
+            try
+            {
+                SteelModelManager.Instance.CreateAttachedModel(source);
+                Guid[] uids = Joint(source, host);
+                var copied = new HashSet<ElementId>(uids.Select(uid => SteelElementProperties.GetRevitId(source, uid)));
+                CopyPasteManagerEx.Instance.OnCopyElements(source, copied, cut);
+                Assert.True(CopyPasteManagerEx.Instance.HasCutting(cut));
+
+                Dictionary<ElementId, ElementId> pasted = Paste(source, target, uids);
+                CopyPasteManagerEx.Instance.BeforePasteElements(target, cut);
+                Assert.NotNull(SteelModelManager.Instance.GetAttachments(target));
+                CopyPasteManagerEx.Instance.OnPasteElements(target, cut, pasted);
+
+                // each pasted element stands for a new steel object; the pasted joint joins the pasted beams
+                Guid[] news = pasted.Values.Select(id => SteelElementProperties.GetSteelElementProperties(target.GetElement(id)).UniqueId).ToArray();
+                Assert.Empty(news.Intersect(uids));
+                Assert.Equal(Inputs(source, uids[2]).Select(uid => news[Array.IndexOf(uids, uid)]), Inputs(target, news[2]));
+                using (new FabricationReadOnlyTransaction(target))
+                    Assert.Equal(4000, ((Beam)SteelModelManager.Instance.GetASObject(target, news[1])).GetLength(), 6);
+            }
+            finally
+            {
+                CopyPasteManagerEx.Instance.OnCutWillBeDestroyed(cut);
+                SteelModelManager.Instance.CloseAttachedModel(source);
+                SteelModelManager.Instance.CloseAttachedModel(target);
+                start.OnShutdown(host);
+            }
+        }
+
+        [Fact]
+        public void AConnectionPastedWithoutItsBeamsJoinsTheTargetsBeamsOnlyWhenTheHostAcceptsThemAsItsParents()
+        {
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            Document source = SteelConnectionsDBTests.Frame("Copied"), target = SteelConnectionsDBTests.Frame("Pasted");
+            Guid cut = Guid.NewGuid();
+            try
+            {
+                SteelModelManager.Instance.CreateAttachedModel(source);
+                Guid[] uids = Joint(source, host);
+                SteelModelManager.Instance.CreateAttachedModel(target);
+                Guid[] parents = Joint(target, host);
+                var copies = new List<Guid>();
+                foreach (bool accepted in new[] { false, true })
+                {
+                    CopyPasteManagerEx.Instance.OnCopyElements(source, new HashSet<ElementId> { SteelElementProperties.GetRevitId(source, uids[2]) }, cut);
+                    Dictionary<ElementId, ElementId> pasted = Paste(source, target, uids.Skip(2));
+                    CopyPasteManagerEx.Instance.BeforePasteElements(target, cut);
+                    CopyPasteManagerEx.Instance.OnPasteElements(target, cut, pasted);
+                    ElementId handler = pasted.Values.Single();
+                    copies.Add(SteelElementProperties.GetSteelElementProperties(target.GetElement(handler)).UniqueId);
+                    // the pasted joint's inputs are still the source's beams (its dummy parents)
+                    Assert.Equal(Inputs(source, uids[2]), Inputs(target, copies.Last()));
+
+                    CopyPasteManagerEx.Instance.OnReplaceDummyParents(target, handler, accepted, new Dictionary<Guid, Guid> { { uids[0], parents[0] }, { uids[1], parents[1] } });
+                    Assert.True(CopyPasteManagerEx.Instance.IsReplaceDummyParentsActive());
+                    CopyPasteManagerEx.Instance.AfterReplaceDummyParents(target);
+                    Assert.False(CopyPasteManagerEx.Instance.IsReplaceDummyParentsActive());
+                }
+                Assert.Equal(Inputs(source, uids[2]), Inputs(target, copies[0]));
+                Assert.Equal(Inputs(target, parents[2]), Inputs(target, copies[1]));
+
+                CopyPasteManagerEx.Instance.OnCutWillBeDestroyed(cut);
+                Assert.False(CopyPasteManagerEx.Instance.CanPasteElements(target, cut));
+            }
+            finally
+            {
+                CopyPasteManagerEx.Instance.OnCutWillBeDestroyed(cut);
+                SteelModelManager.Instance.CloseAttachedModel(source);
+                SteelModelManager.Instance.CloseAttachedModel(target);
+                start.OnShutdown(host);
             }
         }
     }

@@ -6,22 +6,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AdvanceSteel.CADLink.Database;
 using Autodesk.AdvanceSteel.Connection;
-using Autodesk.AdvanceSteel.ConstructionModel;
 using Autodesk.AdvanceSteel.CADAccess;
 using Autodesk.AdvanceSteel.Modelling;
-using Autodesk.AdvanceSteel.Steel;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.Runtime;
-using Autodesk.AdvanceSteel.Utility;
-using Autodesk.AdvanceSteel.Transaction;
-using Autodesk.AdvanceSteel.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Steel;
-using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using ObjectId = Autodesk.AutoCAD.DatabaseServices.ObjectId;
-using SteelConnectionAttachment.Visual.ConnectionParts.Stiffener;
-using SteelConnectionAttachment.UI;
 
 namespace Autodesk.SteelConnectionsDB
 {

@@ -13,13 +13,14 @@ namespace Autodesk.SteelConnectionsDB
   /// </summary>
   internal static class FabricationDataHelper
   {
-    /// The elements that got fabrication data; those already having it, or with no line, are left as they are.
+    /// The elements that got fabrication data; those already having it, or with no line, are left as they are (with
+    /// none given, the document only gets its attached model).
     internal static IList<ElementId> AddFabricationData(Document doc, List<Element> elements, bool bAskRevit2UpdateGraphics, bool bAllowASChangesPropagation)
     {
       var added = new List<ElementId>();
       using (var transaction = new FabricationOnlyTransaction(doc, false, bAskRevit2UpdateGraphics, bAllowASChangesPropagation))
       {
-        foreach (Element element in elements)
+        foreach (Element element in elements ?? new List<Element>())
         {
           var instance = element as FamilyInstance;
           if (null == instance || null != SteelElementProperties.GetSteelElementProperties(element))

@@ -88,6 +88,29 @@ namespace Autodesk.SteelConnectionsDB
     }
 
     /// <summary>
+    /// Erases the features left without their owner in this model (pasted with a connection whose members stayed in
+    /// the source model).
+    /// </summary>
+    internal void PurgeASModel()
+    {
+      using (var transaction = new FabricationOnlyTransaction(RvtDoc, false, false))
+      {
+        var filter = new Autodesk.AdvanceSteel.CADAccess.ClassTypeFilter();
+        filter.AppendAcceptedBaseClass(Autodesk.AdvanceSteel.CADAccess.FilerObject.eObjectType.kFeatureObject);
+        foreach (var id in ElementSelection.GetASElements(RvtDoc, filter, true))
+        {
+          var feature = Autodesk.AdvanceSteel.CADAccess.DatabaseManager.Open(id) as Autodesk.AdvanceSteel.ConstructionTypes.FeatureObject;
+          var owner = null != feature ? feature.GetOwner() : null;
+          if (null != feature && (null == owner || "" == RevitLink.GetExtHandle(owner.GetUniqueId())))
+          {
+            feature.DelFromDb();
+          }
+        }
+        transaction.Commit();
+      }
+    }
+
+    /// <summary>
     /// The building elements whose graphics are still being calculated by queued building changes.
     /// </summary>
     internal ICollection<ElementId> GetAllCalculatingIds()
