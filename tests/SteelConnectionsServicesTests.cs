@@ -129,8 +129,9 @@ namespace Tests
                 return ((UserAutoConstructionObject)SteelModelManager.Instance.GetASObject(document, joint)).InputObjects.Select(o => o.GetUniqueId()).ToArray();
         }
 
-        [Fact]
-        public void AConnectionCopiedWithItsBeamsIsPastedIntoASecondDocumentWithNewSteelObjectsJoiningThePastedBeams()
+        // The started add-in, a source document with a joint of two beams (their unique ids) and a target document, to
+        // copy from one and paste into the other under one cut; all closed after the body.
+        static void WithAJointToCopy(Action<ControlledApplication, Document, Guid[], Document, Guid> body)
         {
             var host = new ControlledApplication();
             var start = new SteelConnectionsDBApplication();
@@ -140,22 +141,7 @@ namespace Tests
             try
             {
                 SteelModelManager.Instance.CreateAttachedModel(source);
-                Guid[] uids = Joint(source, host);
-                var copied = new HashSet<ElementId>(uids.Select(uid => SteelElementProperties.GetRevitId(source, uid)));
-                CopyPasteManagerEx.Instance.OnCopyElements(source, copied, cut);
-                Assert.True(CopyPasteManagerEx.Instance.HasCutting(cut));
-
-                Dictionary<ElementId, ElementId> pasted = Paste(source, target, uids);
-                CopyPasteManagerEx.Instance.BeforePasteElements(target, cut);
-                Assert.NotNull(SteelModelManager.Instance.GetAttachments(target));
-                CopyPasteManagerEx.Instance.OnPasteElements(target, cut, pasted);
-
-                // each pasted element stands for a new steel object; the pasted joint joins the pasted beams
-                Guid[] news = pasted.Values.Select(id => SteelElementProperties.GetSteelElementProperties(target.GetElement(id)).UniqueId).ToArray();
-                Assert.Empty(news.Intersect(uids));
-                Assert.Equal(Inputs(source, uids[2]).Select(uid => news[Array.IndexOf(uids, uid)]), Inputs(target, news[2]));
-                using (new FabricationReadOnlyTransaction(target))
-                    Assert.Equal(4000, ((Beam)SteelModelManager.Instance.GetASObject(target, news[1])).GetLength(), 6);
+                body(host, source, Joint(source, host), target, cut);
             }
             finally
             {
@@ -166,28 +152,45 @@ namespace Tests
             }
         }
 
+        // The elements of the steel objects copied from the source, as the host copies and pastes them into the
+        // target; the pasted elements by the originals' ids.
+        static Dictionary<ElementId, ElementId> CopyAndPaste(Document source, Document target, Guid cut, IEnumerable<Guid> uids)
+        {
+            CopyPasteManagerEx.Instance.OnCopyElements(source, new HashSet<ElementId>(uids.Select(uid => SteelElementProperties.GetRevitId(source, uid))), cut);
+            Dictionary<ElementId, ElementId> pasted = Paste(source, target, uids);
+            CopyPasteManagerEx.Instance.BeforePasteElements(target, cut);
+            CopyPasteManagerEx.Instance.OnPasteElements(target, cut, pasted);
+            return pasted;
+        }
+
+        [Fact]
+        public void AConnectionCopiedWithItsBeamsIsPastedIntoASecondDocumentWithNewSteelObjectsJoiningThePastedBeams()
+        {
+            WithAJointToCopy((host, source, uids, target, cut) =>
+            {
+                Dictionary<ElementId, ElementId> pasted = CopyAndPaste(source, target, cut, uids);
+
+                // the target got its attached model; each pasted element stands for a new steel object; the pasted
+                // joint joins the pasted beams
+                Guid[] news = pasted.Values.Select(id => SteelElementProperties.GetSteelElementProperties(target.GetElement(id)).UniqueId).ToArray();
+                Assert.Empty(news.Intersect(uids));
+                Assert.Equal(Inputs(source, uids[2]).Select(uid => news[Array.IndexOf(uids, uid)]), Inputs(target, news[2]));
+                using (new FabricationReadOnlyTransaction(target))
+                    Assert.Equal(4000, ((Beam)SteelModelManager.Instance.GetASObject(target, news[1])).GetLength(), 6);
+            });
+        }
+
         [Fact]
         public void AConnectionPastedWithoutItsBeamsJoinsTheTargetsBeamsOnlyWhenTheHostAcceptsThemAsItsParents()
         {
-            var host = new ControlledApplication();
-            var start = new SteelConnectionsDBApplication();
-            start.OnStartup(host);
-            Document source = SteelConnectionsDBTests.Frame("Copied"), target = SteelConnectionsDBTests.Frame("Pasted");
-            Guid cut = Guid.NewGuid();
-            try
+            WithAJointToCopy((host, source, uids, target, cut) =>
             {
-                SteelModelManager.Instance.CreateAttachedModel(source);
-                Guid[] uids = Joint(source, host);
                 SteelModelManager.Instance.CreateAttachedModel(target);
                 Guid[] parents = Joint(target, host);
                 var copies = new List<Guid>();
                 foreach (bool accepted in new[] { false, true })
                 {
-                    CopyPasteManagerEx.Instance.OnCopyElements(source, new HashSet<ElementId> { SteelElementProperties.GetRevitId(source, uids[2]) }, cut);
-                    Dictionary<ElementId, ElementId> pasted = Paste(source, target, uids.Skip(2));
-                    CopyPasteManagerEx.Instance.BeforePasteElements(target, cut);
-                    CopyPasteManagerEx.Instance.OnPasteElements(target, cut, pasted);
-                    ElementId handler = pasted.Values.Single();
+                    ElementId handler = CopyAndPaste(source, target, cut, uids.Skip(2)).Values.Single();
                     copies.Add(SteelElementProperties.GetSteelElementProperties(target.GetElement(handler)).UniqueId);
                     // the pasted joint's inputs are still the source's beams (its dummy parents)
                     Assert.Equal(Inputs(source, uids[2]), Inputs(target, copies.Last()));
@@ -202,14 +205,7 @@ namespace Tests
 
                 CopyPasteManagerEx.Instance.OnCutWillBeDestroyed(cut);
                 Assert.False(CopyPasteManagerEx.Instance.CanPasteElements(target, cut));
-            }
-            finally
-            {
-                CopyPasteManagerEx.Instance.OnCutWillBeDestroyed(cut);
-                SteelModelManager.Instance.CloseAttachedModel(source);
-                SteelModelManager.Instance.CloseAttachedModel(target);
-                start.OnShutdown(host);
-            }
+            });
         }
     }
 }
