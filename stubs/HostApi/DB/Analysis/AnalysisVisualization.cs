@@ -19,23 +19,19 @@ namespace Autodesk.Revit.DB.Analysis
     public class AnalysisDisplayColorEntry
     {
         /// <summary>A colour at a value; one without a value stands between its neighbours.</summary>
-        public AnalysisDisplayColorEntry(Color color) { Color = color; }
+        public AnalysisDisplayColorEntry(Color color) { }
 
-        public AnalysisDisplayColorEntry(Color color, double value) { Color = color; Value = value; }
-
-        public Color Color { get; }
-        public double? Value { get; }
+        public AnalysisDisplayColorEntry(Color color, double value) { }
     }
 
     public class AnalysisDisplayColorSettings
     {
-        private IList<AnalysisDisplayColorEntry> intermediateColors = new List<AnalysisDisplayColorEntry>();
-
         public Color MinColor { get; set; }
         public Color MaxColor { get; set; }
         public AnalysisDisplayStyleColorSettingsType ColorSettingsType { get; set; }
 
-        public void SetIntermediateColors(IList<AnalysisDisplayColorEntry> colors) { intermediateColors = new List<AnalysisDisplayColorEntry>(colors); }
+        /// <summary>Display only: not kept (nothing reads them back).</summary>
+        public void SetIntermediateColors(IList<AnalysisDisplayColorEntry> colors) { }
     }
 
     public class AnalysisDisplayLegendSettings
@@ -93,9 +89,6 @@ namespace Autodesk.Revit.DB.Analysis
     {
         private object settings;
 
-        public AnalysisDisplayColorSettings ColorSettings { get; private set; }
-        public AnalysisDisplayLegendSettings LegendSettings { get; private set; }
-
         public bool HasDiagramSettings() { return settings is AnalysisDisplayDiagramSettings; }
         public bool HasDeformedShapeSettings() { return settings is AnalysisDisplayDeformedShapeSettings; }
         public bool HasVectorSettings() { return settings is AnalysisDisplayVectorSettings; }
@@ -103,21 +96,21 @@ namespace Autodesk.Revit.DB.Analysis
 
         public AnalysisDisplayVectorSettings GetVectorSettings() { return settings as AnalysisDisplayVectorSettings; }
 
-        private static AnalysisDisplayStyle Create(Document document, string name, object settings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings)
+        private static AnalysisDisplayStyle Create(Document document, string name, object settings)
         {
             if (document.Elements.OfType<AnalysisDisplayStyle>().Any(s => s.Name == name)) throw new Autodesk.Revit.Exceptions.ArgumentException("A display style of this name exists: " + name);
-            return document.AddElement(new AnalysisDisplayStyle { Name = name, settings = settings, ColorSettings = colorSettings, LegendSettings = legendSettings });
+            return document.AddElement(new AnalysisDisplayStyle { Name = name, settings = settings });
         }
 
-        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayDiagramSettings diagramSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, diagramSettings, colorSettings, legendSettings); }
+        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayDiagramSettings diagramSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, diagramSettings); }
 
-        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayDeformedShapeSettings deformedShapeSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, deformedShapeSettings, colorSettings, legendSettings); }
+        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayDeformedShapeSettings deformedShapeSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, deformedShapeSettings); }
 
-        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayVectorSettings vectorSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, vectorSettings, colorSettings, legendSettings); }
+        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayVectorSettings vectorSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, vectorSettings); }
 
-        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayColoredSurfaceSettings coloredSurfaceSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, coloredSurfaceSettings, colorSettings, legendSettings); }
+        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayColoredSurfaceSettings coloredSurfaceSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, coloredSurfaceSettings); }
 
-        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayMarkersAndTextSettings markersAndTextSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, markersAndTextSettings, colorSettings, legendSettings); }
+        public static AnalysisDisplayStyle CreateAnalysisDisplayStyle(Document document, string name, AnalysisDisplayMarkersAndTextSettings markersAndTextSettings, AnalysisDisplayColorSettings colorSettings, AnalysisDisplayLegendSettings legendSettings) { return Create(document, name, markersAndTextSettings); }
     }
 
     /// <summary>The description of a result drawn by a spatial field manager: its name, units, scale and style.</summary>
@@ -127,18 +120,13 @@ namespace Autodesk.Revit.DB.Analysis
 
         public string Name { get; }
         public string Description { get; }
-        public IList<string> Units { get; private set; } = new List<string>();
-        public IList<double> UnitMultipliers { get; private set; } = new List<double>();
         public int CurrentUnits { get; set; }
         public double Scale { get; set; } = 1;
         public ElementId AnalysisDisplayStyleId { get; set; }
         public bool IsVisible { get; set; }
 
-        public void SetUnits(IList<string> names, IList<double> multipliers)
-        {
-            Units = new List<string>(names);
-            UnitMultipliers = new List<double>(multipliers);
-        }
+        /// <summary>Display only: not kept (nothing reads them back).</summary>
+        public void SetUnits(IList<string> names, IList<double> multipliers) { }
     }
 
     public class ValueAtPoint
@@ -221,8 +209,6 @@ namespace Autodesk.Revit.DB.Analysis
         public View View { get; private set; }
 
         public int NumberOfMeasurements { get; private set; }
-        public IList<string> MeasurementNames { get; private set; } = new List<string>();
-        public IList<string> MeasurementDescriptions { get; private set; } = new List<string>();
         public ElementId LegendTextTypeId { get; set; }
 
         private readonly AnalysisDisplayLegend legend = new AnalysisDisplayLegend();
@@ -247,9 +233,11 @@ namespace Autodesk.Revit.DB.Analysis
             return view.Document.AddElement(new SpatialFieldManager { View = view, NumberOfMeasurements = numberOfMeasurements, Name = "SpatialFieldManager" });
         }
 
-        public void SetMeasurementNames(IList<string> names) { MeasurementNames = new List<string>(names); }
+        /// <summary>Display only: not kept (nothing reads them back).</summary>
+        public void SetMeasurementNames(IList<string> names) { }
 
-        public void SetMeasurementDescriptions(IList<string> descriptions) { MeasurementDescriptions = new List<string>(descriptions); }
+        /// <summary>Display only: not kept (nothing reads them back).</summary>
+        public void SetMeasurementDescriptions(IList<string> descriptions) { }
 
         public int RegisterResult(AnalysisResultSchema schema)
         {
