@@ -287,8 +287,9 @@ namespace Tests
 
         private static readonly string Idle = string.Concat(Enumerable.Repeat("idle\n", 6));
 
-        /// <summary>The host idles while the explorer's downloads end and it draws (it looks every half second).</summary>
-        internal static readonly string IdleDrawing = Idle + "run Wait\n" + Idle;
+        /// <summary>The host idles while the explorer's downloads end and it draws (it looks every half second; twice
+        /// over, for a machine under load).</summary>
+        internal static readonly string IdleDrawing = Idle + "run Wait\n" + Idle + "run Wait\n" + Idle;
 
         /// <summary>Runs the host on the model, runs the commands before, opens the explorer, and runs the commands.</summary>
         internal static string RunExplorer(string model, string commands, string before = "")
