@@ -7,6 +7,12 @@ using Xunit;
 
 namespace Tests
 {
+    // Run alone, after the others: with the whole suite's threads busy, the server's handshake could wait past the
+    // socket library's time-out.
+    [CollectionDefinition("player server", DisableParallelization = true)]
+    public class PlayerServerCollection { }
+
+    [Collection("player server")]
     public class PlayerCoreTests
     {
         [Theory]
