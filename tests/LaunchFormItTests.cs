@@ -75,6 +75,7 @@ namespace Tests
             string output = HostRunner.Run("open " + model + "\nview 1\nrun ID_LAUNCH_FORMIT",
                 new Dictionary<string, string> { ["MONO_REGISTRY_PATH"] = Path.Combine(folder, "registry"), ["MONO_IOMAP"] = "all" });
             Assert.Contains("[dialog] The sketching program is not installed.", output);
+            Assert.Contains("cancelled ID_LAUNCH_FORMIT", output);
             Assert.DoesNotContain("[modeler]", output);
         }
 

@@ -305,7 +305,8 @@ namespace Host
         {
             if (uiControlledApplication.CommandBindings.TryGetValue(name, out var binding))
             {
-                Console.WriteLine(binding.Run(uiApplication, ActiveDocument) ? "ran " + name : "not available: " + name);
+                var executed = binding.Run(uiApplication, ActiveDocument);
+                Console.WriteLine(executed == null ? "not available: " + name : (executed.Cancel ? "cancelled " : "ran ") + name);
             }
             else if (commands.TryGetValue(name, out var type) || (type = RibbonCommand(name)) != null)
             {

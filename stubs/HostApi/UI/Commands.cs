@@ -24,17 +24,19 @@ namespace Autodesk.Revit.UI
 
         public event EventHandler<ExecutedEventArgs> Executed;
 
-        /// <summary>Runs the command as the host does: asks CanExecute, then raises Executed when allowed.</summary>
-        public bool Run(UIApplication sender, Document activeDocument)
+        /// <summary>Runs the command as the host does: asks CanExecute, then raises Executed when allowed (null when not);
+        /// the handler may cancel it.</summary>
+        public ExecutedEventArgs Run(UIApplication sender, Document activeDocument)
         {
             var ask = new CanExecuteEventArgs(activeDocument);
             if (CanExecute != null)
             {
                 CanExecute(sender, ask);
-                if (!ask.CanExecute) return false;
+                if (!ask.CanExecute) return null;
             }
-            Executed?.Invoke(sender, new ExecutedEventArgs(activeDocument));
-            return true;
+            var executed = new ExecutedEventArgs(activeDocument);
+            Executed?.Invoke(sender, executed);
+            return executed;
         }
     }
 }
