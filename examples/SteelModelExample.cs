@@ -1,5 +1,5 @@
-// Parts 031 and 020: a beam and a plate made in a transaction, read back through the database manager and an
-// iterator, the drawing saved as a DWG and read back through 020.
+// Parts 031 and 020: a beam and a plate (its area and weight) made in a transaction, read back through the database
+// manager and an iterator, the drawing saved as a DWG and read back through 020.
 using System;
 using System.IO;
 using Autodesk.AdvanceSteel.CADAccess;
@@ -26,7 +26,7 @@ namespace Examples
                 Plate plate = Plate.Create(contour);
                 trans.Commit();
                 Console.WriteLine("beam {0}: length {1}", beam.GetObjectId().AsOldId(), ((Beam)DatabaseManager.Open(beam.GetObjectId())).GetLength());
-                Console.WriteLine("plate {0}: area {1}", plate.GetObjectId().AsOldId(), plate.GetArea());
+                Console.WriteLine("plate {0}: area {1} m2, weight {2} kg", plate.GetObjectId().AsOldId(), plate.GetArea(), plate.GetWeight());
             }
 
             DatabaseIterator objects = DatabaseManager.GetDatabaseIterator(null);

@@ -114,7 +114,8 @@ namespace Tests
                 Assert.True(opened == beam);
                 Assert.Equal(beam.GetHashCode(), opened.GetHashCode());
                 Assert.False(plate.Equals(beam));
-                Assert.Equal(10000.0, plate.GetArea(), 6);
+                Assert.Equal(0.01, plate.GetArea(), 9);
+                Assert.Equal(0.785, plate.GetWeight(), 9);
 
                 var filter = new ClassTypeFilter();
                 filter.RejectAllFirst();

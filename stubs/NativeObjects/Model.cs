@@ -1,7 +1,8 @@
 // Stand-in for the steel host's native model objects (031's Modelling, Contours, ConstructionTypes, BuildingStructure,
 // ConstructionHelper), on the native object core (Core.cs): points kept by name as three doubles, the geometry the
 // wrappers ask of them (a point along a beam, a polyline's continuity, an unwound beam), holes and slotted holes,
-// grids, gratings, plates made from a contour, the building-structure manager and the work area of a drawing.
+// grids, gratings, plates made from a contour (with a default thickness), the building-structure manager and the work
+// area of a drawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -262,10 +263,15 @@ internal static unsafe class MainClass
 
 internal static unsafe class ASModelingCC_
 {
-	/// <summary>A new plate in the current drawing with a copy of the contour.</summary>
+	/// <summary>
+	/// A new plate in the current drawing with a copy of the contour and the default thickness (mm): the setting
+	/// STEEL_PLATE_THICKNESS, else 10.
+	/// </summary>
 	internal static ASObjectsAPI.Plate* CreatePlate(AstGeomPolyline3d* contour)
 	{
 		ASObjectsAPI.FilerObject* p = NativeMethods.NewObject(FilerObject.eObjectType.kPlate);
+		string thickness = Environment.GetEnvironmentVariable("STEEL_PLATE_THICKNESS");
+		NativeMethods.SetObjectValue(p, "Thickness", thickness == null ? 10.0 : double.Parse(thickness, System.Globalization.CultureInfo.InvariantCulture));
 		if (contour != null)
 		{
 			NativeMethods.SetContour(p, new Polyline3d(contour));

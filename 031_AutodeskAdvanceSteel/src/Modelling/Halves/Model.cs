@@ -166,20 +166,20 @@ namespace Autodesk.AdvanceSteel.Modelling
         }
 
         /// <summary>
-        /// The contour's area; the face index is not used, both faces having the same.
+        /// The contour's area in m2 (the contour in millimetres); the face index is not used, both faces having the same.
         /// </summary>
         public unsafe double GetArea(int face)
         {
             Polyline3d contour = NativeMethods.GetContour(m_pFilerObject);
-            return contour == null ? 0.0 : contour.Area;
+            return contour == null ? 0.0 : contour.Area * 1e-6;
         }
 
         /// <summary>
-        /// Kilograms of steel (7850 kg/m3) for a contour in millimetres.
+        /// Kilograms of steel (7850 kg/m3): the area in m2 times the thickness in millimetres.
         /// </summary>
         public unsafe double GetWeight(eConvFactors factor)
         {
-            return GetArea(-1) * (double)NativeMethods.GetObjectValue(m_pFilerObject, "Thickness", 0.0) * 7.85e-6;
+            return GetArea(-1) * (double)NativeMethods.GetObjectValue(m_pFilerObject, "Thickness", 0.0) * 7.85;
         }
     }
 
