@@ -66,7 +66,10 @@ namespace Tests
         [Fact]
         public void ServerUpdatesTheAlignmentOfTheSameGuid()
         {
-            string longer = Json.Replace("Main Street", "High Street").Replace("[100, 0]", "[120, 0]").Replace("[100, 50]", "[120, 50]").Replace("[150, 50]", "[170, 50]");
+            // The GUID written in capitals, the JSON run twice: both runs update the one alignment.
+            string longer = Json.Replace("Main Street", "High Street").Replace("[100, 0]", "[120, 0]").Replace("[100, 50]", "[120, 50]").Replace("[150, 50]", "[170, 50]")
+                .Replace("6b1e3c2a-4d5f-4a7b-9c8d-0e1f2a3b4c5d", "6B1E3C2A-4D5F-4A7B-9C8D-0E1F2A3B4C5D");
+            new AlignmentServer().Execute(document, longer);
             Alignment updated = new AlignmentServer().Execute(document, longer);
 
             Assert.Equal(alignment.Element.Id, updated.Element.Id);

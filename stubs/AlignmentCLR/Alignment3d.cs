@@ -261,13 +261,16 @@ namespace Aec.AlignmentCLR
     /// <summary>Reads an alignment from its JSON.</summary>
     public static class InfraMapper
     {
-        /// <summary>The alignment (null when the JSON holds a curve kind the engine does not read), its scale factor and name.</summary>
+        /// <summary>
+        /// The alignment (null when the JSON holds a curve kind the engine does not read; its GUID in canonical form, as
+        /// the engine hands out a GUID rather than the text it read), its scale factor and name.
+        /// </summary>
         public static Alignment3d FromInfraJSON(string json, out double scaleFactor, out string name)
         {
             JObject o = JObject.Parse(json);
             scaleFactor = (double?)o["ScaleFactor"] ?? 1.0;
             name = (string)o["Name"];
-            var alignment = new Alignment3d { Name = name, Description = (string)o["Description"], GUID = (string)o["GUID"], StartStation = (double?)o["StartStation"] ?? 0 };
+            var alignment = new Alignment3d { Name = name, Description = (string)o["Description"], GUID = ((Guid?)o["GUID"])?.ToString(), StartStation = (double?)o["StartStation"] ?? 0 };
             foreach (JObject h in (JArray)o["Horizontal"] ?? new JArray())
             {
                 HCurveType type;
