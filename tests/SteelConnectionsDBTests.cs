@@ -198,11 +198,14 @@ namespace Tests
                 key.SetValue("DataPath", data);
         }
 
-        // A document with the structural framing type the beams below are of.
-        internal static Document Frame(string title)
+        // A document with the structural framing type the beams below are of, in the family the part looks for it in:
+        // named as the library's family file of the section's kind (the profile catalogue stand-in holds no sections:
+        // Unknown), under Mono with the folder that the part joins to it with a "\\" (see the services' tests).
+        internal static Document Frame(string title, string section = "HEA200")
         {
             var document = Document.New(title);
-            document.AddElement(new FamilySymbol { Name = "HEA200" });
+            var family = document.AddElement(new Family { Name = "English Metric\\Unknown" });
+            document.AddElement(new FamilySymbol { Name = section }).Properties["Family"] = family.Id.IntegerValue;
             return document;
         }
 
@@ -676,8 +679,7 @@ namespace Tests
             var host = new ControlledApplication();
             var start = new SteelConnectionsDBApplication();
             start.OnStartup(host);
-            var document = Document.New("Ranges");
-            document.AddElement(new FamilySymbol { Name = "IPE300" });
+            var document = Frame("Ranges", "IPE300");
             SteelModelManager.Instance.CreateAttachedModel(document);
             try
             {

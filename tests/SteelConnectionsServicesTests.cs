@@ -14,7 +14,6 @@ using Autodesk.Revit.DB.Steel;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.SteelConnectionsDB;
-using Autodesk.SteelConnectionsDB.FamilyProfile;
 using Autodesk.SteelConnectionsDB.Materials;
 using Xunit;
 using Point3d = Autodesk.AdvanceSteel.Geometry.Point3d;
@@ -58,9 +57,12 @@ namespace Tests
         }
 
         [Fact]
-        public void ABeamsProfileGetsItsFramingTypeFromTheLibraryFamilyOnceAndFindsItAgain()
+        public void ABeamOfASectionTheDocumentLacksGetsItsElementOfANewTypeFromTheLibraryFamilyWhichASecondBeamReuses()
         {
-            var document = SteelConnectionsDBTests.Frame("Profiles");
+            var host = new ControlledApplication();
+            var start = new SteelConnectionsDBApplication();
+            start.OnStartup(host);
+            var document = Document.New("Profiles");
             // the library's family of I profiles where the part looks for it (under Mono the "\\" it joins stays in the name)
             string templates = Path.Combine(Path.GetTempPath(), "SteelHostData", "2022", "ENU", "Family Templates");
             Directory.CreateDirectory(templates);
@@ -71,18 +73,27 @@ namespace Tests
             Assert.True(SteelModelManager.Instance.CreateAttachedModel(document));
             try
             {
-                using (SteelModelManager.Instance.GetASLowLevelModelAccess(SteelModelManager.Instance.GetAttachments(document), false, false))
+                // each beam added in a fabrication transaction gets its framing element when the host is idle
+                FamilyInstance[] elements = new[] { 6000, 3000 }.Select(length =>
                 {
-                    var beam = new StraightBeam(profile.InternalName, new Point3d(0, 0, 0), new Point3d(6000, 0, 0));
-                    ElementType type = SymbolsManager.GetOrCreateSymbol(document, beam);
-                    Assert.Equal(profile.InternalName, type.Name);
-                    Assert.Equal(UnitUtils.ConvertToInternalUnits(190, UnitTypeId.Millimeters), type.get_Parameter(BuiltInParameter.PL_MEMBER_FAM_SECTION_H).AsDouble(), 9);
-                    Assert.Equal(type.Id, SymbolsManager.GetOrCreateSymbol(document, beam).Id);
-                }
+                    Guid uid;
+                    using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                    {
+                        uid = new StraightBeam(profile.InternalName, new Point3d(0, 0, 0), new Point3d(length, 0, 0)).GetUniqueId();
+                        transaction.Commit();
+                    }
+                    new UIControlledApplication(host).RaiseIdling(null);
+                    return (FamilyInstance)document.GetElement(SteelElementProperties.GetRevitId(document, uid));
+                }).ToArray();
+                FamilySymbol type = elements[0].Symbol;
+                Assert.Equal(profile.InternalName, type.Name);
+                Assert.Equal(UnitUtils.ConvertToInternalUnits(190, UnitTypeId.Millimeters), type.get_Parameter(BuiltInParameter.PL_MEMBER_FAM_SECTION_H).AsDouble(), 9);
+                Assert.Equal(type.Id, elements[1].Symbol.Id);
             }
             finally
             {
                 SteelModelManager.Instance.CloseAttachedModel(document);
+                start.OnShutdown(host);
                 File.Delete(family);
             }
         }

@@ -8,19 +8,18 @@ namespace Autodesk.SteelConnectionsDB.FamilyProfile
 {
   /// <summary>
   /// Creates the building element standing for a steel object: a beam becomes a structural framing instance along
-  /// its system line, of the document's type named for its profile section, on the document's lowest level.
+  /// its system line, of its profile's type (SymbolsManager: found again, or made from the library's family), on the
+  /// document's lowest level.
   /// </summary>
   internal static class RvtCreator
   {
-    /// The new element; null when the document has no type for the beam's profile section.
+    /// The new element; null when no type is had for the beam's profile section.
     internal static Element CreateBeam(Document doc, Beam beam)
     {
-      string sectionName = beam.ProfSectionName;
-      FamilySymbol symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
-        .FirstOrDefault(s => s.Name == sectionName);
+      FamilySymbol symbol = SymbolsManager.GetOrCreateSymbol(doc, beam) as FamilySymbol;
       if (null == symbol)
       {
-        SCAssert.Assert(false, "No building type for the profile section " + sectionName);
+        SCAssert.Assert(false, "No building type for the profile section " + beam.ProfSectionName);
         return null;
       }
       if (!symbol.IsActive)
