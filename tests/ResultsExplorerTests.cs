@@ -368,6 +368,14 @@ namespace Tests
         }
 
         [Fact]
+        public void ExploringAPackageInTheResultsManagerOpensTheClosedDialogWithThePackageSelected()
+        {
+            // The manager lists the package added after it opened last: Explore picks it, the dialog's second.
+            string output = RunExplorer(ColumnModelWithPackage(), "", "run Results Manager\n" + Idle + "run Add package\n" + Idle + "run Explore\n" + Idle + "run List\n");
+            Assert.Contains("cboAnalysis: , *\n", output.Substring(output.IndexOf("Explore: Succeeded")));
+        }
+
+        [Fact]
         public void HelpPrintsTheDialogsTopic()
         {
             Assert.Contains("[help] ContextId RESULTS_EXPLORER_DIALOG", RunExplorer(ColumnModelWithPackage(), "run Help"));

@@ -82,6 +82,9 @@ namespace ResultsExplorer.Explorer
         /// <summary>The verification panel's data of each project.</summary>
         private static Dictionary<string, Controls.VerificationTablePanel.VerificationData> DataCacheVerification = new Dictionary<string, Controls.VerificationTablePanel.VerificationData>();
 
+        /// <summary>The package last chosen in the results manager (its Explore).</summary>
+        private static Guid managerSelectedResults;
+
         private readonly object syncInternalEvent = new object();
         private readonly object syncInternalEventExecute = new object();
         private readonly object syncDialogDataSet = new object();
@@ -429,15 +432,29 @@ namespace ResultsExplorer.Explorer
         }
 
         /// <summary>
-        /// A package was chosen in the results manager (its Explore): the open dialog shows it.
+        /// A package was chosen in the results manager (its Explore): the open dialog shows it (a closed one, once
+        /// the manager's action has opened it).
         /// </summary>
         internal static void OnEvent_ResultsManager_SelectedResults(object sender, ResultsManager.SelectedResultsEventArgs e)
         {
+            managerSelectedResults = e.SelectedResultsGuid;
             if (Instance == null || !Instance.Dialog_IsVisible() || Instance.Dialog_DataSet.Project == null)
                 return;
             string idModel = Instance.Dialog_DataSet.Project.DataAnalysis.Where(m => m.Value.ContainsKey(e.SelectedResultsGuid)).Select(m => m.Key).FirstOrDefault();
             if (idModel != null)
                 Instance.Dialog_ResultsForm.SelectResults(idModel, e.SelectedResultsGuid);
+        }
+
+        /// <summary>
+        /// The results manager's action before its Explore, run in the host's API context: opens the dialog on the
+        /// manager's document as the command does, and selects the package chosen there.
+        /// </summary>
+        internal static void OnEvent_ResultsManager_ResultsExplorer()
+        {
+            ResultsExplorerClass explorer = Create();
+            explorer.SetRevitApplication(ResultsManager.Executor.Instance.UIApp);
+            explorer.Dialog_Show();
+            OnEvent_ResultsManager_SelectedResults(null, new ResultsManager.SelectedResultsEventArgs(managerSelectedResults));
         }
 
         #endregion
