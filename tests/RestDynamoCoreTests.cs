@@ -1,7 +1,7 @@
 // Part 023: the graph-running web service (bin/RestDynamoCore.exe) started as its users start it, and graphs
 // posted to its endpoint: the example graph (examples/runner/point.json: two sliders, a point made of them,
-// shown and set as output), a graph that waits while another request arrives, a dependency folder's packages,
-// a graph that cannot be opened.
+// shown and set as output), a graph that waits while another request arrives, a dependency folder's definition
+// and package library run by a graph, a graph that cannot be opened.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -57,6 +57,12 @@ namespace Tests
         }
     }
 
+    /// <summary>The library of a user's package in the dependency-folder test (the test copies this assembly there).</summary>
+    public static class ShapesLibrary
+    {
+        public static double Half(double value) => value / 2;
+    }
+
     public class RestDynamoCoreTests : IClassFixture<RestDynamoCoreService>
     {
         private static readonly string PointGraph = File.ReadAllText(Path.Combine(HostRunner.BinFolder, "..", "examples", "runner", "point.json"));
@@ -98,13 +104,40 @@ namespace Tests
         }
 
         [Fact]
-        public void ThePackagesOfTheFirstDependencyFolderLoadAndAnotherFolderIsRefused()
+        public void TheDefinitionsAndPackageLibrariesOfTheFirstDependencyFolderRunAndAnotherFolderIsRefused()
         {
             string folder = Path.Combine(Path.GetTempPath(), "rdc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(folder, "Packages", "Shapes", "dyf"));
+            Directory.CreateDirectory(Path.Combine(folder, "Packages", "Shapes", "bin"));
+            Directory.CreateDirectory(Path.Combine(folder, "Definitions"));
+            File.WriteAllText(Path.Combine(folder, "Packages", "Shapes", "pkg.json"), @"{""name"": ""Shapes"", ""version"": ""1.0.0""}");
+            // The package's library: this test assembly, whose ShapesLibrary the service has no other way to reach.
+            File.Copy(typeof(ShapesLibrary).Assembly.Location, Path.Combine(folder, "Packages", "Shapes", "bin", "Tests.dll"));
+            File.WriteAllText(Path.Combine(folder, "Definitions", "Power.dyf"), @"{""Name"": ""Power"", ""Nodes"": [
+              {""ConcreteType"": ""CoreNodeModels.Input.DoubleInput, CoreNodeModels"", ""Id"": ""00000000-0000-4000-8000-0000000000d1"", ""IsSetAsInput"": true},
+              {""ConcreteType"": ""CoreNodeModels.Input.DoubleInput, CoreNodeModels"", ""Id"": ""00000000-0000-4000-8000-0000000000d2"", ""IsSetAsInput"": true},
+              {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000d3"", ""IsSetAsOutput"": true, ""FunctionSignature"": ""System.Math.Pow@double,double""}],
+              ""Connectors"": [{""Start"": ""00000000-0000-4000-8000-0000000000d1"", ""End"": ""00000000-0000-4000-8000-0000000000d3""},
+                {""Start"": ""00000000-0000-4000-8000-0000000000d2"", ""End"": ""00000000-0000-4000-8000-0000000000d3""}]}");
+            // Sliders 3 and 2, a function naming no loaded type (it fails first), the definition's instance (3^2) and the library's half of it.
+            const string graph = @"{""Uuid"": ""00000000-0000-4000-8000-0000000000e0"", ""Name"": ""Dependencies"", ""Nodes"": [
+              {""ConcreteType"": ""CoreNodeModels.Input.DoubleSlider, CoreNodeModels"", ""Id"": ""00000000-0000-4000-8000-0000000000e1"", ""Value"": 1.0},
+              {""ConcreteType"": ""CoreNodeModels.Input.DoubleSlider, CoreNodeModels"", ""Id"": ""00000000-0000-4000-8000-0000000000e2"", ""Value"": 1.0},
+              {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e3"", ""FunctionSignature"": ""Shapes.Missing.Area@double""},
+              {""ConcreteType"": ""Dynamo.Graph.Nodes.CustomNodes.Function, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e4"", ""Definition"": ""Power""},
+              {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e5"", ""FunctionSignature"": ""Tests.ShapesLibrary.Half@double""}],
+              ""Connectors"": [{""Start"": ""00000000-0000-4000-8000-0000000000e1"", ""End"": ""00000000-0000-4000-8000-0000000000e3""},
+                {""Start"": ""00000000-0000-4000-8000-0000000000e1"", ""End"": ""00000000-0000-4000-8000-0000000000e4""},
+                {""Start"": ""00000000-0000-4000-8000-0000000000e2"", ""End"": ""00000000-0000-4000-8000-0000000000e4""},
+                {""Start"": ""00000000-0000-4000-8000-0000000000e4"", ""End"": ""00000000-0000-4000-8000-0000000000e5""}],
+              ""Inputs"": [{""Id"": ""00000000-0000-4000-8000-0000000000e1"", ""Value"": ""3""}, {""Id"": ""00000000-0000-4000-8000-0000000000e2"", ""Value"": ""2""}],
+              ""Outputs"": [{""Id"": ""00000000-0000-4000-8000-0000000000e3""}, {""Id"": ""00000000-0000-4000-8000-0000000000e4""}, {""Id"": ""00000000-0000-4000-8000-0000000000e5""}],
+              ""View"": {""NodeViews"": [{""Id"": ""00000000-0000-4000-8000-0000000000e3"", ""ShowGeometry"": false}, {""Id"": ""00000000-0000-4000-8000-0000000000e4"", ""ShowGeometry"": false},
+                {""Id"": ""00000000-0000-4000-8000-0000000000e5"", ""ShowGeometry"": false}]}}";
             using (var own = new RestDynamoCoreService())
             {
-                Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
+                var (status, body) = own.Post(graph, folder);
+                Assert.Equal(HttpStatusCode.OK, status);
+                Assert.Equal(new[] { null, "9", "4.5" }, JObject.Parse(body)["Outputs"].Select(o => (string)o["Value"]));
                 Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
                 Assert.Equal((HttpStatusCode.InternalServerError, "DynamoService initialized to different set of dependencies, service needs to restart"),
                     own.Post(PointGraph, folder + "-other"));

@@ -217,7 +217,8 @@ namespace Dynamo.PackageManager
         public PreferenceSettings Preferences { get; set; }
     }
 
-    /// <summary>Loads packages: each sub-folder of a package folder is a package whose "dyf" folder holds its custom nodes.</summary>
+    /// <summary>Loads packages: each sub-folder of a package folder is a package whose "dyf" folder holds its custom nodes
+    /// and whose "bin" folder holds its libraries (*.dll), loaded as the package is taken in.</summary>
     public class PackageLoader
     {
         public List<Package> LocalPackages { get; } = new List<Package>();
@@ -227,8 +228,15 @@ namespace Dynamo.PackageManager
         public void LoadPackages(IEnumerable<Package> packages)
         {
             var loaded = packages.Where(p => !LocalPackages.Any(l => l.Path == p.Path)).ToList();
-            LocalPackages.AddRange(loaded);
+            foreach (Package package in loaded) Add(package);
             PackagesLoaded?.Invoke(loaded);
+        }
+
+        private void Add(Package package)
+        {
+            LocalPackages.Add(package);
+            string bin = Path.Combine(package.Path, "bin");
+            if (Directory.Exists(bin)) foreach (string library in Directory.GetFiles(bin, "*.dll")) Assembly.LoadFrom(library);
         }
 
         public void LoadCustomNodesAndPackages(LoadPackageParams loadPackageParams, CustomNodeManager customNodeManager)
@@ -238,7 +246,7 @@ namespace Dynamo.PackageManager
                 foreach (string package in Directory.GetDirectories(folder))
                 {
                     if (LocalPackages.Any(l => l.Path == package)) continue;
-                    LocalPackages.Add(Package.FromDirectory(package, null));
+                    Add(Package.FromDirectory(package, null));
                     customNodeManager.AddUninitializedCustomNodesInPath(Path.Combine(package, "dyf"), false);
                 }
             }

@@ -10,6 +10,7 @@ using System.IO;
 using System.Linq;
 using Dynamo.Core;
 using Dynamo.Graph.Nodes;
+using Dynamo.Graph.Nodes.CustomNodes;
 using Dynamo.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -71,6 +72,7 @@ namespace Dynamo.Graph.Workspaces
                 Type type = FindNodeType((string)item["ConcreteType"]);
                 NodeModel node = type != null ? (NodeModel)item.ToObject(type) : new DummyNode { OriginalNodeContent = item };
                 if (type == null) node.GUID = Guid.Parse((string)item["Id"]);
+                if (node is Function function) function.CustomNodeManager = customNodeManager;
                 workspace.Add(node);
             }
             foreach (JObject item in (JArray)json["Connectors"] ?? new JArray())
@@ -111,23 +113,38 @@ namespace Dynamo.Graph.Workspaces
             foreach (NodeModel node in Nodes) node.State = node.HasValue ? ElementState.Active : ElementState.Warning;
         }
 
-        /// <summary>Evaluates every node after the nodes connected into it.</summary>
         public void Run()
         {
-            UpdateStates();
-            var done = new HashSet<NodeModel>();
-            foreach (NodeModel node in Nodes) Evaluate(node, done, new HashSet<NodeModel>());
+            Evaluate(new Dictionary<NodeModel, object>());
             EvaluationCompleted?.Invoke(this, EventArgs.Empty);
         }
 
         public event EventHandler EvaluationCompleted;
 
-        private object Evaluate(NodeModel node, HashSet<NodeModel> done, HashSet<NodeModel> path)
+        /// <summary>Evaluates every node after the nodes connected into it; a node given a value takes it.</summary>
+        internal void Evaluate(IDictionary<NodeModel, object> given)
+        {
+            UpdateStates();
+            var done = new HashSet<NodeModel>();
+            foreach (NodeModel node in Nodes) Evaluate(node, given, done, new HashSet<NodeModel>());
+        }
+
+        /// <summary>A node that fails is left in warning with no value; the others still run.</summary>
+        private object Evaluate(NodeModel node, IDictionary<NodeModel, object> given, HashSet<NodeModel> done, HashSet<NodeModel> path)
         {
             if (done.Contains(node)) return node.CachedValue;
             if (!path.Add(node)) throw new InvalidOperationException("the graph has a cycle through " + node.Name);
-            var inputs = Connectors.Where(c => c.End == node).Select(c => Evaluate(c.Start, done, path)).ToList();
-            node.CachedValue = node.State == ElementState.Active ? node.Evaluate(inputs) : null;
+            var inputs = Connectors.Where(c => c.End == node).Select(c => Evaluate(c.Start, given, done, path)).ToList();
+            if (given.TryGetValue(node, out object value))
+            {
+                node.State = ElementState.Active;
+                node.CachedValue = value;
+            }
+            else
+            {
+                try { node.CachedValue = node.State == ElementState.Active ? node.Evaluate(inputs) : null; }
+                catch (Exception) { node.State = ElementState.Warning; node.CachedValue = null; }
+            }
             done.Add(node);
             return node.CachedValue;
         }
