@@ -228,12 +228,14 @@ namespace Tests
             Assert.Empty(doc.Elements.OfType<Autodesk.Revit.DB.ExtensibleStorage.DataStorage>());
         }
 
-        /// <summary>A provider of one static package that another add-in would register; it answers synchronously only.</summary>
+        /// <summary>A provider of one static package that another add-in would register; it answers synchronously only,
+        /// or (Later) asynchronously only, from the thread that its base class starts.</summary>
         internal class TestProvider : ResultsProviderBase
         {
             private readonly Guid guid = Guid.NewGuid();
 
             public ResultsPackageDescriptor Descriptor;
+            public bool Later;
 
             public override Guid GUID => guid;
             public override string Name => "Test provider " + guid;
@@ -242,7 +244,7 @@ namespace Tests
 
             public override List<ResultsPackageDescriptor> Get(Autodesk.Revit.DB.ResultsBuilder.RemoteResults.GetType type, Document document, ControlType controlType = ControlType.Sync)
             {
-                return controlType == ControlType.Sync ? base.Get(type, document, controlType) : null;
+                return controlType == (Later ? ControlType.Async : ControlType.Sync) ? base.Get(type, document, controlType) : null;
             }
 
             public override List<ResultsPackageDescriptor> OnGet(Autodesk.Revit.DB.ResultsBuilder.RemoteResults.GetType type, Document document, ControlType controlType = ControlType.Sync)
@@ -293,6 +295,32 @@ namespace Tests
             public ExternalDBApplicationResult OnShutdown(Autodesk.Revit.ApplicationServices.ControlledApplication application) { return ExternalDBApplicationResult.Succeeded; }
         }
 
+        /// <summary>A second vendor's add-in: its provider offers the package "Later" from a thread of its own.</summary>
+        public class LaterProviderAddIn : IExternalDBApplication
+        {
+            public ExternalDBApplicationResult OnStartup(Autodesk.Revit.ApplicationServices.ControlledApplication application)
+            {
+                var provider = new TestProvider { Later = true };
+                provider.Descriptor = new ResultsPackageDescriptor(provider, "Later", Guid.NewGuid(), "remote-3", UnitsSystem.Metric);
+                ResultsProvidersManager.Register(provider);
+                return ExternalDBApplicationResult.Succeeded;
+            }
+
+            public ExternalDBApplicationResult OnShutdown(Autodesk.Revit.ApplicationServices.ControlledApplication application) { return ExternalDBApplicationResult.Succeeded; }
+        }
+
+        /// <summary>Names the packages that the providers offer for the active document, then gives a provider's own
+        /// thread a second to report.</summary>
+        public class OfferedCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                message = string.Join(", ", RemoteResultsAccess.CreateRemoteResultsAccess(commandData.Application.ActiveUIDocument.Document).ResultsDescriptors.Select(d => d.PackageName).OrderBy(n => n));
+                System.Threading.Thread.Sleep(1000);
+                return Result.Succeeded;
+            }
+        }
+
         /// <summary>The provider has a new package for the active document and reports it.</summary>
         public class ReportCommand : IExternalCommand
         {
@@ -317,14 +345,15 @@ namespace Tests
             }
         }
 
-        /// <summary>Runs the host on the model with the provider's add-in and its two commands.</summary>
-        private static string RunWithProvider(string commands)
+        /// <summary>Runs the host on the model with the provider's add-in (and the later one's) and the commands.</summary>
+        private static string RunWithProvider(string commands, bool later = false)
         {
             string folder = TempFile("addins"), model = TempFile("frame.json"), tests = Path.Combine(HostRunner.BinFolder, "Tests.dll");
             Directory.CreateDirectory(folder);
             File.WriteAllText(model, Model);
             Func<string, Type, string, string> addIn = (kind, type, text) => "<AddIn Type=\"" + kind + "\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Provider.addin"), "<AddIns>" + addIn("DBApplication", typeof(ProviderAddIn), "Test provider")
+                + (later ? addIn("DBApplication", typeof(LaterProviderAddIn), "Later provider") : "") + addIn("Command", typeof(OfferedCommand), "Offered")
                 + addIn("Command", typeof(ReportCommand), "Report") + addIn("Command", typeof(ConvertCommand), "Convert") + "</AddIns>");
             return HostRunner.Run("open " + model + "\n" + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
         }
@@ -336,6 +365,14 @@ namespace Tests
             Assert.Contains("started Test provider: Succeeded", output);
             int reported = output.IndexOf("Report: Succeeded"), added = output.IndexOf("descriptors Added: Modal");
             Assert.True(reported >= 0 && added > reported, output);
+        }
+
+        [Fact]
+        public void AProviderReportingFromItsOwnThreadReachesTheDocumentWhenTheHostIsIdle()
+        {
+            string output = RunWithProvider("run Offered\nidle\nrun Offered", later: true);
+            int before = output.IndexOf("Offered: Succeeded Remote\n"), added = output.IndexOf("descriptors Added: Later"), after = output.IndexOf("Offered: Succeeded Later, Remote");
+            Assert.True(before >= 0 && added > before && after > added, output);
         }
 
         [Fact]

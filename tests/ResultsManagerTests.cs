@@ -199,17 +199,17 @@ namespace Tests
             Assert.False(Document.Open(saved).GetElement(new ElementId(7)).Properties.ContainsKey("Explored"));
         }
 
-        /// <summary>The provider's package is listed as remote and downloads on a thread of its own. Under Mono the
-        /// download ends as failed: the provider's load event that 019 raises from that thread stops there (see README).</summary>
+        /// <summary>The provider's package is listed as remote and downloads on a thread of its own; the host's idle
+        /// stores it, and the row shows it in the project.</summary>
         [Fact]
-        public void DownloadingAProvidersPackageRunsOnItsOwnThreadAndEndsInTheRow()
+        public void DownloadingAProvidersPackageRunsOnItsOwnThreadAndStoresIt()
         {
             string saved = TempFile("saved.json");
             string output = RunManager(ModelWithTwoPackages(), "run List\nrun Download\nrun List\n" + Idle + "run List\nsave " + saved, typeof(ResultsBuilderTests.ProviderAddIn));
             string[] lists = output.Split(new[] { "List: Succeeded" }, StringSplitOptions.None);
             Assert.True(System.Text.RegularExpressions.Regex.IsMatch(lists[0], @"\| +\| All \| [^|]+ \| Unknown \| +\| Remote \(0 KB\)")
-                && lists[1].Contains("| Downloading") && lists[2].Contains("| Downloading Failed"), output);
-            Assert.DoesNotContain(PackagesIn(saved), p => p.GUID == ResultsBuilderTests.RemoteGuid);
+                && lists[1].Contains("| Downloading") && lists[2].Contains("| In Project and Remote ("), output);
+            Assert.False(PackagesIn(saved).Single(p => p.GUID == ResultsBuilderTests.RemoteGuid).IsProviderPackage);
         }
     }
 }

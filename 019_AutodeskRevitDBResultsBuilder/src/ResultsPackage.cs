@@ -364,8 +364,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {
                 if (ProviderDispatcher.Current.CheckAccess() == false)
                 {
-                    ProviderDispatcher.Current.Dispatcher.Invoke((Delegate)
+                    var operation = ProviderDispatcher.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal,
                              new Action(ConvertToLocalPackage));
+                    while (operation.Status != System.Windows.Threading.DispatcherOperationStatus.Completed) System.Threading.Thread.Sleep(10);
                     return;
                 }
             }

@@ -33,6 +33,8 @@ namespace Host
 
         public static int Main(string[] args)
         {
+            // The main thread has its dispatcher from the start, as the host's own platform gives it.
+            _ = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             var host = new Program();
             Autodesk.Revit.DB.ExternalService.ExternalServiceRegistry.RegisterBuiltInServices();
             host.LoadAddIns(AppDomain.CurrentDomain.BaseDirectory);

@@ -493,7 +493,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
 						// BeginInvoke queues the call and returns, so an off-thread caller does
 						// not wait for handlers. Because handlers run later, args should not be
 						// changed after raising.
-						ProviderDispatcher.Current.Dispatcher.BeginInvoke((System.Action)(() => internalProviderEvent(null, args)));
+						ProviderDispatcher.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Action)(() => internalProviderEvent(null, args)));
 						return;
 					}
 				internalProviderEvent(null, args);

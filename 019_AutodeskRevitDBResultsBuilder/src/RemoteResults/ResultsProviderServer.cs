@@ -170,9 +170,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
 			if (ProviderDispatcher.Current != null)
 				if (!ProviderDispatcher.Current.CheckAccess())
 				{
-					// Invoke blocks the worker thread until the dispatcher thread has run this
+					// The worker thread waits until the dispatcher thread has run this
 					// method.
-					ProviderDispatcher.Current.Dispatcher.Invoke(new Action<ResultsChangedEventArgs>(ExecuteResultsChanged), data);
+					var operation = ProviderDispatcher.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action<ResultsChangedEventArgs>(ExecuteResultsChanged), data);
+					while (operation.Status != System.Windows.Threading.DispatcherOperationStatus.Completed) System.Threading.Thread.Sleep(10);
 					return;
 				}
 

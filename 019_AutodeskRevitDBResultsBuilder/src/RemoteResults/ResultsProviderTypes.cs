@@ -64,7 +64,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
 
     public enum ResultsPackageState
     {
-        New, Downloading, Loading, Loaded, Success
+        New, Loading, Loaded, Downloading = Loading, Success = Loaded
     }
 
     public enum ResultsDescriptorsChangedAction
