@@ -160,7 +160,7 @@ namespace Tests
             turned.BasisX = XYZ.BasisY;
             turned.BasisZ = XYZ.BasisZ;
             IList<SurfaceGraph> surfaces = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid).GetSurfaceGraphs(
-                new[] { Slab }, new[] { DL }, new[] { "MXX", "MXY" }, new SurfaceGraphParameters(UnitsSystem.Unknown, turned));
+                new[] { Slab }, new[] { DL }, new[] { SurfaceResultType.MXX, SurfaceResultType.MXY }, new SurfaceGraphParameters(UnitsSystem.Unknown, turned));
             Assert.Equal(new[] { 7.0, 8, 9 }, surfaces.Single(g => g.ResultType == SurfaceResultType.MXX).Values.Select(v => Math.Round(v, 6)));
             Assert.Equal(new[] { -0.5, 1, -2 }, surfaces.Single(g => g.ResultType == SurfaceResultType.MXY).Values.Select(v => Math.Round(v, 6)));
         }

@@ -3,6 +3,7 @@
 // written in the host, so that no test writes schemas in this process beside the other results tests).
 using System;
 using System.IO;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ResultsBuilder;
 using Autodesk.Revit.UI;
@@ -23,6 +24,9 @@ namespace Tests
         /// corners ("X", "Y", "Z" in metres).</summary>
         public class SlabPackageCommand : IExternalCommand
         {
+            /// <summary>The floor's surface results with their kinds.</summary>
+            protected virtual (string Name, MeasurementResultType Type)[] SurfaceResults { get { return new[] { ("Deflection", MeasurementResultType.SurfaceIndRes) }; } }
+
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
             {
                 Document doc = commandData.Application.ActiveUIDocument.Document;
@@ -31,8 +35,8 @@ namespace Tests
                 ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(Guid.NewGuid(), "Static", UnitsSystem.Metric, ResultsPackageTypes.Static);
                 var measurements = new[] { (Name: "X", Type: MeasurementResultType.Domain, Values: new[] { 0.0, 3.048, 0 }),
                     (Name: "Y", Type: MeasurementResultType.Domain, Values: new[] { 0.0, 0, 3.048 }),
-                    (Name: "Z", Type: MeasurementResultType.Domain, Values: new[] { 0.0, 0, 0 }),
-                    (Name: "Deflection", Type: MeasurementResultType.SurfaceIndRes, Values: new[] { 1.0, 2, 3 }) };
+                    (Name: "Z", Type: MeasurementResultType.Domain, Values: new[] { 0.0, 0, 0 }) }
+                    .Concat(SurfaceResults.Select(r => (r.Name, r.Type, Values: new[] { 1.0, 2, 3 })));
                 foreach (var measurement in measurements)
                 {
                     builder.AddMeasurement(measurement.Name, measurement.Type, measurement.Type == MeasurementResultType.Domain ? SpecTypeId.Custom : SpecTypeId.LinearMoment,
@@ -45,6 +49,16 @@ namespace Tests
             }
         }
 
+        /// <summary>The package with the floor's named surface result "MXX" instead (the explorer reads it under this
+        /// spelling and downloads it under "Mxx"), and the list of the analysis's surface results, "ForceMxx".</summary>
+        public class SlabMxxPackageCommand : SlabPackageCommand
+        {
+            protected override (string Name, MeasurementResultType Type)[] SurfaceResults
+            {
+                get { return new[] { ("MXX", MeasurementResultType.SurfaceIndRes), ("ForceMxx", MeasurementResultType.SurfaceResults) }; }
+            }
+        }
+
         [Fact]
         public void ApplyDrawsTheCheckedSurfaceResultAsAColourMapOnTheSlabInTheActiveView()
         {
@@ -54,6 +68,17 @@ namespace Tests
             // One map on the slab's analytical surface with the values at its three corners (1, 2, 3 N m/m, in the
             // host's imperial units).
             Assert.Contains("primitives 1\nprimitive on 9: Deflection values 0.000225 0.00045 0.000674\n", output);
+        }
+
+        [Fact]
+        public void ASurfaceResultNamedMXXIsListedWithItsExtremesAndDrawnAsAColourMap()
+        {
+            string model = ResultsExplorerTests.TempFile("slab.json");
+            File.WriteAllText(model, SlabModel);
+            string output = ResultsExplorerTests.RunExplorer(model, "run List\nrun Apply\n" + ResultsExplorerTests.IdleDrawing + "run Drawn", "run Slab MXX package\n");
+            // The floor's moment Mxx (read as MXX, downloaded as Mxx): its extremes, and its map at the three corners.
+            Assert.Contains("row I_FRT_DETAILED_MXX max 3 min 1\n", output);
+            Assert.Contains("primitives 1\nprimitive on 9: I_FRT_DETAILED_MXX values 0.000225 0.00045 0.000674\n", output);
         }
     }
 }

@@ -300,7 +300,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
                 + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
                 + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + command(typeof(ExploreCommand), "Explore")
-                + command(typeof(ResultsExplorerSurfaceTests.SlabPackageCommand), "Slab package") + "</AddIns>");
+                + command(typeof(ResultsExplorerSurfaceTests.SlabPackageCommand), "Slab package") + command(typeof(ResultsExplorerSurfaceTests.SlabMxxPackageCommand), "Slab MXX package") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)

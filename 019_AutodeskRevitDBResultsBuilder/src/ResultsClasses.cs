@@ -284,7 +284,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         internal MeasurementDescription(string name, ForgeTypeId displayUnitType, ForgeTypeId unitType, MeasurementResultType resultType,
             MeasurementDependencyType dependencyType, string schemaGuid, bool hasResults)
         {
-            Name = name;
+            Name = JoinedName(name, resultType);
             DisplayUnitType = displayUnitType;
             UnitType = unitType;
             ResultType = resultType;
@@ -294,6 +294,19 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         }
 
         public string Name { get; private set; }
+
+        /// <summary>
+        /// The name a measurement is kept and found under: a surface result named by either of its spellings (MXX or
+        /// Mxx, ...) by the name of its SurfaceResultType member, as the readers ask for it (its ToString).
+        /// </summary>
+        internal static string JoinedName(string name, MeasurementResultType resultType)
+        {
+            SurfaceResultType result;
+            if ((resultType == MeasurementResultType.Surface || resultType == MeasurementResultType.SurfaceNonsymmetric || resultType == MeasurementResultType.SurfaceComponent)
+                && Enum.TryParse(name, out result) && Enum.IsDefined(typeof(SurfaceResultType), name))
+                return result.ToString();
+            return name;
+        }
 
         public ForgeTypeId DisplayUnitType { get; private set; }
 

@@ -26,25 +26,31 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     }
 
     /// <summary>
-    /// Results of surfaces, stored under the member's name like LinearResultType.
+    /// Results of surfaces, stored under the member's name like LinearResultType. A result with two spellings is one
+    /// member under both; a surface measurement named by either is kept under the member's name (its ToString), which
+    /// the runtime picks between the two (MeasurementDescription).
     /// </summary>
     public enum SurfaceResultType
     {
         Unknown,
             AXB, AXT, AYB, AYT, Angle, AreaDeformationDisplacementMaxType, AreaDeformationDisplacementMinType,
             AreaDeformationDisplacementsValueType, AreaGeneralDisplacement, AsBottomX, AsBottomY, AsTopX, AsTopY,
-            AxBottom, AxTop, AyBottom, AyTop, CrossSectionStressRatio, DecompositionStrain, DecompositionStress,
+            CrossSectionStressRatio, DecompositionStrain, DecompositionStress,
             DeformedShapeX, DeformedShapeY, DeformedShapeZ, DisplacementUx, DisplacementUy, DisplacementUz, Dx, Dy, Dz,
             ForceMxx, ForceMxy, ForceMyy, ForceNxx, ForceNxy, ForceNyy, ForceQxx, ForceQyy, ForceX, ForceXY, ForceXYZ,
-            ForceY, Fxx, Fxy, Fyy, I_NoSurfaceResult, LTD_LOADPOINTSURF, LTD_LOADSURF, LTD_REACTIONLINEAR, LineReactionX,
+            ForceY, I_NoSurfaceResult, LTD_LOADPOINTSURF, LTD_LOADSURF, LTD_REACTIONLINEAR, LineReactionX,
             LineReactionY, LineReactionZ, LinearReactions, MXX, MXY, MYY, MembraneStrainXX, MembraneStrainXY,
-            MembraneStrainYY, MomentX, MomentXY, MomentY, Mxx, Mxy, Myy, NXX, NXY, NYY, NodalForceV1, NodalForceV12,
-            NodalForceV2, NodalMomentV1, NodalMomentV12, NodalMomentV2, PointSurfaceLoadFZ, Principal3, QXX, QYY, Qxx,
-            Qyy, RX, RY, RZ, RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx,
-            ReactionMomentMy, ReactionMomentMz, RebarArea, SXX, SXY, SYY, SoilReactionKz, StrainAbsoluteMax, StrainMax,
+            MembraneStrainYY, MomentX, MomentXY, MomentY, NXX, NXY, NYY, NodalForceV1, NodalForceV12,
+            NodalForceV2, NodalMomentV1, NodalMomentV12, NodalMomentV2, PointSurfaceLoadFZ, Principal3, QXX, QYY,
+            RX, RY, RZ, RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx,
+            ReactionMomentMy, ReactionMomentMz, RebarArea, SXX, SXY, SYY, StrainAbsoluteMax, StrainMax,
             StrainMin, StressSxx, StressSxy, StressSyy, StressTxx, StressTyy, SurfaceLoadFZ, SurfaceLoadFz,
-            SurfaceReactionsFZ, Sxx, Sxy, Syy, TXX, TYY, Txx, Tyy, USurf, UX, UY, UZ, Ux, Uy, Uz, XX, XY, YY, ZXT, ZYT,
-            ZZ, ZZT
+            SurfaceReactionsFZ, TXX, TYY, USurf, UX, UY, UZ, XX, XY, YY, ZXT, ZYT,
+            ZZ, ZZT,
+            // The pairs that the explorer (004) reads under one spelling and downloads under the other: one result each.
+            Fxx = NXX, Fyy = NYY, Fxy = NXY, Qxx = QXX, Qyy = QYY, Mxx = MXX, Myy = MYY, Mxy = MXY,
+            AxTop = AXT, AxBottom = AXB, AyTop = AYT, AyBottom = AYB, Ux = UX, Uy = UY, Uz = UZ,
+            Sxx = SXX, Syy = SYY, Sxy = SXY, Txx = TXX, Tyy = TYY, SoilReactionKz = ZZ
     }
 
     /// <summary>
