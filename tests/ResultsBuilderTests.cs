@@ -148,10 +148,12 @@ namespace Tests
             transaction.Start();
             ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Slab", UnitsSystem.Metric, ResultsPackageTypes.Static);
             AddBeamAndSlabResults(builder);
-            foreach (string name in new[] { "MYY", "MXY" })
+            // The membrane forces, of which each spelling (NXX or Fxx, ...) is one result.
+            foreach (string name in new[] { "NXX", "NYY", "NXY" })
                 builder.AddMeasurement(name, MeasurementResultType.Surface, SpecTypeId.LinearMoment, UnitTypeId.NewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
-            builder.SetValues(Slab, DL, "MYY", MeasurementResultType.Surface, new[] { 7.0, 8, 9 });
-            builder.SetValues(Slab, DL, "MXY", MeasurementResultType.Surface, new[] { 0.5, -1, 2 });
+            builder.SetValues(Slab, DL, "NXX", MeasurementResultType.Surface, new[] { 1.0, 2, 3 });
+            builder.SetValues(Slab, DL, "NYY", MeasurementResultType.Surface, new[] { 7.0, 8, 9 });
+            builder.SetValues(Slab, DL, "NXY", MeasurementResultType.Surface, new[] { 0.5, -1, 2 });
             builder.Finish();
             transaction.Commit();
 
@@ -160,9 +162,9 @@ namespace Tests
             turned.BasisX = XYZ.BasisY;
             turned.BasisZ = XYZ.BasisZ;
             IList<SurfaceGraph> surfaces = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid).GetSurfaceGraphs(
-                new[] { Slab }, new[] { DL }, new[] { SurfaceResultType.MXX, SurfaceResultType.MXY }, new SurfaceGraphParameters(UnitsSystem.Unknown, turned));
-            Assert.Equal(new[] { 7.0, 8, 9 }, surfaces.Single(g => g.ResultType == SurfaceResultType.MXX).Values.Select(v => Math.Round(v, 6)));
-            Assert.Equal(new[] { -0.5, 1, -2 }, surfaces.Single(g => g.ResultType == SurfaceResultType.MXY).Values.Select(v => Math.Round(v, 6)));
+                new[] { Slab }, new[] { DL }, new[] { SurfaceResultType.NXX, SurfaceResultType.NXY }, new SurfaceGraphParameters(UnitsSystem.Unknown, turned));
+            Assert.Equal(new[] { 7.0, 8, 9 }, surfaces.Single(g => g.ResultType == SurfaceResultType.NXX).Values.Select(v => Math.Round(v, 6)));
+            Assert.Equal(new[] { -0.5, 1, -2 }, surfaces.Single(g => g.ResultType == SurfaceResultType.NXY).Values.Select(v => Math.Round(v, 6)));
         }
         [Fact]
         public void UpdateNeedsThePasswordAndKeepsTheStoredLoadCases()

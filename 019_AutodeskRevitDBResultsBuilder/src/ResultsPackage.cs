@@ -54,8 +54,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 #pragma warning disable 0618        
         static string[,] threes =
         {
-            {"MXX","MYY","MXY"}, {"NXX","NYY","NXY"}, {"SXX","SYY","SXY"},
-            {"Mxx","Myy","Mxy"}, {"Fxx","Fyy","Fxy"}, {"Sxx","Syy","Sxy"},
+            // A result with two spellings is kept under its member's name, which the runtime picks (MeasurementDescription).
+            {SurfaceResultType.MXX.ToString(), SurfaceResultType.MYY.ToString(), SurfaceResultType.MXY.ToString()},
+            {SurfaceResultType.NXX.ToString(), SurfaceResultType.NYY.ToString(), SurfaceResultType.NXY.ToString()},
+            {SurfaceResultType.SXX.ToString(), SurfaceResultType.SYY.ToString(), SurfaceResultType.SXY.ToString()},
             {"ForceMxx","ForceMyy","ForceMxy"}, {"ForceNxx","ForceNyy","ForceNxy"}, {"StressSxx","StressSyy","StressSxy"},
             {"MembraneStrainXX","MembraneStrainYY","MembraneStrainXY"}, {"MomentX","MomentY","MomentXY"},
             {"ForceX","ForceY","ForceXY"}, {"XX","YY","XY"}
