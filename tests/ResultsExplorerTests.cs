@@ -137,13 +137,13 @@ namespace Tests
 
         /// <summary>Writes a package "name" of a static analysis into the open document, through 019: the column's
         /// bar results "FX" (DL and LL) at three points along it ("X", in metres from its start), and the list of the
-        /// analysis's bar results, "ForceMx" (the explorer's Mx).</summary>
-        private static void WriteColumnPackage(Document doc, string name)
+        /// analysis's bar results, "ForceMx" (the explorer's Mx); or another bar result, its values times the factor.</summary>
+        private static void WriteColumnPackage(Document doc, string name, string result = "FX", string list = "ForceMx", double factor = 1)
         {
             ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(Guid.NewGuid(), name, UnitsSystem.Metric, ResultsPackageTypes.Static);
             var measurements = new[] { (Name: "X", Type: MeasurementResultType.Domain, Dl: new[] { 0.0, 1.524, 3.048 }, Ll: new[] { 0.0, 1.524, 3.048 }),
-                (Name: "FX", Type: MeasurementResultType.BarIndRes, Dl: new[] { 10.0, 20, 30 }, Ll: new[] { -4.0, 0, 8 }),
-                (Name: "ForceMx", Type: MeasurementResultType.LinearResults, Dl: new[] { 10.0, 20, 30 }, Ll: new[] { -4.0, 0, 8 }) };
+                (Name: result, Type: MeasurementResultType.BarIndRes, Dl: new[] { 10.0 * factor, 20 * factor, 30 * factor }, Ll: new[] { -4.0, 0, 8 }),
+                (Name: list, Type: MeasurementResultType.LinearResults, Dl: new[] { 10.0, 20, 30 }, Ll: new[] { -4.0, 0, 8 }) };
             foreach (var measurement in measurements)
             {
                 builder.AddMeasurement(measurement.Name, measurement.Type, measurement.Type == MeasurementResultType.Domain ? SpecTypeId.Custom : SpecTypeId.Force,
@@ -155,14 +155,14 @@ namespace Tests
         }
 
         /// <summary>The column model file with its package "Static".</summary>
-        private static string ColumnModelWithPackage()
+        private static string ColumnModelWithPackage(string result = "FX", string list = "ForceMx", double factor = 1)
         {
             string path = TempFile("column.json");
             File.WriteAllText(path, ColumnModel);
             Document doc = ResultsBuilderTests.Open(path);
             var transaction = new Transaction(doc);
             transaction.Start();
-            WriteColumnPackage(doc, "Static");
+            WriteColumnPackage(doc, "Static", result, list, factor);
             transaction.Commit();
             doc.SaveAs(path);
             return path;
@@ -326,6 +326,15 @@ namespace Tests
             // The bar's Mx for DL (10, 20, 30 N, shown in the host's imperial units, kips) at its start, middle and
             // end, on its analytical bar.
             Assert.Contains("primitives 1\nprimitive on 8: I_EVT_FORCE_BAR_MX at 0 5 10 values 0.002248 0.004496 0.006744\n", output);
+        }
+
+        [Fact]
+        public void ABarStressIsDrawnDividedByAMillion()
+        {
+            string output = RunExplorer(ColumnModelWithPackage("SMAX", "StressMax", 1e6), "run Apply\n" + IdleDrawing + "run Drawn");
+            // The bar's maximum stress (10, 20, 30 million, in the package's units) is shown divided by 10^6, then in the
+            // host's units, as the bar's Mx is.
+            Assert.Contains("primitive on 8: I_EVT_STRESS_BAR_SMAX at 0 5 10 values 0.002248 0.004496 0.006744\n", output);
         }
 
         [Fact]

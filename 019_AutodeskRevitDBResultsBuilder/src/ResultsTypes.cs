@@ -14,15 +14,18 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             DX, DY, DZ, DisplacementRx, DisplacementRy, DisplacementRz, DisplacementUx, DisplacementUy, DisplacementUz,
             FX, FY, FZ, Force, ForceFx, ForceFy, ForceFz, ForceMx, ForceMy, ForceMz, ForceX, ForceY, ForceZ, Fx, Fy, Fz,
             I_NoLinearResult, IrreducibleReactionKy, IrreducibleReactionKz, LTDLOADBAR, LTDLOADPOINTBAR,
-            LTDREACTIONSLINEAR, LTDREDUCTIONFACTORS, LinearBarReactionsFZ, LinearLoadBarBucklingFZ,
+            LTDREACTIONSLINEAR, LinearBarReactionsFZ, LinearLoadBarBucklingFZ,
             LinearLoadPointBarBucklingFZ, LinearLoadReductionPercentageFZ, MX, MY, MZ, MomentX, MomentY, MomentZ, Mx, My,
             Mz, NodalForceX, NodalForceY, NodalForceZ, NodalMomentXX, NodalMomentYY, NodalMomentZZ, RXB, RXT, RYL, RYR,
             RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx, ReactionMomentMy,
-            ReactionMomentMz, ReductionFactorMy, SFX, SMAX, SMAXMY, SMAXMZ, SMIN, SMINMY, SMINMZ, SX, SY, SZ, Sfx,
+            ReactionMomentMz, ReductionFactorMy, SX, SY, SZ, Sfx,
             ShearForceY, ShearForceZ, Smax, SmaxMy, SmaxMz, Smin, SminMy, SminMz, Strains, Stress, StressFX, StressMax,
-            StressMaxMy, StressMaxMz, StressMin, StressMinMy, StressMinMz, StressShearY, StressShearZ, TAUY, TAUZ,
+            StressMaxMy, StressMaxMz, StressMin, StressMinMy, StressMinMz, StressShearY, StressShearZ,
             TheoreticalRebar, TorsionMoment, TransvReinfDensity, Ty, Tz, Ux, Uy, Uz, ZXT, ZY, ZYT, ZZ, ZZT,
-            eDeformationX, eDeformationY, eDeformationZ
+            eDeformationX, eDeformationY, eDeformationZ,
+            // The explorer (004) reads these by number: the bar stresses (1015 to 1023), shown divided by 10^6, and the
+            // reduction factors (1040), shown as a percentage.
+            SMAX = 1015, SMIN, SMAXMY, SMAXMZ, SMINMY, SMINMZ, SFX, TAUY, TAUZ, LTDREDUCTIONFACTORS = 1040
     }
 
     /// <summary>
@@ -33,6 +36,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     public enum SurfaceResultType
     {
         Unknown,
+            // The explorer (004) reads the stresses by number (20 to 24), shown divided by 10^6.
+            SXX = 20, SYY, SXY, TXX, TYY,
             AXB, AXT, AYB, AYT, Angle, AreaDeformationDisplacementMaxType, AreaDeformationDisplacementMinType,
             AreaDeformationDisplacementsValueType, AreaGeneralDisplacement, AsBottomX, AsBottomY, AsTopX, AsTopY,
             CrossSectionStressRatio, DecompositionStrain, DecompositionStress,
@@ -43,9 +48,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             MembraneStrainYY, MomentX, MomentXY, MomentY, NXX, NXY, NYY, NodalForceV1, NodalForceV12,
             NodalForceV2, NodalMomentV1, NodalMomentV12, NodalMomentV2, PointSurfaceLoadFZ, Principal3, QXX, QYY,
             RX, RY, RZ, RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx,
-            ReactionMomentMy, ReactionMomentMz, RebarArea, SXX, SXY, SYY, StrainAbsoluteMax, StrainMax,
+            ReactionMomentMy, ReactionMomentMz, RebarArea, StrainAbsoluteMax, StrainMax,
             StrainMin, StressSxx, StressSxy, StressSyy, StressTxx, StressTyy, SurfaceLoadFZ, SurfaceLoadFz,
-            SurfaceReactionsFZ, TXX, TYY, USurf, UX, UY, UZ, XX, XY, YY, ZXT, ZYT,
+            SurfaceReactionsFZ, USurf, UX, UY, UZ, XX, XY, YY, ZXT, ZYT,
             ZZ, ZZT,
             // The pairs that the explorer (004) reads under one spelling and downloads under the other: one result each.
             Fxx = NXX, Fyy = NYY, Fxy = NXY, Qxx = QXX, Qyy = QYY, Mxx = MXX, Myy = MYY, Mxy = MXY,
