@@ -131,6 +131,7 @@ namespace Tests
             {""Id"": 1, ""Class"": ""FamilyInstance"", ""Name"": ""Column"", ""Properties"": {""Category"": -2001330, ""AnalyticalModel"": 8}},
             {""Id"": 2, ""Class"": ""LoadCase"", ""Name"": ""DL""},
             {""Id"": 3, ""Class"": ""LoadCase"", ""Name"": ""LL""},
+            {""Id"": 4, ""Class"": ""LoadCombination"", ""Name"": ""ENV"", ""Properties"": {""Type"": ""Envelope"", ""Components"": [{""Id"": 2, ""Factor"": 1.0}, {""Id"": 3, ""Factor"": 1.5}]}},
             {""Id"": 8, ""Class"": ""AnalyticalModel"", ""Name"": ""Column bar"", ""Properties"": {""Category"": -2005202, ""Curve"": [0, 0, 0, 0, 0, 10]}}]}";
 
         internal static string TempFile(string name) { return Path.Combine(Path.GetTempPath(), "re-" + Guid.NewGuid().ToString("N") + "-" + name); }
@@ -248,6 +249,17 @@ namespace Tests
             }
         }
 
+        /// <summary>Chooses the last load case of the dialog's list (the envelope ENV), or, chosen, the first.</summary>
+        public class EnvelopeCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                ComboBox box = Find<ComboBox>("cboLoadCase");
+                box.SelectedIndex = box.SelectedIndex == box.Items.Count - 1 ? 0 : box.Items.Count - 1;
+                return Result.Succeeded;
+            }
+        }
+
         public class ManagerCommand : IExternalCommand
         {
             public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements) { Find<Button>("btnPackagesManager").PerformClick(); return Result.Succeeded; }
@@ -299,7 +311,7 @@ namespace Tests
             Func<Type, string, string> command = (type, text) => "<AddIn Type=\"Command\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Explorer.addin"), "<AddIns>" + command(typeof(ListCommand), "List") + command(typeof(ToggleAndApplyCommand), "Apply")
                 + command(typeof(DrawnCommand), "Drawn") + command(typeof(ManagerCommand), "Manager") + command(typeof(HelpCommand), "Help")
-                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(StylesAndWindowsCommand), "Styles") + command(typeof(ExploreCommand), "Explore")
+                + command(typeof(AddPackageCommand), "Add package") + command(typeof(WaitCommand), "Wait") + command(typeof(EnvelopeCommand), "Envelope") + command(typeof(StylesAndWindowsCommand), "Styles") + command(typeof(ExploreCommand), "Explore")
                 + command(typeof(ResultsExplorerSurfaceTests.SlabPackageCommand), "Slab package") + command(typeof(ResultsExplorerSurfaceTests.SlabMxxPackageCommand), "Slab MXX package") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the host then runs again.
             string output = "";
@@ -315,7 +327,7 @@ namespace Tests
             Assert.Contains("Results Explorer: Succeeded", output);
             // The package (stored in the document, it names no model or analysis) and its load cases, the first
             // selected; its bar's Mx under the bar results' moments, with its extremes for DL.
-            Assert.Contains("cboModel: *\ncboAnalysis: *\ncboLoadCase: *DL, LL\n", output);
+            Assert.Contains("cboModel: *\ncboAnalysis: *\ncboLoadCase: *DL, LL, ENV\n", output);
             Assert.Contains("row I_VG_RESULT_BAR\nrow I_UT_MOMENT\nrow I_EVT_FORCE_BAR_MX max 30 min 10\n", output);
         }
 
@@ -335,6 +347,19 @@ namespace Tests
             // The bar's maximum stress (10, 20, 30 million, in the package's units) is shown divided by 10^6, then in the
             // host's units, as the bar's Mx is.
             Assert.Contains("primitive on 8: I_EVT_STRESS_BAR_SMAX at 0 5 10 values 0.002248 0.004496 0.006744\n", output);
+        }
+
+        [Fact]
+        public void ChoosingAnEnvelopeListsItsExtremesAndApplyDrawsItAlongTheBar()
+        {
+            // ENV (DL, 1.5 LL) chosen, applied, then chosen again once its results have been downloaded.
+            string output = RunExplorer(ColumnModelWithPackage(), "run Envelope\n" + Idle + "run Apply\n" + IdleDrawing + "run Envelope\n" + Idle + "run Envelope\n" + Idle + "run List\nrun Drawn");
+            // The Mx's Max and Min rows with the envelope's extremes (the highest of its upper side, the lowest of its
+            // lower side), and both sides drawn along the bar: DL's 10, 20, 30 and LL's -4, 0, 8 times 1.5.
+            Assert.Contains("cboLoadCase: DL, LL, *ENV\nrow I_VG_RESULT_BAR\nrow I_UT_MOMENT\nrow I_EVT_FORCE_BAR_MX\nrow Max max 30 min 0\nrow Min max 0 min -6\n", output);
+            Assert.Contains("primitives 2\n", output);
+            Assert.Matches("primitive on 8: .* at 0 5 10 values -6 0 12\n", output);
+            Assert.Matches("primitive on 8: .* at 0 5 10 values 10 20 30\n", output);
         }
 
         [Fact]

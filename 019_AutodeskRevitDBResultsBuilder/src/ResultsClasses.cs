@@ -297,10 +297,15 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
         /// <summary>
         /// The name a measurement is kept and found under: a surface result named by either of its spellings (MXX or
-        /// Mxx, ...) by the name of its SurfaceResultType member, as the readers ask for it (its ToString).
+        /// Mxx, ...) by the name of its SurfaceResultType member, a bar result (FX or Mx, ...) by its LinearResultType
+        /// member's, as the readers ask for it (its ToString).
         /// </summary>
         internal static string JoinedName(string name, MeasurementResultType resultType)
         {
+            LinearResultType bar;
+            if ((resultType == MeasurementResultType.Bar || resultType == MeasurementResultType.BarNonSymmetric)
+                && Enum.TryParse(name, out bar) && Enum.IsDefined(typeof(LinearResultType), name))
+                return bar.ToString();
             SurfaceResultType result;
             if ((resultType == MeasurementResultType.Surface || resultType == MeasurementResultType.SurfaceNonsymmetric || resultType == MeasurementResultType.SurfaceComponent)
                 && Enum.TryParse(name, out result) && Enum.IsDefined(typeof(SurfaceResultType), name))

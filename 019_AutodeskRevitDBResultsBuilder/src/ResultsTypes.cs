@@ -4,7 +4,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 {
     /// <summary>
     /// Results of bars. A bar measurement is named by one of these members and its name is parsed back
-    /// with Enum.TryParse, so the spelling is the stored name.
+    /// with Enum.TryParse, so the spelling is the stored name; a result with two spellings is kept under its member's
+    /// name, as a surface result is.
     /// </summary>
     public enum LinearResultType
     {
@@ -12,20 +13,25 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             AsBottom, AsLeft, AsRight, AsTop, AxialForce, BarForceDisplacementX, BarForceDisplacementY,
             BarForceDisplacementZ, BarGeneralDisplacement, BendingMomentY, BendingMomentZ, CrossSectionStressRatio, DR,
             DX, DY, DZ, DisplacementRx, DisplacementRy, DisplacementRz, DisplacementUx, DisplacementUy, DisplacementUz,
-            FX, FY, FZ, Force, ForceFx, ForceFy, ForceFz, ForceMx, ForceMy, ForceMz, ForceX, ForceY, ForceZ, Fx, Fy, Fz,
-            I_NoLinearResult, IrreducibleReactionKy, IrreducibleReactionKz, LTDLOADBAR, LTDLOADPOINTBAR,
+            FX, FY, FZ, Force, ForceFx, ForceFy, ForceFz, ForceMx, ForceMy, ForceMz, ForceX, ForceY, ForceZ,
+            IrreducibleReactionKy, IrreducibleReactionKz, LTDLOADBAR, LTDLOADPOINTBAR,
             LTDREACTIONSLINEAR, LinearBarReactionsFZ, LinearLoadBarBucklingFZ,
-            LinearLoadPointBarBucklingFZ, LinearLoadReductionPercentageFZ, MX, MY, MZ, MomentX, MomentY, MomentZ, Mx, My,
-            Mz, NodalForceX, NodalForceY, NodalForceZ, NodalMomentXX, NodalMomentYY, NodalMomentZZ, RXB, RXT, RYL, RYR,
+            LinearLoadPointBarBucklingFZ, LinearLoadReductionPercentageFZ, MX, MY, MZ, MomentX, MomentY, MomentZ,
+            NodalForceX, NodalForceY, NodalForceZ, NodalMomentXX, NodalMomentYY, NodalMomentZZ, RXB, RXT, RYL, RYR,
             RZXT, RZYT, RZZT, ReactionForceFx, ReactionForceFy, ReactionForceFz, ReactionMomentMx, ReactionMomentMy,
-            ReactionMomentMz, ReductionFactorMy, SX, SY, SZ, Sfx,
-            ShearForceY, ShearForceZ, Smax, SmaxMy, SmaxMz, Smin, SminMy, SminMz, Strains, Stress, StressFX, StressMax,
+            ReactionMomentMz, ReductionFactorMy, SX, SY, SZ,
+            ShearForceY, ShearForceZ, Strains, Stress, StressFX, StressMax,
             StressMaxMy, StressMaxMz, StressMin, StressMinMy, StressMinMz, StressShearY, StressShearZ,
-            TheoreticalRebar, TorsionMoment, TransvReinfDensity, Ty, Tz, Ux, Uy, Uz, ZXT, ZY, ZYT, ZZ, ZZT,
+            TheoreticalRebar, TorsionMoment, TransvReinfDensity, ZXT, ZY, ZYT, ZZ, ZZT,
             eDeformationX, eDeformationY, eDeformationZ,
             // The explorer (004) reads these by number: the bar stresses (1015 to 1023), shown divided by 10^6, and the
             // reduction factors (1040), shown as a percentage.
-            SMAX = 1015, SMIN, SMAXMY, SMAXMZ, SMINMY, SMINMZ, SFX, TAUY, TAUZ, LTDREDUCTIONFACTORS = 1040
+            SMAX = 1015, SMIN, SMAXMY, SMAXMZ, SMINMY, SMINMZ, SFX, TAUY, TAUZ, LTDREDUCTIONFACTORS = 1040,
+            // The pairs that the explorer (004) reads under one spelling and draws as an envelope under the other: one result each.
+            Fx = MX, Fy = MY, Fz = MZ, Mx = FX, My = FY, Mz = FZ, Ux = DX, Uy = DY, Uz = DZ, Smax = SMAX, SmaxMy = SMAXMY,
+            SmaxMz = SMAXMZ, Smin = SMIN, SminMy = SMINMY, SminMz = SMINMZ, Sfx = SFX, Ty = TAUY, Tz = TAUZ,
+            // No result: the explorer's converters give the default value for it.
+            I_NoLinearResult = Unknown
     }
 
     /// <summary>
@@ -43,7 +49,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             CrossSectionStressRatio, DecompositionStrain, DecompositionStress,
             DeformedShapeX, DeformedShapeY, DeformedShapeZ, DisplacementUx, DisplacementUy, DisplacementUz, Dx, Dy, Dz,
             ForceMxx, ForceMxy, ForceMyy, ForceNxx, ForceNxy, ForceNyy, ForceQxx, ForceQyy, ForceX, ForceXY, ForceXYZ,
-            ForceY, I_NoSurfaceResult, LTD_LOADPOINTSURF, LTD_LOADSURF, LTD_REACTIONLINEAR, LineReactionX,
+            ForceY, LTD_LOADPOINTSURF, LTD_LOADSURF, LTD_REACTIONLINEAR, LineReactionX,
             LineReactionY, LineReactionZ, LinearReactions, MXX, MXY, MYY, MembraneStrainXX, MembraneStrainXY,
             MembraneStrainYY, MomentX, MomentXY, MomentY, NXX, NXY, NYY, NodalForceV1, NodalForceV12,
             NodalForceV2, NodalMomentV1, NodalMomentV12, NodalMomentV2, PointSurfaceLoadFZ, Principal3, QXX, QYY,
@@ -55,7 +61,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             // The pairs that the explorer (004) reads under one spelling and downloads under the other: one result each.
             Fxx = NXX, Fyy = NYY, Fxy = NXY, Qxx = QXX, Qyy = QYY, Mxx = MXX, Myy = MYY, Mxy = MXY,
             AxTop = AXT, AxBottom = AXB, AyTop = AYT, AyBottom = AYB, Ux = UX, Uy = UY, Uz = UZ,
-            Sxx = SXX, Syy = SYY, Sxy = SXY, Txx = TXX, Tyy = TYY, SoilReactionKz = ZZ
+            Sxx = SXX, Syy = SYY, Sxy = SXY, Txx = TXX, Tyy = TYY, SoilReactionKz = ZZ, I_NoSurfaceResult = Unknown
     }
 
     /// <summary>
@@ -63,7 +69,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     /// </summary>
     public enum NodeResultType
     {
-        Unknown, Displacement, Rotation, ReactionForce, ReactionMoment, SupportForce, SupportMoment, I_NoNodeResult
+        Unknown, Displacement, Rotation, ReactionForce, ReactionMoment, SupportForce, SupportMoment, I_NoNodeResult = Unknown
     }
 
     /// <summary>
@@ -73,7 +79,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     {
             AreaNormalForceState, Bar, BarIndRes = Bar, BarNonSymmetric = Bar + 2, BarResultsForAll, CombinedReactionForce,
             CombinedReactionMoment, Diagram, Domain, EdgeLinear, ElementArea, ElementAreaGeometric, ElementGeometric,
-            ElementLinear, Faceted, GlobalMaxMin, LinearResult, LinearResults, NodalData, NodeReaction,
+            ElementLinear, Faceted, GlobalMaxMin, LinearResult = Bar, LinearResults = GlobalMaxMin + 2, NodalData, NodeReaction,
             ReactionForcesInWorldAxes, ResultLinearBarForce, ResultPointBarForce, ResultPointReactionForce,
             ResultPointSurfaceForce, ResultSurfaceForce, Surface, SurfaceComponent, SurfaceIndRes = Surface, SurfaceIndResForAll = SurfaceComponent + 2,
             SurfaceLine, SurfaceNonsymmetric, SurfaceResults, SurfaceResultsForAll, UBar, USurf, Vector, VectorBar,
