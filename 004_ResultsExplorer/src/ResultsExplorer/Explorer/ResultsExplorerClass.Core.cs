@@ -1052,12 +1052,11 @@ namespace ResultsExplorer.Explorer
 
         /// <summary>
         /// Converts an envelope reaction identifier (bottom or top) to the linear result type of the bars' node
-        /// results.
+        /// results (none is the enum's default, I_NoLinearResult).
         /// </summary>
         private LinearResultType ConvertBarNodeTypeResultsEnvelopeSdxToResBuilder(int id)
         {
-            LinearResultType resultType = ConvertBarNodeTypeResultsSdxToResBuilder((int)SdxData.GetResultFromIdEnvelope(id));
-            return resultType == LinearResultType.Unknown ? LinearResultType.I_NoLinearResult : resultType;
+            return ConvertBarNodeTypeResultsSdxToResBuilder((int)SdxData.GetResultFromIdEnvelope(id));
         }
 
         /// <summary>
@@ -1073,12 +1072,11 @@ namespace ResultsExplorer.Explorer
 
         /// <summary>
         /// Converts an envelope reaction identifier (bottom or top) to the surface result type of the surfaces'
-        /// node results.
+        /// node results (none is the enum's default, I_NoSurfaceResult).
         /// </summary>
         private SurfaceResultType ConvertSurfNodeTypeResultsEnvelopeSdxToResBuilder(int id)
         {
-            SurfaceResultType resultType = ConvertSurfNodeTypeResultsSdxToResBuilder((int)SdxData.GetResultFromIdEnvelope(id));
-            return resultType == SurfaceResultType.Unknown ? SurfaceResultType.I_NoSurfaceResult : resultType;
+            return ConvertSurfNodeTypeResultsSdxToResBuilder((int)SdxData.GetResultFromIdEnvelope(id));
         }
 
         #endregion
