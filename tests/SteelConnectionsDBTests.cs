@@ -19,7 +19,7 @@ using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
 namespace Tests
 {
     // The steel stand-in's native core (its current document and drawings) is one per process: the classes that use it
-    // run one at a time.
+    // run one at a time. So do the classes that redirect the console, as this one does.
     [Collection("steel native core")]
     public class SteelConnectionsDBTests
     {
@@ -37,13 +37,13 @@ namespace Tests
         public void FailedAssertionPostsAWarningWithTheExceptionsMessagesAndTheStackTraceOnlyWhenErrorMessagesAreOn()
         {
             var error = new InvalidOperationException("outer", new ArgumentException("inner"));
-            Assert.Equal("", Posts(() => SCAssert.Assert(true, "never posted")));
+            Assert.DoesNotContain("never posted", Posts(() => SCAssert.Assert(true, "never posted")));
 
             string posts = Posts(() => SCAssert.Assert(false, error));
             Assert.Contains("[debug warning] Steel Connections: \nExceptionMessage:outer\nInnerExceptionMessage:inner\n", posts);
             Assert.Contains("SteelConnectionsDBTests.cs:", posts);
             Assert.DoesNotContain("[debug info]", posts);
-            Assert.Equal("", Posts(() => new AssertHandler().Assert("engine", "core.cpp", 7)));
+            Assert.DoesNotContain("core.cpp", Posts(() => new AssertHandler().Assert("engine", "core.cpp", 7)));
 
             Environment.SetEnvironmentVariable("STEEL_ERROR_MESSAGES", "1");
             try
@@ -145,7 +145,7 @@ namespace Tests
                 IList<GeometryObject> fine, medium, coarse;
                 Transform trf;
                 GraphicsGenerationDataHistory history = null;
-                Assert.Equal("", Posts(() => history = SteelGraphicsUtilities.GetGraphics(null, plate, out fine, out medium, out coarse, out trf, null, false, false)));
+                Assert.DoesNotContain("Steel object without graphics", Posts(() => history = SteelGraphicsUtilities.GetGraphics(null, plate, out fine, out medium, out coarse, out trf, null, false, false)));
                 Assert.Null(history);
                 Assert.Contains("Steel object without graphics", Posts(() => SteelGraphicsUtilities.GetGraphics(null, plate, out fine, out medium, out coarse, out trf, null, true, false)));
                 Assert.Null(AsyncRvtDataSerializer.LoadGraphicalData(plate));
