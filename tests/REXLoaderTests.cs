@@ -9,8 +9,6 @@ using Xunit;
 
 namespace Tests
 {
-    // Reads what is written to the console, which the steel classes also redirect: runs one at a time with them.
-    [Collection("steel native core")]
     public class REXLoaderTests
     {
         private static string Capture(Action action)

@@ -19,7 +19,7 @@ using SteelModelManager = Autodesk.SteelConnectionsDB.SteelModelManager;
 namespace Tests
 {
     // The steel stand-in's native core (its current document and drawings) is one per process: the classes that use it
-    // run one at a time. So do the classes that redirect the console, as this one does.
+    // run one at a time.
     [Collection("steel native core")]
     public class SteelConnectionsDBTests
     {

@@ -15,8 +15,6 @@ using Xunit;
 
 namespace Tests
 {
-    // Reads what is written to the console, which the steel classes also redirect: runs one at a time with them.
-    [Collection("steel native core")]
     public class ViewSheetSetUITests
     {
         // Views of four types, a view template (not printable), and two sets: Plans (10) and Everything (11).
