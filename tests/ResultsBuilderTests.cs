@@ -131,12 +131,15 @@ namespace Tests
             Assert.Equal(30, max, 6);
 
             LineGraphEnvelope envelope = package.GetLineGraphsEnvelopes(new[] { Beam }, new[] { ENV }, new[] { LinearResultType.FX }).Single();
-            Assert.Equal(new[] { 13.5, 27, 40.5 }, envelope.TopPoints.Select(p => Math.Round(p.V, 6)));
-            Assert.Equal(new[] { -6.0, 0, 12 }, envelope.BottomPoints.Select(p => Math.Round(p.V, 6)));
+            Assert.Equal(new[] { 13.5, 27, 40.5 }, envelope.BottomPoints.Select(p => Math.Round(p.V, 6)));
+            Assert.Equal(new[] { -6.0, 0, 12 }, envelope.TopPoints.Select(p => Math.Round(p.V, 6)));
 
             IList<SurfaceGraph> surfaces = package.GetSurfaceGraphs(new[] { Slab }, new[] { DL, LL }, new[] { SurfaceResultType.MXX });
             Assert.Equal(new[] { -1.0, 0, 5 }, surfaces.Single(g => g.LoadId == LL).Values.Select(v => Math.Round(v, 6)));
             Assert.Equal(new[] { 1.0, 2, 3 }, surfaces.Single(g => g.LoadId == DL).Values.Select(v => Math.Round(v, 6)));
+            // Written as MXX, read back by its other spelling.
+            surfaces = package.GetSurfaceGraphs(new[] { Slab }, new[] { DL }, new[] { "Mxx" }, new SurfaceGraphParameters());
+            Assert.Equal(new[] { 1.0, 2, 3 }, surfaces.Single().Values.Select(v => Math.Round(v, 6)));
         }
 
         [Fact]

@@ -355,11 +355,12 @@ namespace Tests
             // ENV (DL, 1.5 LL) chosen, applied, then chosen again once its results have been downloaded.
             string output = RunExplorer(ColumnModelWithPackage(), "run Envelope\n" + Idle + "run Apply\n" + IdleDrawing + "run Envelope\n" + Idle + "run Envelope\n" + Idle + "run List\nrun Drawn");
             // The Mx's Max and Min rows with the envelope's extremes (the highest of its upper side, the lowest of its
-            // lower side), and both sides drawn along the bar: DL's 10, 20, 30 and LL's -4, 0, 8 times 1.5.
+            // lower side), and both sides drawn along the bar, the Max row's the highest (DL's 10, 20, 30), the Min row's
+            // the lowest (LL's -4, 0, 8 times 1.5).
             Assert.Contains("cboLoadCase: DL, LL, *ENV\nrow I_VG_RESULT_BAR\nrow I_UT_MOMENT\nrow I_EVT_FORCE_BAR_MX\nrow Max max 30 min 0\nrow Min max 0 min -6\n", output);
             Assert.Contains("primitives 2\n", output);
-            Assert.Matches("primitive on 8: .* at 0 5 10 values -6 0 12\n", output);
-            Assert.Matches("primitive on 8: .* at 0 5 10 values 10 20 30\n", output);
+            Assert.Matches("primitive on 8: Max .* at 0 5 10 values 10 20 30\n", output);
+            Assert.Matches("primitive on 8: Min .* at 0 5 10 values -6 0 12\n", output);
         }
 
         [Fact]

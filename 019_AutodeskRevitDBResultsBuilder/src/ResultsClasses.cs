@@ -71,7 +71,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
     }
 
     /// <summary>
-    /// The envelope of line graphs of one element: at each point, the highest and the lowest value of its components.
+    /// The envelope of line graphs of one element: at each point, the highest (BottomPoints, the explorer's Max row)
+    /// and the lowest value (TopPoints) of its components.
     /// </summary>
     public class LineGraphEnvelope : BaseGraph
     {
@@ -95,10 +96,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             int count = Math.Min(points.Count, topPoints.Count);
             for (int i = 0; i < count; i++)
             {
-                if (points[i].V > topPoints[i].V)
-                    topPoints[i] = new UV(topPoints[i].U, points[i].V);
-                if (points[i].V < bottomPoints[i].V)
+                if (points[i].V > bottomPoints[i].V)
                     bottomPoints[i] = new UV(bottomPoints[i].U, points[i].V);
+                if (points[i].V < topPoints[i].V)
+                    topPoints[i] = new UV(topPoints[i].U, points[i].V);
             }
         }
 
@@ -119,12 +120,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
         public double GetTopMaxValue()
         {
-            return topPoints.Count == 0 ? 0 : topPoints.Max(p => p.V);
+            return bottomPoints.Count == 0 ? 0 : bottomPoints.Max(p => p.V);
         }
 
         public double GetBottomMinValue()
         {
-            return bottomPoints.Count == 0 ? 0 : bottomPoints.Min(p => p.V);
+            return topPoints.Count == 0 ? 0 : topPoints.Min(p => p.V);
         }
     }
 

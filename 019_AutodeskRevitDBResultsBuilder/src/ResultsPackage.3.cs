@@ -525,8 +525,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         }
 
         /// <summary>
-        /// Returns the index of the first measurement matching both name and result type, or -1.
-        /// Loads the measurements from storage first if they are not loaded.
+        /// Returns the index of the first measurement matching both name (by either spelling of a joined result)
+        /// and result type, or -1. Loads the measurements from storage first if they are not loaded.
         /// </summary>
         internal int FindMeasurementIndex(string name, MeasurementResultType measurementResultType)
         {
@@ -534,6 +534,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             {
                 LoadFromESStorage();
             }
+            name = MeasurementDescription.JoinedName(name, measurementResultType);
 
             for (int i = 0; i < measurements.Count; i++)
             {

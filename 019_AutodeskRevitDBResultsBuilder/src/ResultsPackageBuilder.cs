@@ -29,7 +29,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         /// </summary>
         public void AddMeasurement(string name, MeasurementResultType resultType, ForgeTypeId unitType, ForgeTypeId displayUnitType, MeasurementDependencyType dependencyType)
         {
-            if (package.FindMeasurementIndex(MeasurementDescription.JoinedName(name, resultType), resultType) < 0)
+            if (package.FindMeasurementIndex(name, resultType) < 0)
                 package.measurements.Add(new MeasurementDescription(name, displayUnitType, unitType, resultType, dependencyType, "", false));
         }
 
@@ -39,7 +39,7 @@ namespace Autodesk.Revit.DB.ResultsBuilder
         /// </summary>
         public void SetValues(ElementId elementId, ElementId loadCaseId, string measurementName, MeasurementResultType resultType, IList<double> values)
         {
-            int index = package.GetMeasurementIndex(MeasurementDescription.JoinedName(measurementName, resultType), resultType);
+            int index = package.GetMeasurementIndex(measurementName, resultType);
             GetData(elementId, loadCaseId).data[index] = new List<double>(values);
         }
 
