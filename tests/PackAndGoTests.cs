@@ -30,8 +30,10 @@ namespace Tests
             Directory.CreateDirectory(DefinitionsFolder);
             Directory.CreateDirectory(Path.GetDirectoryName(Graph));
             File.WriteAllText(Path.Combine(PackagesFolder, "Shapes", "pkg.json"), "{\"name\": \"Shapes\", \"version\": \"1.2.0\"}");
-            File.WriteAllText(Path.Combine(PackagesFolder, "Shapes", "dyf", "Double.dyf"), "{}");
-            File.WriteAllText(Path.Combine(DefinitionsFolder, "Half.dyf"), "{}");
+            // The two definitions hand their input on (their one node is set as input and output).
+            const string definition = @"{""Nodes"": [{""ConcreteType"": ""CoreNodeModels.Input.DoubleInput, VisualProgramming"", ""Id"": ""00000000-0000-0000-0000-0000000000f1"", ""IsSetAsInput"": true, ""IsSetAsOutput"": true}]}";
+            File.WriteAllText(Path.Combine(PackagesFolder, "Shapes", "dyf", "Double.dyf"), definition);
+            File.WriteAllText(Path.Combine(DefinitionsFolder, "Half.dyf"), definition);
             File.WriteAllText(Path.Combine(Root, "data.csv"), "1,2");
             File.WriteAllText(Graph, @"{""Name"": ""Tower"", ""Nodes"": [
   {""ConcreteType"": ""CoreNodeModels.Input.DoubleInput, VisualProgramming"", ""Id"": ""00000000-0000-0000-0000-000000000001"", ""Name"": ""Width"", ""IsSetAsInput"": true, ""Value"": ""2.5""},

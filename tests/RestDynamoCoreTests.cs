@@ -118,26 +118,29 @@ namespace Tests
               {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000d3"", ""IsSetAsOutput"": true, ""FunctionSignature"": ""System.Math.Pow@double,double""}],
               ""Connectors"": [{""Start"": ""00000000-0000-4000-8000-0000000000d1"", ""End"": ""00000000-0000-4000-8000-0000000000d3""},
                 {""Start"": ""00000000-0000-4000-8000-0000000000d2"", ""End"": ""00000000-0000-4000-8000-0000000000d3""}]}");
-            // Sliders 3 and 2, a function naming no loaded type (it fails first), the definition's instance (3^2) and the library's half of it.
+            // Sliders 3 and 2, a function naming no loaded type (it fails first) and its absolute value (no value either), the
+            // definition's instance (3^2) and the library's half of it.
             const string graph = @"{""Uuid"": ""00000000-0000-4000-8000-0000000000e0"", ""Name"": ""Dependencies"", ""Nodes"": [
               {""ConcreteType"": ""CoreNodeModels.Input.DoubleSlider, CoreNodeModels"", ""Id"": ""00000000-0000-4000-8000-0000000000e1"", ""Value"": 1.0},
               {""ConcreteType"": ""CoreNodeModels.Input.DoubleSlider, CoreNodeModels"", ""Id"": ""00000000-0000-4000-8000-0000000000e2"", ""Value"": 1.0},
               {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e3"", ""FunctionSignature"": ""Shapes.Missing.Area@double""},
               {""ConcreteType"": ""Dynamo.Graph.Nodes.CustomNodes.Function, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e4"", ""Definition"": ""Power""},
-              {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e5"", ""FunctionSignature"": ""Tests.ShapesLibrary.Half@double""}],
+              {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e5"", ""FunctionSignature"": ""Tests.ShapesLibrary.Half@double""},
+              {""ConcreteType"": ""Dynamo.Graph.Nodes.ZeroTouch.DSFunction, DynamoCore"", ""Id"": ""00000000-0000-4000-8000-0000000000e6"", ""FunctionSignature"": ""System.Math.Abs@double""}],
               ""Connectors"": [{""Start"": ""00000000-0000-4000-8000-0000000000e1"", ""End"": ""00000000-0000-4000-8000-0000000000e3""},
                 {""Start"": ""00000000-0000-4000-8000-0000000000e1"", ""End"": ""00000000-0000-4000-8000-0000000000e4""},
                 {""Start"": ""00000000-0000-4000-8000-0000000000e2"", ""End"": ""00000000-0000-4000-8000-0000000000e4""},
-                {""Start"": ""00000000-0000-4000-8000-0000000000e4"", ""End"": ""00000000-0000-4000-8000-0000000000e5""}],
+                {""Start"": ""00000000-0000-4000-8000-0000000000e4"", ""End"": ""00000000-0000-4000-8000-0000000000e5""},
+                {""Start"": ""00000000-0000-4000-8000-0000000000e3"", ""End"": ""00000000-0000-4000-8000-0000000000e6""}],
               ""Inputs"": [{""Id"": ""00000000-0000-4000-8000-0000000000e1"", ""Value"": ""3""}, {""Id"": ""00000000-0000-4000-8000-0000000000e2"", ""Value"": ""2""}],
-              ""Outputs"": [{""Id"": ""00000000-0000-4000-8000-0000000000e3""}, {""Id"": ""00000000-0000-4000-8000-0000000000e4""}, {""Id"": ""00000000-0000-4000-8000-0000000000e5""}],
+              ""Outputs"": [{""Id"": ""00000000-0000-4000-8000-0000000000e3""}, {""Id"": ""00000000-0000-4000-8000-0000000000e4""}, {""Id"": ""00000000-0000-4000-8000-0000000000e5""}, {""Id"": ""00000000-0000-4000-8000-0000000000e6""}],
               ""View"": {""NodeViews"": [{""Id"": ""00000000-0000-4000-8000-0000000000e3"", ""ShowGeometry"": false}, {""Id"": ""00000000-0000-4000-8000-0000000000e4"", ""ShowGeometry"": false},
-                {""Id"": ""00000000-0000-4000-8000-0000000000e5"", ""ShowGeometry"": false}]}}";
+                {""Id"": ""00000000-0000-4000-8000-0000000000e5"", ""ShowGeometry"": false}, {""Id"": ""00000000-0000-4000-8000-0000000000e6"", ""ShowGeometry"": false}]}}";
             using (var own = new RestDynamoCoreService())
             {
                 var (status, body) = own.Post(graph, folder);
                 Assert.Equal(HttpStatusCode.OK, status);
-                Assert.Equal(new[] { null, "9", "4.5" }, JObject.Parse(body)["Outputs"].Select(o => (string)o["Value"]));
+                Assert.Equal(new[] { null, "9", "4.5", null }, JObject.Parse(body)["Outputs"].Select(o => (string)o["Value"]));
                 Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
                 Assert.Equal((HttpStatusCode.InternalServerError, "DynamoService initialized to different set of dependencies, service needs to restart"),
                     own.Post(PointGraph, folder + "-other"));

@@ -129,7 +129,7 @@ namespace Dynamo.Graph.Workspaces
             foreach (NodeModel node in Nodes) Evaluate(node, given, done, new HashSet<NodeModel>());
         }
 
-        /// <summary>A node that fails is left in warning with no value; the others still run.</summary>
+        /// <summary>A node that fails, or (but a watch) has an input with no value, is left in warning with no value; the others still run.</summary>
         private object Evaluate(NodeModel node, IDictionary<NodeModel, object> given, HashSet<NodeModel> done, HashSet<NodeModel> path)
         {
             if (done.Contains(node)) return node.CachedValue;
@@ -142,6 +142,7 @@ namespace Dynamo.Graph.Workspaces
             }
             else
             {
+                if (inputs.Contains(null) && !(node is CoreNodeModels.Watch)) node.State = ElementState.Warning;
                 try { node.CachedValue = node.State == ElementState.Active ? node.Evaluate(inputs) : null; }
                 catch (Exception) { node.State = ElementState.Warning; node.CachedValue = null; }
             }
