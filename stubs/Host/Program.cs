@@ -365,8 +365,10 @@ namespace Host
         /// <summary>"options [DISCIPLINE...]": shows the options dialog, where the disciplines named stay enabled and the others are not.</summary>
         private void OptionsDialog(string disciplines)
         {
+            string[] enabled = disciplines.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string unknown = enabled.FirstOrDefault(d => !new[] { "Architecture", "Structure", "StructuralAnalysis", "Piping" }.Contains(d));
+            if (unknown != null) throw new ArgumentException("no discipline named " + unknown);
             uiApplication.RaiseDisplayingOptionsDialog();
-            string[] enabled = disciplines.Split(' ');
             Autodesk.Revit.ApplicationServices.Application session = uiApplication.Application;
             session.IsArchitectureEnabled = enabled.Contains("Architecture");
             session.IsStructureEnabled = enabled.Contains("Structure");
