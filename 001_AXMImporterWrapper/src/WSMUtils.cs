@@ -153,8 +153,8 @@ namespace AXMImporterWrapper
                 ArrayList coedgeIds = null;
                 getCoedgeIdsFromEdge(historyId, (ulong)edgeId, out coedgeIds);
 
-                // If the coedge query fails, coedgeIds stays null and this line throws.
-                if (coedgeIds.Count > 2)
+                // If the coedge query fails, coedgeIds stays null and the edge is skipped.
+                if (coedgeIds != null && coedgeIds.Count > 2)
                 {
                     ErrorUtils.logError(string.Format("Edge {0} is refered by {1} coedges.", edgeId, coedgeIds.Count),
                                         AXMImporterResources.FailNonManifold);
