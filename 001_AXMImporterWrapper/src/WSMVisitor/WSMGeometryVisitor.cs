@@ -121,6 +121,7 @@ namespace AXMImporterWrapper.WSMVisitor
         public bool VisitingGeometriesForEA(ulong originalHistory, List<KeyValuePair<ulong, ulong>> excludeIds, string axmFilePath, string atfxmlFilePath)
         {
             Document targetDoc = RevitHelper.Doc;
+            bool importSucceeded = true;
             ArrayList importObjectIds = new ArrayList();
             CollectValidEABodyObjects(originalHistory, ref importObjectIds);
             Dictionary<ulong, ArrayList> dictHistoryInstances = new Dictionary<ulong, ArrayList>();
@@ -145,9 +146,11 @@ namespace AXMImporterWrapper.WSMVisitor
                     catch(Exception ex)
                     {
                         ErrorUtils.logException(ex);
-                        // A failed import is only logged, and the family is still loaded into the
-                        // target document below.
+                        // A failed import is logged, and this object is skipped without loading
+                        // its family into the target document.
                         importFileTrans.RollBack();
+                        importSucceeded = false;
+                        continue;
                     }
                 }
 
@@ -175,10 +178,9 @@ namespace AXMImporterWrapper.WSMVisitor
                             foreach (ulong instanceId in listInstanceIds)
                             {
                                 ArrayList listLevelIds;
-                                // Level info is read from the queued instance, not from
-                                // instanceId, so every placed copy gets the first instance's
-                                // levels.
-                                if (WSMUtils.CollectObjectLevelInfo(originalHistory, objectId, out listLevelIds))
+                                // Level info is read from each instanceId, so every placed copy
+                                // gets its own levels.
+                                if (WSMUtils.CollectObjectLevelInfo(originalHistory, instanceId, out listLevelIds))
                                 {
                                     APITransf3d objTransform;
                                     WSMAPI.APIGetInstanceTransf3dReadOnly(originalHistory, instanceId, out objTransform);
@@ -206,8 +208,8 @@ namespace AXMImporterWrapper.WSMVisitor
                     }
                 }
             }
-            // Always returns true; failures inside the loop are only logged.
-            return true;
+            // Returns false when any family import failed; other failures inside the loop are only logged.
+            return importSucceeded;
         }
 
         /// <summary>
