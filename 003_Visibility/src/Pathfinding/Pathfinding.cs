@@ -19,7 +19,6 @@ namespace Pathfinding
 		/// <param name="otherPoint">Other point</param>
 		/// <returns name="route">Route</returns>
 		[CanUpdatePeriodically(false)]
-		[MultiReturn(new [] {"route", "empty_attempts"})]
 		public static Route ByPathField(PathField pathField, Point otherPoint) {
 
 			// Check parameters
@@ -54,7 +53,6 @@ namespace Pathfinding
 		/// <param name="endPoint">End point</param>
 		/// <returns name="route">Route</returns>
 		[CanUpdatePeriodically(false)]
-		[MultiReturn(new [] {"route", "empty_attempts"})]
 		public static Route BySpaceLattice(SpaceLattice spaceLattice, Point startPoint, Point endPoint) {
 
 			// Check parameters
@@ -310,7 +308,7 @@ namespace Pathfinding
 						double dLon = Utils.length(posX-route_.x(n),posY-route_.y(n));
 						// The move is capped at half the larger axis gap to point n+1 less one,
 						// e.g. a gap of 6 allows at most 2.
-						double dMax = Math.Max(Math.Abs(route_.x(n+1)-route_.x(n)),Math.Abs(route_.y(n+1)-route_.y(n)))/2.0 - 1.0;
+						double dMax = Math.Max(0.0, Math.Max(Math.Abs(route_.x(n+1)-route_.x(n)),Math.Abs(route_.y(n+1)-route_.y(n)))/2.0 - 1.0);
 						// When the checks fail the point keeps the value copied from the previous
 						// pass.
 						double dist = Math.Min(dLon,dMax);
