@@ -1291,10 +1291,11 @@ AnalysisDisplayVectorSettings settings2;
 
                 if(existed == false) {
                     idx = spatialFieldManager.RegisterResult(schema);
+                } else {
+                    spatialFieldManager.SetResultSchema(idx, schema);
                 }
 
-                // An existing schema is changed only on the local object here. It is not written
-                // back to the manager.
+                // An existing schema is written back to the manager with its new units and scale.
                 return existed;
             } catch {
                 return false;
@@ -1424,7 +1425,7 @@ AnalysisDisplayVectorSettings settings2;
                         IntersectionResult ir = face.Project(point);
                         if(null != ir) {
                             // Points that do not project onto the face are left out of the UV
-                            // domain. Their values are still added, so the counts can differ.
+                            // domain. Their values are left out as well, so the counts match.
                             puv.Add(j, ir.UVPoint);
                         }
                     }
@@ -1447,6 +1448,8 @@ AnalysisDisplayVectorSettings settings2;
                     for(int j = 0; j < 1; j++) {
                         double[][] val = data.PhysicalMeasureValues(i2, j);
                         for(int k = 0; k < count; k++) {
+                            if(null != puv && !puv.ContainsKey(k))
+                                continue;
                             VectorAtPoint vap = new VectorAtPoint(this.Visualization_ListOfVectors(val[indexes[k]], vector));
                             vectors.Add(vap);
                         }
@@ -1476,7 +1479,7 @@ AnalysisDisplayVectorSettings settings2;
                         } else if(isCurve) {
                             sfm.UpdateSpatialFieldPrimitive(index, new FieldDomainPointsByParameter(doubles), values, schemaIdx);
                         } else {
-                            sfm.UpdateSpatialFieldPrimitive(index, new FieldDomainPointsByXYZ(points), values, schemaIdx);
+                            sfm.UpdateSpatialFieldPrimitive(index, new FieldDomainPointsByXYZ(null == puv ? points : puv.Keys.Select(k => points[k]).ToList()), values, schemaIdx);
                         }
 
                         vectors.Clear();
@@ -1850,10 +1853,12 @@ AnalysisDisplayVectorSettings settings2;
               Line ln = Line.CreateBound(currPoints[0], currPoints[count - 1]);
 
               doubles = new List<double>();
-              for(int k = 0; k < count; k++) {
+              foreach(int k in domainPuv.Keys) {
                 doubles.Add(ln.Project(currPoints[k]).Parameter);
               }
 
+              if(values.Count == 0)
+                break;
               values[0].SetFlags(1);
               values[values.Count - 1].SetFlags(1);
 
