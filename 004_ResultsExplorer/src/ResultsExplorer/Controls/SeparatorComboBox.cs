@@ -98,7 +98,7 @@ namespace ResultsExplorer.Controls
         {
           foreach (int num in separatorList)
           {
-            if (num <= value)
+            if (num <= value + add)
               ++add;
           }
         }
@@ -107,14 +107,14 @@ namespace ResultsExplorer.Controls
 		}
 
     /// <summary>
-    /// Hides the base SelectedItem and indexes Items with the real-item index, not the raw one.
+    /// Hides the base SelectedItem and indexes Items with the raw index, since Items holds separators.
     /// </summary>
     public object SelectedItem 
     {
         get {
-            if ((Items != null) && SelectedIndex >= 0 && (Items.Count > SelectedIndex))
+            if ((Items != null) && base.SelectedIndex >= 0 && (Items.Count > base.SelectedIndex))
             {
-                return Items[SelectedIndex];
+                return Items[base.SelectedIndex];
             }
             return null;
         }
