@@ -196,7 +196,8 @@ namespace ResultsExplorer.Explorer
                             else
                             {
                                 model = elemLine as AnalyticalModel;
-                                id = model.GetElementId().IntegerValue;
+                                if (model != null)
+                                    id = model.GetElementId().IntegerValue;
                             }
 
                             if (model != null)
@@ -284,10 +285,15 @@ namespace ResultsExplorer.Explorer
                             if ((int)element1DType == 1040 && results.Id == SdxData.EPhysical.I_LTD_REDUCTION_PERCENTAGE)
                             {
                                 min = (1 - min) * 100;
-                                // Because the mapping reverses order, the stored "min" can end up
-                                // larger than "max". For example, min 0.7 and max 0.9 become 30
-                                // and 10.
+                                // Because the mapping reverses order, the two bounds are swapped
+                                // afterwards. For example, min 0.7 and max 0.9 become 10 and 30.
                                 max = (1 - max) * 100;
+                                if (min > max)
+                                {
+                                    double swap = min;
+                                    min = max;
+                                    max = swap;
+                                }
                             }
 
                             SdxResultInfo resInfo = Project_Header.Result[idPhysical];
@@ -811,9 +817,9 @@ namespace ResultsExplorer.Explorer
                                 sdxNode.Id = idNode;
                                 sdxNode.IdRobot = 0;
                                 sdxNode.IdRelative = existRef1;
-                                // Unlike the other branches, the point passed here is the one
-                                // already in feet. It is not multiplied by 0.3048.
-                                sdxNode.Set(point.X, point.Y, point.Z);
+                                // The node takes the original coordinates, which are already
+                                // in metres, as in the other branches.
+                                sdxNode.Set(item.X, item.Y, item.Z);
 
                                 Add(sdxNode);
                             }
