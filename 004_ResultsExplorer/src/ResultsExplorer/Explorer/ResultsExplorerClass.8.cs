@@ -663,10 +663,9 @@ namespace ResultsExplorer.Explorer
                                     node.Id = idNodeBC;
                                     node.IdRobot = 0;
                                     node.IdRelative = idRevit;
-                                    // The node is set from the feet values of ptutil. The bar and
-                                    // support branches multiply back to metres before Set, so
-                                    // nodes here are not in the same units as theirs.
-                                    node.Set(ptutil.X, ptutil.Y, ptutil.Z);
+                                    // The node is set from the metre values of the package, the
+                                    // same units as the bar and support branches use before Set.
+                                    node.Set(graph.X, graph.Y, graph.Z);
                                     Add(node);
                                 }
                                 break;
