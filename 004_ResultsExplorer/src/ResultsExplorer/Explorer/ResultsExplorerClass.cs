@@ -294,7 +294,7 @@ namespace ResultsExplorer.Explorer {
         foreach (var id in units.Keys) {
           if (!currentDefaultUnits.ContainsKey(id)) {
 
-            if (Enum.IsDefined(typeof(SdxData.EMeasure), id) && RevitHelpers.Units.GetUnitExternal(RevitDocument, RevitHelpers.Units.GetUnitType(((SdxData.EMeasure) id).ToString(), null), out var name, out var multi)) {
+            if (Enum.IsDefined(typeof(SdxData.EMeasure), id) && RevitHelpers.Units.GetUnitExternal(RevitDocument, RevitHelpers.Units.GetUnitType(((SdxData.EMeasure) id).ToString(), null), out var name, out var multi) && SdxData.Units[id].ContainsKey(name)) {
 
               currentDefaultUnits.Add(id, new System.Collections.Generic.KeyValuePair<string, double>(Dialog_GetDefaultUnitFormatted(name), SdxData.Units[id][name])); }
             else { continue; }
@@ -325,7 +325,7 @@ namespace ResultsExplorer.Explorer {
     protected virtual void Dialog_SetResultsDataPhysical_DefaultUnitForResult(Dialog.DialogDataProject dataProject, Dialog.DialogDataView dataView, Dialog.DialogGridTreeResult result) {
       if (result == null) { return; }
       if (result.IsPhysical) {
-        if (Dialog_IsDefaultUnit(result.Unit)) {
+        if (String.IsNullOrEmpty(result.Unit) || Dialog_IsDefaultUnit(result.Unit)) {
             if (dataProject.DataUnits.TryGetValue(dataView.SelectedAnalysisId, out var units) && units.TryGetValue(result.IdMeasure, out var list) && !list.IsNullOrEmpty()) {
               var item = list[0];
               result.Unit           = item.Key;
