@@ -96,7 +96,7 @@ namespace ResultsExplorer.GridTree
 			Step = 1;
 			StepUpChangeList = new SortedList<double, double>();
 			ViewPercent = false;
-			Value = string.Empty;
+			Value = Minimum;
 			NoSelectionHighlight = false;
 			TimerMouse = new Timer();
 			TimerMouse.Tick += new EventHandler(this.mouseTimer_Tick);
