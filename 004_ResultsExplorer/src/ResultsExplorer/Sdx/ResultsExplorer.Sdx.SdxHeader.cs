@@ -92,9 +92,9 @@ namespace ResultsExplorer.Sdx
          var nodalForce = packageRemote.Measurements.Where(m => m.HasResults && m.ResultType == MeasurementResultType.NodalData && arrayResNode.Contains(m.Name)).ToList();
          var nodalForceBar = packageRemote.Measurements.Where(m => m.HasResults && (m.ResultType == MeasurementResultType.ElementGeometric) && (arrayResBarNode.Contains(m.Name))).ToList();
          var arrayForce_count = packageRemote.Measurements.Where(m => m.HasResults && (m.ResultType == MeasurementResultType.ElementAreaGeometric) && (arrayResSurfNode.Contains(m.Name))).ToList();
-         // Same filter as arbitraryName_bar and reactionBar, so under reactionBar this list is
-         // never empty.
-         var value_data_arbitrary = packageRemote.Measurements.Where(m => m.HasResults && (m.ResultType == MeasurementResultType.ElementLinear || m.ResultType == MeasurementResultType.ElementGeometric && m.Name == LinearResultType.BarGeneralDisplacement.ToString())).ToList();
+         // Unlike arbitraryName_bar, this also requires the name to be a LinearResultType
+         // member. Names outside the enum reach results only through r_arbitrary_bar.
+         var value_data_arbitrary = packageRemote.Measurements.Where(m => m.HasResults && (m.ResultType == MeasurementResultType.ElementLinear || m.ResultType == MeasurementResultType.ElementGeometric && m.Name == LinearResultType.BarGeneralDisplacement.ToString()) && arrayResBar.Contains(m.Name)).ToList();
          // Unlike arbitraryName_surf, this also requires the name to be a SurfaceResultType
          // member. Names outside the enum reach results only through r_arbitrary_surf.
          var property_arbitrary = packageRemote.Measurements.Where(
