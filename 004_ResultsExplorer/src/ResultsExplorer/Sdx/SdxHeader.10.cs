@@ -44,6 +44,7 @@ namespace ResultsExplorer.Sdx
                     SdxTreeMeasure megasure = new SdxTreeMeasure(group, "qnt");
                     megasure.Measure = measure.Key;
 
+                    int barIndex = 0, surfIndex = 0, nodeIndex = 0;
                     for (int i = 0; i < measure.Value.Count; i++)
                     {
                         SdxTreePhysical physical = new SdxTreePhysical(megasure, "res");
@@ -53,17 +54,19 @@ namespace ResultsExplorer.Sdx
                         switch (physical.Physical)
                         {
                             case SdxData.EPhysical.I_RES_OTHER_BAR:
-                                // The index i is the position within this measure's physical list,
-                                // not a count of custom results of this kind; when i runs past the
-                                // custom names, the first name is reused. Example: with 2 bar
-                                // names, entries at positions 0, 1 and 3 get names 0, 1 and 0.
-                                if (measureBar.Count > 0) physical.PhysicalName = measureBar[(i > measureBar.Count - 1) ? 0 : i];
+                                // Each kind of custom result counts its own position within this
+                                // measure; when that count runs past the custom names, the first
+                                // name is reused.
+                                if (measureBar.Count > 0) physical.PhysicalName = measureBar[(barIndex > measureBar.Count - 1) ? 0 : barIndex];
+                                barIndex++;
                                 break;
                             case SdxData.EPhysical.I_RES_OTHER_SURF:
-                                if (measureSurf.Count > 0) physical.PhysicalName = measureSurf[(i > measureSurf.Count - 1) ? 0 : i];
+                                if (measureSurf.Count > 0) physical.PhysicalName = measureSurf[(surfIndex > measureSurf.Count - 1) ? 0 : surfIndex];
+                                surfIndex++;
                                 break;
                             case SdxData.EPhysical.I_RES_OTHER_NODE:
-                                if (measureNode.Count > 0) physical.PhysicalName = measureNode[(i > measureNode.Count - 1) ? 0 : i];
+                                if (measureNode.Count > 0) physical.PhysicalName = measureNode[(nodeIndex > measureNode.Count - 1) ? 0 : nodeIndex];
+                                nodeIndex++;
                                 break;
                         }
 
