@@ -69,6 +69,30 @@ namespace Tests
             Assert.Equal((int)SdxData.EMeasure.I_UT_MOMENT, header.Result[mx].MeasureType);
         }
 
+        [Fact]
+        public void HeaderReadFromAPackageLoadsAFoundationWithoutAnAnalyticalModelAsASurface()
+        {
+            // The frame with a foundation (5) that has no analytical model, its moment Mxx stored beside the beam's FX.
+            string path = TempFile("footing.json");
+            File.WriteAllText(path, Model.Remove(Model.Length - 2) + @", {""Id"": 5, ""Class"": ""FamilyInstance"", ""Name"": ""Footing"", ""Properties"": {""Category"": -2001300}}]}");
+            Document doc = ResultsBuilderTests.Open(path);
+            Guid guid = Guid.NewGuid();
+            var transaction = new Transaction(doc);
+            transaction.Start();
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Static", UnitsSystem.Metric, ResultsPackageTypes.Static);
+            builder.AddMeasurement("FX", MeasurementResultType.BarIndRes, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
+            builder.SetValues(Beam, DL, "FX", MeasurementResultType.BarIndRes, new[] { 10.0, 20, 30 });
+            builder.AddMeasurement("MXX", MeasurementResultType.SurfaceIndRes, SpecTypeId.LinearMoment, UnitTypeId.NewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
+            builder.SetValues(new ElementId(5), DL, "MXX", MeasurementResultType.SurfaceIndRes, new[] { 1.0, 2, 3 });
+            builder.Finish();
+            transaction.Commit();
+            SdxHeader header = SdxHeader.Create();
+            header.ReadResultsBuilder(ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid), doc);
+
+            Assert.True(header.Element[5].Result.ContainsKey((int)SdxData.EPhysical.I_FRT_DETAILED_MXX));
+            Assert.True(header.Element[1].Result.ContainsKey((int)SdxData.EPhysical.I_EVT_FORCE_BAR_MX));
+        }
+
         /// <summary>Adds the entry's row under the parent as the dialog's form does: an excluding parent roots
         /// its group, whose leaves are radio buttons.</summary>
         private static GridTreeRow AddRow(GridTreeView grid, GridTreeRow parent, DialogGridTreeResult item)

@@ -49,15 +49,18 @@ namespace ResultsExplorer.Sdx
                                   cat == AnalyticalSurfaceWallCategory;
                 if (cat == BuiltInCategory.OST_StructuralFoundation)
                 {
-                    // A structural foundation is expected to have an analytical element. The
+                    // A structural foundation may have an analytical element. The
                     // foundation is skipped only when that element's category is an isolated
                     // foundation; any other foundation loads as a surface.
                     ElementId analyId = element.GetAnalyticalModelId();
                     Element anEleme = revitDoc.GetElement(analyId);
-                    BuiltInCategory analyCat = (BuiltInCategory)anEleme.Category.Id.IntegerValue;
-                    // isolated foundations are not loaded as surfaces
-                    if (analyCat == BuiltInCategory.OST_IsolatedFoundationAnalytical)
-                        continue;
+                    if (anEleme != null)
+                    {
+                        BuiltInCategory analyCat = (BuiltInCategory)anEleme.Category.Id.IntegerValue;
+                        // isolated foundations are not loaded as surfaces
+                        if (analyCat == BuiltInCategory.OST_IsolatedFoundationAnalytical)
+                            continue;
+                    }
                 }
                 SdxModelItem modelItem = SdxModelItem.Create(this);
                 if (cat == BuiltInCategory.OST_FloorAnalytical

@@ -257,7 +257,7 @@ namespace ResultsExplorer.Sdx
 					case BuiltInCategory.OST_StructuralFoundation:
 						var analyticalModelId = elem.GetAnalyticalModelId();
 						var analyticalModel = revitDoc.GetElement(analyticalModelId);
-						var analyticslCategory = (BuiltInCategory)analyticalModel.Category.Id.IntegerValue;
+						var analyticslCategory = analyticalModel == null ? BuiltInCategory.INVALID : (BuiltInCategory)analyticalModel.Category.Id.IntegerValue;
 						if (analyticslCategory != BuiltInCategory.OST_WallFoundationAnalytical)
 							continue;
 						break;
@@ -425,7 +425,7 @@ namespace ResultsExplorer.Sdx
 				{
 					var analyticalModelId = elem.GetAnalyticalModelId();
 					var analyticalModel = revitDoc.GetElement(analyticalModelId);
-					var analyticslCategory = (BuiltInCategory)analyticalModel.Category.Id.IntegerValue;
+					var analyticslCategory = analyticalModel == null ? BuiltInCategory.INVALID : (BuiltInCategory)analyticalModel.Category.Id.IntegerValue;
 					if (analyticslCategory == BuiltInCategory.OST_IsolatedFoundationAnalytical)
 						continue;
 				}
