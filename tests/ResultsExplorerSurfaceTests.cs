@@ -71,6 +71,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ASurfaceResultOfItsOwnNameIsListedWithTheExtremesOfItsValues()
+        {
+            string model = ResultsExplorerTests.TempFile("slab.json");
+            File.WriteAllText(model, SlabModel);
+            string output = ResultsExplorerTests.RunExplorer(model, "run List", "run Slab package\n");
+            // The floor's "Deflection" (1, 2, 3 at its corners): its row's range is that of its values.
+            Assert.Contains("row Deflection max 3 min 1\n", output);
+        }
+
+        [Fact]
         public void ASurfaceResultNamedMXXIsListedWithItsExtremesAndDrawnAsAColourMap()
         {
             string model = ResultsExplorerTests.TempFile("slab.json");

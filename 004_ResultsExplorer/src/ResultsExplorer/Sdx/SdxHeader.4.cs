@@ -59,10 +59,10 @@ namespace ResultsExplorer.Sdx
     public void GetMinMaxValuesSurfaces(string resultName, ResultsPackage package, ElementId idRevitCase,
         out double minVal, out double maxVal)
     {
-        // The running extremes start at 0, not at the double limits, so the returned range always
-        // includes 0. With all values between 2 and 5, the result is min 0 and max 5.
-        minVal = 0;
-        maxVal = 0;
+        // The running extremes start at the double limits, so the returned range covers only the
+        // graph values. With all values between 2 and 5, the result is min 2 and max 5.
+        minVal = double.MaxValue;
+        maxVal = double.MinValue;
 
         ICollection<ElementId> problemElements = package.ElementIds;
         IList<ResultsBuilder.SurfaceGraph> surfaceGraphs = package.GetSurfaceGraphs(
