@@ -385,7 +385,7 @@ namespace ResultsExplorer.Sdx
         FormatOptions options = doc.GetUnits().GetFormatOptions(measure.UnitType);
         // The label stays "?" when the display format has no unit symbol.
         string unitString = "?";
-        if (options.GetSymbolTypeId() != null)
+        if (options.GetSymbolTypeId() != null && !options.GetSymbolTypeId().Empty())
           unitString = LabelUtils.GetLabelForSymbol(options.GetSymbolTypeId());
 
         double toInternal = UnitUtils.ConvertToInternalUnits(1.0, measure.DisplayUnitType);
