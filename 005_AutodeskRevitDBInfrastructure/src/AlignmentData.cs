@@ -211,8 +211,9 @@ namespace Autodesk.Revit.DB.Infrastructure
             DisplayedEndDistance = alignmentLength;
           }
 
-          // Each pass moves an out-of-range distance 10 feet back toward the alignment until both
-          // lie within [0, length]. For example, a start of -23 becomes -13, then -3, then 7.
+          // Each pass moves an out-of-range distance 10 feet back toward the alignment, but never past
+          // the other end, until both lie within [0, length]. For example, a start of -23 becomes
+          // -13, then -3, then 7.
           while(MathComparisonUtils.IsLessThan(DisplayedStartDistance, 0.0) ||
             MathComparisonUtils.IsGreaterThan(DisplayedStartDistance, alignmentLength) ||
             MathComparisonUtils.IsLessThan(DisplayedEndDistance, 0.0) ||
@@ -220,22 +221,22 @@ namespace Autodesk.Revit.DB.Infrastructure
           {
             if(MathComparisonUtils.IsLessThan(DisplayedStartDistance, 0.0))
             {
-              DisplayedStartDistance += MaxOffsetIncrement;
+              DisplayedStartDistance = Math.Min(DisplayedStartDistance + MaxOffsetIncrement, alignmentLength);
             }
 
             if(MathComparisonUtils.IsGreaterThan(DisplayedStartDistance, alignmentLength))
             {
-              DisplayedStartDistance -= MaxOffsetIncrement;
+              DisplayedStartDistance = Math.Max(DisplayedStartDistance - MaxOffsetIncrement, 0.0);
             }
 
             if(MathComparisonUtils.IsLessThan(DisplayedEndDistance, 0.0))
             {
-              DisplayedEndDistance += MaxOffsetIncrement;
+              DisplayedEndDistance = Math.Min(DisplayedEndDistance + MaxOffsetIncrement, alignmentLength);
             }
 
             if(MathComparisonUtils.IsGreaterThan(DisplayedEndDistance, alignmentLength))
             {
-              DisplayedEndDistance -= MaxOffsetIncrement;
+              DisplayedEndDistance = Math.Max(DisplayedEndDistance - MaxOffsetIncrement, 0.0);
             }
           }
         }
