@@ -164,8 +164,10 @@ namespace Tests
             everything.Name = "All";
             viewModel.ViewSheetSets.Add(new NewlyCreatedViewSheetSetEntity("Bad:name", new List<int> { 1 }));
 
-            Assert.Equal(TransactionStatus.Error, ViewSheetSetUtility.SaveViewSheetSets(doc, data, viewModel, new List<ViewSheetSetEntity> { plans }));
+            var toDelete = new List<ViewSheetSetEntity> { plans };
+            Assert.Equal(TransactionStatus.Error, ViewSheetSetUtility.SaveViewSheetSets(doc, data, viewModel, toDelete));
             Assert.Equal(new[] { "Plans", "Everything" }, Sets(doc).Select(s => s.Name));
+            Assert.Same(plans, Assert.Single(toDelete));
             Assert.Equal("2,1,5", Sets(doc)[0].Properties["Views"]);
             Assert.False(viewModel.Suspended);
         }

@@ -60,10 +60,6 @@ namespace Autodesk.Revit.Addin.ViewSheetSetUI.Controller
                             return TransactionStatus.Error;
                         }
                     }
-                    // Cleared only after every delete succeeds; on failure the caller's list keeps
-                    // the pending deletions.
-                    viewToBeDeleted.Clear();
-
                     // Deal with Existing View Sheet Sets
                     foreach (ViewSheetSetEntity entity in viewSheetSetEntities.OfType<ViewSheetSetEntity>())
                     {
@@ -178,16 +174,26 @@ namespace Autodesk.Revit.Addin.ViewSheetSetUI.Controller
                 }
                 catch (Autodesk.Revit.Exceptions.InvalidOperationException)
                 {
+                    return TransactionStatus.Error;
                 }
                 finally
                 {
                     // Notifications resume on every path, including early error returns and the
-                    // swallowed exception.
+                    // caught exception.
                     viewSheetSetViewModel.Suspended = false;
                 }
 
                 // Commit the transaction
-                return t.Commit();
+                TransactionStatus result = t.Commit();
+
+                // Cleared only after the commit succeeds; on failure the caller's list keeps
+                // the pending deletions.
+                if (result == TransactionStatus.Committed)
+                {
+                    viewToBeDeleted.Clear();
+                }
+
+                return result;
             }
         }
 
