@@ -13,8 +13,7 @@ namespace Autodesk.Revit.UI.StructuralRibbon
 	public class StructuralRibbonItem : List<StructuralRibbonItem>
 	{
 		/// <summary>
-		/// Shared by every item in the process, so a group name is stacked only once; it is never
-		/// cleared, so a second build skips every grouped item.
+		/// Shared by every item in the process; records each group name met while building.
 		/// </summary>
 		private static List<string> groups = new List<string>();
 		private RibbonItem item;
@@ -66,20 +65,19 @@ namespace Autodesk.Revit.UI.StructuralRibbon
 				string group = GetGroup(this);
 				if (group != null)
 				{
-					// If we have processed this group already (the group name will be the same for the original item and the other item(s)), skip this item
-					if (groups.Contains(group))
+					// Record the group name the first time it is met
+					if (!groups.Contains(group))
 					{
-						return;
+						groups.Add(group);
 					}
 
 					// Find the matching item(s)
-					groups.Add(group);
 					// Members are collected from the whole panel, in the panel's current order,
 					// and each is tested against that member's own flags.
 					List<StructuralRibbonItem> list = new List<StructuralRibbonItem>(strPanel.Where(ri => GetGroup(ri) == group));
 
-					// Create a stacked button group
-					if (list.Count == 2)
+					// Create a stacked button group; only the first member stacks, later members already hold their item
+					if (list.Count == 2 && list[0] == this)
 					{
 						int listIndex = 0;
 						// Revit returns the stacked items in the order the data was passed, which
@@ -92,7 +90,7 @@ namespace Autodesk.Revit.UI.StructuralRibbon
 						list[0].FinalizeRibbonItem();
 						list[1].FinalizeRibbonItem();
 					}
-					else if (list.Count == 3)
+					else if (list.Count == 3 && list[0] == this)
 					{
 						int listIndex = 0;
 						foreach (var ri in panel.AddStackedItems(list[0].CreateItemData(), list[1].CreateItemData(), list[2].CreateItemData()))
@@ -104,9 +102,9 @@ namespace Autodesk.Revit.UI.StructuralRibbon
 						list[1].FinalizeRibbonItem();
 						list[2].FinalizeRibbonItem();
 					}
-					else
+					else if (list.Count != 2 && list.Count != 3)
 					{
-						// No match found, process the item by itself (resetting group to null)
+						// No stackable match found, process the item by itself (resetting group to null)
 						group = null;
 					}
 				}
@@ -222,12 +220,10 @@ namespace Autodesk.Revit.UI.StructuralRibbon
 			// Attach help if needed
 			if (!string.IsNullOrEmpty(HelpPath))
 			{
-				// Enabled state is applied only when help is set; otherwise the control keeps the
-				// default enabled state.
 				ContextualHelp ch = new ContextualHelp(HelpType, HelpPath);
 				item.SetContextualHelp(ch);
-				item.Enabled = IsEnabled;
 			}
+			item.Enabled = IsEnabled;
 
 			// Special properties for push buttons
 			if (item is PushButton)
