@@ -328,7 +328,7 @@ namespace LaunchFormIt
         private double GetLevelElevation()
         {
             // find the level elevation for calculating the offset added on translations from the exported fbx
-            Parameter associatedLevel = m_docUI.Document.ActiveView.get_Parameter(BuiltInParameter.VIEW_PLAN_ASSOCIATED_LEVEL_ELEVATION);
+            Parameter associatedLevel = m_docUI.Document.ActiveView.get_Parameter(BuiltInParameter.PLAN_VIEW_LEVEL);
             double elevation = 0.0;
             FilteredElementCollector collector = new FilteredElementCollector(m_docUI.Document);
             ICollection<Element> levels = collector.OfClass(typeof(Level)).ToElements();

@@ -22,8 +22,9 @@ namespace Autodesk.Revit.DB
         PL_MEMBER_FAM_SECTION_i, PL_MEMBER_FAM_SECTION_r, PL_MEMBER_FAM_SECTION_s, PL_MEMBER_FAM_SECTION_w1,
         PL_MEMBER_FAM_SECTION_w2, PL_MEMBER_FAM_SECTION_w3, PL_MEMBER_FAM_SYMMETRIC_SECTION_ANGLE,
         PL_MEMBER_FAM_SYMMETRIC_SECTION_E, STRUCTURAL_SECTION_AREA,
+        // A plan view's associated level (its name), for 012.
+        PLAN_VIEW_LEVEL,
         INVALID = -1,
-        VIEW_PLAN_ASSOCIATED_LEVEL_ELEVATION = -1005190,
         STRUCTURAL_BEND_DIR_ANGLE = -1133700,
         // an analysis legend's offset upwards and outline width
         ABD_LEGEND_OFFSET_UP = -1150001,
