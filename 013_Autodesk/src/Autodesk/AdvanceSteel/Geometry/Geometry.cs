@@ -171,9 +171,9 @@ namespace Autodesk.AdvanceSteel.Geometry
   public class IPoint3dComparer : IEqualityComparer<Point3d>, IComparer<Point3d>
   {
 	  /// <summary>
-	  /// Static, so every comparer shares the direction last passed to any constructor.
+	  /// Per instance, so each comparer keeps the direction passed to its own constructor.
 	  /// </summary>
-	  private static Vector3d _sortDir;
+	  private Vector3d _sortDir;
     
     public IPoint3dComparer(Vector3d sortDir)
     {
