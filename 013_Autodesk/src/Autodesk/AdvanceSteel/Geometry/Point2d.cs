@@ -97,6 +97,7 @@ namespace Autodesk.AdvanceSteel.Geometry
             // Rotates about a new default point, which kOrigin also returns.
             Point2d ptRotCenter = new Point2d();
             ADUI.Point2dRotateBy(this.m_pNative, angle, ptRotCenter.m_pNative);
+            GC.KeepAlive(ptRotCenter);
             GC.KeepAlive(this);
             return this;
         }
@@ -111,6 +112,7 @@ namespace Autodesk.AdvanceSteel.Geometry
             // Scales about a new default point, as kOrigin gives.
             Point2d ptWrt = new Point2d();
             ADUI.Point2dScaleBy(this.m_pNative, scaleFactor, ptWrt.m_pNative);
+            GC.KeepAlive(ptWrt);
             GC.KeepAlive(this);
             return this;
         }
