@@ -212,6 +212,16 @@ namespace Tests
             }
             Assert.True(failed);
             Assert.Empty(readOnlyModel.GetPackageManagerExtension().PackageLoader.LocalPackages);
+
+            // A definition already in the user's folder is kept, and the rest still resolves.
+            var (again, againModel, againManager) = ExportedStudyInANewSession();
+            File.Copy(Path.Combine(again.DefinitionsFolder, "Half.dyf"), Path.Combine(((PathManager)againModel.PathManager).DefaultUserDefinitions, "Half.dyf"));
+            bool againFailed = false;
+            againManager.OnResolveDependencies = () => DependenciesResolveType.Permanent;
+            againManager.OnResolveDependenciesFail = () => againFailed = true;
+            againModel.OpenFileFromPath(again.Graph);
+            Assert.False(againFailed);
+            Assert.Single(againModel.GetPackageManagerExtension().PackageLoader.LocalPackages);
         }
     }
 }

@@ -295,7 +295,7 @@ namespace GenerativeDesign.Dynamo.PackAndGo
             {
                 var definitionFilePath = Path.Combine(definitionsDir.FullName, definition.Name);
 
-                if (Directory.Exists(definitionFilePath))
+                if (File.Exists(definitionFilePath))
                 {
                     continue;
                 }
