@@ -66,7 +66,7 @@ namespace Examples
                 ProfileCalcValues calc;
                 dynamic.GetCalcValues(out calc);
                 Console.WriteLine("{0}: H {1:0.##} B {2:0.##} Tw {3:0.##} Tf {4:0.##}, A {5:0.##}", dynamic.GetType().Name,
-                    dynamic["H"], dynamic["B"], dynamic["Tw"], dynamic["Tf"], calc.A);
+                    dynamic["H"], dynamic is ProfileTypeSigma ? dynamic["B1Up"] : dynamic["B"], dynamic["Tw"], dynamic["Tf"], calc.A);
             }
         }
     }

@@ -42,6 +42,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AWideFlangeIKeepsItsBoltSpacings()
+        {
+            var section = new StructuralSectionIWideFlange
+            {
+                Height = Mm(300), Width = Mm(300), WebThickness = Mm(11), FlangeThickness = Mm(19), WebFillet = Mm(27),
+                BoltSpacing = Mm(120), BoltSpacingTwoRows = Mm(60), BoltSpacingBetweenRows = Mm(70),
+            };
+            var profile = Assert.IsType<ProfileTypeI>(Create(section));
+            Assert.Equal(new double[] { 300, 19, 120, 60, 70 },
+                new[] { profile.H, profile.Tf, profile.W1, profile.W2, profile.W3 }.Select(v => System.Math.Round(v, 9)));
+        }
+
+        [Fact]
         public void AChannelBecomesAUProfile()
         {
             var section = new StructuralSectionCParallelFlange
@@ -58,9 +71,9 @@ namespace Tests
         [Fact]
         public void AColdFormedChannelWithoutALipIsAUProfileAndWithALipAC()
         {
-            var section = new StructuralSectionGeneralC { Height = Mm(200), Width = Mm(60), WallNominalThickness = Mm(3), InnerFillet = Mm(5) };
+            var section = new StructuralSectionGeneralC { Height = Mm(200), Width = Mm(60), WallNominalThickness = Mm(3), InnerFillet = Mm(5), CentroidHorizontal = Mm(15) };
             var plain = Assert.IsType<ProfileTypeU>(Create(section));
-            Assert.Equal(100, plain.E, 9);           // half the height
+            Assert.Equal(15, plain.E, 9);            // the horizontal centroid
             Assert.Equal(8, plain.H4, 9);            // inner fillet and flange thickness
 
             section.LipLength = Mm(20);
@@ -87,9 +100,10 @@ namespace Tests
         }
 
         [Fact]
-        public void ASectionOfNoMappedShapeOrNoSectionGivesNull()
+        public void ASigmaSectionIsASigmaProfileAndNoSectionGivesNull()
         {
-            Assert.Null(Create(new StructuralSectionSigmaProfile { Height = Mm(200), Width = Mm(60), WallNominalThickness = Mm(2) }));
+            var sigma = Assert.IsType<ProfileTypeSigma>(Create(new StructuralSectionSigmaProfile { Height = Mm(200), Width = Mm(60), WallNominalThickness = Mm(2) }));
+            Assert.Equal(new double[] { 200, 60, 2 }, new[] { sigma.H, sigma.B1Up, sigma.Tw }.Select(v => System.Math.Round(v, 9)));
             Assert.Null(Create(null));
         }
     }

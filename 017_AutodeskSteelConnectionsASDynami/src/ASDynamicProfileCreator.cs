@@ -27,12 +27,12 @@ namespace Autodesk.SteelConnections.ASDynamicProfiles
                 case StructuralSectionShape.IWelded:
                     profType = CreateIAsymProfile(rvtSection);
                     break;
-				// The sigma shapes set profType to null on purpose. They are then mapped by their
+				// The sigma shapes use the sigma builder. If it returns null, they are mapped by their
 				// general shape, like any shape not listed here.
 				case StructuralSectionShape.SigmaProfile:
 				case StructuralSectionShape.SigmaProfileWithBend:
 				case StructuralSectionShape.SigmaProfileWithTopBend:
-                    profType = null;
+                    profType = CreateSigmaProfile(rvtSection);
                     break;
             }
 			
@@ -115,7 +115,7 @@ namespace Autodesk.SteelConnections.ASDynamicProfiles
 
 				// Each item is taken as a property of the section and matched by name. A property
 				// that never appears, or that is skipped, keeps its value of 0.
-				foreach (var item in rvtSection)
+				foreach (var item in rvtSection.GetType().GetProperties())
 				{
 					// Property names are compared as plain strings, so a renamed section property
 					// is silently ignored and its value stays 0.
@@ -360,8 +360,8 @@ namespace Autodesk.SteelConnections.ASDynamicProfiles
                     // H4 is the inner fillet plus the flange thickness. For example, r1 = 5 and tf
                     // = 3 give H4 = 8.
                     h4 = r1 + tf;
-                    // E is placed at half the height. For example, h = 200 gives E = 100.
-                    e = 0.5 * h;
+                    // The horizontal centroid, in millimetres, is used as E.
+                    e = UnitUtils.ConvertFromInternalUnits(rvtCSection.CentroidHorizontal, UnitTypeId.Millimeters);
                     h3 = 0;
                     w1 = 0;
 
@@ -796,8 +796,8 @@ namespace Autodesk.SteelConnections.ASDynamicProfiles
 
             try
             {
-                // The general-I branch takes precedence, so the wide-flange branch runs only for
-                // sections whose general shape is not I.
+                // The wide-flange branch runs after the general-I branch, so its values replace
+                // those read there and add the bolt spacings.
                 if (rvtSection.StructuralSectionGeneralShape == StructuralSectionGeneralShape.GeneralI)
                 {
                     StructuralSectionGeneralI rvtISection = (StructuralSectionGeneralI)rvtSection;
@@ -813,7 +813,7 @@ namespace Autodesk.SteelConnections.ASDynamicProfiles
                     h3 = UnitUtils.ConvertFromInternalUnits(rvtISection.SlopedFlangeAngle, UnitTypeId.Degrees);
                     
                 }
-                else if (rvtSection.StructuralSectionShape == StructuralSectionShape.IWideFlange)
+                if (rvtSection.StructuralSectionShape == StructuralSectionShape.IWideFlange)
                 {
                     StructuralSectionIWideFlange rvtISection = (StructuralSectionIWideFlange)rvtSection;
                     h = UnitUtils.ConvertFromInternalUnits(rvtISection.Height, UnitTypeId.Millimeters);

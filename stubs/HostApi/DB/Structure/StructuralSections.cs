@@ -1,8 +1,5 @@
 // Stand-in for the host API: structural sections (the cross-section data of structural framing types), their
-// shapes and general shape families. Lengths are in the host's internal units (feet), angles in radians. A section
-// enumerates its public properties (as PropertyInfo), the way callers read its design values by name.
-using System.Collections;
-
+// shapes and general shape families. Lengths are in the host's internal units (feet), angles in radians.
 namespace Autodesk.Revit.DB.Structure.StructuralSections
 {
     /// <summary>The specific shape of a section; a section of a general family with no specific shape is NotDefined.</summary>
@@ -42,7 +39,7 @@ namespace Autodesk.Revit.DB.Structure.StructuralSections
         GeneralLZ
     }
 
-    public abstract class StructuralSection : IEnumerable
+    public abstract class StructuralSection
     {
         protected StructuralSection(StructuralSectionShape shape, StructuralSectionGeneralShape generalShape)
         {
@@ -67,12 +64,6 @@ namespace Autodesk.Revit.DB.Structure.StructuralSections
         public double ShearAreaWeakAxis { get; set; }
         public double CentroidHorizontal { get; set; }
         public double CentroidVertical { get; set; }
-
-        /// <summary>The section's public properties, each a PropertyInfo.</summary>
-        public IEnumerator GetEnumerator()
-        {
-            return GetType().GetProperties().GetEnumerator();
-        }
     }
 
     public class StructuralSectionGeneralI : StructuralSection
