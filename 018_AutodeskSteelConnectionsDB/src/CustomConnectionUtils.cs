@@ -62,7 +62,7 @@ namespace Autodesk.SteelConnectionsDB
                 if (null != templOpenDb)
                 {
                     GetTemplateConnectionBinaryData(templOpenDb, att, rvtSCHType, out templInfo);
-                    if (null != templInfo)
+                    if (null != templInfo && null != templInfo._binaryData)
                         bSuccess = true;
 
                     foreach (var objId in createdObjsRejected)
@@ -381,6 +381,13 @@ namespace Autodesk.SteelConnectionsDB
                 catch (System.Exception ex)
                 {
                     SCAssert.Assert(false, "Cannot create template", ex, "Steel Connections");
+                    if (null != templOpenDb)
+                    {
+                        templOpenDb.CADDatabase.CloseInput(true);
+                        DocumentManager.DestroyDatabase(templOpenDb.CADDatabase);
+                        templOpenDb.CADDatabase.ReleaseDatabase();
+                        templOpenDb = null;
+                    }
                 }
                 finally
                 {
