@@ -362,6 +362,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AReadOnlyScopeLeftInsideAWriteTransactionKeepsTheBeamAddedBeforeItForTheCommit()
+        {
+            var document = Frame("Nested read");
+            SteelModelManager.Instance.CreateAttachedModel(document);
+            try
+            {
+                using (var transaction = new FabricationOnlyTransaction(document, false, true))
+                {
+                    new StraightBeam("HEA200", new Point3d(0, 0, 0), new Point3d(2000, 0, 0));
+                    using (new FabricationOnlyTransaction(document, true, false)) { }
+                    transaction.Commit();
+                }
+                Assert.Single(SteelModelManager.Instance.GetAttachments(document).Tasks);
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
+
+        [Fact]
         public void TheDocumentKeepsTheSteelModelDataOfEachFlavourAndTheLocalIncrementAcrossSaveAndOpen()
         {
             var document = Document.New("Data");

@@ -330,9 +330,11 @@ namespace Autodesk.SteelConnectionsDB
                         SCAssert.Assert(false, "Missing transaction information on cancel");
                     }
 
-                    // Changes reported by the external model are dropped even for read-only
-                    // scopes, so a later commit does not pick them up.
-                    SteelDwgServices.Instance.Changes.ClearChanges(_attachments.ExtModelId);
+                    // Changes reported by the external model are dropped for write scopes,
+                    // so a later commit does not pick them up.
+                    if (!_isReadOnly) {
+                        SteelDwgServices.Instance.Changes.ClearChanges(_attachments.ExtModelId);
+                    }
                     if (!_isReadOnly && _attachments.Db != null) {
                         Database underlyingDB = _attachments.Db.CADDatabase;
                         if (underlyingDB != null) {
