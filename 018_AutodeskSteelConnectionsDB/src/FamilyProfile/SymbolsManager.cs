@@ -55,10 +55,13 @@ namespace Autodesk.SteelConnectionsDB.FamilyProfile
         path = Path.Combine(dataPath, englishFolder);
 
       if (!Directory.Exists(path))
-        path = Path.Combine(dataPath, ExtensionMethods.SupportedLanguages[LanguageType.English_USA]);
+      {
+        englishFolder = ExtensionMethods.SupportedLanguages[LanguageType.English_USA];
+        path = Path.Combine(dataPath, englishFolder);
+      }
 
-      // If GetLibraryPath has fallen back to the US English folder, englishFolder still names the
-      // UI language. In that case the Imperial and Metric split below is skipped.
+      // If GetLibraryPath has fallen back to the US English folder, englishFolder names US
+      // English too, so the Imperial and Metric split below applies.
       path = Path.Combine(path, "Family Templates");
       // Only the US English folder is split into Imperial and Metric subfolders; the project's
       // display units pick which one is used.
@@ -767,8 +770,8 @@ namespace Autodesk.SteelConnectionsDB.FamilyProfile
       ProfileSectionValues structValues = profileType.GetStructuralData();
       param = symbol.get_Parameter(BuiltInParameter.PL_MEMBER_FAM_SECTION_A);
       ParameterUtils.SetParameterValue(param, UnitUtils.ConvertToInternalUnits(structValues.A, UnitTypeId.SquareMillimeters));
-      param = symbol.get_Parameter(BuiltInParameter.STRUCTURAL_SECTION_AREA);
-      // The weight per length G is written into the section-area parameter and converted as
+      param = symbol.get_Parameter(BuiltInParameter.STRUCTURAL_SECTION_COMMON_NOMINAL_WEIGHT);
+      // The weight per length G is written into the nominal-weight parameter and converted as
       // kilogram-force per metre.
       ParameterUtils.SetParameterValue(param, UnitUtils.ConvertToInternalUnits(structValues.G, UnitTypeId.KilogramsForcePerMeter));
       param = symbol.get_Parameter(BuiltInParameter.PL_MEMBER_FAM_SECTION_U);
