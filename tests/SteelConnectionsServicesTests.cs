@@ -57,6 +57,28 @@ namespace Tests
         }
 
         [Fact]
+        public void OfTwoMaterialsOfOneSteelKeyTheSteelEngineTakesTheFirst()
+        {
+            var document = SteelConnectionsDBTests.Frame("Materials");
+            foreach (double yield in new[] { 355.0, 275.0 })
+            {
+                var asset = document.AddElement(new PropertySetElement());
+                asset.Properties["MinimumYieldStress"] = UnitUtils.ConvertToInternalUnits(yield, UnitTypeId.NewtonsPerSquareMillimeter);
+                document.AddElement(new Material { Name = "S355" }).Properties["StructuralAssetId"] = asset.Id.IntegerValue;
+            }
+            Assert.True(SteelModelManager.Instance.CreateAttachedModel(document));
+            try
+            {
+                using (SteelModelManager.Instance.GetASLowLevelModelAccess(SteelModelManager.Instance.GetAttachments(document), true, false))
+                {
+                    var materials = MaterialRepositoryContext.Instance.GetRepository<SteelMaterial>();
+                    Assert.Equal(355, Assert.Single(materials.Select(new SelectAll<SteelMaterial>())).Fy, 6);
+                }
+            }
+            finally { SteelModelManager.Instance.CloseAttachedModel(document); }
+        }
+
+        [Fact]
         public void ABeamOfASectionTheDocumentLacksGetsItsElementOfANewTypeFromTheLibraryFamilyWhichASecondBeamReuses()
         {
             var host = new ControlledApplication();

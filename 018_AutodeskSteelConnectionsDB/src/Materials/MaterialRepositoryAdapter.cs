@@ -222,10 +222,13 @@ namespace Autodesk.SteelConnectionsDB.Materials
                                 var asMaterial = this.GetASMaterial(attachedDocs.RvtDoc, rvtMaterial);
                                 if (asMaterial != null)
                                 {
-                                    // Dictionary.Add throws on a repeated key, so no two Revit
-                                    // materials may map to the same Key.
-                                    _materials.Add(asMaterial.Key, asMaterial);
-                                    toRet.Add(asMaterial);
+                                    // When two Revit materials map to the same Key, the first
+                                    // one is kept.
+                                    if (!_materials.ContainsKey(asMaterial.Key))
+                                    {
+                                        _materials.Add(asMaterial.Key, asMaterial);
+                                        toRet.Add(asMaterial);
+                                    }
                                 }
                             }
                         }
