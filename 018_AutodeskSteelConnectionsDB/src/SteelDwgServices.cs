@@ -389,6 +389,8 @@ namespace Autodesk.SteelConnectionsDB
             // UnlockMutex means only one process checks, unpacks, tests and updates the databases
             // at a time.
             LockMutex();
+            try
+            {
 
             bool bCheckState = CheckSQLInstance();
             SCAssert.Assert(bCheckState,
@@ -434,8 +436,11 @@ namespace Autodesk.SteelConnectionsDB
 
             ASRepository.Migration.DatabaseUpdater.Instance.UpdateAllASDatabases();
             ASRepository.Migration.DatabaseUpdater.Instance.PatchAllASDatabases();
-
-            UnlockMutex();
+            }
+            finally
+            {
+                UnlockMutex();
+            }
         }
 
         private void CleanUpExistingDataBases(string strPath)
