@@ -120,7 +120,13 @@ namespace Autodesk.SteelConnectionsDB
     internal static void Remove(Document doc)
     {
       // remove all items related to linked projects (if any)
-      HashSet<Document> linkedDocs = Instance(doc).GetLinkedProjects();
+      SteelModelSyncState objState = Instance(doc);
+      if (objState.RvtDoc == null)
+      {
+        objState = new SteelModelSyncState();
+        objState.RvtDoc = doc;
+      }
+      HashSet<Document> linkedDocs = objState.GetLinkedProjects();
       foreach (Document linkedDoc in linkedDocs)
       {
         _states.Remove(linkedDoc);
