@@ -154,6 +154,7 @@ namespace Autodesk.SteelConnectionsDB
                         {
                             var obj = asobj as RTD.ConstructionElement;
                             bool gotNext = true;
+                            bool restarted = false;
                             // The outer loop runs a second time only when the driver chain ends on
                             // a connection object. In that case the walk starts again from the
                             // owner of the original feature.
@@ -193,7 +194,8 @@ namespace Autodesk.SteelConnectionsDB
                                     if (feat != null)
                                     {
                                         obj = feat.GetOwner() as RTD.ConstructionElement;
-                                        gotNext = true;
+                                        gotNext = !restarted;
+                                        restarted = true;
                                     }
                                     else
                                     {
