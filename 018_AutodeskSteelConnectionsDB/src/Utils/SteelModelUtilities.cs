@@ -408,8 +408,28 @@ namespace Autodesk.SteelConnectionsDB.Utils
          msSS.Seek(0, System.IO.SeekOrigin.Begin);
          nIdx += nSize;
          System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+         formatter.Binder = new StructuralSectionBinder();
          Autodesk.Revit.DB.Structure.StructuralSections.StructuralSection ss = (Autodesk.Revit.DB.Structure.StructuralSections.StructuralSection)formatter.Deserialize(msSS);
          return ss;
+      }
+
+      private sealed class StructuralSectionBinder : System.Runtime.Serialization.SerializationBinder
+      {
+         public override Type BindToType(string assemblyName, string typeName)
+         {
+            Type type = Type.GetType(typeName + ", " + assemblyName, false);
+            if (type != null && IsAllowed(type))
+               return type;
+            throw new System.Runtime.Serialization.SerializationException("Unexpected type in structural section data: " + typeName);
+         }
+
+         private static bool IsAllowed(Type type)
+         {
+            while (type.IsArray)
+               type = type.GetElementType();
+            return type.Assembly == typeof(Autodesk.Revit.DB.Structure.StructuralSections.StructuralSection).Assembly
+               || type.IsPrimitive || type.IsEnum || type == typeof(string);
+         }
       }
 
       internal static T To<T>(this object o) where T : class
