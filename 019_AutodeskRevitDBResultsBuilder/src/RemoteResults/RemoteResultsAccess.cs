@@ -308,19 +308,22 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
                             // the end-load event happen later, not before this method returns.
                             ResultsProviderService.RunInternalAction(() =>
                                 {
+                                    Transaction transaction = null;
+                                    bool committed = false;
                                     try
                                     {
-                                        Transaction transaction = new Transaction(this.Document);
+                                        transaction = new Transaction(this.Document);
                                         transaction.SetName("ResultsAccessRevitConvertToLocalPackage");
                                         transaction.Start();
                                         // The package is added to the access's list inside the
                                         // transaction, and the conversion follows. If either step
-                                        // throws, the empty catch below swallows the error and no
-                                        // end-load event is raised for that load.
+                                        // throws, the catch below rolls back, takes the package out
+                                        // again and still raises the end-load event for that load.
                                         packages.Add(package);
                                         // so an element branch package is converted to full package.
                                         package.ConvertToLocalPackage();
                                         transaction.Commit();
+                                        committed = true;
                                         // this will remove the old package
                                         DescriptorsChanged(this.Document, new List<ResultsPackageDescriptor>() { descriptor });
                                         if (loadStarted)
@@ -328,6 +331,19 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
                                     }
                                     catch (Exception)
                                     {
+                                        if (!committed)
+                                        {
+                                            if (transaction != null && transaction.HasStarted())
+                                                transaction.RollBack();
+                                            packages.Remove(package);
+                                            if (loadStarted)
+                                            {
+                                                descriptor.State = ResultsPackageState.New;
+                                                ResultsProvidersEventsManager.RaiseResultsProviderEvent(new ResultsProviderEventArgs(ResultsProviderEventType.EndLoad, ControlType.Sync, new List<IResultsProvider>() { descriptor.Provider }));
+                                            }
+                                        }
+                                        if (transaction != null)
+                                            transaction.Dispose();
                                     	// ignore
                                     }                                    
                                 });                            
@@ -337,10 +353,6 @@ namespace Autodesk.Revit.DB.ResultsBuilder.RemoteResults
                             if (loadStarted)
                                 // tell everybody the load ended, as a failure this time
                                 ResultsProvidersEventsManager.RaiseResultsProviderEvent(new ResultsProviderEventArgs(ResultsProviderEventType.EndLoad, ControlType.Sync, new List<IResultsProvider>() { descriptor.Provider }));
-                            // A failed load raises this end-of-load event even when no load was
-                            // started, so listeners receive an end without a matching begin for
-                            // static or already loaded packages.
-                            ResultsProvidersEventsManager.RaiseResultsProviderEvent(new ResultsProviderEventArgs(ResultsProviderEventType.EndLoad, ControlType.Sync, new List<IResultsProvider>() { descriptor.Provider }));
                             // so the package load failed, mark descriptor as available for further loads (or delete).
                             descriptor.State = ResultsPackageState.New;
                             // Rethrowing with "throw load" resets the stack trace to this line.
