@@ -294,11 +294,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 IList<double> results = null;
                 if (state == State.Provided)
                 {
-                    // Here a missing measurement ends the whole element and case, not only this
-                    // measurement.
+                    // Here a missing measurement skips only this measurement.
                     if (!resultsTreeStorage[elemId.IntegerValue][loadCase.IntegerValue].data.ContainsKey(measIx))
                     {
-                        return;
+                        continue;
                     }
                     results = resultsTreeStorage[elemId.IntegerValue][loadCase.IntegerValue].data[measIx];
                 }
