@@ -660,15 +660,15 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 }
                 updated = true;
             }
-            // min and max start at 0, so when no line graph envelope was found the bar node range
-            // is widened to include 0. For example, bar node values 3 to 7 return min 0 and max 7.
+            // When no line graph envelope was found the bar node range is taken as is; otherwise
+            // both ranges are combined.
             IList<BarNodeResultEnvelope> envelopesBarNode = GetBarNodeResultsEnvelopes(elements, loadCases, barNodeResultsTypes);
             elementCount = envelopesBarNode.Count;
             if (elementCount > 0)
             {
+                max = updated ? Math.Max(max, envelopesBarNode[0].MaxValue) : envelopesBarNode[0].MaxValue;
+                min = updated ? Math.Min(min, envelopesBarNode[0].MinValue) : envelopesBarNode[0].MinValue;
                 updated = true;
-                max = Math.Max(max, envelopesBarNode[0].MaxValue);
-                min = Math.Min(min, envelopesBarNode[0].MinValue);
                 for (int i = 1; i < elementCount; i++)
                 {
                     max = Math.Max(max, envelopesBarNode[i].MaxValue);

@@ -324,11 +324,11 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             resultValuesCount = vectorValues.Count;
             if (resultValuesCount > 0)
             {
+                // If no scalar envelope was found, the vector range is taken as is; otherwise
+                // both ranges are combined.
+                max = foundExtrems ? Math.Max(max, vectorValues[0].MaxValue) : vectorValues[0].MaxValue;
+                min = foundExtrems ? Math.Min(min, vectorValues[0].MinValue) : vectorValues[0].MinValue;
                 foundExtrems = true; //as we checked that resultValuesCount > 0 already
-                // If no scalar envelope was found, min and max are still 0 here, so the returned
-                // range then always includes 0.
-                max = Math.Max(max, vectorValues[0].MaxValue);
-                min = Math.Min(min, vectorValues[0].MinValue);
                 for (int index = 1; index < resultValuesCount; index++)
                 {
                     max = Math.Max(max, vectorValues[index].MaxValue);
