@@ -170,6 +170,35 @@ namespace Tests
             Assert.Equal(new[] { -0.5, 1, -2 }, surfaces.Single(g => g.ResultType == SurfaceResultType.NXY).Values.Select(v => Math.Round(v, 6)));
         }
         [Fact]
+        public void NodeResultsOfACombinationAreTheFactoredSumOfItsCases()
+        {
+            Document doc = OpenModel();
+            Guid guid = Guid.NewGuid();
+            var transaction = new Transaction(doc);
+            transaction.Start();
+            ResultsPackageBuilder builder = ResultsAccess.CreateResultsAccess(doc).CreateResultsPackage(guid, "Nodes", UnitsSystem.Metric, ResultsPackageTypes.Static);
+            foreach (string axis in new[] { "XN", "YN", "ZN" })
+                builder.AddMeasurement(axis, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("MXX", MeasurementResultType.Surface, SpecTypeId.LinearMoment, UnitTypeId.NewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
+            foreach (var load in new[] { DL, LL })
+            {
+                builder.SetValues(Slab, load, "XN", MeasurementResultType.Domain, new[] { 0.0, 1, 0 });
+                builder.SetValues(Slab, load, "YN", MeasurementResultType.Domain, new[] { 0.0, 0, 1 });
+                builder.SetValues(Slab, load, "ZN", MeasurementResultType.Domain, new[] { 0.0, 0, 0 });
+            }
+            builder.SetValues(Slab, DL, "MXX", MeasurementResultType.Surface, new[] { 1.0, 2, 3 });
+            builder.SetValues(Slab, LL, "MXX", MeasurementResultType.Surface, new[] { -1.0, 0, 5 });
+            builder.Finish();
+            transaction.Commit();
+
+            // ULS = 1.35 DL + 1.5 LL: one result a node, under the combination.
+            ResultsPackage package = ResultsAccess.CreateResultsAccess(doc).GetResultsPackage(guid);
+            IList<SurfaceNodeResult> surface = package.GetSurfaceNodeResults(new[] { Slab }, new[] { ULS }, new[] { SurfaceResultType.MXX });
+            Assert.Equal(new[] { -0.15, 2.7, 11.55 }, surface.Select(r => Math.Round(r.Value, 6)));
+            Assert.All(surface, r => Assert.Equal(ULS, r.LoadId));
+        }
+
+        [Fact]
         public void UpdateNeedsThePasswordAndKeepsTheStoredLoadCases()
         {
             Document doc = OpenModel();

@@ -339,6 +339,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                         pZ = isReac ? DomainResultType.ZL_ZN_Reaction : DomainResultType.ZL_ZN;
                     }
 
+                    Dictionary<SurfaceResultType, IList<double>> summedValues = new Dictionary<SurfaceResultType, IList<double>>();
+                    Dictionary<SurfaceResultType, Action> emitters = new Dictionary<SurfaceResultType, Action>();
+
                     foreach (KeyValuePair<ElementId, double> pair in createdIdices)
                     {
                         // If any coordinate measurement is missing, this component contributes
@@ -474,10 +477,15 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                             }
 
                             ForgeTypeId unitType = null;
-                            // The list is recreated for every type and every component. Each
-                            // emitted value is the component factor times the stored value; for
-                            // example, factor 1.35 and stored 2.0 give 2.7.
-                            IList<double> values = new List<double>();
+                            // The list is shared by all components of a type. Each emitted value
+                            // is the sum of component factor times stored value; for example,
+                            // factor 1.35 and stored 2.0 give 2.7.
+                            IList<double> values;
+                            if (!summedValues.TryGetValue(type, out values))
+                            {
+                                values = new List<double>();
+                                summedValues.Add(type, values);
+                            }
                             IList<double> factors = null;
 
                             if (state == State.Provided)
@@ -558,7 +566,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
                             // Results are emitted only when the coordinate arrays and the value
                             // array match one-to-one. A length mismatch silently drops that whole
-                            // type for this component.
+                            // type. Results are emitted once all components are summed.
+                            emitters[type] = () =>
+                            {
                             if (performedCalculations && xValues.Count == values.Count && yValues.Count == values.Count && zValues.Count == values.Count)
                             {
                                 // Every result carries the requested loadId, not the component
@@ -567,8 +577,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                                 for (int i = 0; i < values.Count; i++)
                                     results.Add(new SurfaceNodeResult(elemId, loadId, xValues[i], yValues[i], zValues[i], values[i], mapType, displayUnitType, unitType));
                             }
+                            };
                         }
                     }
+
+                    foreach (Action emit in emitters.Values)
+                        emit();
                 }
             }
 
