@@ -180,14 +180,18 @@ namespace Tests
             foreach (string axis in new[] { "XN", "YN", "ZN" })
                 builder.AddMeasurement(axis, MeasurementResultType.Domain, SpecTypeId.Length, UnitTypeId.Meters, MeasurementDependencyType.LoadCaseDependent);
             builder.AddMeasurement("MXX", MeasurementResultType.Surface, SpecTypeId.LinearMoment, UnitTypeId.NewtonMetersPerMeter, MeasurementDependencyType.LoadCaseDependent);
+            builder.AddMeasurement("FX", MeasurementResultType.VectorBar, SpecTypeId.Force, UnitTypeId.Newtons, MeasurementDependencyType.LoadCaseDependent);
             foreach (var load in new[] { DL, LL })
             {
                 builder.SetValues(Slab, load, "XN", MeasurementResultType.Domain, new[] { 0.0, 1, 0 });
                 builder.SetValues(Slab, load, "YN", MeasurementResultType.Domain, new[] { 0.0, 0, 1 });
                 builder.SetValues(Slab, load, "ZN", MeasurementResultType.Domain, new[] { 0.0, 0, 0 });
+                builder.SetValues(Beam, load, "XN", MeasurementResultType.Domain, new[] { 0.0, 4 });
             }
             builder.SetValues(Slab, DL, "MXX", MeasurementResultType.Surface, new[] { 1.0, 2, 3 });
             builder.SetValues(Slab, LL, "MXX", MeasurementResultType.Surface, new[] { -1.0, 0, 5 });
+            builder.SetValues(Beam, DL, "FX", MeasurementResultType.VectorBar, new[] { 10.0, 30 });
+            builder.SetValues(Beam, LL, "FX", MeasurementResultType.VectorBar, new[] { -4.0, 8 });
             builder.Finish();
             transaction.Commit();
 
@@ -196,6 +200,7 @@ namespace Tests
             IList<SurfaceNodeResult> surface = package.GetSurfaceNodeResults(new[] { Slab }, new[] { ULS }, new[] { SurfaceResultType.MXX });
             Assert.Equal(new[] { -0.15, 2.7, 11.55 }, surface.Select(r => Math.Round(r.Value, 6)));
             Assert.All(surface, r => Assert.Equal(ULS, r.LoadId));
+            Assert.Equal(new[] { 7.5, 52.5 }, package.GetBarNodeResults(new[] { Beam }, new[] { ULS }, new[] { LinearResultType.FX }).Select(r => Math.Round(r.Value, 6)));
         }
 
         [Fact]

@@ -119,6 +119,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             }
             // Once set, stays true for the remaining load cases and types of this combination.
             bool hasDataForExternalDataService = false;
+            Dictionary<LinearResultType, IList<double>> summedValues = new Dictionary<LinearResultType, IList<double>>();
+            Dictionary<LinearResultType, Action> emitters = new Dictionary<LinearResultType, Action>();
 
             // For each combination
             foreach (KeyValuePair<ElementId, double> pair in loadCases)
@@ -209,9 +211,14 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     ltype = parsedLinResType;
             }
 
-                  // Recreated for each type and each load case, so every emitted set holds one
+                  // Shared by all load cases of a type, so the emitted set holds the sum of each
                   // load case's values scaled by its factor.
-                  IList<double> values = new List<double>();
+                  IList<double> values;
+                  if (!summedValues.TryGetValue(type, out values))
+                  {
+                    values = new List<double>();
+                    summedValues.Add(type, values);
+                  }
 
                   IList<double> arrY = null;
 
@@ -285,7 +292,10 @@ namespace Autodesk.Revit.DB.ResultsBuilder
 
                   // Results are emitted only when positions and values match one to one. For
                   // example, 5 positions and 5 values give 5 results, while an empty values list
-                  // gives none unless arrX is empty too.
+                  // gives none unless arrX is empty too. Results are emitted once all load cases
+                  // are summed.
+                  emitters[type] = () =>
+                  {
                   if (hasDataForExternalDataService && (arrX.Count == values.Count))
                   {
                     for (int j = 0; j < values.Count; j++)
@@ -293,9 +303,13 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                       results.Add(new BarNodeResult(elementId, loadCaseFactored, arrX[j], values[j], ltype));
                     }
                   }
+                  };
                 }
               }
             }
+
+            foreach (Action emit in emitters.Values)
+              emit();
           }
         }
       }
@@ -420,6 +434,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
               IList<double> values = null;
 
               int index = FindMeasurementIndex(type.ToString(), MeasurementResultType.Vector);
+              if ((0 > index) || !(index < measurements.Count))
+                continue;
               if (state == State.Provided)
               {
                 if (!resultsTreeStorage[e.Id.IntegerValue].ContainsKey(pair.Key.IntegerValue))
