@@ -23,9 +23,8 @@ namespace Autodesk.Revit.DB.ResultsBuilder
             points = new List<XYZ>(graph.Points);
             maxValues = new List<double>(graph.Values);
             minValues = new List<double>(graph.Values);
-            // This copies the field's own default, BasisX, and never graph's direction, so
-            // DirectionX is always the X axis.
-            directionX = new XYZ(directionX.X, directionX.Y, directionX.Z);
+            // This copies the graph's direction, so DirectionX matches the graph.
+            directionX = new XYZ(graph.DirectionX.X, graph.DirectionX.Y, graph.DirectionX.Z);
             domainDisplayUnitType = graph.DomainDisplayUnitType;
             valueDisplayUnitType = graph.ValueDisplayUnitType;
         }
