@@ -561,11 +561,12 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                     if (DocumentSavingAs != null)
                         DocumentSavingAs(null, new RevitDocumentsManagerSaveAsArgs() { Guid = id.Guid});
 
-                    // After this re-registration, id is no longer in the list, but SaveDocumentId
-                    // still writes its Guid field.
+                    // After this re-registration, id is no longer in the list, so the new entry
+                    // keeps the save flag and its Guid is the one written.
                     UnRegisterDocument(id.Guid.ToString());
-                    RegisterDocument(id.Document);
-                    SaveDocumentId(id);
+                    RevitDocumentId newId = RegisterDocument(id.Document);
+                    newId.CanSaveId = id.CanSaveId;
+                    SaveDocumentId(newId);
                 }
 
             }
