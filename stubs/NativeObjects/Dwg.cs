@@ -124,17 +124,6 @@ internal static unsafe class NativeRuntime
 		}
 		return n;
 	}
-
-	internal static int wcscpy_s(char* dst, ulong size, char* src)
-	{
-		ulong n = wcsnlen(src, size - 1);
-		for (ulong i = 0; i < n; i++)
-		{
-			dst[i] = src[i];
-		}
-		dst[n] = '\0';
-		return 0;
-	}
 }
 
 internal static unsafe partial class NativeMethods

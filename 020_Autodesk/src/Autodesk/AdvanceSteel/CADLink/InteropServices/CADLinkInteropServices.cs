@@ -31,7 +31,9 @@ namespace Autodesk.AdvanceSteel.CADLink.InteropServices
       // Saturates to the maximum on overflow so a huge count makes the allocation fail instead of
       // wrapping to a small size.
       result = (char*)NativeRuntime.NewArray(size_1 <= 9223372036854775807uL ? size_1 * 2uL : 18446744073709551615uL);
-      NativeRuntime.wcscpy_s(result, size_1, (char*)tp);
+      for (UInt64 i = 0uL; i < size; i++)
+        result[i] = ((char*)tp)[i];
+      result[size] = '\0';
       oldPtr = new IntPtr(tp);
       // The HGlobal copy is only scratch; the caller owns the returned NativeRuntime buffer.
       Marshal.FreeHGlobal(oldPtr);
