@@ -38,7 +38,7 @@ namespace Tests
             Journal(DynamoRevit.dynPath, folder.Graph, DynamoRevit.dynPathCheckExisting, "true", DynamoRevit.dynPathExecute, "true");
             Assert.False(panel.RequiresGraphExecution);
             Assert.Equal(new[] { "Double", "Half" }, panel.IssuesViewModel.Issues.Cast<NodeEvaluationResult>().Select(i => i.Name).OrderBy(n => n));
-            Assert.Equal(1, panel.IssuesCount);
+            Assert.Equal(2, panel.IssuesCount);
             Assert.False(extension.StudiesManager.GetCurrentStudy().Info.Validated);
             Assert.False(panel.ExportStudyCommand.CanExecute());
 

@@ -341,9 +341,9 @@ namespace GenerativeDesign.Dynamo.UI.ViewModels
                 this.IssuesCount = 0;
                 return;
             }
-            // Counts distinct statuses, not issues: three issues with statuses Error, Error and
-            // Warning give 2.
-            this.IssuesCount = this.IssuesViewModel.Issues.Select(i => i.Status).Distinct().Count();
+            // Counts issues, not statuses: three issues with statuses Error, Error and
+            // Warning give 3.
+            this.IssuesCount = this.IssuesViewModel.Issues.Count;
         }
 
         private void OnStudyChanged(object sender, Study study)
