@@ -144,6 +144,7 @@ namespace Tests
                 Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
                 Assert.Equal((HttpStatusCode.InternalServerError, "DynamoService initialized to different set of dependencies, service needs to restart"),
                     own.Post(PointGraph, folder + "-other"));
+                Assert.Equal(HttpStatusCode.OK, own.Post(PointGraph, folder).Item1);
             }
         }
 

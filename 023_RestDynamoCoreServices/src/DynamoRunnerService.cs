@@ -98,7 +98,14 @@ namespace RestDynamoCore.Services
             _model = DynamoModel.Start(config);
             _isIntialized = true;
             _logger.LogInformation("DynamoService is loaded.");
-            _semaphore.Release();
+            try
+            {
+                LoadDynamoModelDependencies(_dependencyPath);
+            }
+            finally
+            {
+                _semaphore.Release();
+            }
         }
 
         /// <summary>
@@ -120,7 +127,15 @@ namespace RestDynamoCore.Services
             if (string.IsNullOrEmpty(_dependencyPath))
             {
                 _dependencyPath = dependencyPath;
-                LoadDynamoModelDependencies(dependencyPath);
+                try
+                {
+                    LoadDynamoModelDependencies(dependencyPath);
+                }
+                catch (Exception)
+                {
+                    _semaphore.Release();
+                    throw;
+                }
                 _currentGraph = null;
             }
             else if(dependencyPath != _dependencyPath)
@@ -130,6 +145,7 @@ namespace RestDynamoCore.Services
                 // so we can't easily change it after the fact and won't get correct results.
                 // AppDomains can be used for full isolation but will be slower. 
                 
+                _semaphore.Release();
                 throw new ApplicationException("DynamoService initialized to different set of dependencies, service needs to restart");
             }
             
@@ -217,6 +233,7 @@ namespace RestDynamoCore.Services
             if (shutdownTask.Wait(TimeSpan.FromSeconds(60)))
             {
                 _model = null;
+                _currentGraph = null;
                 _logger.LogInformation("DynamoService shutdown complete, reinitialize DynamoService...");
                 Init();
             }
