@@ -30,7 +30,8 @@ namespace Tests
             REXLogger.Log(REXLogger.Level.DEBUG, "REX debug");
             REXLogger.Log("REX entry at the logger's level");
             REXLogger.Log(REXLogger.Level.ERROR, "Revit error", true);
-            Assert.Equal(new[] { "[W] REX warning", "[N] REX entry at the logger's level" }, File.ReadAllLines(file));
+            REXLogger.Log(REXLogger.Level.CRITICAL, "REX failure");
+            Assert.Equal(new[] { "[W] REX warning", "[N] REX entry at the logger's level", "[C] REX failure" }, File.ReadAllLines(file));
             File.Delete(file);
         }
 

@@ -73,13 +73,14 @@ namespace REX.Common
 
 			levMap = new Dictionary<Level, string>();
 
-			// No prefixes are mapped for OFF or CRITICAL, so a file write at those levels throws
+			// No prefix is mapped for OFF, so a file write at that level throws
 			// and ends in the catch below.
 			levMap[Level.DEBUG] = "[D]";
 			levMap[Level.LOG] = "[L]";
 			levMap[Level.NOTICE] = "[N]";
 			levMap[Level.WARNING] = "[W]";
 			levMap[Level.ERROR] = "[E]";
+			levMap[Level.CRITICAL] = "[C]";
 
 			Format = "{date} {time} - {level} - {message}";
 		}
@@ -285,10 +286,10 @@ namespace REX.Common
 				EventLog log = new EventLog();
 
 				// Try to create the EventLog under the Autodesk REX name
-				if (!EventLog.Exists(LOG_NAME) && !EventLog.Exists(srcName))
+				if (!EventLog.Exists(LOG_NAME) && !EventLog.SourceExists(LOG_REX))
 				{
 					// Create new EventLog category if needed
-					EventSourceCreationData serviceLog = new EventSourceCreationData(this.srcName, LOG_NAME);
+					EventSourceCreationData serviceLog = new EventSourceCreationData(LOG_REX, LOG_NAME);
 					EventLog.CreateEventSource(serviceLog);
 
 					// Mode to overwrite the app event logs automatically (by default : events older than seven days).
