@@ -152,17 +152,23 @@ namespace Autodesk.AdvanceSteel.Application
 							if (currentDatabase != null)
 							{
 								// The document stays locked only while the id and object are
-								// looked up. The unlock is not in a finally, so an exception in
-								// between leaves it locked.
+								// looked up. The unlock is in a finally, so an exception in
+								// between still unlocks it.
 								DocumentManager.LockCurrentDocument();
-								using (ObjectId filerObjectIdFromHandle = currentDatabase.getFilerObjectIdFromHandle(strhandle))
+								try
 								{
-									if ((object)filerObjectIdFromHandle != null)
+									using (ObjectId filerObjectIdFromHandle = currentDatabase.getFilerObjectIdFromHandle(strhandle))
 									{
-										result = FilerObject.GetFilerObject(filerObjectIdFromHandle);
+										if ((object)filerObjectIdFromHandle != null)
+										{
+											result = FilerObject.GetFilerObject(filerObjectIdFromHandle);
+										}
 									}
 								}
-								DocumentManager.UnlockCurrentDocument();
+								finally
+								{
+									DocumentManager.UnlockCurrentDocument();
+								}
 							}
 						}
 					}
