@@ -46,6 +46,8 @@ namespace Autodesk.AdvanceSteel.Profiles
         [return: MarshalAs(UnmanagedType.U1)]
         public static unsafe bool operator ==(ProfileName profNameThis, ProfileName profNameOther)
         {
+            if ((object)profNameThis == null || (object)profNameOther == null)
+                return ReferenceEquals(profNameThis, profNameOther);
             AstProfName* otherNative = profNameOther.m_pNative;
             // The names count as equal when the native CompareName returns a nonzero value.
             bool result = profNameThis.m_pNative->CompareName(otherNative) != 0;
