@@ -538,9 +538,18 @@ namespace ResultsManager
             }
             else
             {
-                actionInvoked = true;
-                actions.Peek().Value.External();
-                actionInvoked = false;
+                try
+                {
+                    actionInvoked = true;
+                    actions.Peek().Value.External();
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    actionInvoked = false;
+                }
             }
         }
 
