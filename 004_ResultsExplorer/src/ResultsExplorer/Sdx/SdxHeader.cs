@@ -14,7 +14,7 @@ namespace ResultsExplorer.Sdx
 	/// </summary>
 	public partial class SdxHeader : SdxMultiFormatItem
 	{
-#if false // declared in SdxHeader.8.cs
+#if false // declared in SdxHeader.Properties.cs
 		public SdxList<SdxLoadCase> LoadCase { get; set; }
 		public SdxDictionary<int, SdxModelItem> Element { get; set; }
 		public SdxDictionary<int, SdxResultInfo> Result { get; set; }

@@ -10,7 +10,7 @@ namespace ResultsExplorer.Sdx
     /// </summary>
     public partial class SdxHeader : SdxMultiFormatItem 
     {
-#if false // declared in SdxHeader.8.cs
+#if false // declared in SdxHeader.Properties.cs
         public SdxDictionary<int, SdxModelItem> Element { get; set; }
 #endif
 

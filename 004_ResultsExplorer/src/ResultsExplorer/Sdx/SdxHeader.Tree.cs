@@ -20,7 +20,7 @@ namespace ResultsExplorer.Sdx
         }
 
         #region Public properties
-#if false // declared in SdxHeader.8.cs
+#if false // declared in SdxHeader.Properties.cs
         public SdxDictionary<int, SdxResultInfo> Result { get; set; }
         public SdxDictionary<int, SdxMeasureUnits> Measure { get; set; }
 #endif
