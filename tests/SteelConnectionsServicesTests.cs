@@ -1,4 +1,4 @@
-// Part 018 (services): the jobs of the steel model's services (issue 27) that the core's tests do not reach.
+// Part 018 (services): the jobs of the steel model's services that the core's tests do not reach.
 using System;
 using System.Collections.Generic;
 using System.IO;
