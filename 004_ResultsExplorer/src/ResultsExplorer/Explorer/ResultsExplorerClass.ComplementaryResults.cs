@@ -168,7 +168,7 @@ namespace ResultsExplorer.Explorer
                                                 // curve.Length is in feet, so the length is
                                                 // converted by 0.3048 before dividing. For example,
                                                 // U = 1.5 on a 10 ft bar gives 1.5 / 3.048 ≈ 0.492.
-                                                pUV = (uv.U / (lengthCurve * 0.3048));
+                                                pUV = (uv.U / (lengthCurve * SdxData.FeetToMeters));
                                                 // The ratio is clamped to [0, 1] because Evaluate
                                                 // with normalized = true expects a parameter on the
                                                 // curve, and rounding can push U slightly past
@@ -176,9 +176,9 @@ namespace ResultsExplorer.Explorer
                                                 if (pUV < 0) pUV = 0;
                                                 if (pUV > 1) pUV = 1;
                                                 p = curve.Evaluate(pUV, true);
-                                                X = p.X * 0.3048;
-                                                Y = p.Y * 0.3048;
-                                                Z = p.Z * 0.3048;
+                                                X = p.X * SdxData.FeetToMeters;
+                                                Y = p.Y * SdxData.FeetToMeters;
+                                                Z = p.Z * SdxData.FeetToMeters;
 
                                                 SdxPhysicalValue physicalValue = new SdxPhysicalValue();
                                                 // Result types whose numeric value falls between
@@ -385,7 +385,7 @@ namespace ResultsExplorer.Explorer
                             node.IdRelative = idHost;
                             // Revit coordinates in feet are converted to metres for the node,
                             // while physicalValue.Point keeps feet.
-                            node.Set(xyzPos.X * 0.3048, xyzPos.Y * 0.3048, xyzPos.Z * 0.3048);
+                            node.Set(xyzPos.X * SdxData.FeetToMeters, xyzPos.Y * SdxData.FeetToMeters, xyzPos.Z * SdxData.FeetToMeters);
                             Add(node);
                         }
                         else if ((BuiltInCategory)owner.Category.Id.IntegerValue == BuiltInCategory.OST_StructuralFoundation)
@@ -459,7 +459,7 @@ namespace ResultsExplorer.Explorer
                                 node.Id = idNodeBC;
                                 node.IdRobot = 0;
                                 node.IdRelative = graph.ElementId.IntegerValue;
-                                node.Set(xyzPL.X * 0.3048, xyzPL.Y * 0.3048, xyzPL.Z * 0.3048);
+                                node.Set(xyzPL.X * SdxData.FeetToMeters, xyzPL.Y * SdxData.FeetToMeters, xyzPL.Z * SdxData.FeetToMeters);
                                 Add(node);
                             }
                         }
@@ -545,7 +545,7 @@ namespace ResultsExplorer.Explorer
                                             // graph.X is a distance in metres along the bar,
                                             // handled like U above. It is clamped to [0, 1] before
                                             // evaluating.
-                                            pUV = (graph.X / (lengthCurve * 0.3048));
+                                            pUV = (graph.X / (lengthCurve * SdxData.FeetToMeters));
                                             if (pUV < 0) pUV = 0;
                                             if (pUV > 1) pUV = 1;
                                             p = curve.Evaluate(pUV, true);
@@ -573,7 +573,7 @@ namespace ResultsExplorer.Explorer
                                             // idRevit, which was set by the category branch just
                                             // above.
                                             node.IdRelative = idRevit;
-                                            node.Set(p.X * 0.3048, p.Y * 0.3048, p.Z * 0.3048);
+                                            node.Set(p.X * SdxData.FeetToMeters, p.Y * SdxData.FeetToMeters, p.Z * SdxData.FeetToMeters);
                                             Add(node);
                                         }
                                     }
@@ -654,7 +654,7 @@ namespace ResultsExplorer.Explorer
                                     // Surface-node coordinates come from the package in metres and
                                     // are divided by 0.3048 to get feet for the display point. For
                                     // example, X = 3.048 gives 10 ft.
-                                    XYZ ptutil = new XYZ(graph.X / 0.3048, graph.Y / 0.3048, graph.Z / 0.3048);
+                                    XYZ ptutil = new XYZ(graph.X / SdxData.FeetToMeters, graph.Y / SdxData.FeetToMeters, graph.Z / SdxData.FeetToMeters);
                                     physicalValue.Point = ptutil;
                                     physical.Add(physicalValue);
                                     
@@ -757,7 +757,7 @@ namespace ResultsExplorer.Explorer
                             physicalValue.IdRevit = idRevit;
                             // Same metres-to-feet conversion as the surface-node branch. Each
                             // point keeps the idRevit of its owning surface.
-                            XYZ ptutil = new XYZ(graph.Points[i].X / 0.3048, graph.Points[i].Y / 0.3048, graph.Points[i].Z / 0.3048);
+                            XYZ ptutil = new XYZ(graph.Points[i].X / SdxData.FeetToMeters, graph.Points[i].Y / SdxData.FeetToMeters, graph.Points[i].Z / SdxData.FeetToMeters);
                             physicalValue.Point = ptutil;
                             physical.Add(physicalValue);
                         }

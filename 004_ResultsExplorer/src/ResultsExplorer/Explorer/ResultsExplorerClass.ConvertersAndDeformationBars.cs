@@ -458,7 +458,7 @@ public partial class ResultsExplorerClass : AvfClient, System.Windows.Forms.IWin
                                         // converts the length to metres before normalising. For
                                         // example, a 10 ft member is 3.048 m long, so a point at U
                                         // = 1.524 m gives a parameter of 0.5.
-                                        double parameter = graphPoint.U / (length * 0.3048);
+                                        double parameter = graphPoint.U / (length * SdxData.FeetToMeters);
                                         // The normalised evaluation below accepts only 0 to 1.
                                         // Rounding between the two unit systems can push the end
                                         // points slightly outside that range, so the parameter is

@@ -77,9 +77,9 @@ namespace ResultsExplorer.Explorer
                             // this assumes the graph points come back in metres because the
                             // International units system was requested.
                             XYZ xyzOrig = new XYZ(
-                               graphs[i].Points[j].X / 0.3048,
-                               graphs[i].Points[j].Y / 0.3048,
-                               graphs[i].Points[j].Z / 0.3048);
+                               graphs[i].Points[j].X / SdxData.FeetToMeters,
+                               graphs[i].Points[j].Y / SdxData.FeetToMeters,
+                               graphs[i].Points[j].Z / SdxData.FeetToMeters);
                             phValue.Point = xyzOrig;
                             physical.Add(phValue);
                         }

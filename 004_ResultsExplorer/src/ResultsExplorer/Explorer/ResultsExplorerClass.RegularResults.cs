@@ -219,7 +219,7 @@ namespace ResultsExplorer.Explorer
                                         // length × 0.3048 gives the normalized parameter. For
                                         // example, a 10 ft bar is 3.048 m long, so U = 1.524 gives
                                         // u = 0.5.
-                                        u = uv.U / (length * 0.3048);
+                                        u = uv.U / (length * SdxData.FeetToMeters);
                                         // The value is clamped to [0,1] because Evaluate with
                                         // normalized = true expects that range. Rounding at the
                                         // ends could otherwise push u slightly outside it.
@@ -344,7 +344,7 @@ namespace ResultsExplorer.Explorer
                                         // idRef1 continues across elements, and also across
                                         // boundary-condition lines, so IdNode stays unique.
                                         idRef1++;
-                                        u = uv.U / (length * 0.3048);
+                                        u = uv.U / (length * SdxData.FeetToMeters);
                                         if (u < 0)
                                             u = 0;
                                         if (u > 1)
@@ -394,7 +394,7 @@ namespace ResultsExplorer.Explorer
                                             // This uses the same metre-to-normalized mapping as
                                             // for bars: the distance in metres is divided by the
                                             // curve length converted from feet.
-                                            u = uv.U / (length * 0.3048);
+                                            u = uv.U / (length * SdxData.FeetToMeters);
                                             if (u < 0)
                                                 u = 0;
                                             if (u > 1)
@@ -543,7 +543,7 @@ namespace ResultsExplorer.Explorer
                                 // The point is in feet. SdxNode coordinates are stored in metres,
                                 // so each coordinate is multiplied by 0.3048. For example, 10 ft
                                 // becomes 3.048 m.
-                                sdxNode.Set(nodeCoords.X * 0.3048, nodeCoords.Y * 0.3048, nodeCoords.Z * 0.3048);
+                                sdxNode.Set(nodeCoords.X * SdxData.FeetToMeters, nodeCoords.Y * SdxData.FeetToMeters, nodeCoords.Z * SdxData.FeetToMeters);
 
                                 Add(sdxNode);
                             }
@@ -599,7 +599,7 @@ namespace ResultsExplorer.Explorer
                                         // Here IdRelative is the result's own element id, not a
                                         // host id.
                                         sdxNode.IdRelative = res1.ElementId.IntegerValue;
-                                        sdxNode.Set(nodeCoords.X * 0.3048, nodeCoords.Y * 0.3048, nodeCoords.Z * 0.3048);
+                                        sdxNode.Set(nodeCoords.X * SdxData.FeetToMeters, nodeCoords.Y * SdxData.FeetToMeters, nodeCoords.Z * SdxData.FeetToMeters);
 
                                         Add(sdxNode);
                                     }
@@ -685,7 +685,7 @@ namespace ResultsExplorer.Explorer
                                     double u = 0;
                                     // A single position per result: X is the distance in metres
                                     // along the curve, normalized the same way as for line graphs.
-                                    u = item.X / (length * 0.3048);
+                                    u = item.X / (length * SdxData.FeetToMeters);
                                     if (u < 0)
                                         u = 0;
                                     if (u > 1)
@@ -720,7 +720,7 @@ namespace ResultsExplorer.Explorer
                                         sdxNode.IdRelative = id;
                                         // The evaluated point is in feet and is converted to
                                         // metres for the node, as in the node branch above.
-                                        sdxNode.Set(point.X * 0.3048, point.Y * 0.3048, point.Z * 0.3048);
+                                        sdxNode.Set(point.X * SdxData.FeetToMeters, point.Y * SdxData.FeetToMeters, point.Z * SdxData.FeetToMeters);
 
                                         Add(sdxNode);
                                     }
@@ -804,7 +804,7 @@ namespace ResultsExplorer.Explorer
                             value.IdRevit = 0;
                             // Surface node coordinates arrive in metres and are converted to feet
                             // for display. For example, 3.048 m becomes 10 ft.
-                            XYZ point = new XYZ(item.X / 0.3048, item.Y / 0.3048, item.Z / 0.3048);
+                            XYZ point = new XYZ(item.X / SdxData.FeetToMeters, item.Y / SdxData.FeetToMeters, item.Z / SdxData.FeetToMeters);
                             value.Point = point;
                             results.Add(value);
 
@@ -868,7 +868,7 @@ namespace ResultsExplorer.Explorer
                                 value.ValueXYZ = new XYZ(0, 0, item.Values[i]);
                                 value.IdNode = idRef;
                                 value.IdRevit = id;
-                                XYZ point = new XYZ(item.Points[i].X / 0.3048, item.Points[i].Y / 0.3048, item.Points[i].Z / 0.3048);
+                                XYZ point = new XYZ(item.Points[i].X / SdxData.FeetToMeters, item.Points[i].Y / SdxData.FeetToMeters, item.Points[i].Z / SdxData.FeetToMeters);
                                 value.Point = point;
                                 results.Add(value);
                             }
@@ -950,7 +950,7 @@ namespace ResultsExplorer.Explorer
                                     value.ValueXYZ = new XYZ(0, 0, item.Values[i]);
                                     value.IdNode = idRef;
                                     value.IdRevit = id;
-                                    XYZ point = new XYZ(item.Points[i].X / 0.3048, item.Points[i].Y / 0.3048, item.Points[i].Z / 0.3048);
+                                    XYZ point = new XYZ(item.Points[i].X / SdxData.FeetToMeters, item.Points[i].Y / SdxData.FeetToMeters, item.Points[i].Z / SdxData.FeetToMeters);
                                     value.Point = point;
                                     results.Add(value);
                                 }
@@ -1046,7 +1046,7 @@ namespace ResultsExplorer.Explorer
                                         value.IdNode = idRef;
                                         // Line points are converted from metres to feet in the
                                         // same way as surface points.
-                                        XYZ point = new XYZ(item.Points[j].X / 0.3048, item.Points[j].Y / 0.3048, item.Points[j].Z / 0.3048);
+                                        XYZ point = new XYZ(item.Points[j].X / SdxData.FeetToMeters, item.Points[j].Y / SdxData.FeetToMeters, item.Points[j].Z / SdxData.FeetToMeters);
                                         value.Point = point;
                                         results.Add(value);
                                     }
