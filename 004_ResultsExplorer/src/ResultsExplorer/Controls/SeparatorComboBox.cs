@@ -81,9 +81,9 @@ namespace ResultsExplorer.Controls
 				int add = 0;
         if (separatorList != null)
         {
-          foreach (int num in separatorList)
+          foreach (int separatorIndex in separatorList)
           {
-            if (num < base.SelectedIndex)
+            if (separatorIndex < base.SelectedIndex)
               ++add;
           }
         }
@@ -96,9 +96,9 @@ namespace ResultsExplorer.Controls
 				int add = 0;
         if (separatorList != null)
         {
-          foreach (int num in separatorList)
+          foreach (int separatorIndex in separatorList)
           {
-            if (num <= value + add)
+            if (separatorIndex <= value + add)
               ++add;
           }
         }

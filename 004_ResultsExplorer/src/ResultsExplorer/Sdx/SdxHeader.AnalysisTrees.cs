@@ -180,7 +180,7 @@ namespace ResultsExplorer.Sdx
             }
             // Set only by bar or surface translations. It alone decides whether the deformation
             // group is added.
-            bool flag5 = false;
+            bool hasDisplacements = false;
             // A new list is needed here because the reaction entry added to data above still holds
             // the previous one. Appending bar forces to it would also change the reaction group
             // already in the output.
@@ -312,7 +312,7 @@ namespace ResultsExplorer.Sdx
                 if (list4.Count > 0)
                 {
                     value.Add(new KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>(SdxData.EMeasure.I_UT_BAR_DISPLACEMENT, list4));
-                    flag5 = true;
+                    hasDisplacements = true;
                 }
                 if (list5.Count > 0)
                 {
@@ -428,9 +428,9 @@ namespace ResultsExplorer.Sdx
                 {
                     value.Add(new KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>(SdxData.EMeasure.I_UT_SURFACE_NODE_DISPLACEMENT, list4));
                     // The flag may already be set by the bar pass. Either source is enough.
-                    if (!flag5)
+                    if (!hasDisplacements)
                     {
-                        flag5 = true;
+                        hasDisplacements = true;
                     }
                 }
                 // The surface group is added even when none of the names matched, leaving its
@@ -440,7 +440,7 @@ namespace ResultsExplorer.Sdx
             // The deformation group is added last and holds the single I_RES_DEFORMATION.
             // Rotations alone, or node displacements from the reaction pass, do not cause it to be
             // added.
-            if (flag5)
+            if (hasDisplacements)
             {
                 List<KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>> list8 = new List<KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>>();
                 list8.Add(new KeyValuePair<SdxData.EMeasure, List<SdxData.EPhysical>>(SdxData.EMeasure.I_UT_DISPLACEMENT, new List<SdxData.EPhysical>() { SdxData.EPhysical.I_RES_DEFORMATION }));
