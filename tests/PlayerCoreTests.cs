@@ -51,10 +51,20 @@ namespace Tests
             }
         }
 
-        private static ClientWebSocket Connect(int port)
+        [Fact]
+        public void AWebPagesHandshakeIsRefused()
+        {
+            var server = new PlayerServer(new PlayerAppProcess());
+            server.HostClient = new PlayerHost(server);
+            server.Start();
+            Assert.Throws<AggregateException>(() => Connect(server.Port, "http://example.com"));
+        }
+
+        private static ClientWebSocket Connect(int port, string origin = null)
         {
             var client = new ClientWebSocket();
             client.Options.AddSubProtocol("text");
+            if (origin != null) client.Options.SetRequestHeader("Origin", origin);
             client.ConnectAsync(new Uri("ws://127.0.0.1:" + port + "/"), CancellationToken.None).Wait(10000);
             return client;
         }

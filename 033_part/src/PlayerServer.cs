@@ -68,6 +68,8 @@ public class PlayerServer
 
         var endpoint = new IPEndPoint(IPAddress.Loopback, 0);
         var options = new WebSocketListenerOptions { SubProtocols = new[] { "text" } };
+        // Only the player program talks to this server: a web page's handshake (an http or https Origin) is refused.
+        options.HttpAuthenticationHandler = (request, response) => Task.FromResult(!(request.Headers.Get(vtortola.WebSockets.Http.RequestHeader.Origin) ?? "").StartsWith("http", StringComparison.OrdinalIgnoreCase));
 
         var rfc6455 = new vtortola.WebSockets.Rfc6455.WebSocketFactoryRfc6455();
         options.Standards.Add(rfc6455);
