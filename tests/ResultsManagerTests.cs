@@ -136,7 +136,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(folder, "Manager.addin"), "<AddIns>" + string.Concat(applications.Select(a => addIn("DBApplication", a, a.Name)))
                 + addIn("Command", typeof(ListCommand), "List") + addIn("Command", typeof(RemoveCommand), "Remove") + addIn("Command", typeof(ExploreCommand), "Explore")
                 + addIn("Command", typeof(HelpCommand), "Help") + addIn("Command", typeof(DownloadCommand), "Download")
-                + addIn("Command", typeof(PreselectCommand), "Preselect") + "</AddIns>");
+                + addIn("Command", typeof(PreselectCommand), "Preselect") + addIn("Command", typeof(ResultsBuilderTests.OfferedCommand), "Offered") + "</AddIns>");
             // This machine's X server now and then refuses a new connection; the window's host then runs again.
             string output = "";
             for (int attempt = 0; attempt < 3 && (attempt == 0 || output.Contains("Could not open display")); attempt++)
@@ -200,12 +200,12 @@ namespace Tests
         }
 
         /// <summary>The provider's package is listed as remote and downloads on a thread of its own; the host's idle
-        /// stores it, and the row shows it in the project.</summary>
+        /// stores it, and the row, at 100% for a second (the Offered command waits one), then shows it in the project.</summary>
         [Fact]
         public void DownloadingAProvidersPackageRunsOnItsOwnThreadAndStoresIt()
         {
             string saved = TempFile("saved.json");
-            string output = RunManager(ModelWithTwoPackages(), "run List\nrun Download\nrun List\n" + Idle + "run List\nsave " + saved, typeof(ResultsBuilderTests.ProviderAddIn));
+            string output = RunManager(ModelWithTwoPackages(), "run List\nrun Download\nrun List\n" + Idle + "run Offered\n" + Idle + "run List\nsave " + saved, typeof(ResultsBuilderTests.ProviderAddIn));
             string[] lists = output.Split(new[] { "List: Succeeded" }, StringSplitOptions.None);
             Assert.True(System.Text.RegularExpressions.Regex.IsMatch(lists[0], @"\| +\| All \| [^|]+ \| Unknown \| +\| Remote \(0 KB\)")
                 && lists[1].Contains("| Downloading") && lists[2].Contains("| In Project and Remote ("), output);

@@ -1035,7 +1035,8 @@ namespace ResultsManager
 					}
 				}
 
-				this.DownloadPackageProgress(descriptor.PackageGuid, 100);
+				// The grid is written on the form's thread.
+				this.Invoke(new Action<Guid, float>(this.DownloadPackageProgress), descriptor.PackageGuid, 100f);
 				// The pause leaves time for the 100% progress to be painted before the row
 				// switches to its final location text.
 				Thread.Sleep(1000);
