@@ -73,6 +73,9 @@ namespace ATFRevitBroker
                 SignatureValidator.Check( exe );
 
                 Instance = new RceHostExe( exe, rcePath, hostPID, lcid, totalSeconds );
+                // The flag is cleared before the host starts, so the wait ends only when this host
+                // prints its ready line or exits.
+                m_bProcessInitialized = false;
                 Instance.Start();
 
                 // The handlers are attached before the asynchronous reads begin, so no line of
@@ -81,10 +84,6 @@ namespace ATFRevitBroker
                 Instance.ErrorDataReceived += OnErrorOutput;
                 Instance.BeginOutputReadLine();
                 Instance.BeginErrorReadLine();
-
-                // The flag is cleared just before waiting, so the wait ends only when this host
-                // prints its ready line or exits.
-                m_bProcessInitialized = false;
                 WaitInitializationDone();
             }
             else
