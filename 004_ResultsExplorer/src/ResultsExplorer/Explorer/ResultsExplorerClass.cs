@@ -396,7 +396,6 @@ namespace ResultsExplorer.Explorer {
             break;
 
           case SdxData.EGroup.I_VG_RESULT_FORCE:
-          case SdxData.EGroup.I_VG_RESULT_SURFACE:
           case SdxData.EGroup.I_VG_RESULT_STRESS:
           case SdxData.EGroup.I_VG_RESULT_STRAIN:
             // These groups list their physicals directly under the group, with no measure level.
