@@ -371,6 +371,20 @@ namespace Tests
             }
         }
 
+        /// <summary>Adds a point load to the active document.</summary>
+        public class AddLoadCommand : IExternalCommand
+        {
+            public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+            {
+                Document doc = commandData.Application.ActiveUIDocument.Document;
+                var transaction = new Transaction(doc);
+                transaction.Start();
+                doc.AddElement(new Autodesk.Revit.DB.Structure.PointLoad { Name = "P2" });
+                transaction.Commit();
+                return Result.Succeeded;
+            }
+        }
+
         /// <summary>Converts the provider's package into one stored in the active document.</summary>
         public class ConvertCommand : IExternalCommand
         {
@@ -393,7 +407,7 @@ namespace Tests
             Func<string, Type, string, string> addIn = (kind, type, text) => "<AddIn Type=\"" + kind + "\"><Assembly>" + tests + "</Assembly><FullClassName>" + type.FullName + "</FullClassName><Text>" + text + "</Text></AddIn>";
             File.WriteAllText(Path.Combine(folder, "Provider.addin"), "<AddIns>" + addIn("DBApplication", typeof(ProviderAddIn), "Test provider")
                 + (later ? addIn("DBApplication", typeof(LaterProviderAddIn), "Later provider") : "") + addIn("Command", typeof(OfferedCommand), "Offered")
-                + addIn("Command", typeof(ReportCommand), "Report") + addIn("Command", typeof(ConvertCommand), "Convert") + "</AddIns>");
+                + addIn("Command", typeof(ReportCommand), "Report") + addIn("Command", typeof(ConvertCommand), "Convert") + addIn("Command", typeof(AddLoadCommand), "AddLoad") + "</AddIns>");
             return HostRunner.Run("open " + model + "\n" + commands, new Dictionary<string, string> { ["HOST_ADDINS"] = folder });
         }
 
@@ -412,6 +426,13 @@ namespace Tests
             string output = RunWithProvider("run Offered\nidle\nrun Offered", later: true);
             int before = output.IndexOf("Offered: Succeeded Remote\n"), added = output.IndexOf("descriptors Added: Later"), after = output.IndexOf("Offered: Succeeded Later, Remote");
             Assert.True(before >= 0 && added > before && after > added, output);
+        }
+
+        [Fact]
+        public void AddingALoadToADocumentWithoutPackagesMarksTheProvidersPackagesOutOfDate()
+        {
+            // The provider's package is listed, then a load is added.
+            Assert.Contains("descriptors Changed: Remote", RunWithProvider("run Offered\nrun AddLoad"));
         }
 
         [Fact]

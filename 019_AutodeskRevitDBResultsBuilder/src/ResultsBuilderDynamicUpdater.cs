@@ -47,7 +47,9 @@ namespace Autodesk.Revit.DB.ResultsBuilder
                 bool onlyAddElements = added.Count > 0 && deleted.Count == 0 && modified.Count == 0;
                 #endregion
                 #region Change ResultsStatus
-                if (resultsPackages.Count > 0)
+                // Entered for additions with no packages too, so that the check of the added
+                // elements below also decides whether the descriptors are invalidated.
+                if (resultsPackages.Count > 0 || onlyAddElements)
                 {
 
                     List<Guid> outOfDatePackages = new List<Guid>();
