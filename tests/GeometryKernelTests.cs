@@ -269,7 +269,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ExtentsAndBoundBlocksContainAndSeparate()
+        public unsafe void ExtentsAndBoundBlocksContainAndSeparate()
         {
             var ext = new Extents().Set(new Point3d(0, 0, 0), new Point3d(2, 2, 2));
             Assert.Equal(1, ext.Contains(new Point3d(1, 1, 1)));
@@ -279,6 +279,9 @@ namespace Tests
             var far = new Extents().Set(10, 10, 10, 11, 11, 11);
             Assert.Equal(1, ext.IsDisjoint(far));
             Assert.Equal(0, ext.IsInsideOrIntersecting(far));
+            // Disposed, it has released its native object.
+            far.Dispose();
+            Assert.True(far.Native == null);
             ext.TransformBy(new Matrix3d().SetToRotation(Math.PI, Z));
             AssertAt(ext.MaxPoint, 0, 1, 2);
             ext.Inflate(2);

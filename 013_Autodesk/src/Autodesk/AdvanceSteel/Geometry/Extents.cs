@@ -15,11 +15,15 @@ namespace Autodesk.AdvanceSteel.Geometry
 		private unsafe AstGeomExtents* m_pNative = null;
 	
 		/// <summary>
-		/// Empty on purpose: Extents has no finalizer and its Dispose does not release any native
-		/// object.
+		/// Releases the native extents object that the constructor allocated.
 		/// </summary>
-		private void UnmanagedDispose()
+		private unsafe void UnmanagedDispose()
 		{
+			if (m_pNative != null)
+			{
+				Interoperability.Module1.delete(m_pNative, 56ul);
+				m_pNative = null;
+			}
 		}
 		/// <summary>
 		/// This method calculates the extents of the vertex information contained in the VertexInfo array and the minimum and maximum 3d extents points. The result is extended to the current extents of the eExt object.	 
