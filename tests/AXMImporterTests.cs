@@ -80,6 +80,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ImportingAFileAgainMakesItsMassesAgain()
+        {
+            string model = TempFile("site.axm", Site), saved = TempFile("site.json", "");
+            HostRunner.Run("new\nimport " + model + "\nimport " + model + "\nsave " + saved);
+            var symbols = ((JArray)JObject.Parse(File.ReadAllText(saved))["Elements"]).Where(e => (string)e["Class"] == "FamilySymbol");
+            Assert.Equal(new[] { 6.0, 6.0, 6.0, 6.0 }, symbols.Select(s => (double)s["Properties"]["Faces"]));
+        }
+
+        [Fact]
         public void ImportWarningsAreFilteredForTheImportOnly()
         {
             string broken = TempFile("broken.axm", @"{""Histories"": [{""Bodies"": [" + Box("Box", "") + "," + Shard + "]}]}");

@@ -23,6 +23,8 @@ namespace AXMImporterWrapper
                 return importAXMForEA(data);
             }
 
+            // A new import converts its mass floors afresh, even of a file imported before.
+            AXMFilePath = null;
             Importer importer = new Importer(data.FilePath, this);
 
             string xmlFilePath;
@@ -143,8 +145,8 @@ namespace AXMImporterWrapper
         /// </summary>
         public void ResetEACreateInfo(string axmFilePath)
         {
-            // A call with the same path keeps every list, so re-importing the same file later
-            // continues from where it stopped rather than starting over.
+            // A call with the same path keeps every list, so the calls of one import continue
+            // from where the last stopped; each new import clears the path to start over.
             if (AXMFilePath == axmFilePath)
             {
                 return;
